@@ -1,0 +1,9 @@
+namespace Elsalix.PowerView.Instrument
+{
+    /// <summary>
+    /// Uses the base harmonic trend channels unchanged.
+    /// </summary>
+    internal class PQ100HarmonicTrendChannels:BaseHarmonicTrendChannels
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Elsalix.PowerView.PQ;
+
+namespace Elsalix.PowerView.Instrument
+{
+    internal class PQ110Scaling : PQ100Scaling
+    {
+    }
+}

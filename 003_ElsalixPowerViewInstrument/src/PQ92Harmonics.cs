@@ -1,0 +1,9 @@
+namespace Elsalix.PowerView.Instrument
+{
+    /// <summary>
+    /// Uses base harmonics handling unchanged; the PQ92 type exists only for type-based selection.
+    /// </summary>
+    class PQ92Harmonics : BaseHarmonics
+    {
+    }
+}

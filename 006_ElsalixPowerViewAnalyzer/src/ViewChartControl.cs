@@ -1,0 +1,4 @@
+namespace Elsalix.PowerView.Analyzer
+{
+
+}

@@ -1,0 +1,17 @@
+using Elsalix.PowerView.PQ;
+
+namespace Elsalix.PowerView.Presentation
+{
+    /// <summary>
+    /// Leaf collecting the three flicker quantities under the flicker category name.
+    /// </summary>
+    public class FlickerGroup : QuantityLeafGroupNode 
+    {
+        public FlickerGroup() : base(Localization.GetQuantityCategory(QuantityCategory.Flicker),
+           
+            QuantityType.Pinst, QuantityType.Pst, QuantityType.Plt)
+        {
+          
+        }
+    }
+}

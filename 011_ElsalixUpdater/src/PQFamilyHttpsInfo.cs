@@ -1,0 +1,6 @@
+namespace Elsalix.Updater
+{
+    public class PQFamilyHttpsInfo : BaseHttpsInfo
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Elsalix.Updater
+{
+    /// <summary>
+    /// Adds no members; everything comes from BaseHttpsInfo.
+    /// </summary>
+    public class PowerViewHttpsInfo : BaseHttpsInfo 
+    {
+        
+    }
+}

@@ -1,0 +1,7 @@
+namespace Elsalix.Updater
+{
+	public class VelraDexPackageInfo : PowerViewPackageInfo
+	{
+		public override int ID { get { return 89; } }
+	}
+}
