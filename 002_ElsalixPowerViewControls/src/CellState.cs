@@ -1,0 +1,12 @@
+namespace Elsalix.PowerView.Controls
+{
+    /// <summary>
+    /// How the mouse relates to a cell block of the <see cref="CustomGridView"/>.
+    /// </summary>
+    public enum CellState
+    {
+        Normal,
+        MouseHover,
+        MouseDown
+    }
+}
