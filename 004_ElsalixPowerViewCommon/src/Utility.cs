@@ -35,7 +35,8 @@ namespace Elsalix.PowerView.Common
                     return 100f;
             }
         }
-            #region Operating system
+
+        #region Operating system
 
         /// <summary>
         /// Windows Vista or later, which draws the newer look of controls.
