@@ -19,6 +19,7 @@ namespace Elsalix.PowerView.PQ
         ShortInterruption = 0x4L,
         LongInterruption = 0x8L,
         Interruption = 0x10L,
+        RapidVoltageChange = 0x20L,
         FrequencyHigh = 0x100L,
         FrequencyLow = 0x200L,
         TransientPlus = 0x400L,

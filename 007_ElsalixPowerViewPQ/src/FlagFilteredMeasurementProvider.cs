@@ -36,11 +36,11 @@ namespace Elsalix.PowerView.PQ
         }
 
         /// <summary>
-        /// Keeps values whose flag is exactly NoEvents.
+        /// Keeps values whose flag is exactly None.
         /// </summary>
         private static List<float> RemoveByIndex(IList<float> meas, float[] flags)
         {
-            return RemoveByIndex(meas, flags, f => (IpFlags) f == IpFlags.NoEvents);
+            return RemoveByIndex(meas, flags, f => (IpFlags) f == IpFlags.None);
         }
 
         /// <summary>
@@ -137,7 +137,7 @@ namespace Elsalix.PowerView.PQ
         {
             // The float flag is cast to the enum; an interval is kept only when none of the
             // dismissed bits are set.
-            return ((IpFlags)flags & _flagsToDismiss) == IpFlags.NoEvents;
+            return ((IpFlags)flags & _flagsToDismiss) == IpFlags.None;
         }
     }
 }

@@ -160,9 +160,9 @@ namespace Elsalix.PowerView.PQ
             List<PQEvent> allEvents = _singleRec.PQRecord.GetAllSubEvents();
             allEvents.Sort(new SingleEventStartTimeComparer());
 
-            // The setting is a bit mask; any set UseOldCalculation bit returns the per-phase
+            // The setting is a bit mask; any set SingleEvents bit returns the per-phase
             // sub-events ungrouped.
-            bool useOldCalculation = (Settings.Current.EN50160EventCalculationMode & EN50160EventCalculationMode.UseOldCalculation) > 0;
+            bool useOldCalculation = (Settings.Current.EN50160EventCalculationMode & EN50160EventOptions.SingleEvents) > 0;
 
             if (useOldCalculation)
             {

@@ -12,14 +12,14 @@ namespace Elsalix.PowerView.PQ
     /// priority and scaling. The tables have to agree with each other: a new enum member usually
     /// needs an entry in several switches, or it silently falls to a default.
     /// </summary>
-    public class PQConversion
+    public static class PQConversion
     {
         /// <summary>
         /// Maps a quantity to its category. Types listed with None are known but deliberately
         /// uncategorised. Any member not listed lands in Unknown, which lets callers tell "no
         /// category" apart from "not handled yet".
         /// </summary>
-        public static QuantityCategory GetQuantityCategory(QuantityType quantityType)
+        public static QuantityCategory GetQuantityCategory(this QuantityType quantityType)
         {
             switch (quantityType)
             {
@@ -162,7 +162,7 @@ namespace Elsalix.PowerView.PQ
         /// Reads the Positive or Negative suffix of a quantity. Every type without a sign,
         /// including the symmetry zero-sequence types, gives Unknown rather than None.
         /// </summary>
-        public static QuantitySign GetQuantitySign(QuantityType quantityType)
+        public static QuantitySign GetQuantitySign(this QuantityType quantityType)
         {
             switch (quantityType)
             {
@@ -216,7 +216,7 @@ namespace Elsalix.PowerView.PQ
         /// Reads the Inductive or Capacitive part of a quantity. Types without that part give
         /// Unknown, never None.
         /// </summary>
-        public static Qualifier GetQualifier(QuantityType quantityType)
+        public static Qualifier GetQualifier(this QuantityType quantityType)
         {
             switch (quantityType)
             {
@@ -254,7 +254,7 @@ namespace Elsalix.PowerView.PQ
         /// Generator. Symmetry, unsymmetry and deviation types also carry a sign, but it names a
         /// sequence component or deviation side, not a flow.
         /// </summary>
-        public static EnergyDirection GetEnergyDirection(QuantityType quantityType)
+        public static EnergyDirection GetEnergyDirection(this QuantityType quantityType)
         {
             // This check has to run before the sign switch. Without it, VoltageSymmetryPositive or
             // VoltagePositiveDeviationPerc would be reported as Motor. It works on the base type,
@@ -340,7 +340,7 @@ namespace Elsalix.PowerView.PQ
         /// Default physical unit for a quantity. None means a dimensionless quantity such as a
         /// power factor, flicker or crest factor. Unknown means the type is not in the table.
         /// </summary>
-        public static Unit GetDefaultUnit(QuantityType quantityType)
+        public static Unit GetDefaultUnit(this QuantityType quantityType)
         {
             switch (quantityType)
             {
@@ -481,12 +481,12 @@ namespace Elsalix.PowerView.PQ
             }
         }
 
-        public static bool IsSingleHarmonic(QuantityType quantityType)
+        public static bool IsSingleHarmonic(this QuantityType quantityType)
         {
             return quantityType == QuantityType.VoltageHarmonic || quantityType == QuantityType.CurrentHarmonic;
         }
 
-        public static bool IsSingleInterHarmonic(QuantityType quantityType)
+        public static bool IsSingleInterHarmonic(this QuantityType quantityType)
         {
             return quantityType == QuantityType.VoltageInterHarmonic || quantityType == QuantityType.CurrentInterHarmonic;
         }
@@ -699,7 +699,7 @@ namespace Elsalix.PowerView.PQ
         /// energy direction and scaling all switch on this result, so a family missing here is
         /// treated as its own base type.
         /// </summary>
-        public static QuantityType GetQuantityTypeWithoutQualifierAndSign(QuantityType quantityType)
+        public static QuantityType GetQuantityTypeWithoutQualifierAndSign(this QuantityType quantityType)
         {
             switch (quantityType)
             {
@@ -1110,7 +1110,7 @@ namespace Elsalix.PowerView.PQ
         /// Identifies the "since peak reset" quantities, which accumulate until a reset. The plain
         /// MaxPeak and MinPeak types are not included.
         /// </summary>
-        public static bool IsCumulativePeakQuantity(QuantityType quantityType)
+        public static bool IsCumulativePeakQuantity(this QuantityType quantityType)
         {
             switch (quantityType)
             {
@@ -1165,7 +1165,7 @@ namespace Elsalix.PowerView.PQ
         /// Returns the harmonic type for Voltage or Current. Any other input gives None rather than
         /// an exception.
         /// </summary>
-        public static QuantityType GetHarmonicType(QuantityType nonHarmonicType)
+        public static QuantityType GetHarmonicType(this QuantityType nonHarmonicType)
         {
             switch (nonHarmonicType)
             {
@@ -1178,7 +1178,7 @@ namespace Elsalix.PowerView.PQ
             return QuantityType.None;
         }
 
-        public static QuantityType GetInterHarmonicType(QuantityType nonHarmonicType)
+        public static QuantityType GetInterHarmonicType(this QuantityType nonHarmonicType)
         {
             switch (nonHarmonicType)
             {

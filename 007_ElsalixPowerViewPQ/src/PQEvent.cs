@@ -818,7 +818,7 @@ namespace Elsalix.PowerView.PQ
             }
         }
 
-        public static IEnumerable<PQEvent> GroupOverlappingEvents(List<PQEvent> vEventList)
+        public static List<PQEvent> GroupOverlappingEvents(List<PQEvent> vEventList)
         {
             List<PQEvent> vEventGroup = new List<PQEvent>();
             vEventList.Sort(new SingleEventStartTimeComparer());

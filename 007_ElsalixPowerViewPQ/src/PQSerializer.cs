@@ -11,7 +11,7 @@ namespace Elsalix.PowerView.PQ
     /// <summary>
     /// Performs serialization and deserialization of PQ records
     /// </summary>
-    public class PQSerializer : IPQSerializer, IPQSerializer<PQData>
+    public class PQSerializer : IPQSerializer<PQData>
     {
         // Paths searched in order for the xml schema.
         private readonly string[] pqDataSchemaPossiblePaths = new string[] {@"V:\PowerView\software\trunk\Elsalix.PowerView.PQ", UserFolders.GetCommonAppDataPath() + @"XmlSchema\v1.0"};
