@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.Remoting;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Connections;
+using Elsalix.PowerView.LcdSimulatorCommunication;
 using SterLcdRemoting;
 
 namespace Elsalix.PowerView.Connections
