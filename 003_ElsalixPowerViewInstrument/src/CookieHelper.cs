@@ -33,7 +33,7 @@ namespace Elsalix.PowerView.Instrument
             }
 
             // In ReturnResultOnly mode a mismatch is reported as CookieNotFound instead.
-            if (parserExceptionHandling == ParserExceptionHandling.ThrowExceptions)
+            if (parserExceptionHandling == ParserExceptionHandling.ThrowAllExceptions)
             {
                 throw new ParserCookieNotFoundException(cookie);
             }
