@@ -1126,7 +1126,7 @@ namespace Elsalix.PowerView.Instrument
 
             ResetProgress();
 
-            receiveBuffer = new BinaryQueue(BinaryQueue.ByteOrder.BigEndian);
+            receiveBuffer = new BinaryQueue(BinaryQueue.ByteOrder.Swapped);
 
             AttachHandlers();
 

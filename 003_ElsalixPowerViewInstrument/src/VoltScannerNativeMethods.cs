@@ -31,18 +31,18 @@ namespace Elsalix.PowerView.Instrument
         }
 
         /// <summary>
-        /// Bit 0 sets Manual mode, bit 1 sets 60 Hz, bit 2 sets 400 V and bit 3 sets RAM. A cleared
-        /// bit selects the other option, and higher bits are ignored. For example, value 5 gives
-        /// Manual, 50 Hz, 400 V and SD.
+        /// Bit 0 sets Periodics mode, bit 1 sets 60 Hz, bit 2 sets 120 V and bit 3 sets Circular
+        /// memory. A cleared bit selects the other option, and higher bits are ignored. For
+        /// example, value 5 gives Periodics, 50 Hz, 120 V and Linear.
         /// </summary>
         public VSBasicSettings DecodeBasicSettings(ushort value)
         {
             return new VSBasicSettings()
                 {
-                    Mode = ((value & 1) > 0) ? Elsalix.PowerView.PQ.VSMode.Manual : Elsalix.PowerView.PQ.VSMode.Automatic,
-                    Frequency = ((value & 2) > 0) ? Elsalix.PowerView.PQ.VSFrequency.Hz_60 : Elsalix.PowerView.PQ.VSFrequency.Hz_50,
-                    Voltage =  ((value & 4) > 0) ? Elsalix.PowerView.PQ.VSVoltage.Vac_400 : Elsalix.PowerView.PQ.VSVoltage.Vac_230,
-                    Memory = ((value & 8) > 0) ? Elsalix.PowerView.PQ.VSMemory.RAM : Elsalix.PowerView.PQ.VSMemory.SD
+                    Mode = ((value & 1) > 0) ? Elsalix.PowerView.PQ.VSMode.Periodics : Elsalix.PowerView.PQ.VSMode.Events,
+                    Frequency = ((value & 2) > 0) ? Elsalix.PowerView.PQ.VSFrequency.Freq60 : Elsalix.PowerView.PQ.VSFrequency.Freq50,
+                    Voltage =  ((value & 4) > 0) ? Elsalix.PowerView.PQ.VSVoltage.Volt120 : Elsalix.PowerView.PQ.VSVoltage.Volt230,
+                    Memory = ((value & 8) > 0) ? Elsalix.PowerView.PQ.VSMemory.Circular : Elsalix.PowerView.PQ.VSMemory.Linear
                 };
         }
 
@@ -53,16 +53,16 @@ namespace Elsalix.PowerView.Instrument
         public byte EncodeBasicSettings(VSBasicSettings settings)
         {
             ushort retval = 0;
-            if (settings.Mode == Elsalix.PowerView.PQ.VSMode.Manual)
+            if (settings.Mode == Elsalix.PowerView.PQ.VSMode.Periodics)
                 retval |= 1;
 
-            if (settings.Frequency == Elsalix.PowerView.PQ.VSFrequency.Hz_60)
+            if (settings.Frequency == Elsalix.PowerView.PQ.VSFrequency.Freq60)
                 retval |= 2;
 
-            if (settings.Voltage == Elsalix.PowerView.PQ.VSVoltage.Vac_400)
+            if (settings.Voltage == Elsalix.PowerView.PQ.VSVoltage.Volt120)
                 retval |= 4;
 
-            if (settings.Memory == Elsalix.PowerView.PQ.VSMemory.RAM)
+            if (settings.Memory == Elsalix.PowerView.PQ.VSMemory.Circular)
                 retval |= 8;
 
             return (byte) retval;
@@ -207,7 +207,7 @@ namespace Elsalix.PowerView.Instrument
     }
 
     /// <summary>
-    /// Mode, Frequency and Memory start at their enum defaults, while Voltage starts at Vac_400.
+    /// Mode, Frequency and Memory start at their enum defaults, while Voltage starts at Volt120.
     /// </summary>
     public class VSBasicSettings
     {
@@ -225,7 +225,7 @@ namespace Elsalix.PowerView.Instrument
             set { _freq = value; }
         }
 
-        private Elsalix.PowerView.PQ.VSVoltage _volt = PQ.VSVoltage.Vac_400;
+        private Elsalix.PowerView.PQ.VSVoltage _volt = PQ.VSVoltage.Volt120;
         public Elsalix.PowerView.PQ.VSVoltage Voltage
         {
             get { return _volt; }

@@ -309,7 +309,7 @@ namespace Elsalix.PowerView.Instrument {
 				_stateData.Settings = _nativeMethods.DecodeBasicSettings(header[10]);
 				_stateData.ReferenceTime = _nativeMethods.DecodeDateTime(header[0], header[1], header[2], header[3], header[4], header[5], header[6], 0);
 				_stateData.StartTime = GetTime(header, 7);
-				_stateData.Consts = _stateData.Settings.Frequency == VSFrequency.Hz50 ? _props.CalibConstants.Const50Hz : _props.CalibConstants.Const60Hz;
+				_stateData.Consts = _stateData.Settings.Frequency == VSFrequency.Freq50 ? _props.CalibConstants.Const50Hz : _props.CalibConstants.Const60Hz;
 			}
 
 			if (_stateData.Settings.Mode == VSMode.Events) {
@@ -397,8 +397,8 @@ namespace Elsalix.PowerView.Instrument {
 			intermediateRecData.Properties.RecordComplexity = RecordComplexity.Basic;
 			intermediateRecData.Properties.StopCause = RecordStopCause.YourDevice;
 
-			double nominalVoltage = _stateData.Settings.Voltage == VSVoltage.V230 ? 230 : 120;
-			double nominalFrequency = _stateData.Settings.Frequency == VSFrequency.Hz50 ? 50 : 60;
+			double nominalVoltage = _stateData.Settings.Voltage == VSVoltage.Volt230 ? 230 : 120;
+			double nominalFrequency = _stateData.Settings.Frequency == VSFrequency.Freq50 ? 50 : 60;
 
 			intermediateRecData.Settings.VoltageRatios.Add(new PQChannelRatio(1, nominalVoltage, 1));
 			intermediateRecData.Settings.WiringConfiguration = WiringConfiguration.ThreePhaseFourWireEarthOrNeutral;
@@ -612,7 +612,7 @@ namespace Elsalix.PowerView.Instrument {
 					}
 
 					double startOnSin;
-					if (_stateData.Settings.Frequency == VSFrequency.Hz50) {
+					if (_stateData.Settings.Frequency == VSFrequency.Freq50) {
 						startOnSin = Math.Round(0.018 * _nativeMethods.BytesToDec(0, packet[6], packet[7]));
 					}
 					else {
@@ -699,7 +699,7 @@ namespace Elsalix.PowerView.Instrument {
 			if (!SendAndWaitEcho(memory))
 				return;
 
-			ICalibConsts consts = bs.Frequency == VSFrequency.Hz50 ? _props.CalibConstants.Const50Hz : _props.CalibConstants.Const60Hz;
+			ICalibConsts consts = bs.Frequency == VSFrequency.Freq50 ? _props.CalibConstants.Const50Hz : _props.CalibConstants.Const60Hz;
 
 			if (bs.Mode == VSMode.Events) {
 				VoltScannerEventSettings es = _uploadSettings.Events;

@@ -29,7 +29,7 @@ namespace Elsalix.PowerView.Instrument.Instruments
 
         public DeviceTypeParser(PortWrapper port)
         {
-            _receiveBuffer = new BinaryQueue(2048, BinaryQueue.ByteOrder.BigEdian);
+            _receiveBuffer = new BinaryQueue(2048, BinaryQueue.ByteOrder.Swapped);
             _port = port;
         }
 

@@ -59,7 +59,7 @@ namespace Elsalix.PowerView.Instrument.Instruments
         {
             // Replies are read most-significant byte first into a buffer with a starting size of
             // 2048 bytes.
-            _receiveBuffer = new BinaryQueue(2048, BinaryQueue.ByteOrder.MostSignificantByteFirst);
+            _receiveBuffer = new BinaryQueue(2048, BinaryQueue.ByteOrder.Swapped);
 
             _instrumentConnection = new InstrumentConnection(port, InstrumentProperties.Default);
 
