@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using VelraDex.PowerManager.Common;
+using Elsalix.PowerView.Common;
 
 namespace Elsalix.PowerView.Presentation
 {

@@ -2,16 +2,16 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Resources;
 using System.Text;
-using VelraDex.PowerManager.Common;
-using VelraDex.PowerManager.PQ;
+using Elsalix.PowerView.Common;
+using Elsalix.PowerView.PQ;
 using System;
 using System.Threading;
 using System.Globalization;
 using System.Windows.Forms;
-using VelraDex.PowerManager.Presentation.Properties;
+using Elsalix.PowerView.Presentation.Properties;
 using System.Linq;
 
-namespace VelraDex.PowerManager.Presentation
+namespace Elsalix.PowerView.Presentation
 {
     public static class Localization
     {
