@@ -121,7 +121,7 @@ namespace Elsalix.PowerView.Presentation
 
             if (displayAsFractions)
             {
-                _unitInfo = new UnitInfo(Unit.Second, UnitPrefix.milli);
+                _unitInfo = new UnitInfo(Unit.Second, UnitPrefix.Milli);
             }
             else
             {
@@ -164,7 +164,7 @@ namespace Elsalix.PowerView.Presentation
             _snapshotLengthMs = snapshotLength;
             _startTime = startTime;
             _quantityInfo = new QuantityInfo(QuantityType.Time, PhaseType.Unspecified);
-            _unitInfo = new UnitInfo(Unit.Second, UnitPrefix.milli);
+            _unitInfo = new UnitInfo(Unit.Second, UnitPrefix.Milli);
         }
 
         /// <summary>
