@@ -1,5 +1,5 @@
 using Elsalix.PowerView.Common;
-using Elsalix.PowerView.PQ.Event;
+using Elsalix.PowerView.PQ;
 
 namespace Elsalix.PowerView.Presentation
 {
