@@ -118,7 +118,7 @@ namespace Elsalix.PowerView.RemoteConfiguration.Rules.PQ110
         /// </summary>
         private string GetCodeFromRecType(Data.RecordersData data)
         {
-            if (data.RecorderStatus == Data.RecorderStatus.Stopped)
+            if (data.RecorderStatus == Data.RecorderStatus.Waiting)
             {
                 return "00";
             }
@@ -132,12 +132,12 @@ namespace Elsalix.PowerView.RemoteConfiguration.Rules.PQ110
         {
             if (s == "00")
             {
-                data.RecorderStatus = Data.RecorderStatus.Stopped;
+                data.RecorderStatus = Data.RecorderStatus.Waiting;
                 return;
             }
             // A code outside the mapping is handled by the mapping's own lookup behaviour.
             data.CurrentRecorder = _recTypeMapping.DataToControl(s);
-            data.RecorderStatus = Data.RecorderStatus.Running;
+            data.RecorderStatus = Data.RecorderStatus.Recording;
         }
 
         protected override Data.RecordersData Instance
