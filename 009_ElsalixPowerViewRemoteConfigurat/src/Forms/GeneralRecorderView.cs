@@ -41,7 +41,7 @@ namespace Elsalix.PowerView.RemoteConfiguration.Forms
 			// CreateComboItems.
 			var comboBindingInfo =
 				new ComboBindingInfo<HarmonicRangeType>("RangeType",
-					BindingMap<HarmonicRangeType, int>.From(default(HarmonicRangeType), HarmonicRangeType.Group, HarmonicRangeType.Subgroup).To(0, 1, 2));
+					BindingMap<HarmonicRangeType, int>.From(default(HarmonicRangeType), HarmonicRangeType.Odd, HarmonicRangeType.All).To(0, 1, 2));
 
 			BindingInfo<bool, bool> eventsEnabled = new BindingInfo<bool, bool>("GlobalEnable", "Enabled");
 			// The voltage-only option is enabled only when record type index 2 is selected, which
@@ -322,7 +322,7 @@ namespace Elsalix.PowerView.RemoteConfiguration.Forms
 			});
 			
 			string[] harmRangeItems = EnumerableHelper
-				.From(default(HarmonicRangeType), HarmonicRangeType.Group, HarmonicRangeType.Subgroup)
+				.From(default(HarmonicRangeType), HarmonicRangeType.Odd, HarmonicRangeType.All)
 				.Select(t => Localization.GetHarmonicRangeType(t))
 				.ToArray();
 

@@ -17,8 +17,8 @@ namespace Elsalix.PowerView.RemoteConfiguration.Data.Recorders
         public GeneralRecorder()
         {
             _items = new GeneralRecorderItems();
-            _voltageHarmonics = new HarmonicRangeSetup((byte)1, (byte)15, HarmonicRangeType.V);
-            _currentHarmonics = new HarmonicRangeSetup((byte)1, (byte)15, HarmonicRangeType.V);
+            _voltageHarmonics = new HarmonicRangeSetup((byte)1, (byte)15, HarmonicRangeType.All);
+            _currentHarmonics = new HarmonicRangeSetup((byte)1, (byte)15, HarmonicRangeType.All);
             _voltageIHarmonics = new HarmonicRangeSetup();
             _currentIHarmonics = new HarmonicRangeSetup();
         }

@@ -73,7 +73,7 @@ namespace Elsalix.PowerView.RemoteConfiguration.Data.Recorders
                 }
             }
        
-            private int                _triggerDirection = (int) Elsalix.PowerView.PQ.TriggerDirection.Increasing;
+            private int                _triggerDirection = (int) Elsalix.PowerView.PQ.TriggerDirection.Rise;
             public int                 TriggerDirection
             {
                 get
@@ -144,9 +144,9 @@ namespace Elsalix.PowerView.RemoteConfiguration.Data.Recorders
                 { 
                     // These are the three directions offered, in this order. TriggerDirection
                     // stores the int value of one of them.
-                    return EnumerableHelper.From(Elsalix.PowerView.PQ.TriggerDirection.Increasing, 
-                                                 Elsalix.PowerView.PQ.TriggerDirection.Decreasing, 
-                                                 Elsalix.PowerView.PQ.TriggerDirection.IncreasingAndDecreasing); 
+                    return EnumerableHelper.From(Elsalix.PowerView.PQ.TriggerDirection.Rise, 
+                                                 Elsalix.PowerView.PQ.TriggerDirection.Fall, 
+                                                 Elsalix.PowerView.PQ.TriggerDirection.Both); 
                 } 
             }
 

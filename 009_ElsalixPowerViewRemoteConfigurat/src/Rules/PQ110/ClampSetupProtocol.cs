@@ -71,8 +71,11 @@ namespace Elsalix.PowerView.RemoteConfiguration.Rules.PQ110
                 throw new ArgumentOutOfRangeException("At least one clamp range must be supported");
             }
             clampSetup.Name = splits[0];
+            // Clearing the list resets the selection, so the one just read is put back after it.
+            int selected = clampSetup.SelectedFlexRange;
             clampSetup.SupportedRanges.Clear();
             clampSetup.AddSupportedRanges(splits.Skip(1));
+            clampSetup.SelectedFlexRange = selected;
 
             // Keeps the selected range a valid index into the new list; with three ranges and a
             // selection of 5, the selection becomes 2.

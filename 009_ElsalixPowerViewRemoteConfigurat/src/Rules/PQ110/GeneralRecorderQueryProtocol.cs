@@ -30,10 +30,10 @@ namespace Elsalix.PowerView.RemoteConfiguration.Rules.PQ110
 				Map.Custom<GeneralRecorderItems>(MapInterHarmonicsFrom, MapInterHarmonicsTo)
 			);
 
-			// One range letter, then two-digit From and To, for example "O0240" is Octave from 02
+			// One range letter, then two-digit From and To, for example "O0240" is Odd from 02
 			// to 40.
 			var harmonics = ParserRule<HarmonicRangeSetup>.Create("HarmonicRange", "{1}{2}{2}",
-				Map.Field("RangeType").Distinct("N", "O", "A").To(HarmonicRangeType.None, HarmonicRangeType.Octave, HarmonicRangeType.All),
+				Map.Field("RangeType").Distinct("N", "O", "A").To(HarmonicRangeType.None, HarmonicRangeType.Odd, HarmonicRangeType.All),
 				Map.Field("From"),
 				Map.Field("To")
 			);

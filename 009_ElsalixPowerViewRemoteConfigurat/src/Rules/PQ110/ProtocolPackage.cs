@@ -59,13 +59,13 @@ namespace Elsalix.PowerView.RemoteConfiguration.Rules.PQ110
 
 		private IEnumerable<IRemoteProtocol> CreateUpdateProtocols()
 		{
-			// Clamp and clear-memory entries are query types, which do not override GetCommand in
-			// the shown code, unlike the update types.
+			// The clear-memory entry is the query type: it re-reads which lists can be cleared; the
+			// clear itself is sent by GetClearMemoryProtocols.
 			return EnumerableHelper.From<IRemoteProtocol>(
 				new AlarmSetupUpdateProtocol(_remoteData),
 				new ConnectionSetupUpdateProtocol(_remoteData),
-				new ClampSetupQueryProtocol(_remoteData),
-				new ClampNSetupQueryProtocol(_remoteData),
+				new ClampSetupUpdateProtocol(_remoteData),
+				new ClampNSetupUpdateProtocol(_remoteData),
 				new EventSetupUpdateProtocol(_remoteData),
 				new ClearMemoryQueryProtocol(_remoteData),
 				new SignalingSetupUpdateProtocol(_remoteData),
