@@ -107,12 +107,12 @@ namespace Elsalix.PowerView.Instrument
         {
             switch (instrumentCommand)
             {
-                case InstrumentCommand.DownloadRecord:
-                case InstrumentCommand.DownloadRecordContinual:
+                case InstrumentCommand.DownloadRecordList:
+                case InstrumentCommand.DownloadSingleRecordListEntry:
                     return RecordListDataLengthType;
-                case InstrumentCommand.DownloadRecordItem:
+                case InstrumentCommand.DownloadCompleteRecord:
                     return RecordDataLengthType;
-                case InstrumentCommand.DownloadRecordBlock:
+                case InstrumentCommand.DownloadSingleRecordBlock:
                     return RecordBlockDataLengthType;
                 default:
                     return System.TypeCode.Empty;

@@ -6,25 +6,25 @@ namespace Elsalix.PowerView.Instrument
     public class ParserConstants
     {
         /// <summary>
-        /// The three download-record variants share one command code, so the instrument cannot tell
-        /// them apart by code; the parser state has to.
+        /// The two download-record variants (whole record, single block) share one command code, so
+        /// the instrument cannot tell them apart by code; the parser state has to.
         /// </summary>
         public static ushort GetCommandCode(InstrumentCommand commandType)
         {
             InstrumentCommand parserT = commandType;
             switch (parserT)
             {
-                case InstrumentCommand.ReadHeader:
+                case InstrumentCommand.GetInstrumentInfo:
                     // Each code is the two ASCII letters of the command, high byte first; for
                     // example, 'R' 0x52 and 'H' 0x48 give 0x5248.
                     return 0x5248; // COMM_READ_HEADER
-                case InstrumentCommand.DownloadRecord:
-                case InstrumentCommand.CircularDownloadRecord:
-                case InstrumentCommand.CircularDownloadRecord_PQPlot:
+                case InstrumentCommand.DownloadCompleteRecord:
+                case InstrumentCommand.DownloadSingleRecordBlock:
                     return 0x444C; // COMM_DOWNLOAD_RECORD;
-                case InstrumentCommand.DownloadTable:
+                case InstrumentCommand.DownloadRecordList:
+                case InstrumentCommand.DownloadSingleRecordListEntry:
                     return 0x4445; // COMM_DOWNLOAD_ENTRY;
-                case InstrumentCommand.DownloadTestSequenceHeader:
+                case InstrumentCommand.TestSequence:
                     return 0x4458; // COMM_DOWNLOAD_TEST_SEQ;
                 default:
                     throw new NotImplementedException("command code not implemented");
