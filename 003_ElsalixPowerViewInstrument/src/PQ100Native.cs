@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using VelraDex.PowerManager.PQ;
+using Elsalix.PowerView.PQ;
 
 namespace Elsalix.PowerView.Instrument
 {
