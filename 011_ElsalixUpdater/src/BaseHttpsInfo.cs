@@ -1,3 +1,4 @@
+using System;
 using Elsalix.Updater;
 
 namespace Elsalix.Updater
@@ -6,7 +7,7 @@ namespace Elsalix.Updater
     {
         public virtual string GetHost()
         {
-            return "https://downloads.example";
+            return new Uri(Properties.Settings.Default.Elsalix_Updater_projekti_elsalix_si_GForgeAPI).GetLeftPart(UriPartial.Authority);
         }
 
         public virtual string GetDownloadUrl(int releaseId, int fileId, string fileName)
