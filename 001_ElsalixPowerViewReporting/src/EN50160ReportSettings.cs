@@ -15,7 +15,7 @@ namespace Elsalix.PowerView.Reporting
 
         public EventGraphType IncludeEventGraph { get; set; }
 
-        public enum ConnType { Synchronous, NonSynchronous }
+        public enum ConnType { Sync, NoSync }
 
         public enum EventGraphType { None, ITIC, CBEMA }
 
@@ -26,7 +26,7 @@ namespace Elsalix.PowerView.Reporting
             ShouldIgnoreFlaggedEvents = true;
             NormalConditions = true;
             IncludeEventGraph = EventGraphType.None;
-            ConnectionType = ConnType.Synchronous;
+            ConnectionType = ConnType.Sync;
         }
     }
 }
