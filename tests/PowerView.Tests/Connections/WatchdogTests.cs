@@ -1,4 +1,5 @@
 using System.Threading;
+using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Connections;
 using Xunit;
 

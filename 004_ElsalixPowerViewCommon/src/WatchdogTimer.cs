@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Threading;
 
-namespace Elsalix.PowerView.Connections
+namespace Elsalix.PowerView.Common
 {
     /// <summary>
     /// One-shot watchdog: Start arms it for the given time, and TimeExpired is raised once on a

@@ -15,9 +15,19 @@ namespace Elsalix.PowerView
 			return new T[0];
 		}
 
-		public static IEnumerable<T> FromSingleItem<T>(T item)
+		public static IEnumerable<T> FromSingleItem<T>(this T item)
 		{
 			return new T[] { item };
+		}
+
+		/// <summary>
+		/// True when both sequences hold the same items in the same order.
+		/// </summary>
+		public static bool HasSameItemsAs<T>(this IEnumerable<T> items, IEnumerable<T> others)
+		{
+			if (items == null || others == null)
+				return items == null && others == null;
+			return System.Linq.Enumerable.SequenceEqual(items, others);
 		}
 
 		/// <summary>
