@@ -72,7 +72,7 @@ namespace Elsalix.PowerView.RemoteConfiguration.Forms
                     .To(cmbPhaseWiring)
                     .Using(new ComboBindingInfo<PhaseWiring>("PhaseWiring", w => Array.IndexOf(_wirings, w), i => _wirings[i]))
                     .To(cmbVoltageRange)
-                    .Using(new ComboBindingInfo<int>("VoltageRange"))
+                    .Using(ListIndex("VoltageRange", cmbVoltageRange, () => settings.Connection.VoltageRange))
                     .To(tbCurrentRange)
                     .Using(new BindingInfo<int, decimal>("CurrentPercentRange", "Value"))
                     .To(cmbSyncChannel)
@@ -85,11 +85,11 @@ namespace Elsalix.PowerView.RemoteConfiguration.Forms
 
                 BindingHelper.Bind(settings.Clamps)
                     .To(cmbClampRange)
-                    .Using(new ComboBindingInfo<int>("SelectedFlexRange")),
+                    .Using(ListIndex("SelectedFlexRange", cmbClampRange, () => settings.Clamps.SelectedFlexRange)),
 
                 BindingHelper.Bind(settings.ClampsN)
                     .To(cmbClampNRange)
-                    .Using(new ComboBindingInfo<int>("SelectedFlexRange")),
+                    .Using(ListIndex("SelectedFlexRange", cmbClampNRange, () => settings.ClampsN.SelectedFlexRange)),
 
                 BindingHelper.Bind(settings.Events)
                     .To(tbNominalVoltage)
@@ -137,6 +137,17 @@ namespace Elsalix.PowerView.RemoteConfiguration.Forms
                     .OneWay(cbClearAlarms)
                     .Using(new BindingInfo<bool, bool>("CanClearAlarmList", "Enabled"))
             };
+        }
+
+        /// <summary>
+        /// An index into a list that is read from the instrument: an index past the items shows
+        /// no selection, and emptying the items while they are reloaded keeps the data as it is.
+        /// </summary>
+        private static ComboBindingInfo<int> ListIndex(string dataMember, ComboBox combo, Func<int> current)
+        {
+            return new ComboBindingInfo<int>(dataMember,
+                i => i < combo.Items.Count ? i : -1,
+                i => i >= 0 ? i : current());
         }
 
         private static BindingInfo<float, decimal> FloatValue(string dataMember)

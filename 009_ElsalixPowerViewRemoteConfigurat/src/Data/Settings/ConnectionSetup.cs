@@ -18,8 +18,8 @@ namespace Elsalix.PowerView.RemoteConfiguration.Data.Settings
         /// </summary>
         private int _systemFrequency = default(int);
         private int _currentPercentRange = 1;
-        private PhaseWiring _phaseWiring = PQ.PhaseWiring.Wiring3phase3w;
-        private QuantityType _syncChannel = PQ.QuantityType.V1;
+        private PhaseWiring _phaseWiring = PQ.PhaseWiring.ThreeWire;
+        private QuantityType _syncChannel = PQ.QuantityType.Voltage;
         
         public int VoltageRange
         {

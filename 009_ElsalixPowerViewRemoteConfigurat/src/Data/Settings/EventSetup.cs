@@ -3,14 +3,15 @@ using System.ComponentModel;
 namespace Elsalix.PowerView.RemoteConfiguration.Data.Settings
 {
     /// <summary>
-    /// Voltage event detection: the nominal voltage and the swell, dip and interruption thresholds
-    /// in percent of it, and whether event detection is on at all.
+    /// Voltage event detection: the nominal voltage, the swell, dip and interruption thresholds in
+    /// percent as the instrument keeps them (three digits, one decimal), and whether event
+    /// detection is on at all.
     /// </summary>
     public class EventSetup : INotifyPropertyChanged
     {
         private float _nominalVoltage = 230;
-        private float _swellPercent = 110;
-        private float _dipPercent = 90;
+        private float _swellPercent = 10;
+        private float _dipPercent = 10;
         private float _intPercent = 5;
         private bool _globalEnable = true;
 

@@ -20,10 +20,10 @@ namespace Elsalix.PowerView.RemoteConfiguration.Rules.PQ110
                 "CO{1}{1}{1}{1}{1}",
                 Map.Field("SyncChannel")
                     .Distinct("0", "1")
-                    .To(QuantityType.Volts, QuantityType.Current),
+                    .To(QuantityType.Voltage, QuantityType.Current),
                 Map.Field("PhaseWiring")
                     .Distinct("0", "1", "2", "3")
-                    .To(PhaseWiring.Delta, PhaseWiring.Star, PhaseWiring.TwoPhase, PhaseWiring.SinglePhase),
+                    .To(PhaseWiring.ThreeWire, PhaseWiring.FourWire, PhaseWiring.TwoWire, PhaseWiring.OneWire),
                 Map.Field("CurrentPercentRange"),
                 Map.Field("VoltageRange"),
                 Map.Field("SystemFrequency")
