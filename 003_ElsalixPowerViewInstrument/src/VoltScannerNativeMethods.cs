@@ -81,7 +81,7 @@ namespace Elsalix.PowerView.Instrument
             if (evType == 9 || evType == 44)
                 return new VSEventInfo(
                     evType,
-                    Elsalix.PowerView.PQ.EventType.OVT_CONTINUOUS,
+                    Elsalix.PowerView.PQ.EventType.Swell,
                     1,
                     265,
                     500);
@@ -98,28 +98,28 @@ namespace Elsalix.PowerView.Instrument
                         case 0: // New swell
                             return new VSEventInfo(
                                 0,
-                                Elsalix.PowerView.PQ.EventType.SWELL_RMS,
+                                Elsalix.PowerView.PQ.EventType.Swell,
                                 1,
                                 2597,
                                 2599);
                         case 1: // New Interruption
                             return new VSEventInfo(
                                 1,
-                                Elsalix.PowerView.PQ.EventType.INT_RMS,
+                                Elsalix.PowerView.PQ.EventType.Interruption,
                                 1,
                                 2597,
                                 2599);
                         case 2: // Completed swell
                             return new VSEventInfo(
                                 2,
-                                Elsalix.PowerView.PQ.EventType.SWELL_RMS,
+                                Elsalix.PowerView.PQ.EventType.Swell,
                                 0,
                                 2597,
                                 2599);
                         case 3: // Completed Interruption
                             return new VSEventInfo(
                                 3,
-                                Elsalix.PowerView.PQ.EventType.INT_RMS,
+                                Elsalix.PowerView.PQ.EventType.Interruption,
                                 0,
                                 2597,
                                 2599);
@@ -131,14 +131,14 @@ namespace Elsalix.PowerView.Instrument
                         case 0: // OVP
                             return new VSEventInfo(
                                 4,
-                                Elsalix.PowerView.PQ.EventType.OVT_PEAK,
+                                Elsalix.PowerView.PQ.EventType.TransientPlus,
                                 1,
                                 265,
                                 32768);
                         case 1: // OVT
                             return new VSEventInfo(
                                 5,
-                                Elsalix.PowerView.PQ.EventType.OVT_RMS,
+                                Elsalix.PowerView.PQ.EventType.Swell,
                                 1,
                                 265,
                                 500);
@@ -147,7 +147,7 @@ namespace Elsalix.PowerView.Instrument
                 case 2: // ZV
                     return new VSEventInfo(
                         6,
-                        Elsalix.PowerView.PQ.EventType.OVT_RMS,
+                        Elsalix.PowerView.PQ.EventType.Swell,
                         0,
                         155,
                         500);
@@ -164,7 +164,7 @@ namespace Elsalix.PowerView.Instrument
                         case 1: // OZV
                             return new VSEventInfo(
                                 8,
-                                Elsalix.PowerView.PQ.EventType.ZV,
+                                Elsalix.PowerView.PQ.EventType.Interruption,
                                 0,
                                 64,
                                 100);
