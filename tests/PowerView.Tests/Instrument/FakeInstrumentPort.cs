@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using Elsalix.PowerView.Connections;
+
+namespace PowerView.Tests.Instrument
+{
+    /// <summary>
+    /// In-memory port: every command written is handed to Answer, and what it returns is read back
+    /// as the instrument's reply.
+    /// </summary>
+    internal class FakeInstrumentPort : PortWrapper
+    {
+        private readonly Queue<byte[]> _input = new Queue<byte[]>();
+        private bool _open;
+
+        public Func<byte[], byte[]> Answer = command => new byte[0];
+
+        public readonly List<byte[]> Commands = new List<byte[]>();
+
+        public FakeInstrumentPort()
+        {
+            Open(new CommunicationParameters());
+        }
+
+        public void Send(byte[] reply)
+        {
+            lock (_input) _input.Enqueue(reply);
+        }
+
+        protected override byte[] ReadInputBytes()
+        {
+            lock (_input) return _input.Count > 0 ? _input.Dequeue() : EmptyBuffer;
+        }
+
+        protected override bool WriteToPort(byte[] buffer)
+        {
+            lock (Commands) Commands.Add(buffer);
+            byte[] reply = Answer(buffer);
+            if (reply != null && reply.Length > 0) Send(reply);
+            return true;
+        }
+
+        protected override void ClosePort() { _open = false; }
+
+        protected override bool IsOpen { get { return _open; } }
+
+        protected override void ClearBuffers() { lock (_input) _input.Clear(); }
+
+        protected override bool OpenDevice(CommunicationParameters commParameters)
+        {
+            _open = true;
+            return true;
+        }
+
+        public override int WatchdogTime { get { return 4000; } }
+    }
+}
