@@ -5,7 +5,7 @@ namespace Elsalix.PowerView.Presentation
 {
     /// <summary>
     /// Shows another measurement's values as percentages of a fixed reference value; the unit is
-    /// always a ratio.
+    /// always percent.
     /// </summary>
     public class PercentValueMeasurement : ProjectionValueMeasurement
     {
@@ -56,7 +56,7 @@ namespace Elsalix.PowerView.Presentation
 
         public override UnitInfo UnitInfo
         {
-            get { return new UnitInfo( Unit.Ratio); }
+            get { return new UnitInfo( Unit.Percent); }
         }
 
         public override string Name

@@ -1174,10 +1174,10 @@ namespace Elsalix.PowerView.Presentation
                              EnumHelper<QuantityCategory>.ToString(quantityCategory));
         }
 
-        public static string GetRepresentation(PowerManager.PQ.Representation representation)
+        public static string GetRepresentation(PQ.Representation representation)
         {
             return GetString("Representation" +
-                             EnumHelper<PowerManager.PQ.Representation>.ToString(representation));
+                             EnumHelper<PQ.Representation>.ToString(representation));
         }
 
         public static string GetSymbolOnly(QuantityType quantityType)
