@@ -133,13 +133,13 @@ namespace Elsalix.PowerView.Presentation
             // Predefined color for each phase
             switch (phaseType)
             {
-                case PhaseType.PhaseToNeutral:
+                case PhaseType.Phase:
                     phaseCol = GetPhaseColor(p);
                     break;
-                case PhaseType.PhaseToNeutralLine:
+                case PhaseType.Line:
                     phaseCol = GetLineColor(p);
                     break;
-                case PhaseType.Total:
+                case PhaseType.Totals:
                     phaseCol = GetTotalsColor();
                     break;
                 default:

@@ -356,12 +356,12 @@ namespace Elsalix.PowerView.Presentation
         {
             switch (groupBy)
             {
-                case GroupCriteria.GroupByPhase:
+                case GroupCriteria.Phase:
                     // A node with no phase matches every phase group; otherwise both sides need a
                     // phase and the same phase number.
-                    return (((this.PhaseType != PhaseType.None) && (iGroupable.PhaseType != PhaseType.None)) && (this.phaseNo == iGroupable.PhaseNo)) || 
-                    (this.PhaseType == PhaseType.None);
-                case GroupCriteria.GroupByQuantity:
+                    return (((this.PhaseType != PhaseType.Undefined) && (iGroupable.PhaseType != PhaseType.Undefined)) && (this.phaseNo == iGroupable.PhaseNo)) || 
+                    (this.PhaseType == PhaseType.Undefined);
+                case GroupCriteria.Quantity:
                     // Quantity types are compared without qualifier, and the sign is then compared
                     // separately, so variants differing only by qualifier share one group.
                     return (PQConversion.GetQuantityTypeWithoutQualifierAndSign(this.quantityType) == PQConversion.GetQuantityTypeWithoutQualifierAndSign(iGroupable.QuantityType)) &&
@@ -377,10 +377,10 @@ namespace Elsalix.PowerView.Presentation
         {
             switch (groupBy)
             {
-                case GroupCriteria.GroupByPhase:
-                    return (((this.PhaseType != PhaseType.None) && (iGroupable.PhaseType != PhaseType.None)) && (this.phaseNo == iGroupable.PhaseNo))
-                        || (this.PhaseType == PhaseType.None);
-                case GroupCriteria.GroupByQuantity:
+                case GroupCriteria.Phase:
+                    return (((this.PhaseType != PhaseType.Undefined) && (iGroupable.PhaseType != PhaseType.Undefined)) && (this.phaseNo == iGroupable.PhaseNo))
+                        || (this.PhaseType == PhaseType.Undefined);
+                case GroupCriteria.Quantity:
                         // Loose quantity matching needs the exact same quantity type, qualifier
                         // and sign included.
                         return this.quantityType == iGroupable.QuantityType;

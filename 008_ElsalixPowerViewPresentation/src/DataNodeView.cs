@@ -358,16 +358,16 @@ namespace Elsalix.PowerView.Presentation
 				GlobalizedProperties gp = null;
 				switch (actualData.PQType)
 				{
-					case PQType.PQ330_Site:
+					case PQType.PQSite:
 						gp = new SiteProperties(actualData);
 						break;
-					case PQType.PQ330_SubSite:
+					case PQType.PQSubSite:
 						gp = new SubSiteProperties(actualData);
 						break;
 					case PQType.PQRecord:
 						gp = new RecordProperties(actualData);
 						break;
-					case PQType.PQ330_Channel:
+					case PQType.PQChannel:
                         PQChannel ch = actualData as PQChannel;
 					    if (ch != null)
 					    {
@@ -381,13 +381,13 @@ namespace Elsalix.PowerView.Presentation
                             }
 					    }
 					    break;
-					case PQType.PQ330_EventGroup:
+					case PQType.PQEvent:
 						gp = new EventGroupProperties(actualData);
 						break;
-					case PQType.PQ330_Instrument:
+					case PQType.PQInstrument:
 						gp = new InstrumentProperties(actualData);
 						break;
-                    case PQType.PQViewSnapshot :
+                    case PQType.ViewSnapshot :
                         gp = new ViewSnapshotProperties(actualData as ViewSnapshot);
                         break;
 					default:
@@ -423,7 +423,7 @@ namespace Elsalix.PowerView.Presentation
 				return _eventList;
 
 			_lastEventFilter = _eventTypesToFilter;
-			bool isVoltageScanner = ParentRecord.PQRecordProperties.ActualInstrumentUsed.Family == Family.VoltageScanner;
+			bool isVoltageScanner = ParentRecord.PQRecordProperties.ActualInstrumentUsed.Family == Family.VoltScanner;
 			if (dataNode.ActualData is PQEvent) // it is PQ330_SubEvent
 			{
 				_eventList = new BindingList<LocalizedPQEvent>();
@@ -590,7 +590,7 @@ namespace Elsalix.PowerView.Presentation
 				// Thresholds exist only for AC voltage nodes under a record that is not a waveform
 				// record. An empty list is cached too, so these checks run once until the cache is
 				// invalidated.
-				if (dataNode.QuantityType != QuantityType.AcVoltage || 
+				if (dataNode.QuantityType != QuantityType.Voltage || 
 					record == null || 
 					NodeType.IsNodeTypeRecordWf(record.DataNodeType))
 					return _valueThresholds;
@@ -615,9 +615,9 @@ namespace Elsalix.PowerView.Presentation
 					|| dipThreshold == swellThreshold)
 					return _valueThresholds;
 
-				_valueThresholds.Add(new LocalizedEventThreshold(QuantityType.AcVoltage, EventType.Dip, dipThreshold));
-				_valueThresholds.Add(new LocalizedEventThreshold(QuantityType.AcVoltage, EventType.Swell, swellThreshold));
-                _valueThresholds.Add(new LocalizedEventThreshold(QuantityType.AcVoltage, EventType.Interrupt, interruptThreshold));
+				_valueThresholds.Add(new LocalizedEventThreshold(QuantityType.Voltage, EventType.Dip, dipThreshold));
+				_valueThresholds.Add(new LocalizedEventThreshold(QuantityType.Voltage, EventType.Swell, swellThreshold));
+                _valueThresholds.Add(new LocalizedEventThreshold(QuantityType.Voltage, EventType.Interruption, interruptThreshold));
 
 				return _valueThresholds;
 
@@ -805,7 +805,7 @@ namespace Elsalix.PowerView.Presentation
 		{
 			PQRecord record = ((PQDataSingleRecord)dataNode.GetParentRecordNode().ActualData).PQRecord;
             if (hideNeutralChannels)
-                return record.GetVectorsByCriteria(q => q.PhaseType == PhaseType.Part || q.PhaseNumber != 0);
+                return record.GetVectorsByCriteria(q => q.PhaseType == PhaseType.Phase || q.PhaseNumber != 0);
 			else
 				return record.GetVectors();
 		}
@@ -813,7 +813,7 @@ namespace Elsalix.PowerView.Presentation
 		{
             PQRecord record = ((PQDataSingleRecord)dataNode.GetParentRecordNode().ActualData).PQRecord;
 			if (hideNeutralChannels)
-                return record.GetScalarsByCriteria(q => q.PhaseType == PhaseType.Part || q.PhaseNumber != 0);
+                return record.GetScalarsByCriteria(q => q.PhaseType == PhaseType.Phase || q.PhaseNumber != 0);
 			else
 				return record.GetScalars();
 		}

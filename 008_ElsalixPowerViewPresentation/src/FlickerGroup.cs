@@ -9,7 +9,7 @@ namespace Elsalix.PowerView.Presentation
     {
         public FlickerGroup() : base(Localization.GetQuantityCategory(QuantityCategory.Flicker),
            
-            QuantityType.Pinst, QuantityType.Pst, QuantityType.Plt)
+            QuantityType.Pinst, QuantityType.FlickerPST, QuantityType.FlickerPLT)
         {
           
         }

@@ -246,7 +246,7 @@ namespace Elsalix.PowerView.Presentation
 		{
 			// Uses clampData without a null check, so this works only when a clamp was found for
 			// the phase.
-			get { return Localization.GetValueWithUnit(clampData.BasePrimary, Unit.Ampere); }
+			get { return Localization.GetValueWithUnit(clampData.BasePrimary, Unit.Amps); }
 		}
 
 		/// <summary>
@@ -255,7 +255,7 @@ namespace Elsalix.PowerView.Presentation
 		[GlobalizedCategory("ClampData")]
 		public string Secondary
 		{
-			get { return Localization.GetValueWithUnit(clampData.Secondary, Unit.Ampere); }
+			get { return Localization.GetValueWithUnit(clampData.Secondary, Unit.Amps); }
 		}
 
 		/// <summary>

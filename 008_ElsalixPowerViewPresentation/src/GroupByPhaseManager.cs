@@ -26,7 +26,7 @@ namespace Elsalix.PowerView.Presentation
             // Frequency is admitted regardless of phase, so line 1 claims it first since it is
             // tried earliest.
             list.Add(new PhaseLineGroupNodeWithException(phaseNumber,GetPhaseNodes(phaseNumber),delegate (DataNode dataNode){
-                return dataNode.QuantityType == QuantityType.Freq;
+                return dataNode.QuantityType == QuantityType.Frequency;
             }));
 
         }

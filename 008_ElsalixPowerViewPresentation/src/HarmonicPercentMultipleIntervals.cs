@@ -20,7 +20,7 @@ namespace Elsalix.PowerView.Presentation
         {
                 // Every series in the source list is wrapped in a PercentValueMeasurement built
                 // with relativeValue.
-                InternalMeasurementSeriesList = multipleIntervals.MeasurementSeriesList.ConvertAll(meas => new PercentValueMeasurement(meas, relativeValue));
+                InternalMeasurementSeriesList = multipleIntervals.MeasurementSeriesList.ConvertAll<ValueMeasurement>(meas => new PercentValueMeasurement(meas, relativeValue));
         }
         #endregion 
     }

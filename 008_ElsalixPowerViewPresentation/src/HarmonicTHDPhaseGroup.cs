@@ -10,8 +10,8 @@ namespace Elsalix.PowerView.Presentation
     {
         public HarmonicTHDPhaseGroup() :
             base(GetGroups(),
-            Localization.GetGroupName("HarmTHD"), QuantityType.THDv, QuantityType.THDi, 
-            QuantityType.TDD_tI)
+            Localization.GetGroupName("HarmTHD"), QuantityType.VoltageTHD, QuantityType.CurrentTHD, 
+            QuantityType.CurrentTDD)
         {
 
         }

@@ -22,14 +22,14 @@ namespace Elsalix.PowerView.Presentation
 
         protected virtual void AddTHDNodes()
         {
-            AddNode(new QuantityLeafGroupNode(QuantityType.THDv));
-            AddNode(new QuantityLeafGroupNode(QuantityType.THDi));
+            AddNode(new QuantityLeafGroupNode(QuantityType.VoltageTHD));
+            AddNode(new QuantityLeafGroupNode(QuantityType.CurrentTHD));
            
         }  
         
         protected virtual void AddTDDNodes()
         {
-            AddNode(new QuantityLeafGroupNode(QuantityType.TDD_tI));
+            AddNode(new QuantityLeafGroupNode(QuantityType.CurrentTDD));
            
         }
 

@@ -12,7 +12,7 @@ namespace Elsalix.PowerView.Presentation
         public InterHarmonicTHDPhaseGroup() :
             base(GetGroups(),
             Localization.GetGroupName("InterHarmTHD"),
-            QuantityType.THDv, QuantityType.THDi)
+            QuantityType.VoltageTHD, QuantityType.CurrentTHD)
         {
 
         }

@@ -20,8 +20,8 @@ namespace Elsalix.PowerView.Presentation
 
         protected virtual void AddTHDNodes()
         {
-            AddNode(new QuantityLeafGroupNode(QuantityType.THDv));
-            AddNode(new QuantityLeafGroupNode(QuantityType.THDi));
+            AddNode(new QuantityLeafGroupNode(QuantityType.VoltageTHD));
+            AddNode(new QuantityLeafGroupNode(QuantityType.CurrentTHD));
            
         }
 

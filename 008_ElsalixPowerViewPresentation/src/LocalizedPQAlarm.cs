@@ -121,8 +121,8 @@ namespace Elsalix.PowerView.Presentation
             // delay of 0 or less shows as not available.
             triggeredDelayField = triggerDelayInMs > 0 ? ("> " + (triggerDelayInMs > 1000
                                                                   ? Localization.GetValueWithUnit(
-                                                                      triggerDelayInMs/1000, Elsalix.PowerView.PQ.Unit.TimeSecond)
-                                                                  : Localization.GetValueWithUnit(triggerDelayInMs, new UnitInfo(Elsalix.PowerView.PQ.Unit.TimeSecond, UnitPrefix.Milli))))
+                                                                      triggerDelayInMs/1000, Elsalix.PowerView.PQ.Unit.Seconds)
+                                                                  : Localization.GetValueWithUnit(triggerDelayInMs, new UnitInfo(Elsalix.PowerView.PQ.Unit.Seconds, UnitPrefix.Milli))))
                                                  : Localization.NotAvailable;
             // The duration is computed only for non-system alarms with a real end time. An open
             // end at MaxValue or at the Unix minimum gives TimeSpan.MaxValue as a marker.

@@ -85,9 +85,9 @@ namespace Elsalix.PowerView.Presentation
             StringBuilder sb = new StringBuilder();
             foreach (var phaseVoltage in phaseInfo)
             {
-                if (phaseVoltage.Item1 == PhaseType.NoPhase)
+                if (phaseVoltage.Item1 == PhaseType.Undefined)
                 {
-                    sb.Append(Localization.GetPhaseDescription(PhaseType.NoPhase, 0));
+                    sb.Append(Localization.GetPhaseDescription(PhaseType.Undefined, 0));
                 }
                 else
                 {

@@ -79,7 +79,7 @@ namespace Elsalix.PowerView.Presentation
             {
                 
                 // Only active and apparent quantities get a sign added to the symbol.
-                if (quantityInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.Active || quantityInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.Apparent)
+                if (quantityInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.ActivePower || quantityInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.ApparentPower)
                 {
                     return Localization.GetSymbolOnly(quantityInfo.QuantityType) +
                         Localization.GetQuantitySign(quantityInfo.QuantitySign);

@@ -19,7 +19,7 @@ namespace Elsalix.PowerView.Presentation
         /// One of the EN50160 supported event type, used for DataGridInfo ComboBox
         /// for selecting event type
         /// </summary>
-        private static List<EventType> supportedEventTypes = new List<EventType>(new[] { Elsalix.PowerView.PQ.EventType.Sag, Elsalix.PowerView.PQ.EventType.Swell, Elsalix.PowerView.PQ.EventType.Transient, Elsalix.PowerView.PQ.EventType.Interruption });
+        private static List<EventType> supportedEventTypes = new List<EventType>(new[] { Elsalix.PowerView.PQ.EventType.Dip, Elsalix.PowerView.PQ.EventType.Swell, Elsalix.PowerView.PQ.EventType.Transient, Elsalix.PowerView.PQ.EventType.Interruption });
 
         public DataGridInfo DataGridInfo
         {

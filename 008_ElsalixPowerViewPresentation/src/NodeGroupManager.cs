@@ -55,14 +55,14 @@ namespace Elsalix.PowerView.Presentation
         {
             switch (groupCriteria)
             {
-                case GroupCriteria.ByQuantity:
+                case GroupCriteria.Quantity:
                     // Waveform records get their own quantity grouping.
                     if (NodeType.IsNodeTypeRecordWf(recordNode.DataNodeType))
                     {
                         return new WaveformGroupByQuantityManager();
                     }
                     return new GroupByQuantityManager();
-                case GroupCriteria.ByPhase:
+                case GroupCriteria.Phase:
                     return new GroupByPhaseManager();
 
             }

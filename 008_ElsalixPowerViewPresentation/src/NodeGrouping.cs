@@ -129,7 +129,7 @@ namespace Elsalix.PowerView.Presentation
                 {
                     child.Parent = singleRecordNode;
                 }
-                if ((groupOptions & PQ.GroupOptions.HideChannelsNotInGroups) > 0)
+                if ((groupOptions & PQ.GroupOptions.HideUnknownChannels) > 0)
                 {
                     // hide ungrouped channels
                     foreach (DataNode child in groupNodes)

@@ -12,7 +12,7 @@ namespace Elsalix.PowerView.Presentation
         /// <summary>
         /// True for any record type, including waveform, transient and inrush records.
         /// </summary>
-        public static bool IsNodeTypeRecord(DataNodeType dataNodeType)
+        public static bool IsNodeTypeRecord(this DataNodeType dataNodeType)
         {
             return ((long)dataNodeType & RecordTypesMask) > 0;
         }
@@ -37,12 +37,12 @@ namespace Elsalix.PowerView.Presentation
             return dataNodeType == DataNodeType.RecordWaveform;
         }
 
-        public static bool IsNodeTypeSite(DataNodeType dataNodeType)
+        public static bool IsNodeTypeSite(this DataNodeType dataNodeType)
         {
             return dataNodeType == DataNodeType.Site;
         }
 
-        public static bool IsNodeTypeSubSite(DataNodeType dataNodeType)
+        public static bool IsNodeTypeSubSite(this DataNodeType dataNodeType)
         {
             return dataNodeType == DataNodeType.SubSite;
         }

@@ -450,7 +450,7 @@ namespace Elsalix.PowerView.Presentation
                     // values can be copied across one for one.
                     var tddMeasurement = new PQMeasurement(IntervalType.Aggregation5MinHarmonics,
                         Unit.DimensionlessRatio, new float[thdChannel.PQMeasurements[0].AsArray.Length]);
-                    var tdd = new PQChannel(thdChannel.QuantityInfo.SetQuantityType(QuantityType.Bins_TDD).SetPhaseType(PhaseType.PhaseToNeutral), tddMeasurement);
+                    var tdd = new PQChannel(thdChannel.QuantityInfo.SetQuantityType(QuantityType.Bins_TDD).SetPhaseType(PhaseType.Phase), tddMeasurement);
                     tddChannels.Add(tdd);
                     newTddChannels.Add(tdd);
                 }

@@ -22,7 +22,7 @@ namespace Elsalix.PowerView.Presentation
 
         public override bool CanAcceptNode(DataNode dataNode)
         {
-            if (dataNode.PhaseType == PhaseType.Aggregated || (dataNode.PhaseNo!=_phaseNumber))
+            if (dataNode.PhaseType == PhaseType.Totals || (dataNode.PhaseNo!=_phaseNumber))
             {
                 return false;
             }

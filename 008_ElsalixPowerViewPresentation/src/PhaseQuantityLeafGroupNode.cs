@@ -20,7 +20,7 @@ namespace Elsalix.PowerView.Presentation
         {
             // Phase is checked before quantity so aggregated values never land in a per-phase
             // leaf.
-            if (dataNode.PhaseNo != _phaseNo || dataNode.PhaseType == PhaseType.Aggregated)
+            if (dataNode.PhaseNo != _phaseNo || dataNode.PhaseType == PhaseType.Totals)
             {
                 return false;
             }

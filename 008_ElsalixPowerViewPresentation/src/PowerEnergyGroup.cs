@@ -14,8 +14,8 @@ namespace Elsalix.PowerView.Presentation
         {
             // Each direction needs its own fresh list; sharing one list would put the same leaf
             // nodes under both groups.
-            AddNode(new EnergyDirectionGroup(EnergyDirection.Positive,GetPowerNodes()));
-            AddNode(new EnergyDirectionGroup(EnergyDirection.Negative, GetPowerNodes()));
+            AddNode(new EnergyDirectionGroup(EnergyDirection.Motor,GetPowerNodes()));
+            AddNode(new EnergyDirectionGroup(EnergyDirection.Generator, GetPowerNodes()));
         }
 
         private List<DataNode> GetPowerNodes()

@@ -13,10 +13,10 @@ namespace Elsalix.PowerView.Presentation
         {
             // Positive is added first, so a node whose direction matches both could only reach
             // this one.
-            AddNode(new EnergyDirectionLeafGroup(EnergyDirection.Positive, QuantityType.ActivePowerIface, QuantityType.ActivePowerSync,
+            AddNode(new EnergyDirectionLeafGroup(EnergyDirection.Motor, QuantityType.ActivePowerIface, QuantityType.ActivePowerSync,
              QuantityType.ReactiveP_I_tg, QuantityType.ReactiveP_E_sin, QuantityType.ApparentPower_S_Iface, QuantityType.ApparentPwr_Pyth,
               QuantityType.ActiveEnergy_Credit, QuantityType.PowerFactor));
-            AddNode(new EnergyDirectionLeafGroup(EnergyDirection.Negative, QuantityType.ActivePowerIface, QuantityType.ActivePowerSync,
+            AddNode(new EnergyDirectionLeafGroup(EnergyDirection.Generator, QuantityType.ActivePowerIface, QuantityType.ActivePowerSync,
              QuantityType.ReactiveP_I_tg, QuantityType.ReactiveP_E_sin, QuantityType.ApparentPower_S_Iface, QuantityType.ApparentPwr_Pyth,
              QuantityType.ActiveEnergy_Credit, QuantityType.PowerFactor));
 

@@ -336,7 +336,7 @@ namespace Elsalix.PowerView.Presentation
             // The inrush subtype only sets the starting type. For waveform snapshot, fast waveform
             // or transient records, the type is overwritten per channel. For a snapshot, the
             // choice depends on each channel's quantity type.
-            if (pqDataSingleRecord.PQRecordProperties.SubType == RecordSubType.InrushRecord)
+            if (pqDataSingleRecord.PQRecordProperties.SubType == RecordSubType.Inrush)
                 waveformType = DataNodeType.InrushData;
 
             if (pqDataSingleRecord.PQRecord.PQChannels.Count > 0 && 0 < pqDataSingleRecord.PQRecordProperties.NumberOfIntervals)
@@ -347,13 +347,13 @@ namespace Elsalix.PowerView.Presentation
                     {
                         switch (PQChannel.QuantityInfo.QuantityType)
                         {
-                            case QuantityType.AmpHarmonic:
-                            case QuantityType.VoltHarmonic:
+                            case QuantityType.CurrentHarmonic:
+                            case QuantityType.VoltageHarmonic:
                                 waveformType = DataNodeType.HarmonicsData;
                                 break;
 
-                            case QuantityType.AmpInterHarmonic:
-                            case QuantityType.VoltInterHarmonic:
+                            case QuantityType.CurrentInterHarmonic:
+                            case QuantityType.VoltageInterHarmonic:
                                 waveformType = DataNodeType.InterHarmonicsData;
                                 break;
 
@@ -506,7 +506,7 @@ namespace Elsalix.PowerView.Presentation
 
 		public static GroupOptions GetGroupOptionsFromVisibility(bool visible)
 		{
-			return visible ? default(GroupOptions) : GroupOptions.HideSystemChannels;
+			return visible ? default(GroupOptions) : GroupOptions.HideUnknownChannels;
 		}
 
         /// <summary>

@@ -84,7 +84,7 @@ namespace Elsalix.PowerView.Presentation
             // AdvancedProperties instead of voltage ratios.
             if (instrument.Family == Family.VisionVS)
             {
-                measSettingsGroup.Add(CreateItem("MeasSettingsUrange", Localization.GetValueWithUnit(settings.NominalVoltage, Unit.Volt)));
+                measSettingsGroup.Add(CreateItem("MeasSettingsUrange", Localization.GetValueWithUnit(settings.NominalVoltage, Unit.Volts)));
                 measSettingsGroup.Add(CreateItem("MeasSettingsFrequency", Localization.GetValueWithUnit(settings.NominalFrequency, Unit.Hertz)));
                 // Indexes AdvancedProperties with "VSMemory"; the result is appended to "VSMemory"
                 // to form the localization key.
@@ -113,7 +113,7 @@ namespace Elsalix.PowerView.Presentation
                     bool isDelta = settings.PhaseWiring == PhaseWiring.Single_Delta || settings.PhaseWiring == PhaseWiring.Three_Delta;
 
 					string voltageType = isDelta ? Localization.GetString("VoltagePhaseLL") : Localization.GetString("VoltagePhaseLN");
-                    nominalVoltageText = String.Format("{0} {1} {2}", voltageRatio.Range, Localization.GetUnit(Unit.Volt), voltageType);
+                    nominalVoltageText = String.Format("{0} {1} {2}", voltageRatio.Range, Localization.GetUnit(Unit.Volts), voltageType);
                 }
                 else
                 {
@@ -162,13 +162,13 @@ namespace Elsalix.PowerView.Presentation
                 bool isCurrentNeutralTrigger = settings.InrushTriggerSources.Find(q => q.PhaseNumber == 0) != null;
 
                 InfoGroup inrushGroup = CreateGroup("Inrush");
-                inrushGroup.Add(CreateItem("InrushInterval", Localization.GetValueWithUnitScaled(settings.IntervalDuration, Unit.Second)));
+                inrushGroup.Add(CreateItem("InrushInterval", Localization.GetValueWithUnitScaled(settings.IntervalDuration, Unit.Seconds)));
                 if (isVoltageTrigger)
                 {
 					inrushGroup.Add(CreateItem("InrushTriggerLevel", Localization.GetTriggerLevel(settings.InrushTriggerLevel, QuantityType.Ur12345)));
                     // Voltage trigger level is the percentage of ratio times range from
                     // VoltageRatios[1], so this branch needs at least two ratio entries.
-                    inrushGroup.Add(CreateInrushLevelInfo("InrushTriggerLevelU", settings.VoltageRatios[1].Ratio * settings.VoltageRatios[1].Range, settings.InrushTriggerLevel, Unit.Volt));
+                    inrushGroup.Add(CreateInrushLevelInfo("InrushTriggerLevelU", settings.VoltageRatios[1].Ratio * settings.VoltageRatios[1].Range, settings.InrushTriggerLevel, Unit.Volts));
                 }
                 else
                 {
@@ -178,13 +178,13 @@ namespace Elsalix.PowerView.Presentation
                     {
                         // Uses the clamp found by the phase search; a phase-current trigger with
                         // no phase clamp data leaves phaseClampData null here.
-                        inrushGroup.Add(CreateInrushLevelInfo("InrushTriggerLevelI123", phaseClampData.NominalCurrent, settings.InrushTriggerLevel, Unit.Ampere));
+                        inrushGroup.Add(CreateInrushLevelInfo("InrushTriggerLevelI123", phaseClampData.NominalCurrent, settings.InrushTriggerLevel, Unit.Amps));
                     }
 
                     if (isCurrentNeutralTrigger)
                     {
                         // Likewise needs neutral clamp data when a neutral trigger source is set.
-                        inrushGroup.Add(CreateInrushLevelInfo("InrushTriggerLevelIN", nClampData.NominalCurrent, settings.InrushTriggerLevel, Unit.Ampere));
+                        inrushGroup.Add(CreateInrushLevelInfo("InrushTriggerLevelIN", nClampData.NominalCurrent, settings.InrushTriggerLevel, Unit.Amps));
                     }
                 }
                 inrushGroup.Add(CreateItem("InrushTriggerDirection", Localization.GetTriggerDirection(settings.InrushTriggerDirection)));
@@ -194,7 +194,7 @@ namespace Elsalix.PowerView.Presentation
                 recordInfo.Add(inrushGroup);
             }
 
-            if (rec.PQRecordProperties.MainType == RecordMainType.Waveform)
+            if (rec.PQRecordProperties.MainType == RecordMainType.WaveformSnapshot)
             {
                 if (rec.PQRecordProperties.SubType == RecordSubType.Transient || rec.PQRecordProperties.SubType == RecordSubType.Triggered)
                 {
@@ -230,15 +230,15 @@ namespace Elsalix.PowerView.Presentation
             if (settings.SwellPercentage > 0 || settings.DipPercentage > 0 || settings.InterruptPercentage > 0)
             {
                 InfoGroup eventSettings = CreateGroup("EventSettings");
-                eventSettings.Add(CreateItem("EventSettingsNominalVoltage", Localization.GetValueWithUnit(settings.NominalVoltage, Unit.Volt)));
+                eventSettings.Add(CreateItem("EventSettingsNominalVoltage", Localization.GetValueWithUnit(settings.NominalVoltage, Unit.Volts)));
 
                 if (instrument.Family == Family.VisionVS)
                 {
-                    eventSettings.Add(CreateItem("EventSettingsDipLNThreshold", GetAdvancedProperties(props, "VSDipLN", Unit.Volt)));
-                    eventSettings.Add(CreateItem("EventSettingsSwellLNThreshold", GetAdvancedProperties(props, "VSSwellLN", Unit.Volt)));
-                    eventSettings.Add(CreateItem("EventSettingsTransLNThreshold", GetAdvancedProperties(props, "VSTransLN", Unit.Volt)));
-                    eventSettings.Add(CreateItem("EventSettingsSwellNGThreshold", GetAdvancedProperties(props, "VSSwellNG", Unit.Volt)));
-                    eventSettings.Add(CreateItem("EventSettingsTransNGThreshold", GetAdvancedProperties(props, "VSTransNG", Unit.Volt)));
+                    eventSettings.Add(CreateItem("EventSettingsDipLNThreshold", GetAdvancedProperties(props, "VSDipLN", Unit.Volts)));
+                    eventSettings.Add(CreateItem("EventSettingsSwellLNThreshold", GetAdvancedProperties(props, "VSSwellLN", Unit.Volts)));
+                    eventSettings.Add(CreateItem("EventSettingsTransLNThreshold", GetAdvancedProperties(props, "VSTransLN", Unit.Volts)));
+                    eventSettings.Add(CreateItem("EventSettingsSwellNGThreshold", GetAdvancedProperties(props, "VSSwellNG", Unit.Volts)));
+                    eventSettings.Add(CreateItem("EventSettingsTransNGThreshold", GetAdvancedProperties(props, "VSTransNG", Unit.Volts)));
                     eventSettings.Add(CreateItem("EventSettingsHighFreqThreshold", GetAdvancedProperties(props, "VSHFreq", Unit.Hertz)));
                     eventSettings.Add(CreateItem("EventSettingsLowFreqThreshold", GetAdvancedProperties(props, "VSLFreq", Unit.Hertz)));
                 }
@@ -246,9 +246,9 @@ namespace Elsalix.PowerView.Presentation
                 {
                     // Dip and swell percentages are offsets from 100 %, e.g. dip 10 gives 90 % of
                     // nominal; interruption is an absolute percentage.
-                    eventSettings.Add(CreateItem("EventSettingsDipThreshold", FormatThreshold(100 - settings.DipPercentage, settings.NominalVoltage, Unit.Volt)));
-                    eventSettings.Add(CreateItem("EventSettingsSwellThreshold", FormatThreshold(100 + settings.SwellPercentage, settings.NominalVoltage, Unit.Volt)));
-                    eventSettings.Add(CreateItem("EventSettingsInterruptionThreshold", FormatThreshold(settings.InterruptPercentage, settings.NominalVoltage, Unit.Volt)));
+                    eventSettings.Add(CreateItem("EventSettingsDipThreshold", FormatThreshold(100 - settings.DipPercentage, settings.NominalVoltage, Unit.Volts)));
+                    eventSettings.Add(CreateItem("EventSettingsSwellThreshold", FormatThreshold(100 + settings.SwellPercentage, settings.NominalVoltage, Unit.Volts)));
+                    eventSettings.Add(CreateItem("EventSettingsInterruptionThreshold", FormatThreshold(settings.InterruptPercentage, settings.NominalVoltage, Unit.Volts)));
                 }
 
                 recordInfo.Add(eventSettings);

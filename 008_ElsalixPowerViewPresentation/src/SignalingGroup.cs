@@ -102,7 +102,7 @@ namespace Elsalix.PowerView.Presentation
 
             public override string GroupName
             {
-                get { return Localization.GetValueWithUnit(_signalingFrequency, Unit.Hz); }
+                get { return Localization.GetValueWithUnit(_signalingFrequency, Unit.Hertz); }
             }
 
             public override Bitmap GroupIcon

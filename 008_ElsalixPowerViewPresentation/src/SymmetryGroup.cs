@@ -7,7 +7,7 @@ namespace Elsalix.PowerView.Presentation
         /// <summary>
         /// The symmetry category name serves as the label for both asymmetry and imbalance leaves.
         /// </summary>
-        public SymmetryGroup() : base(Localization.GetQuantityCategory(QuantityCategory.Symmetry),
+        public SymmetryGroup() : base(Localization.GetQuantityCategory(QuantityCategory.Unsymmetry),
             QuantityType.Asymmetry, QuantityType.Imbalance)
         {
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Instrument;
 using Elsalix.PowerView.PQ;
@@ -88,7 +89,7 @@ namespace Elsalix.PowerView.Presentation
                 _startTime = pqTime.ParentRecord.PQRecordProperties.ActualStartTime;
             }
             
-            _quantityInfo = new QuantityInfo(pqTime.QuantityType, PhaseType.Unspecified);
+            _quantityInfo = new QuantityInfo(pqTime.QuantityType, PhaseType.Undefined);
             _unitInfo = new UnitInfo(pqTime.Unit, pqTime.UnitPrefix);
         }
 
@@ -116,16 +117,16 @@ namespace Elsalix.PowerView.Presentation
             _displayAsFractions = displayAsFractions;
             _nativeRepresentation = Representation.ActualValues;
             _numberOfSamples = timeArray.Length;
-            _quantityInfo = new QuantityInfo(QuantityType.Time, PhaseType.Unspecified);
+            _quantityInfo = new QuantityInfo(QuantityType.DateTime, PhaseType.Undefined);
             _startTime = startTime;
 
             if (displayAsFractions)
             {
-                _unitInfo = new UnitInfo(Unit.Second, UnitPrefix.Milli);
+                _unitInfo = new UnitInfo(Unit.Seconds, UnitPrefix.Milli);
             }
             else
             {
-                _unitInfo = new UnitInfo(Unit.DateTime); 
+                _unitInfo = new UnitInfo(Unit.UTCDateTime); 
             }
 
             if (timeArray.Length > 0)
@@ -163,8 +164,8 @@ namespace Elsalix.PowerView.Presentation
             _numberOfSamples = numberOfSamples;
             _snapshotLengthMs = snapshotLength;
             _startTime = startTime;
-            _quantityInfo = new QuantityInfo(QuantityType.Time, PhaseType.Unspecified);
-            _unitInfo = new UnitInfo(Unit.Second, UnitPrefix.Milli);
+            _quantityInfo = new QuantityInfo(QuantityType.DateTime, PhaseType.Undefined);
+            _unitInfo = new UnitInfo(Unit.Seconds, UnitPrefix.Milli);
         }
 
         /// <summary>

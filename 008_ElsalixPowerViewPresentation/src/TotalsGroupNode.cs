@@ -16,7 +16,7 @@ namespace Elsalix.PowerView.Presentation
 
         public override bool CanAcceptNode(DataNode dataNode)
         {
-            if (dataNode.PhaseType != PhaseType.All3Phases) return false;
+            if (dataNode.PhaseType != PhaseType.Totals) return false;
 
             return base.CanAcceptNode(dataNode); //throws an exception if already in the list, otherwise returns true
         }
@@ -25,12 +25,12 @@ namespace Elsalix.PowerView.Presentation
         {
             // The 0 is passed alongside All3Phases for both the name and the icon, keeping the two
             // in step.
-            get { return Localization.GetPhaseDescription(PhaseType.All3Phases, 0); }
+            get { return Localization.GetPhaseDescription(PhaseType.Totals, 0); }
         }
 
         public override Bitmap GroupIcon
         {
-            get { return Localization.GetSmallIconIpByPhase(PhaseType.All3Phases, 0); }
+            get { return Localization.GetSmallIconIpByPhase(PhaseType.Totals, 0); }
         }
     }
 }

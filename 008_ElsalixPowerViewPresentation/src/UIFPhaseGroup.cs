@@ -9,7 +9,7 @@ namespace Elsalix.PowerView.Presentation
     public class UIFPhaseGroup:QuantityLeafGroupNode 
     {
         private int _phaseNumber;
-        public UIFPhaseGroup(int phaseNumber):base(Localization.GetGroupName("UIf"),  QuantityType.Freq,
+        public UIFPhaseGroup(int phaseNumber):base(Localization.GetGroupName("UIf"),  QuantityType.Frequency,
          QuantityType.Voltage, QuantityType.Voltage_PE, QuantityType.Current, QuantityType.Current_PE,  QuantityType.FrequencyAmplitude )
         {
             _phaseNumber = phaseNumber;
@@ -23,7 +23,7 @@ namespace Elsalix.PowerView.Presentation
             }
 
             // Non-frequency quantities skip the synchronisation check.
-            if (dataNode.QuantityType != QuantityType.Freq)
+            if (dataNode.QuantityType != QuantityType.Frequency)
             {
                 return true;
             }

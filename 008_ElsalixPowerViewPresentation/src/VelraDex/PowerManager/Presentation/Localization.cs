@@ -624,7 +624,7 @@ namespace Elsalix.PowerView.Presentation
             // "{AMPS}" is replaced, braces included, by the localized ampere unit text. It is
             // therefore fixed text and not a format item. The percent placeholder is renumbered to
             // 2 because index 2 is still free.
-            tmp.Replace("{AMPS}", GetUnit(Unit.Amp));
+            tmp.Replace("{AMPS}", GetUnit(Unit.Amps));
             tmp.Replace("PERCENT", "2");
 
 
@@ -684,7 +684,7 @@ namespace Elsalix.PowerView.Presentation
             // The waveform time axis label is the localized trend axis name followed by the
             // millisecond unit in brackets, for example "Trend[ms]" if those are the resource
             // texts.
-            waveformTimeAxisName = GetString("XAxisTrend") + "[" + GetUnit(Unit.Second, UnitPrefix.Milli) + "]";
+            waveformTimeAxisName = GetString("XAxisTrend") + "[" + GetUnit(Unit.Seconds, UnitPrefix.Milli) + "]";
 
             // The prefix is trimmed and given one trailing space, so callers can add the error
             // text directly after it.
@@ -740,7 +740,7 @@ namespace Elsalix.PowerView.Presentation
         {
             var isDelta = wiring == PhaseWiring.W_3 || wiring == PhaseWiring.W_5;
             var wiringType = isDelta ? GetString("VoltagePhaseLL") : GetString("VoltagePhaseLN");
-            var unit = GetUnit(Unit.Volt);
+            var unit = GetUnit(Unit.Volts);
             var suffix = unit + " " + wiringType;
 
             var ranges =
@@ -962,7 +962,7 @@ namespace Elsalix.PowerView.Presentation
 
             // The interference subtype always returns its fixed text, before the main type is
             // looked at.
-            if (subType == RecordSubType.Interference) return Resources.RecordSubTypeTransientDescription;
+            if (subType == RecordSubType.Transient) return Resources.RecordSubTypeTransientDescription;
             #region Complexity
 
             // Waveform records pass sub type and main type only. Event, alarm and
@@ -970,13 +970,13 @@ namespace Elsalix.PowerView.Presentation
             // the complexity as the third argument.
             switch (mainType)
             {
-                case RecordMainType.Waveform:
+                case RecordMainType.WaveformSnapshot:
                     return Format(templateRecordDefaultNameFormat, recordSubType, recordMainType);
 
-                case RecordMainType.EN50160:
+                case RecordMainType.PowerQualityEN50160:
                 case RecordMainType.EN50160Events:
-                case RecordMainType.Alarms:
-                case RecordMainType.Events:
+                case RecordMainType.AlarmTable:
+                case RecordMainType.VoltageEventTable:
                     {
                         return recordMainType;
                     }
@@ -1081,7 +1081,7 @@ namespace Elsalix.PowerView.Presentation
         {
             // The prefix text is joined directly to the unit text with no space. For example, "m"
             // and "s" give "ms".
-            if (unitPrefix != UnitPrefix.Nothing)
+            if (unitPrefix != UnitPrefix.None)
             {
                 return GetString("UnitPrefix" + EnumHelper<UnitPrefix>.ToString(unitPrefix)) +
                        GetString("Unit" + EnumHelper<Unit>.ToString(unit));
@@ -1091,7 +1091,7 @@ namespace Elsalix.PowerView.Presentation
 
         public static string GetUnit(Unit unit)
         {
-            return GetUnit(unit, UnitPrefix.Nothing);
+            return GetUnit(unit, UnitPrefix.None);
         }
 
         public static string GetUnit(UnitInfo unitInfo)
@@ -1270,7 +1270,7 @@ namespace Elsalix.PowerView.Presentation
             return Format(templateSignalingSymbolPhase,
                 GetSymbolOnly(quantityInfo.QuantityType),
                 GetPhase(quantityInfo),
-                GetValueWithUnit(quantityInfo.AdditionalInfo.SignalingFrequency, Unit.Herz));
+                GetValueWithUnit(quantityInfo.AdditionalInfo.SignalingFrequency, Unit.Hertz));
         }
 
         private static string GetSymbolPhaseHarmonicList(QuantityInfo quantityInfo, DisplayFormatting format)
@@ -1301,11 +1301,11 @@ namespace Elsalix.PowerView.Presentation
             // Totals and frequency show no phase. Power, power factor and unbalance categories use
             // the totals template, whose arguments are shifted one place because it has no phase
             // slot. Other quantities use the phase template with an empty phase.
-            if (phaseType == PhaseType.Total || quantityType == QuantityType.Frequency)
+            if (phaseType == PhaseType.Totals || quantityType == QuantityType.Frequency)
             {
                 QuantityCategory cat = quantityType.GetQuantityCategory();
                 if (cat == QuantityCategory.PowerActive || cat == QuantityCategory.PowerApparent ||
-                    cat == QuantityCategory.PowerFactor || cat == QuantityCategory.Unbalance)
+                    cat == QuantityCategory.PowerFactor || cat == QuantityCategory.Unsymmetry)
                     return Format(templateSymbolTotals, GetSymbolOnly(quantityType, format),
                         GetQualifier(quantityType.GetQualifier(), format),
                         GetQuantitySign(quantityType.GetQuantitySign(), format));
@@ -1437,7 +1437,7 @@ namespace Elsalix.PowerView.Presentation
         {
             switch (phaseType)
             {
-                case PhaseType.Wye:
+                case PhaseType.Phase:
                     int revPhase = phaseNo + 1;
                     if (revPhase == 4) revPhase = 1;
                     return phaseNo + revPhase.ToString();
@@ -1476,7 +1476,7 @@ namespace Elsalix.PowerView.Presentation
             Unit unit, UnitPrefix unitPrefix)
         {
             return Format(templateSymbolUnitInterval,
-                GetSymbolPhaseNonHarmonic(quantityType, PhaseType.Total, 0),
+                GetSymbolPhaseNonHarmonic(quantityType, PhaseType.Totals, 0),
                 GetUnit(unit, unitPrefix), "");
         }
 
@@ -1538,7 +1538,7 @@ namespace Elsalix.PowerView.Presentation
                 lengthDescription = GetDuration(timePeriod);
                 // When the stop time is flagged as unknown, an "estimated" note is added to the
                 // duration.
-                if ((pqRecordProperties.StopCause & RecordStopCause.StopTimeUnknown) > 0)
+                if ((pqRecordProperties.StopCause & RecordStopCause.RecordEndTimeEstimated) > 0)
                 {
                     lengthDescription += " " + GetString("EndTimeEstimated");
                 }
@@ -1688,7 +1688,7 @@ namespace Elsalix.PowerView.Presentation
                 // When the option is on, a Wye line voltage gets a label with the line voltage
                 // symbol and the phase pair. The pair wraps from 3 to 1, the same as
                 // GetPhaseNumber.
-                if (PresentationOptions.DisplayRmsLineValuesWithPhaseNumber && qInfo.PhaseType == PhaseType.Wye)
+                if (PresentationOptions.DisplayRmsLineValuesWithPhaseNumber && qInfo.PhaseType == PhaseType.Phase)
                 {
                     int revPhase = phaseNo + 1;
                     if (revPhase == 4) revPhase = 1;
@@ -1821,7 +1821,7 @@ namespace Elsalix.PowerView.Presentation
         {
             // Totals use the short totals text. Phase 0 is neutral. Wye phases show the phase
             // pair, for example "31" for phase 3.
-            if (phaseType == PhaseType.Total) return Resources.TotalsShort;
+            if (phaseType == PhaseType.Totals) return Resources.TotalsShort;
             if (no == 0) return Resources.TemplatePhaseNeutral;
             return Format(Resources.TemplatePhase, GetPhaseNumber(phaseType, no));
         }
@@ -2019,7 +2019,7 @@ namespace Elsalix.PowerView.Presentation
                     }
                     break;
                 case DataNodeType.PowerGroup:
-                    if (dataNode.QuantityType.GetEnergyDirection() == EnergyDirection.Motoric)
+                    if (dataNode.QuantityType.GetEnergyDirection() == EnergyDirection.Motor)
                         retVal = Resources.IconQuantityMotorIpSmall;
                     else
                     {
@@ -2073,8 +2073,8 @@ namespace Elsalix.PowerView.Presentation
         {
             switch (energyDirection)
             {
-                case EnergyDirection.Motoric: return Resources.IconQuantityMotorIpSmall;
-                case EnergyDirection.Generic: return Resources.IconQuantityGeneratorIpSmall;
+                case EnergyDirection.Motor: return Resources.IconQuantityMotorIpSmall;
+                case EnergyDirection.Generator: return Resources.IconQuantityGeneratorIpSmall;
                 default: return Resources.IconGroupSmall;
             }
         }
@@ -2102,7 +2102,7 @@ namespace Elsalix.PowerView.Presentation
 
         internal static Bitmap GetSmallIconIpByPhase(PhaseType phaseType, int p)
         {
-            if (phaseType == PhaseType.Total)
+            if (phaseType == PhaseType.Totals)
                 return smallTotalsIcon;
             return GetSmallIconIpByPhase(p);
         }
@@ -2207,7 +2207,7 @@ namespace Elsalix.PowerView.Presentation
         {
             switch (phaseType)
             {
-                case PhaseType.Total:
+                case PhaseType.Totals:
                     return Resources.TotalsDescription;
                 case PhaseType.Neutral:
 
@@ -2219,7 +2219,7 @@ namespace Elsalix.PowerView.Presentation
                         return Format(Resources.PhaseDescription.Replace("{PHASE_NO}", "{0}"), phaseNo);
                     }
                     return Format(Resources.PhaseNeutralDescription);
-                case PhaseType.Wye:
+                case PhaseType.Phase:
                     return Format(Resources.LineDescription.Replace("{PHASE_NO}", "{0}"),
                         GetPhaseNumber(phaseType, phaseNo));
                 default:
@@ -2240,7 +2240,7 @@ namespace Elsalix.PowerView.Presentation
         {
             PQCriteria pqRes = analysis.PQCriteria;
             // An unset quantity gives an empty tooltip.
-            if (pqRes.QuantityInfo.QuantityType == QuantityType.NotSet)
+            if (pqRes.QuantityInfo.QuantityType == QuantityType.None)
             {
                 return string.Empty;
             }
@@ -2257,7 +2257,7 @@ namespace Elsalix.PowerView.Presentation
             string quantity;
             string preDescription = string.Empty;
 
-            if (pqRes.QuantityInfo.QuantityType == QuantityType.Event)
+            if (pqRes.QuantityInfo.QuantityType == QuantityType.Events)
             {
                 template = templateVoltageQualityEventsDescription;
                 quantity = GetEventType(pqRes.EventType);
@@ -2416,7 +2416,7 @@ namespace Elsalix.PowerView.Presentation
 
             if (displayMs)
             {
-                sb.Append(Format("{0} {1}", time.Milliseconds, GetUnit(Unit.Second, UnitPrefix.Milli)));
+                sb.Append(Format("{0} {1}", time.Milliseconds, GetUnit(Unit.Seconds, UnitPrefix.Milli)));
             }
             return sb.ToString().Trim();
         }
@@ -2441,7 +2441,7 @@ namespace Elsalix.PowerView.Presentation
             // A value that gets a prefix is multiplied by the prefix ratio and shown with the
             // prefixed unit. Otherwise it is formatted unchanged.
             UnitPrefixInfo prefix = new UnitPrefixInfo(value);
-            if (prefix.UnitPrefix == UnitPrefix.Nothing)
+            if (prefix.UnitPrefix == UnitPrefix.None)
             {
                 return GetValueWithUnit(value, unit);
             }
@@ -2742,7 +2742,7 @@ namespace Elsalix.PowerView.Presentation
                 UnitPrefix prefixAmps = prefix.UnitPrefix;
                 return Format(templateClampDescription, GetClampType(clampData.ClampType),
                     clampData.PrimaryMultiplier, baseAmps,
-                    GetUnit(Unit.Amp, prefixAmps),
+                    GetUnit(Unit.Amps, prefixAmps),
                     clampData.SensitivityRangeInPercent);
             }
         }
@@ -2767,7 +2767,7 @@ namespace Elsalix.PowerView.Presentation
         public static string GetRangeError(PQCriteriaResult en50160)
         {
             // Events show only the maximum error. Other quantities show a range.
-            if (en50160.QuantityInfo.QuantityType == QuantityType.Event)
+            if (en50160.QuantityInfo.QuantityType == QuantityType.Events)
                 return GetMaximumErrorOnly(en50160);
 
             double mre = en50160.MaxRelativeError;
@@ -2779,7 +2779,7 @@ namespace Elsalix.PowerView.Presentation
             double maxError = en50160.MaxPositiveError + en50160.PQCriteria.ReferenceValue;
             double minError = en50160.MaxNegativeError + en50160.PQCriteria.ReferenceValue;
             string minErrStr, maxErrStr;
-            if (en50160.QuantityInfo.QuantityType != QuantityType.Event)
+            if (en50160.QuantityInfo.QuantityType != QuantityType.Events)
             {
                 minErrStr = GetValueWithUnit(minError, en50160.UnitInfo);
                 maxErrStr = GetValueWithUnit(maxError, en50160.UnitInfo);
@@ -2807,7 +2807,7 @@ namespace Elsalix.PowerView.Presentation
             if (Math.Abs(en50160.MaxNegativeError) > maxError)
                 maxError = en50160.MaxNegativeError;
 
-            if (en50160.QuantityInfo.QuantityType != QuantityType.Event)
+            if (en50160.QuantityInfo.QuantityType != QuantityType.Events)
             {
                 return GetValueWithUnit(maxError, en50160.UnitInfo);
             }
@@ -2940,7 +2940,7 @@ namespace Elsalix.PowerView.Presentation
             double offsetMs = (time[point] - inrushTriggerPoint).TotalMilliseconds;
             tooltipSb.AppendLine(
                 GetWaveformTimeOffset(GetLongDateTimeWithMs(time[point]),
-                    offsetMs, GetUnit(new UnitInfo(Unit.Second, UnitPrefix.Milli))));
+                    offsetMs, GetUnit(new UnitInfo(Unit.Seconds, UnitPrefix.Milli))));
             double v = actualMeasurement.DefaultData[point];
             tooltipSb.AppendLine(Format(Resources.TooltipValue, GetValueWithUnit(v, actualMeasurement.UnitInfo)));
             return tooltipSb.ToString();
@@ -2972,7 +2972,7 @@ namespace Elsalix.PowerView.Presentation
             return Format(chartToolTipTimeWaveformTemplate,
                 pqXAxisData.AsSafeArray[point],
                 offsetTimeDifference[point],
-                GetUnit(Unit.Second, UnitPrefix.Milli), "");
+                GetUnit(Unit.Seconds, UnitPrefix.Milli), "");
         }
 
         private static string GetWaveformTimeOffset(string time, double offsetMs, string unit)
@@ -3163,7 +3163,7 @@ namespace Elsalix.PowerView.Presentation
         public static string GetDurationSnapshot(double lengthInMs, double numberOfSamples)
         {
             return Format(templateSnapshotDuration,
-                GetValueWithUnit(lengthInMs, new UnitInfo(Unit.Second, UnitPrefix.Milli)), numberOfSamples);
+                GetValueWithUnit(lengthInMs, new UnitInfo(Unit.Seconds, UnitPrefix.Milli)), numberOfSamples);
         }
 
         public static string GetDurationLogging(TimeSpan duration, ulong numberOfIntervals, TimeSpan singleIntervalDuration)
@@ -3222,7 +3222,7 @@ namespace Elsalix.PowerView.Presentation
 
         public static string GetDownloadSpeed(string speed)
         {
-            return Format(Resources.TemplateDownloadSpeed, speed, GetUnit(Unit.Second));
+            return Format(Resources.TemplateDownloadSpeed, speed, GetUnit(Unit.Seconds));
         }
 
         public static string GetServerResponse(string resultType)
@@ -3248,18 +3248,18 @@ namespace Elsalix.PowerView.Presentation
                     if (pQRecordProperties.SubType == RecordSubType.Inrush)
                         return DataNodeType.RecordInrush;
                     return DataNodeType.RecordIp;
-                case RecordMainType.EN50160:
+                case RecordMainType.PowerQualityEN50160:
                 case RecordMainType.EN50160Events:
                     return DataNodeType.RecordVoltageQuality;
-                case RecordMainType.Waveform:
+                case RecordMainType.WaveformSnapshot:
                     if (pQRecordProperties.IsRecordFastWaveform)
                         return DataNodeType.RecordLongWaveform;
                     if (pQRecordProperties.IsRecordTransient)
                         return DataNodeType.RecordTransient;
                     return DataNodeType.RecordWaveform;
-                case RecordMainType.Events:
+                case RecordMainType.VoltageEventTable:
                     return DataNodeType.RecordEventTable;
-                case RecordMainType.Alarms:
+                case RecordMainType.AlarmTable:
                     return DataNodeType.RecordAlarmTable;
                 default:
                     return DataNodeType.RecordGeneral;
