@@ -80,7 +80,7 @@ namespace Elsalix.PowerView.Reporting
             _gridFreq = gridFreq;
             _overvoltageLimit = overvoltageLimit.ToArray();
             _undervoltageLimit = undervoltageLimit.ToArray();
-            _phaseType = PhaseType.ThreePhSW;
+            _phaseType = PhaseType.Phase;
             Font = SystemFonts.MessageBoxFont;
         }
 

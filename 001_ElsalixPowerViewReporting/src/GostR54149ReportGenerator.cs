@@ -56,12 +56,12 @@ namespace Elsalix.PowerView.Reporting {
       // conclusion paragraphs.
       _passed = new OrderedDictionary<QuantityType, ResultType> {
         { QuantityType.Voltage, ResultType.NotMeasured },
-        { QuantityType.VoltageFrequency, ResultType.NotMeasured },
-        { QuantityType.VoltageUnbalance, ResultType.NotMeasured },
-        { QuantityType.VoltageThd, ResultType.NotMeasured },
-        { QuantityType.Harmonics, ResultType.NotMeasured },
-        { QuantityType.PstShortTerm, ResultType.NotMeasured },
-        { QuantityType.PltLongTimePct, ResultType.NotMeasured },
+        { QuantityType.Frequency, ResultType.NotMeasured },
+        { QuantityType.VoltageUnsymmetryNegative, ResultType.NotMeasured },
+        { QuantityType.VoltageTHD, ResultType.NotMeasured },
+        { QuantityType.VoltageHarmonic, ResultType.NotMeasured },
+        { QuantityType.FlickerPST, ResultType.NotMeasured },
+        { QuantityType.FlickerPLT, ResultType.NotMeasured },
       };
 
       AddReportVariables(report, GetPlaceholderValues(rec, resultsDict, criteriaDict));
@@ -87,7 +87,7 @@ namespace Elsalix.PowerView.Reporting {
     }
 
     private IEnumerable<StiVariable> GetTableNames(PQDataSingleRecord rec) {
-      string phasetype = rec.PQRecordProperties.ActualSettingsUsed.PhaseType == PhaseType.LineStar ? "Phase" : "Line";
+      string phasetype = rec.PQRecordProperties.ActualSettingsUsed.PhaseType == PhaseType.Phase ? "Phase" : "Line";
       for (int i = 1; i <= 11; i++) {
         string placeholder = String.Format("T{0}Title", i);
         string value = GOSTResourcesByPhaseType.ResourceManager.GetString(String.Format("T{0}{1}", i, phasetype));
@@ -261,7 +261,7 @@ namespace Elsalix.PowerView.Reporting {
       PhaseType phaseType = rec.PQRecordProperties.ActualSettingsUsed.PhaseType;
       // Any phase type other than LineDelta is treated as LineStar, both for resource keys and for
       // result lookups.
-      if (phaseType != PhaseType.LineDelta) phaseType = PhaseType.LineStar;
+      if (phaseType != PhaseType.Line) phaseType = PhaseType.Phase;
 
       for(int phaseNo=1;phaseNo<=3;phaseNo++) {
         string freqPhaseType = String.Format("{0}Voltage{1}", phaseType, phaseNo);
@@ -273,14 +273,14 @@ namespace Elsalix.PowerView.Reporting {
         yield return new StiVariable("", String.Format("Phase{0}", phaseNames[phaseNo]), localizedPhase);
 
         //#1
-        var posQDef = new QuantityDef {QuantityType = QuantityType.VoltageDeltaPositive, PhaseType = phaseType, PhaseNo = phaseNo, PercentIntervals = 100};
+        var posQDef = new QuantityDef {QuantityType = QuantityType.VoltagePositiveDeviationPerc, PhaseType = phaseType, PhaseNo = phaseNo, PercentIntervals = 100};
         var posResult = results.GetOrDefault(posQDef);
-        var negQDef = new QuantityDef {QuantityType = QuantityType.VoltageDeltaNegative, PhaseType = phaseType, PhaseNo = phaseNo, PercentIntervals = 100};
+        var negQDef = new QuantityDef {QuantityType = QuantityType.VoltageNegativeDeviationPerc, PhaseType = phaseType, PhaseNo = phaseNo, PercentIntervals = 100};
         var negResult = results.GetOrDefault(negQDef);
 
         // Limits are looked up without a phase, so all three phases show the same criteria row.
-        var posCrit = criteria.GetOrDefault(new QuantityDef { QuantityType = QuantityType.VoltageDeltaPositive, PercentIntervals = 100 });
-        var negCrit = criteria.GetOrDefault(new QuantityDef { QuantityType = QuantityType.VoltageDeltaNegative, PercentIntervals = 100 });
+        var posCrit = criteria.GetOrDefault(new QuantityDef { QuantityType = QuantityType.VoltagePositiveDeviationPerc, PercentIntervals = 100 });
+        var negCrit = criteria.GetOrDefault(new QuantityDef { QuantityType = QuantityType.VoltageNegativeDeviationPerc, PercentIntervals = 100 });
 
         double? t2 = GetVoltageTotalT2(posResult, negResult);
 
@@ -297,7 +297,7 @@ namespace Elsalix.PowerView.Reporting {
         UpdateConclusion(QuantityType.Voltage, negResult);
 
         //#2 (7,8)
-        foreach (var kvp in new[] { Tuple.Create("T7Pst{0}", QuantityType.PstShortTerm), Tuple.Create("T8Plt{0}", QuantityType.PltLongTimePct) }) {
+        foreach (var kvp in new[] { Tuple.Create("T7Pst{0}", QuantityType.FlickerPST), Tuple.Create("T8Plt{0}", QuantityType.FlickerPLT) }) {
           string placeholder = kvp.Item1;
           QuantityType type = kvp.Item2;
 
@@ -308,7 +308,7 @@ namespace Elsalix.PowerView.Reporting {
         }
       }
 
-      foreach (var kvp in new[] { Tuple.Create("T7PstLimit", QuantityType.PstShortTerm), Tuple.Create("T8PltLimit", QuantityType.PltLongTimePct) }) {
+      foreach (var kvp in new[] { Tuple.Create("T7PstLimit", QuantityType.FlickerPST), Tuple.Create("T8PltLimit", QuantityType.FlickerPLT) }) {
         string placeholder = kvp.Item1;
         QuantityType type = kvp.Item2;
 
@@ -319,11 +319,11 @@ namespace Elsalix.PowerView.Reporting {
       for (int percNo = 1; percNo <= 2; percNo++) {
         int perc = percResults[percNo - 1];
 
-        var freqCrit = criteria.GetOrDefault(new QuantityDef { QuantityType = QuantityType.VoltageFrequency, PercentIntervals = perc });
+        var freqCrit = criteria.GetOrDefault(new QuantityDef { QuantityType = QuantityType.Frequency, PercentIntervals = perc });
         PQCriteriaResult freqResult = null;
-        // Takes the first frequency result found, trying isolated, then synchronized, then generic
-        // frequency. Criteria always use the generic VoltageFrequency key.
-        foreach (var freqType in new[] { QuantityType.VoltageFrequencyIsolated, QuantityType.VoltageFrequencySynchronized, QuantityType.VoltageFrequency }) {
+        // Takes the first frequency result found. Isolated and synchronized systems are both
+        // measured as Frequency; only their criteria differ.
+        foreach (var freqType in new[] { QuantityType.Frequency }) {
           freqResult = results.GetOrDefault(new QuantityDef { QuantityType = freqType, PercentIntervals = perc });
           if (freqResult != null) break;
         }
@@ -336,19 +336,19 @@ namespace Elsalix.PowerView.Reporting {
         yield return new StiVariable("", "T2FNeg{0}".FormatWith(perc), CoalesceValue(freqResult, r => r.MaxNegativeError));
         yield return new StiVariable("", "T2FPos{0}Limit".FormatWith(perc), CoalesceValue(freqCrit, r => r.MaxThreshold));
         yield return new StiVariable("", "T2FNeg{0}Limit".FormatWith(perc), CoalesceValue(freqCrit, r => r.MinThreshold));
-        UpdateConclusion(QuantityType.VoltageFrequency, freqResult);
+        UpdateConclusion(QuantityType.Frequency, freqResult);
 
-        var thdCrit = criteria.GetOrDefault(new QuantityDef { QuantityType = QuantityType.VoltageThd, PercentIntervals = perc });
+        var thdCrit = criteria.GetOrDefault(new QuantityDef { QuantityType = QuantityType.VoltageTHD, PercentIntervals = perc });
         yield return new StiVariable("", "T4K{0}Limit".FormatWith(perc), CoalesceValue(thdCrit, r => r.MaxThreshold));
 
         for (int phaseNo = 1; phaseNo <= 3; phaseNo++) {
           char phaseName = phaseNames[phaseNo];
-          var thdResult = results.GetOrDefault(new QuantityDef { QuantityType = QuantityType.VoltageThd, PhaseType = phaseType, PhaseNo = phaseNo, PercentIntervals = perc });
+          var thdResult = results.GetOrDefault(new QuantityDef { QuantityType = QuantityType.VoltageTHD, PhaseType = phaseType, PhaseNo = phaseNo, PercentIntervals = perc });
           double? thdT = CalculateT(thdResult);
 
           yield return new StiVariable("", "T4KU{0}{1}T{2}".FormatWith(perc, phaseName, percNo), CoalesceValue(thdT, v => v.Value));
           yield return new StiVariable("", "T4KU{0}{1}".FormatWith(perc, phaseName), CoalesceValue(thdResult, r => r.MaxPositiveError));
-          UpdateConclusion(QuantityType.VoltageThd, thdResult);
+          UpdateConclusion(QuantityType.VoltageTHD, thdResult);
         }
       }
     }
@@ -357,13 +357,13 @@ namespace Elsalix.PowerView.Reporting {
       int[] percResults = {95, 100};
 
       PhaseType phase = rec.PQRecordProperties.ActualSettingsUsed.PhaseType;
-      if (phase != PhaseType.LineDelta) phase = PhaseType.LineStar;
+      if (phase != PhaseType.Line) phase = PhaseType.Phase;
 
-      var infos = EnumerableHelper.Yield(Tuple.Create(2, QuantityType.VoltageUnbalance));
-      const QuantityType unr0 = QuantityType.VoltageUnbalanceRatioZeroSequence;
+      var infos = EnumerableHelper.Yield(Tuple.Create(2, QuantityType.VoltageUnsymmetryNegative));
+      const QuantityType unr0 = QuantityType.VoltageUnsymmetryZero;
       // The zero-sequence ratio only gets rows when the phase type is not LineDelta. Negative
       // sequence (index 2) always gets rows.
-      if (phase != PhaseType.LineDelta) infos = infos.Concat(EnumerableHelper.Yield(Tuple.Create(0, unr0)));
+      if (phase != PhaseType.Line) infos = infos.Concat(EnumerableHelper.Yield(Tuple.Create(0, unr0)));
 
       foreach (var info in infos) {
         for (int percNo = 1; percNo <= 2; percNo++) {
@@ -374,9 +374,9 @@ namespace Elsalix.PowerView.Reporting {
 
 
           var criteriaOfType = criteria.GetOrDefault(new QuantityDef() { QuantityType = type, PercentIntervals = perc});
-          // Unbalance results are looked up under PhaseType.RegularNAB, whatever the recording's
+          // Unbalance results are looked up under PhaseType.Totals, whatever the recording's
           // own phase type.
-          var result = results.GetOrDefault(new QuantityDef() { QuantityType = type, PhaseType = PhaseType.RegularNAB, PercentIntervals = perc } );
+          var result = results.GetOrDefault(new QuantityDef() { QuantityType = type, PhaseType = PhaseType.Totals, PercentIntervals = perc } );
 
           double? t = CalculateT(result);
           var row = new UnbalanceRow() { Name = "K<sub>{0}U, ({1}%)</sub>, %".FormatWith(sequence, perc), Result = CoalesceValue(result, r => r.MaxPositiveError),
@@ -410,11 +410,11 @@ namespace Elsalix.PowerView.Reporting {
     }
 
     private IEnumerable<HarmonicRow> GetHarmonics(PQDataSingleRecord rec, IDictionary<QuantityDef, PQCriteriaResult> resultsDict, IDictionary<QuantityDef, PQCriteria> criteriaDict) {
-      return GetHarmonicsOrInterharmonics(rec, resultsDict, criteriaDict, QuantityType.Harmonics, new []{95, 100});
+      return GetHarmonicsOrInterharmonics(rec, resultsDict, criteriaDict, QuantityType.VoltageHarmonic, new []{95, 100});
     }
 
     private IEnumerable<HarmonicRow> GetInterharmonics(PQDataSingleRecord rec, IDictionary<QuantityDef, PQCriteriaResult> resultsDict, IDictionary<QuantityDef, PQCriteria> criteriaDict) {
-      return GetHarmonicsOrInterharmonics(rec, resultsDict, criteriaDict, QuantityType.SubHarmonics, new[] {100});
+      return GetHarmonicsOrInterharmonics(rec, resultsDict, criteriaDict, QuantityType.VoltageInterHarmonic, new[] {100});
     }
 
     private IEnumerable<HarmonicRow> GetHarmonicsOrInterharmonics(PQDataSingleRecord rec, IDictionary<QuantityDef, PQCriteriaResult> resultsDict, IDictionary<QuantityDef, PQCriteria> criteriaDict, QuantityType harmType, int[] percentsToConsider) {
@@ -512,13 +512,13 @@ namespace Elsalix.PowerView.Reporting {
       bool notSpecified = criteriaList.Count == 0;
       // Default GOST criteria are used when the record has no criteria list, or when its list
       // belongs to another standard. Frequency is then assumed to be synchronized.
-      if(notSpecified || data.PQStandard != PQStandard.GOSTP54149)
+      if(notSpecified || data.PQStandard != PQStandard.GOST_P_54149_2010)
         return GOSTP54149DefaultCriteriaProvider.GetDefault(new AnalysisSettings {
           NominalVoltage = rec.PQRecordProperties.ActualSettingsUsed.NominalVoltage,
           NominalFrequency = rec.PQRecordProperties.ActualSettingsUsed.NominalFrequency,
           IsFrequencyIsolated = false
         });
-      return new ListCriteriaProvider(PQStandard.GOSTP54149, criteriaList) {
+      return new ListCriteriaProvider(PQStandard.GOST_P_54149_2010, criteriaList) {
         LongInterruptionTimeThreshold = data.LongInterruptionThreshold,
         ShouldIgnoreFlaggedIntervals = data.ShouldIgnoreFlaggedIntervals
       };

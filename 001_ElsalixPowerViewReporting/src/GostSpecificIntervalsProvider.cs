@@ -48,7 +48,7 @@ namespace Elsalix.PowerView.Reporting
 			for (int i = 0; i < critList.Count; i++)
 			{
 				var crit = critList[i];
-				if (crit.QuantityInfo.QuantityType == QuantityType.UnsignedRmsVoltage)
+				if (crit.QuantityInfo.QuantityType == QuantityType.Voltage)
 				{
 					// If several RMS voltage criteria exist, the last one's reference value
 					// becomes the nominal.
@@ -68,7 +68,7 @@ namespace Elsalix.PowerView.Reporting
 				_nominalVoltage = 220.0;
 			}
 
-			_criteriaProvider = new ListCriteriaProvider(PQStandard.None, newCriteria);
+			_criteriaProvider = new ListCriteriaProvider(PQStandard.Unknown, newCriteria);
 		}
 
 		/// <summary>
@@ -81,12 +81,12 @@ namespace Elsalix.PowerView.Reporting
 				var list = _parent.GetMeasurements().ToList();
 				// Deviations are derived only when the parent supplies none, so existing deviation
 				// data is never duplicated.
-				if (!list.Any(p => p.QuantityInfo.QuantityType == QuantityType.DeviationPlusVoltage
-				                   || p.QuantityInfo.QuantityType == QuantityType.DeviationMinusVoltage))
+				if (!list.Any(p => p.QuantityInfo.QuantityType == QuantityType.VoltagePositiveDeviationPerc
+				                   || p.QuantityInfo.QuantityType == QuantityType.VoltageNegativeDeviationPerc))
 				{
 					var nominalVoltage = _nominalVoltage;
-					var rmsList = list.Where(p => p.QuantityInfo.QuantityType == QuantityType.UnsignedRmsVoltage
-					                              && p.IntervalType == IntervalType._10ms 
+					var rmsList = list.Where(p => p.QuantityInfo.QuantityType == QuantityType.Voltage
+					                              && p.IntervalType == IntervalType.RmsAvg 
 					                              && p.QuantityInfo.PhaseNumber > 0).ToArray();
 					foreach (var b in rmsList)
 					{
@@ -125,11 +125,11 @@ namespace Elsalix.PowerView.Reporting
 						}
 
 						list.Add(new MeasurementInfo(plus, 
-							b.QuantityInfo.SetQuantityType(QuantityType.DeviationPlusVoltage),
+							b.QuantityInfo.SetQuantityType(QuantityType.VoltagePositiveDeviationPerc),
 							b.IntervalType,
 							new UnitInfo(Unit.Percent)));
 						list.Add(new MeasurementInfo(minus,
-							b.QuantityInfo.SetQuantityType(QuantityType.DeviationMinusVoltage),
+							b.QuantityInfo.SetQuantityType(QuantityType.VoltageNegativeDeviationPerc),
 							b.IntervalType,
 							new UnitInfo(Unit.Percent)));
 
@@ -151,14 +151,14 @@ namespace Elsalix.PowerView.Reporting
 		{
 			// Plus deviation reuses the RMS maximum threshold as its upper limit, with a lower
 			// limit of 0.
-			yield return new PQCriteria(rmsVoltageCriteria.QuantityInfo.SetQuantityType(QuantityType.DeviationPlusVoltage),
+			yield return new PQCriteria(rmsVoltageCriteria.QuantityInfo.SetQuantityType(QuantityType.VoltagePositiveDeviationPerc),
 				new UnitInfo(Unit.Percent),
 				0, 0, rmsVoltageCriteria.MaxThreshold, rmsVoltageCriteria.PercentOfIntervalsToConsider);
 
 
 			// The minimum threshold is taken as an absolute value so both deviation limits are
 			// positive percentages.
-			yield return new PQCriteria(rmsVoltageCriteria.QuantityInfo.SetQuantityType(QuantityType.DeviationMinusVoltage),
+			yield return new PQCriteria(rmsVoltageCriteria.QuantityInfo.SetQuantityType(QuantityType.VoltageNegativeDeviationPerc),
 				new UnitInfo(Unit.Percent),
 				0, 0, System.Math.Abs(rmsVoltageCriteria.MinThreshold), rmsVoltageCriteria.PercentOfIntervalsToConsider);
 		}

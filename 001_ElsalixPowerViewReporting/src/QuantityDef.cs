@@ -48,10 +48,10 @@ namespace Elsalix.PowerView.Reporting
 				this.PercentIntervals == other.PercentIntervals &&
 				(
 				(this.PhaseType == other.PhaseType ||
-				this.PhaseType == PhaseType.Total ||
-				other.PhaseType == PhaseType.Total)) &&
+				this.PhaseType == PhaseType.Totals ||
+				other.PhaseType == PhaseType.Totals)) &&
 				(
-					this.QuantityType != QuantityType.MainsSignalLevel || 
+					this.QuantityType != QuantityType.Signaling || 
 					this.SignalingNumber == other.SignalingNumber
 				);
 		}
@@ -75,10 +75,10 @@ namespace Elsalix.PowerView.Reporting
 				this.PercentIntervals == other.PercentIntervals &&
 				(
 				(this.PhaseType == other.PhaseType ||
-				this.PhaseType == PhaseType.Total ||
-				other.PhaseType == PhaseType.Total)) &&
+				this.PhaseType == PhaseType.Totals ||
+				other.PhaseType == PhaseType.Totals)) &&
 				(
-					this.QuantityType != QuantityType.MainsSignalLevel ||
+					this.QuantityType != QuantityType.Signaling ||
 					this.SignalingNumber == other.SignalingNumber
 				);
 		}

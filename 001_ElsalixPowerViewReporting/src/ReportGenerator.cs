@@ -20,10 +20,10 @@ namespace Elsalix.PowerView.Reporting
 			switch (standard)
 			{
 				
-				case PQStandard.En50160:
+				case PQStandard.EN_50160:
 					return new En50160ReportGenerator();
 				
-				case PQStandard.GostR54149:
+				case PQStandard.GOST_P_54149_2010:
 					return new GostR54149ReportGenerator();
 				
 				default:
