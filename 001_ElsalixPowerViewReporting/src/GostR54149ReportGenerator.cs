@@ -374,9 +374,9 @@ namespace Elsalix.PowerView.Reporting {
 
 
           var criteriaOfType = criteria.GetOrDefault(new QuantityDef() { QuantityType = type, PercentIntervals = perc});
-          // Unbalance results are looked up under PhaseType.Totals, whatever the recording's
+          // Unbalance results are looked up under PhaseType.Undefined, whatever the recording's
           // own phase type.
-          var result = results.GetOrDefault(new QuantityDef() { QuantityType = type, PhaseType = PhaseType.Totals, PercentIntervals = perc } );
+          var result = results.GetOrDefault(new QuantityDef() { QuantityType = type, PhaseType = PhaseType.Undefined, PercentIntervals = perc } );
 
           double? t = CalculateT(result);
           var row = new UnbalanceRow() { Name = "K<sub>{0}U, ({1}%)</sub>, %".FormatWith(sequence, perc), Result = CoalesceValue(result, r => r.MaxPositiveError),

@@ -4,8 +4,8 @@ using Elsalix.PowerView.PQ;
 namespace Elsalix.PowerView.Reporting
 {
 	/// <summary>
-	/// Equality is not transitive, because Total matches any phase type, and SignalingNumber only
-	/// counts for MainsSignalLevel.
+	/// Equality is not transitive, because Undefined matches any phase type, and SignalingNumber only
+	/// counts for Signaling.
 	/// </summary>
 	internal class QuantityDef : IEquatable<QuantityDef>
 	{
@@ -48,8 +48,8 @@ namespace Elsalix.PowerView.Reporting
 				this.PercentIntervals == other.PercentIntervals &&
 				(
 				(this.PhaseType == other.PhaseType ||
-				this.PhaseType == PhaseType.Totals ||
-				other.PhaseType == PhaseType.Totals)) &&
+				this.PhaseType == PhaseType.Undefined ||
+				other.PhaseType == PhaseType.Undefined)) &&
 				(
 					this.QuantityType != QuantityType.Signaling || 
 					this.SignalingNumber == other.SignalingNumber
@@ -75,8 +75,8 @@ namespace Elsalix.PowerView.Reporting
 				this.PercentIntervals == other.PercentIntervals &&
 				(
 				(this.PhaseType == other.PhaseType ||
-				this.PhaseType == PhaseType.Totals ||
-				other.PhaseType == PhaseType.Totals)) &&
+				this.PhaseType == PhaseType.Undefined ||
+				other.PhaseType == PhaseType.Undefined)) &&
 				(
 					this.QuantityType != QuantityType.Signaling ||
 					this.SignalingNumber == other.SignalingNumber
@@ -95,7 +95,7 @@ namespace Elsalix.PowerView.Reporting
 
 		/// <summary>
 		/// The hash uses only fields that Equals always requires to be equal. PhaseType and
-		/// SignalingNumber are left out, so values equal through Total or signalling rules still
+		/// SignalingNumber are left out, so values equal through Undefined or signalling rules still
 		/// hash alike.
 		/// </summary>
 		public override int GetHashCode()
