@@ -721,7 +721,7 @@ namespace Elsalix.PowerView.PQ
             List<PQEvent> events = subevents.Where(e => !(e.IsEventTypeSystem)).ToList();
             if (events.Count == 0)
                 return Enumerable.Empty<PQEvent>();
-            events.InsertionSort(new SingleEventStartTimeComparer());
+            Utility.InsertionSort(events, new SingleEventStartTimeComparer().Compare);
             List<PQEvent> multiphaseEventList = new List<PQEvent>();
             multiphaseEventList.AddRange(GetDipEvents(events));
             multiphaseEventList.AddRange(GetSwellEvents(events));

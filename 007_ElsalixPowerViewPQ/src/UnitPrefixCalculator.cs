@@ -139,9 +139,9 @@ namespace Elsalix.PowerView.PQ
                 UnitPrefixInfo ui;
                 foreach (KeyValuePair<Unit, double> unit in dictMaxValue)
                 {
-                    // The tolerance is zero and there is no milli limit, so the prefix follows the
+                    // The tolerance is one and there is no milli limit, so the prefix follows the
                     // largest value alone.
-                    ui = new UnitPrefixInfo(unit.Value, 0d, false);
+                    ui = new UnitPrefixInfo(unit.Value, 1d, false);
                     dictScale.Add(unit.Key, ui.Ratio);
                     dictUnitPrefix.Add(unit.Key, ui.UnitPrefix);
                 }
@@ -243,6 +243,16 @@ namespace Elsalix.PowerView.PQ
             {
                 ratio = 1 / ratio;
             }
+        }
+
+        /// <summary>
+        /// Constructs a UnitPrefixInfo from value alone: the prefix is the power of 1000 at or
+        /// below the value.
+        /// </summary>
+        /// <param name="value">The input value</param>
+        public UnitPrefixInfo(double value)
+            : this(value, 1d, false)
+        {
         }
 
         /// <summary>

@@ -17,12 +17,7 @@ namespace Elsalix.PowerView.Common
 
         public SmallEnumDictionary()
         {
-            int size = 0;
-            foreach (TKey key in Enum.GetValues(typeof(TKey)))
-            {
-                size = Math.Max(size, IndexOf(key) + 1);
-            }
-            _values = new TValue[size];
+            _values = new TValue[Utility.GetMaxEnumValue(typeof(TKey)) + 1];
         }
 
         private static int IndexOf(TKey key)
