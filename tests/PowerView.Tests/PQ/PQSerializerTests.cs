@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Threading;
+using Elsalix.PowerView.PQ;
+using Xunit;
+
+namespace PowerView.Tests.PQ
+{
+    public class PQSerializerTests : IDisposable
+    {
+        private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pqx");
+
+        public void Dispose()
+        {
+            File.Delete(_file);
+        }
+
+        private static PQData CreateData()
+        {
+            var record = PQRecordFactory.CreateRecord(new DateTime(2020, 5, 4, 10, 0, 0), 6, QuantityType.Voltage, Unit.Volts, (phase, i) => 230f + phase + i / 10f);
+            record.PQRecordProperties.AdvancedProperties.Add("Operator", "J. Doe");
+            return PQRecordFactory.CreateData(record);
+        }
+
+        [Fact]
+        public void RecordWrittenAndReadBackIsEqual()
+        {
+            var data = CreateData();
+            var serializer = new PQSerializer();
+
+            serializer.XmlSerialize(_file, data);
+            var read = serializer.XmlDeserializeUnsafe(_file);
+
+            Assert.Equal(data, read);
+            var channel = read.PQDataRecords[0].PQRecord.PQChannels[2];
+            Assert.Equal(3, channel.QuantityInfo.PhaseNumber);
+            Assert.Equal(233.5f, channel.PQMeasurements[0].AsArray[5], 3);
+            Assert.Equal("J. Doe", read.PQDataRecords[0].PQRecordProperties.AdvancedProperties["Operator"]);
+        }
+
+        [Fact]
+        public void AsyncSerializerRaisesFileOpenedWithTheRecordReadBack()
+        {
+            var data = CreateData();
+            new PQSerializer().XmlSerialize(_file, data);
+            var opened = new ManualResetEventSlim();
+            DeserializedArgs<PQData> args = null;
+            var serializer = new PQSerializerAsync(new UnvalidatedSerializer());
+            serializer.FileOpened += (s, e) => { args = e; opened.Set(); };
+            serializer.OpeningFailed += (s, e) => opened.Set();
+
+            serializer.TryOpenAsync(_file);
+
+            Assert.True(opened.Wait(10000));
+            Assert.NotNull(args);
+            Assert.Equal(_file, args.FileName);
+            Assert.Equal(data, args.Data);
+            serializer.Dispose();
+        }
+
+        /// <summary>
+        /// No Xml schema is installed here, so reading skips the validation.
+        /// </summary>
+        private class UnvalidatedSerializer : IPQSerializer<PQData>
+        {
+            private readonly PQSerializer _serializer = new PQSerializer();
+
+            public void XmlSerialize(string fileName, PQData data)
+            {
+                _serializer.XmlSerialize(fileName, data);
+            }
+
+            public PQData XmlDeserialize(string fileName)
+            {
+                return _serializer.XmlDeserializeUnsafe(fileName);
+            }
+        }
+    }
+}
