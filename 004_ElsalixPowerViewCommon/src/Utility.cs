@@ -36,6 +36,14 @@ namespace Elsalix.PowerView.Common
             }
         }
 
+        /// <summary>
+        /// The width of one screen pixel (1/100 inch, as Display counts it) in the given unit.
+        /// </summary>
+        public static float Get1PixelWidth(GraphicsUnit unit)
+        {
+            return GetGraphicsUnitScale(unit) / 100f;
+        }
+
         #region Operating system
 
         /// <summary>
