@@ -347,8 +347,11 @@ namespace ChartFX.WinForms
                 PaintXAxis(g, sx);
             PaintLegend(g);
             PaintDataGrid(g, sx);
+            var plotState = g.Save();
+            g.SetClip(_plotArea);
             foreach (var annotations in Extensions)
                 annotations.Paint(g);
+            g.Restore(plotState);
             if (_zoomPane != null)
             {
                 var r = Rectangle.FromLTRB(Math.Min(_zoomStart.X, _zoomEnd.X), Math.Min(_zoomStart.Y, _zoomEnd.Y), Math.Max(_zoomStart.X, _zoomEnd.X), Math.Max(_zoomStart.Y, _zoomEnd.Y));
@@ -624,7 +627,7 @@ namespace ChartFX.WinForms
                 }
             }
             for (int r = 0; r < Series.Count; r++)
-                TextRenderer.DrawText(g, SeriesName(Series[r]), Font, new Rectangle(area.Left + 4, area.Top + (r + 1) * line, nameWidth, line), Series[r].Color, TextFormatFlags.VerticalCenter);
+                TextRenderer.DrawText(g, SeriesName(Series[r]), Font, new Rectangle(area.Left + 4, area.Top + (r + 1) * line, nameWidth, line), Color.FromArgb(255, Series[r].Color), TextFormatFlags.VerticalCenter);
             for (int r = 0; r <= Series.Count + 1; r++)
                 g.DrawLine(Pens.LightGray, area.Left, area.Top + r * line, area.Right, area.Top + r * line);
             g.DrawRectangle(Pens.Gray, area.Left, area.Top, area.Width - 1, area.Height - 1);

@@ -182,8 +182,33 @@ namespace ChartFX.WinForms.Annotation
 
         internal override void Paint(Graphics g, Rectangle bounds)
         {
+            var start = new PointF(bounds.Left, bounds.Top);
+            var end = new PointF(bounds.Right, bounds.Bottom);
             using (var pen = CreateBorderPen())
-                g.DrawLine(pen, bounds.Left, bounds.Top, bounds.Right, bounds.Bottom);
+            {
+                pen.StartCap = pen.EndCap = LineCap.Flat;
+                g.DrawLine(pen, start, end);
+                using (var brush = new SolidBrush(Border.Color))
+                {
+                    if (Border.EndCap == LineCap.ArrowAnchor)
+                        DrawHead(g, brush, start, end, pen.Width);
+                    if (Border.StartCap == LineCap.ArrowAnchor)
+                        DrawHead(g, brush, end, start, pen.Width);
+                }
+            }
+        }
+
+        /// <summary>A filled arrow head at the end of the line from from to to.</summary>
+        private static void DrawHead(Graphics g, Brush brush, PointF from, PointF to, float width)
+        {
+            double angle = Math.Atan2(to.Y - from.Y, to.X - from.X);
+            float length = 6 + 3 * width, spread = 0.45f;
+            g.FillPolygon(brush, new[]
+            {
+                to,
+                new PointF(to.X - length * (float)Math.Cos(angle - spread), to.Y - length * (float)Math.Sin(angle - spread)),
+                new PointF(to.X - length * (float)Math.Cos(angle + spread), to.Y - length * (float)Math.Sin(angle + spread))
+            });
         }
     }
 
