@@ -569,12 +569,17 @@ namespace ChartFX.WinForms
         {
             var plot = _plotArea;
             var font = AxisX.Font;
+            int lastRight = int.MinValue;
             foreach (double v in Ticks(AxisX, 1))
             {
                 int x = (int)sx.ToPixel(v);
                 g.DrawLine(Pens.DimGray, x, plot.Bottom, x, plot.Bottom + 4);
                 var text = AxisX.LabelText(v);
                 var size = TextRenderer.MeasureText(text, font);
+                // A label that would overlap the one before it is left out.
+                if (x - size.Width / 2 <= lastRight)
+                    continue;
+                lastRight = x + size.Width / 2;
                 TextRenderer.DrawText(g, text, font, new Rectangle(x - size.Width / 2, plot.Bottom + 6, size.Width, size.Height), ForeColor, TextFormatFlags.HorizontalCenter);
             }
             Rectangle title;

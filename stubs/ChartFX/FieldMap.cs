@@ -13,8 +13,8 @@ namespace ChartFX.WinForms
             Usage = usage;
         }
 
-        public string Name { get; set; }
-        public FieldUsage Usage { get; set; }
+        internal string Name { get; private set; }
+        internal FieldUsage Usage { get; private set; }
     }
 
     public class FieldMapCollection : Collection<FieldMap>

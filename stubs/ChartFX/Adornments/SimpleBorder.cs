@@ -22,8 +22,8 @@ namespace ChartFX.WinForms.Adornments
             Color = color;
         }
 
-        public SimpleBorderType Type { get; set; }
-        public Color Color { get; set; }
+        internal SimpleBorderType Type { get; private set; }
+        internal Color Color { get; private set; }
 
         internal void Draw(Graphics g, Rectangle bounds)
         {
