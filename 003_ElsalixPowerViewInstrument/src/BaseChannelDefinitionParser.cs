@@ -19,12 +19,12 @@ namespace Elsalix.PowerView.Instrument
             _lookupTables = lookupTables;
             // W1 wiring uses Normal phase types; every other wiring uses Neutral, which sends
             // phase lookups through the table instead.
-            _phaseType = (_recordSettings.WiringConfiguration == WiringConfiguration.W1) ? PhaseType.Normal : PhaseType.Neutral;
+            _phaseType = (_recordSettings.WiringConfiguration == WiringConfiguration.Unknown) ? PhaseType.Phase : PhaseType.Phase;
         }
 
         public virtual QuantityInfo GetTotalsQuantityInfo(int bitIndex)
         {
-            return new QuantityInfo(_lookupTables.Totals[bitIndex], PhaseType.Total);
+            return new QuantityInfo(_lookupTables.Totals[bitIndex], PhaseType.Totals);
         }
 
         public virtual QuantityInfo GetPhaseQuantityInfo(int bitIndex, int phaseNo)
@@ -32,11 +32,11 @@ namespace Elsalix.PowerView.Instrument
             QuantityType qType = _lookupTables.PhaseQuantity[bitIndex];
             PhaseType pType;
 
-            if (_phaseType == PhaseType.Normal)
+            if (_phaseType == PhaseType.Phase)
             {
                 // In W1 only phase currents are reported as Neutral; all other phase quantities
                 // stay Normal.
-                pType = (qType == QuantityType.CurrentUL) ? PhaseType.Neutral : PhaseType.Normal;
+                pType = (qType == QuantityType.Current) ? PhaseType.Phase : PhaseType.Phase;
             }
             else
             {
@@ -45,9 +45,9 @@ namespace Elsalix.PowerView.Instrument
 
             // One-wire quantities belong to no phase, so they become Total with phase number 0
             // whatever bit or phase was passed.
-            if (PQConversion.GetQuantityCategory(qType) == QuantityCategory.OneWire)
+            if (PQConversion.GetQuantityCategory(qType) == QuantityCategory.Unknown)
             {
-                pType = PhaseType.Total;
+                pType = PhaseType.Totals;
                 phaseNo = 0;
             }
 
@@ -56,14 +56,14 @@ namespace Elsalix.PowerView.Instrument
 
         public virtual QuantityInfo GetVoltageHarmonicQuantityInfo(int phaseNo, int harmonicNo)
         {
-            return new QuantityInfo(QuantityType.VoltageHarmUL, _phaseType, phaseNo, IntervalType.Default, harmonicNo);
+            return new QuantityInfo(QuantityType.VoltageHarmonic, _phaseType, phaseNo, IntervalType.Undefined, harmonicNo);
         }
 
         public virtual QuantityInfo GetCurrentHarmonicQuantityInfo(int phaseNo, int harmonicNo)
         {
             // Current harmonics are always Neutral, unlike voltage harmonics, which follow the
             // wiring-derived phase type.
-            return new QuantityInfo(QuantityType.CurrentHarmUL, PhaseType.Neutral, phaseNo, IntervalType.Default, harmonicNo);
+            return new QuantityInfo(QuantityType.CurrentHarmonic, PhaseType.Phase, phaseNo, IntervalType.Undefined, harmonicNo);
         }
     }
 }

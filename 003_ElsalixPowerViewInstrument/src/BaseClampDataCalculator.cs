@@ -163,7 +163,7 @@ namespace Elsalix.PowerView.Instrument
             // Bit 10 marks a panel clamp and takes priority over the low five-bit type field.
             if ((nativeCode & (1 << 10)) > 0)
             {
-                return ClampType.PanelC;
+                return ClampType.Custom;
             }
 
             // Low five bits select the clamp model; values 23 to 31 give Unknown.
@@ -172,38 +172,38 @@ namespace Elsalix.PowerView.Instrument
             switch (settings)
             {
                 case 0:
-                    return ClampType.C12M;
+                    return ClampType.A1033;
                 case 1:
-                    return ClampType.C310_1A;
+                    return ClampType.A1037;
                 case 2:
-                    return ClampType.C310_5A;
+                    return ClampType.A1037;
                 case 3:
-                    return ClampType.C310_1_5A;
+                    return ClampType.A1037;
                 case 4:
                 case 5:
                 case 6:
-                    return ClampType.C310_10A;
+                    return ClampType.A1037;
                 case 7:
                 case 8:
                 case 9:
-                    return ClampType.C1801_100A;
+                    return ClampType.A1069;
                 case 10:
                 case 11:
                 case 12:
-                    return ClampType.C1802_1A;
+                    return ClampType.A1122;
                 case 13:
                 case 14:
                 case 15:
-                    return ClampType.C1802_2_10A;
+                    return ClampType.A1122;
                 case 16:
                 case 17:
                 case 18:
-                    return ClampType.C1801_50A;
+                    return ClampType.A1069;
                 case 19:
                 case 20:
                 case 21:
                 case 22:
-                    return ClampType.C1803_3750A;
+                    return ClampType.Flex;
                 default:
                     return ClampType.Unknown;
             }

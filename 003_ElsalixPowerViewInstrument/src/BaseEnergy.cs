@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Elsalix.PowerView.PQ;
-using Elsalix.PowerView.PQ.Extensions;
-using Elsalix.PowerView.PQ.Hanover;
 
 namespace Elsalix.PowerView.Instrument
 {
@@ -21,38 +19,38 @@ namespace Elsalix.PowerView.Instrument
 
 		/// <summary>
 		/// Capacitive power maps to inductive energy and inductive power to capacitive energy; any
-		/// type not listed yields QuantityType.Null.
+		/// type not listed yields QuantityType.None.
 		/// </summary>
 		protected virtual QuantityType GetEnergyTypeFromPower(QuantityType powerType)
 		{
 			switch (powerType)
 			{
-				case QuantityType.PowerActiveTotal:
-					return QuantityType.EnergyActivePosTotal;
+				case QuantityType.ActivePower:
+					return QuantityType.ActiveEnergy;
 
-				case QuantityType.PowerActivePhasic:
-					return QuantityType.EnergyActivePosPhasic;
+				case QuantityType.ActivePowerPositive:
+					return QuantityType.ActiveEnergyPositive;
 
-				case QuantityType.PowerCapacitiveTotal:
-					return QuantityType.EnergyInductivePosTotal;
+				case QuantityType.ReactivePowerCapacitiveNegative:
+					return QuantityType.ReactiveEnergyInductiveNegative;
 
-				case QuantityType.PowerCapacitivePhasic:
-					return QuantityType.EnergyInductivePosPhasic;
+				case QuantityType.ReactivePowerCapacitivePositive:
+					return QuantityType.ReactiveEnergyInductivePositive;
 
-				case QuantityType.PowerInductiveTotal:
-					return QuantityType.EnergyCapacitivePosTotal;
+				case QuantityType.ReactivePowerInductiveNegative:
+					return QuantityType.ReactiveEnergyCapacitiveNegative;
 
-				case QuantityType.PowerInductivePhasic:
-					return QuantityType.EnergyCapacitivePosPhasic;
+				case QuantityType.ReactivePowerInductivePositive:
+					return QuantityType.ReactiveEnergyCapacitivePositive;
 
-				case QuantityType.PowerApparentTotal:
-					return QuantityType.EnergyApparentTotal;
+				case QuantityType.ApparentPower:
+					return QuantityType.ApparentEnergy;
 
-				case QuantityType.PowerApparentPhasic:
-					return QuantityType.EnergyApparentPhasic;
+				case QuantityType.ApparentPowerPositive:
+					return QuantityType.ApparentEnergyPositive;
 			}
 
-			return QuantityType.Null;
+			return QuantityType.None;
 		}
 
 		protected virtual void CalculateEnergy(PQDataSingleRecord pqDataSingleRecord)
@@ -78,7 +76,7 @@ namespace Elsalix.PowerView.Instrument
 			{
 				if (ShouldCalculateEnergy(singleChan))
 				{
-					var meas = singleChan.FindMeasurement(IntervalType.Record);
+					var meas = singleChan.FindMeasurement(IntervalType.RmsAvg);
 					if (meas != null && meas.Length > 0)
 					{
 						var newEnergyChannel = new PQChannel(singleChan.QuantityInfo.SetQuantityType(GetEnergyTypeFromPower(singleChan.QuantityInfo.QuantityType)));
@@ -101,7 +99,7 @@ namespace Elsalix.PowerView.Instrument
 							timeDiff = dts[i].Subtract(dts[i - 1]);
 							newEnergyArray[i] = (float)((meas[i] * timeDiff.TotalSeconds) / 3600.0);
 						}
-						var newEnergyMeas = new PQMeasurement(IntervalType.Record, newEnergyChannel.QuantityInfo.QuantityType.GetDefaultUnit(), newEnergyArray);
+						var newEnergyMeas = new PQMeasurement(IntervalType.RmsAvg, newEnergyChannel.QuantityInfo.QuantityType.GetDefaultUnit(), newEnergyArray);
 						// The power unit prefix is carried over, so kW readings yield kWh values.
 						newEnergyMeas.UnitInfo = newEnergyMeas.UnitInfo.SetUnitPrefix(meas.UnitInfo.UnitPrefix);
 						newEnergyChannel.PQMeasurements.Add(newEnergyMeas);

@@ -37,7 +37,7 @@ namespace Elsalix.PowerView.Instrument
 						|| evt.IsEventTypeSystem == false)
 					{
 						if (evt.IsEventTypeGroup == false
-							&& evt.Type != EventType.FailedEvent)
+							&& evt.Type != EventType.ErrorFlag)
 						{
 							filteredEvents.Add(evt);
 						}

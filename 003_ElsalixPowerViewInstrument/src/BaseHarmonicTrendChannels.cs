@@ -54,10 +54,10 @@ namespace Elsalix.PowerView.Instrument
             // Interharmonics reuse the RMS and THD types of their base quantity for the H1
             // fallback.
             var typesInfos = new[] { 
-                new TypesInfo(QuantityType.VoltageUL, QuantityType.VoltageThdUL, QuantityType.VoltageHarmUL), 
-                new TypesInfo(QuantityType.CurrentUL, QuantityType.CurrentThdUL, QuantityType.CurrentHarmUL),
-                new TypesInfo(QuantityType.VoltageUL, QuantityType.VoltageThdUL, QuantityType.VoltageInterHarmUL), 
-                new TypesInfo(QuantityType.CurrentUL, QuantityType.CurrentThdUL, QuantityType.CurrentInterHarmUL),
+                new TypesInfo(QuantityType.Voltage, QuantityType.VoltageTHD, QuantityType.VoltageHarmonic), 
+                new TypesInfo(QuantityType.Current, QuantityType.CurrentTHD, QuantityType.CurrentHarmonic),
+                new TypesInfo(QuantityType.Voltage, QuantityType.VoltageTHD, QuantityType.VoltageInterHarmonic), 
+                new TypesInfo(QuantityType.Current, QuantityType.CurrentTHD, QuantityType.CurrentInterHarmonic),
             };
             for (int i = 0; i < typesInfos.Length; i++)
             {
@@ -83,13 +83,13 @@ namespace Elsalix.PowerView.Instrument
 
                 // Percentages are derived first, so a channel that had only absolute values is not
                 // derived back again in the next step.
-                GetPercentFromAbsolute(phaseHarmonicChannels, pqRecord, IntervalType.MinOn, IntervalType.MinOnPerc, typesInfo);
-                GetPercentFromAbsolute(phaseHarmonicChannels, pqRecord, IntervalType.MaxOn, IntervalType.MaxOnPerc, typesInfo);
-                GetPercentFromAbsolute(phaseHarmonicChannels, pqRecord, IntervalType.P99s, IntervalType.P99sPerc, typesInfo);
+                GetPercentFromAbsolute(phaseHarmonicChannels, pqRecord, IntervalType.HarmAvgOn, IntervalType.HarmAvgPerc, typesInfo);
+                GetPercentFromAbsolute(phaseHarmonicChannels, pqRecord, IntervalType.HarmMax, IntervalType.HarmMaxPerc, typesInfo);
+                GetPercentFromAbsolute(phaseHarmonicChannels, pqRecord, IntervalType.HarmMaxTHDrms, IntervalType.HarmPercMaxTHDrms, typesInfo);
 
-                GetAbsoluteFromPercent(phaseHarmonicChannels, pqRecord, IntervalType.MinOn, IntervalType.MinOnPerc, typesInfo);
-                GetAbsoluteFromPercent(phaseHarmonicChannels, pqRecord, IntervalType.MaxOn, IntervalType.MaxOnPerc, typesInfo);
-                GetAbsoluteFromPercent(phaseHarmonicChannels, pqRecord, IntervalType.P99s, IntervalType.P99sPerc, typesInfo);
+                GetAbsoluteFromPercent(phaseHarmonicChannels, pqRecord, IntervalType.HarmAvgOn, IntervalType.HarmAvgPerc, typesInfo);
+                GetAbsoluteFromPercent(phaseHarmonicChannels, pqRecord, IntervalType.HarmMax, IntervalType.HarmMaxPerc, typesInfo);
+                GetAbsoluteFromPercent(phaseHarmonicChannels, pqRecord, IntervalType.HarmMaxTHDrms, IntervalType.HarmPercMaxTHDrms, typesInfo);
             }
 
         }
@@ -170,7 +170,7 @@ namespace Elsalix.PowerView.Instrument
                     }
 
                     harmonicChannel.AddMeasurement(new PQMeasurement(
-                        percIntervalType, Unit.Percentage, derivedPercentalValues));
+                        percIntervalType, Unit.Percent, derivedPercentalValues));
                 }
             }
 
@@ -214,8 +214,8 @@ namespace Elsalix.PowerView.Instrument
 
             // MinOn reuses the MaxOn fundamental, so the MinOn percentages are relative to the
             // maximum.
-            if (absIntervalType == IntervalType.MinOn)
-                absIntervalType = IntervalType.MaxOn;
+            if (absIntervalType == IntervalType.HarmAvgOn)
+                absIntervalType = IntervalType.HarmMax;
 
             if (h1ChannelExists != null)
                 h1Measurement = h1ChannelExists.FindMeasurement(absIntervalType);
@@ -228,15 +228,15 @@ namespace Elsalix.PowerView.Instrument
                 var thdChannel = pqRecord.GetChannels(typesInfo.ThdType).FilterByPhase(phaseNo).FindAny();
                 if (rmsChannel != null && thdChannel != null)
                 {
-                    var rmsMeas = rmsChannel.FindMeasurement(IntervalType.AvgOn);
+                    var rmsMeas = rmsChannel.FindMeasurement(IntervalType.RmsAvgOn);
                     if (rmsMeas == null)
                     {
                         Log.WriteLine(this, "Could not find Rms.AvgOn, trying Rms.Avg");
-                        rmsMeas = rmsChannel.FindMeasurement(IntervalType.Avg);
+                        rmsMeas = rmsChannel.FindMeasurement(IntervalType.RmsAvg);
                     }
                     // THD comes from its AvgPerc interval and RMS from AvgOn, falling back to Avg,
                     // whatever trend interval was asked for.
-                    var thdMeas = thdChannel.FindMeasurement(IntervalType.AvgPerc);
+                    var thdMeas = thdChannel.FindMeasurement(IntervalType.THDpercAvg);
                     if (rmsMeas == null || thdMeas == null)
                     {
                         Log.WriteLine(this, "Could not find Rms/Thd, skipping");
@@ -253,7 +253,7 @@ namespace Elsalix.PowerView.Instrument
                     {
                         // A new channel is always created as Neutral, whatever the wiring.
                         h1ChannelExists = new PQChannel(new QuantityInfo(typesInfo.HarmType,
-                            PhaseType.Neutral, phaseNo, IntervalType.Default, 1));
+                            PhaseType.Phase, phaseNo, IntervalType.Undefined, 1));
                         pqRecord.AddChannel(h1ChannelExists);
                     }
 

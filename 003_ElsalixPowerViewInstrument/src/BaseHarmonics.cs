@@ -28,8 +28,8 @@ namespace Elsalix.PowerView.Instrument
 			Log.DebugWriteLine(this, "Calculating harmonics (for snapshots only)");
 			if (pqDataSingleRecord != null && pqDataSingleRecord.PQRecordProperties != null && pqDataSingleRecord.IsRecordWaveformSnapshot)
 			{
-				pqDataSingleRecord.PQRecord.GetMeasurements(QuantityType.UNom,
-					QuantityType.INom)
+				pqDataSingleRecord.PQRecord.GetMeasurements(QuantityType.Voltage,
+					QuantityType.Current)
 					.ExecuteForAll(delegate(PQMeasurement meas)
 					{
 						HarmonicCalculation harmonicCalculation = this.GetHarmonicsAndVectors(meas);
@@ -57,7 +57,7 @@ namespace Elsalix.PowerView.Instrument
 				// catches leakage around the harmonic line.
 				harmonicValues[harmonic] = (float)(Math.Sqrt(harmonicComponents[line - 1].GetModulusSquared() + harmonicComponents[line].GetModulusSquared() + harmonicComponents[line + 1].GetModulusSquared()) * Math.Sqrt(2.0) / 10.24 / 100.0);
 			}
-			PQMeasurement harmonicMeasurement = new PQMeasurement(IntervalType.Snapshot, new UnitInfo(measurement.QuantityInfo.QuantityType.GetDefaultUnit(), measurement.UnitInfo.UnitPrefix), harmonicValues);
+			PQMeasurement harmonicMeasurement = new PQMeasurement(IntervalType.Undefined, new UnitInfo(measurement.QuantityInfo.QuantityType.GetDefaultUnit(), measurement.UnitInfo.UnitPrefix), harmonicValues);
 			PQChannel harmonicChannel = new PQChannel(measurement.QuantityInfo.SetIsHarmonicListSnapshot(measurement.QuantityInfo.QuantityType.GetHarmonicType()));
 			harmonicChannel.PQMeasurements.Add(harmonicMeasurement);
 			float[] interHarmonicValues = new float[sampleCount / 2 / 10];
@@ -73,7 +73,7 @@ namespace Elsalix.PowerView.Instrument
 				interHarmonicValues[interHarmonic] = (float)(Math.Sqrt(sum) * Math.Sqrt(2.0) / 1024.0);
 			}
 			PQChannel interHarmonicChannel = new PQChannel(measurement.QuantityInfo.SetIsInterHarmonicListSnapshot(measurement.QuantityInfo.QuantityType.GetInterHarmonicType()));
-			PQMeasurement interHarmonicMeasurement = new PQMeasurement(IntervalType.Snapshot, new UnitInfo(measurement.QuantityInfo.QuantityType.GetDefaultUnit(), measurement.UnitInfo.UnitPrefix), interHarmonicValues);
+			PQMeasurement interHarmonicMeasurement = new PQMeasurement(IntervalType.Undefined, new UnitInfo(measurement.QuantityInfo.QuantityType.GetDefaultUnit(), measurement.UnitInfo.UnitPrefix), interHarmonicValues);
 			interHarmonicChannel.PQMeasurements.Add(interHarmonicMeasurement);
 			QuantityInfo quantityInfo = measurement.QuantityInfo.SetIsSingleHarmonic(measurement.QuantityInfo.PhaseType, 1);
 			VectorValue fundamentalVector = new VectorValue(quantityInfo, harmonicMeasurement.UnitInfo);

@@ -1,8 +1,6 @@
 using System;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Common;
-using Elsalix.PowerView.PQ.Extensions;
-using Elsalix.PowerView.PQ.Hanover;
 using Elsalix.PowerView.Instrument;
 
 namespace Elsalix.PowerView.Instrument
@@ -18,10 +16,10 @@ namespace Elsalix.PowerView.Instrument
 				return;
 
 			SmartPQMList allHarmVoltages = pqDataSingleRecord.PQRecord.GetMeasurements(
-				QuantityType.UHarmonic, IntervalType.Avg);
+				QuantityType.VoltageHarmonic, IntervalType.RmsAvg);
 			
 			SmartPQMList allHarmCurrents = pqDataSingleRecord.PQRecord.GetMeasurements(
-				QuantityType.IHarmonic, IntervalType.Avg);
+				QuantityType.CurrentHarmonic, IntervalType.RmsAvg);
 
 			// Phase numbers 0 to 3 are tried; phases without harmonics produce no channel.
 			for (int i = 0; i < 4; i++)
@@ -59,20 +57,20 @@ namespace Elsalix.PowerView.Instrument
 				// The first harmonic's type decides whether a voltage or current K-factor is
 				// created.
 				if (phaseHarms[0].ParentChannel.QuantityInfo.QuantityTypeWithoutQualifierAndSign 
-					== QuantityType.UHarmonic)
+					== QuantityType.VoltageHarmonic)
 				{
-					kFactorQuantity = new QuantityInfo(QuantityType.VKFactor, 
-						PhaseType.P1, phaseNo);
+					kFactorQuantity = new QuantityInfo(QuantityType.VoltageRelatedCustomQuantity, 
+						PhaseType.Phase, phaseNo);
 				}
 				else
 				{
-					kFactorQuantity = new QuantityInfo(QuantityType.CKFactor, 
-						PhaseType.P1, phaseNo);
+					kFactorQuantity = new QuantityInfo(QuantityType.CurrentRelatedCustomQuantity, 
+						PhaseType.Phase, phaseNo);
 				}
 				
 				channelOfKFactor = new PQChannel(kFactorQuantity);
 
-				PQMeasurement kFactorMeasurement = new PQMeasurement(IntervalType.Avg);
+				PQMeasurement kFactorMeasurement = new PQMeasurement(IntervalType.RmsAvg);
 
 				channelOfKFactor.PQMeasurements.Add(kFactorMeasurement);
 

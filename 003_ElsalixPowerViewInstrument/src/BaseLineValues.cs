@@ -17,7 +17,7 @@ namespace Elsalix.PowerView.Instrument
 		/// </summary>
 		protected virtual List<PQChannel> GetLineChannels(PQMeasurement[] pqRecordVoltageChannel)
 		{
-			var lineVoltageQuantityInfo = pqRecordVoltageChannel[1].ParentChannel.QuantityInfo.SetPhaseType(PhaseType.L);
+			var lineVoltageQuantityInfo = pqRecordVoltageChannel[1].ParentChannel.QuantityInfo.SetPhaseType(PhaseType.Phase);
 			var lineVoltageUnitInfo = pqRecordVoltageChannel[1].UnitInfo;
 			var v1 = pqRecordVoltageChannel[1].AsArray;
 			var v2 = pqRecordVoltageChannel[2].AsArray;
@@ -37,9 +37,9 @@ namespace Elsalix.PowerView.Instrument
 
 			return new List<PQChannel>(3)
 				{
-					new PQChannel(lineVoltageQuantityInfo.SetPhaseNumber(1), new PQMeasurement(IntervalType.Snapshot, lineVoltageUnitInfo, l1)), 
-					new PQChannel(lineVoltageQuantityInfo.SetPhaseNumber(2), new PQMeasurement(IntervalType.Snapshot, lineVoltageUnitInfo, l2)), 
-					new PQChannel(lineVoltageQuantityInfo.SetPhaseNumber(3), new PQMeasurement(IntervalType.Snapshot, lineVoltageUnitInfo, l3))
+					new PQChannel(lineVoltageQuantityInfo.SetPhaseNumber(1), new PQMeasurement(IntervalType.Undefined, lineVoltageUnitInfo, l1)), 
+					new PQChannel(lineVoltageQuantityInfo.SetPhaseNumber(2), new PQMeasurement(IntervalType.Undefined, lineVoltageUnitInfo, l2)), 
+					new PQChannel(lineVoltageQuantityInfo.SetPhaseNumber(3), new PQMeasurement(IntervalType.Undefined, lineVoltageUnitInfo, l3))
 				};
 		}
 		#endregion
@@ -57,14 +57,14 @@ namespace Elsalix.PowerView.Instrument
 			// fill the voltage channels array
 			var voltageChannels = new PQMeasurement[4];
 			pqDataSingleRecord.PQRecord
-				.GetMeasurements(QuantityType.UNom, PhaseType.P1)
+				.GetMeasurements(QuantityType.Voltage, PhaseType.Phase)
 				.ExecuteForAll (meas => voltageChannels[meas.ParentChannel.QuantityInfo.PhaseNumber] = meas);
 
 			for (int i = 1; i < 4; i++)
 			{
 				var measurements = pqDataSingleRecord.PQRecord.GetMeasurements(
-					QuantityType.UNom, 
-					PhaseType.P1, 
+					QuantityType.Voltage, 
+					PhaseType.Phase, 
 					i);
 
 				// If any of phases 1 to 3 is missing, no line channels are added at all.

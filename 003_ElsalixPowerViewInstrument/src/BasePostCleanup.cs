@@ -13,8 +13,8 @@ namespace Elsalix.PowerView.Instrument
 				return;
 
 			// Remove calculated line voltages
-			if (pqDataSingleRecord.PQRecordProperties.ActualSettingsUsed.WiringConfiguration == WiringConfiguration.DeltaOpen)
-				pqDataSingleRecord.PQRecord.RemoveChannels(qInfo => qInfo.PhaseType == PhaseType.L);
+			if (pqDataSingleRecord.PQRecordProperties.ActualSettingsUsed.WiringConfiguration == WiringConfiguration.ThreeWire)
+				pqDataSingleRecord.PQRecord.RemoveChannels(qInfo => qInfo.PhaseType == PhaseType.Phase);
 		}
 
 		protected void RemoveInvalidSignalingChannels(PQDataSingleRecord pqDataSingleRecord)

@@ -68,7 +68,7 @@ namespace Elsalix.PowerView.Instrument
         public static void Delete1WireMeasurementSignals(PQDataSingleRecord pqDataSingleRecord)
         {
             if (pqDataSingleRecord.PQRecordProperties == null
-                || pqDataSingleRecord.PQRecordProperties.ActualSettingsUsed.PhaseWiring != PhaseWiring.W1)
+                || pqDataSingleRecord.PQRecordProperties.ActualSettingsUsed.PhaseWiring != PhaseWiring.OneWire)
                 return;
 
             PQRecord record = pqDataSingleRecord.PQRecord;
@@ -81,20 +81,20 @@ namespace Elsalix.PowerView.Instrument
         {
             // In 1W only phase 1 or phase-less entries remain, and UU and UI angles are dropped.
             return qInfo.PhaseNumber > 1              // Non existant L2/L3
-                || qInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.AngleUU     // Non existant major angles
-                || qInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.AngleUI;    // Non existant major angles
+                || qInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.VoltageSymmetry     // Non existant major angles
+                || qInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.DisplacementFactor;    // Non existant major angles
         }
 
         private static readonly List<QuantityType> _convertNanToZero = new List<QuantityType>
                                                   {
-                                                      QuantityType.VoltageUL,
-                                                      QuantityType.CurrentUL,
-                                                      QuantityType.Unbalance,
-                                                      QuantityType.KFactor,
-                                                      QuantityType.PstWaveform,
-                                                      QuantityType.PltWaveform,
-                                                      QuantityType.PhasorDeltaU,
-                                                      QuantityType.PhasorDeltaI,
+                                                      QuantityType.Voltage,
+                                                      QuantityType.Current,
+                                                      QuantityType.VoltageUnsymmetry,
+                                                      QuantityType.VoltageRelatedCustomQuantity,
+                                                      QuantityType.FlickerPST,
+                                                      QuantityType.FlickerPLT,
+                                                      QuantityType.VoltageSymmetry,
+                                                      QuantityType.CurrentSymmetry,
                                                   };
 
         #region IPostProcessing Members

@@ -160,25 +160,25 @@ namespace Elsalix.PowerView.Instrument
                 {
                     case QuantityType.Current:
                         returnScalarValues.Add(new ScalarValue(
-                                                   new QuantityInfo(QuantityType.CurrentHighestValueCycle, phaseType,
+                                                   new QuantityInfo(QuantityType.CurrentMaxRmsSincePeakReset, phaseType,
                                                                     phaseNo), variation));
                         returnScalarValues.Add(new ScalarValue(
-                                                   new QuantityInfo(QuantityType.CurrentPeakValue, phaseType, phaseNo),
+                                                   new QuantityInfo(QuantityType.CurrentMaxPeak, phaseType, phaseNo),
                                                    unitPrefix, max));
                         returnScalarValues.Add(new ScalarValue(
-                                                   new QuantityInfo(QuantityType.CurrentLowestPeakValue, phaseType,
+                                                   new QuantityInfo(QuantityType.CurrentMinPeak, phaseType,
                                                                     phaseNo), unitPrefix, min));
                         break;
 
                     case QuantityType.Voltage:
                         returnScalarValues.Add(new ScalarValue(
-                                                   new QuantityInfo(QuantityType.VoltageHighestValueCycle, phaseType,
+                                                   new QuantityInfo(QuantityType.VoltageMaxRmsSincePeakReset, phaseType,
                                                                     phaseNo), variation));
                         returnScalarValues.Add(new ScalarValue(
-                                                   new QuantityInfo(QuantityType.VoltagePeakValue, phaseType, phaseNo),
+                                                   new QuantityInfo(QuantityType.VoltageMaxPeak, phaseType, phaseNo),
                                                    unitPrefix, max));
                         returnScalarValues.Add(new ScalarValue(
-                                                   new QuantityInfo(QuantityType.VoltageLowestPeakValue, phaseType,
+                                                   new QuantityInfo(QuantityType.VoltageMinPeak, phaseType,
                                                                     phaseNo), unitPrefix, min));
                         break;
                 }
@@ -241,27 +241,27 @@ namespace Elsalix.PowerView.Instrument
                 switch (qt)
                 {
                     // total harmonic distortion voltage
-                    case QuantityType.VoltageHarmonicsOneToFortyRms:
+                    case QuantityType.VoltageHarmonic:
                         // The same THD quantity is stored twice: once in the measurement's unit
                         // and once in percent. Their differing UnitInfo keeps both through the
                         // final Distinct.
                         returnScalarValues.Add(new ScalarValue(
-                                                   new QuantityInfo(QuantityType.VoltageTotalHarmonicDistortion, phaseType,
+                                                   new QuantityInfo(QuantityType.VoltageTHD, phaseType,
                                                                     phaseNo), unitPrefix, rmsValue));
 
                         returnScalarValues.Add(new ScalarValue(
-                                                   new QuantityInfo(QuantityType.VoltageTotalHarmonicDistortion, phaseType,
+                                                   new QuantityInfo(QuantityType.VoltageTHD, phaseType,
                                                                     phaseNo), new UnitInfo(Unit.Percent),
                                                                     thdPercent));
                         break;
                     // total harmonic distortion current
-                    case QuantityType.CurrentHarmonicsOneToFortyRms:
+                    case QuantityType.CurrentHarmonic:
                         returnScalarValues.Add(new ScalarValue(
-                                                   new QuantityInfo(QuantityType.CurrentTotalHarmonicDistortion, phaseType,
+                                                   new QuantityInfo(QuantityType.CurrentTHD, phaseType,
                                                                     phaseNo), unitPrefix, rmsValue));
 
                         returnScalarValues.Add(new ScalarValue(
-                                                   new QuantityInfo(QuantityType.CurrentTotalHarmonicDistortion, phaseType,
+                                                   new QuantityInfo(QuantityType.CurrentTHD, phaseType,
                                                                     phaseNo), new UnitInfo(Unit.Percent),
                                                                     thdPercent));
                         break;
@@ -373,13 +373,13 @@ namespace Elsalix.PowerView.Instrument
                         // zero falls into the negative branch.
                         if ((P > 0 && Q > 0) || (P < 0 && Q < 0))
                         {
-                            powerFactorQuantityType = QuantityType.PowerFactorHasReactivePowerPositive;
-                            displacementFactorQuantityType = QuantityType.DisplacementPowerFactorDpfLagLead;
+                            powerFactorQuantityType = QuantityType.PowerFactorInductive;
+                            displacementFactorQuantityType = QuantityType.DisplacementFactor;
                         }
                         else
                         {
-                            powerFactorQuantityType = QuantityType.PowerFactorHasReactivePowerNegative;
-                            displacementFactorQuantityType = QuantityType.DisplacementPowerFactorDpfNegative;
+                            powerFactorQuantityType = QuantityType.PowerFactorCapacitive;
+                            displacementFactorQuantityType = QuantityType.DisplacementFactorInductiveNegative;
                         }
 
                         returnScalarValues.Add(new ScalarValue(new QuantityInfo(powerFactorQuantityType, PhaseType.Phase, phase), powerFactor));
@@ -436,7 +436,7 @@ namespace Elsalix.PowerView.Instrument
 
                 var allMeasurements = measurementData.GetIPQMeasurements();
 
-                var voltageMeasurements = allMeasurements.FilterByQuantityPhase(QuantityType.Voltage, PhaseType.Star);
+                var voltageMeasurements = allMeasurements.FilterByQuantityPhase(QuantityType.Voltage, PhaseType.Phase);
                 var currentMeasurements = allMeasurements.FilterByQuantity(QuantityType.Current);
 
                 var scaling = _parent.GetScaling();
@@ -458,7 +458,7 @@ namespace Elsalix.PowerView.Instrument
                 // RMS arrays are indexed directly by phase number, so only phase numbers 0 to 3
                 // fit. The VRMS and IRMS values are filled but not used in the power formulas
                 // below.
-                allScalarValues.FilterByQuantityPhaseType(QuantityType.Voltage, PhaseType.Star).ExecuteForAll(scalar => VRMS[scalar.QuantityInfo.PhaseNumber] = scalar.Value);
+                allScalarValues.FilterByQuantityPhaseType(QuantityType.Voltage, PhaseType.Phase).ExecuteForAll(scalar => VRMS[scalar.QuantityInfo.PhaseNumber] = scalar.Value);
                 allScalarValues.FilterByQuantity(QuantityType.Current).ExecuteForAll(scalar => IRMS[scalar.QuantityInfo.PhaseNumber] = scalar.Value);
 
                 // Four cross products of voltage and current waveforms. p2 and q1 are negated
@@ -477,9 +477,9 @@ namespace Elsalix.PowerView.Instrument
                 // S here is always non-negative, unlike the signed per-phase S.
                 double sTotal = Math.Sqrt(Math.Pow(pTotal, 2.0) + Math.Pow(qTotal, 2.0));
 
-                returnScalarValues.Add(new ScalarValue(new QuantityInfo(QuantityType.ActivePower, PhaseType.Total), pTotal));
-                returnScalarValues.Add(new ScalarValue(new QuantityInfo(QuantityType.ApparentPower, PhaseType.Total), sTotal));
-                returnScalarValues.Add(new ScalarValue(new QuantityInfo(QuantityType.ReactivePower, PhaseType.Total), qTotal));
+                returnScalarValues.Add(new ScalarValue(new QuantityInfo(QuantityType.ActivePower, PhaseType.Totals), pTotal));
+                returnScalarValues.Add(new ScalarValue(new QuantityInfo(QuantityType.ApparentPower, PhaseType.Totals), sTotal));
+                returnScalarValues.Add(new ScalarValue(new QuantityInfo(QuantityType.ReactivePower, PhaseType.Totals), qTotal));
 
                 returnScalarValues.AddRange(_parent.GetTotalsFactorsCalculator().GetRmsValuesFromTotalPowers(pTotal, qTotal, sTotal));
 
@@ -548,14 +548,14 @@ namespace Elsalix.PowerView.Instrument
                 if (foundPhasePowers)
                 {
                     returnScalarValues.Add(new ScalarValue(
-                                               new QuantityInfo(QuantityType.ActivePower, PhaseType.Total),
+                                               new QuantityInfo(QuantityType.ActivePower, PhaseType.Totals),
                                                totalsActivePower));
 
                     returnScalarValues.Add(new ScalarValue(
-                                               new QuantityInfo(QuantityType.ApparentPower, PhaseType.Total),
+                                               new QuantityInfo(QuantityType.ApparentPower, PhaseType.Totals),
                                                totalsApparentPower));
                     returnScalarValues.Add(new ScalarValue(
-                                               new QuantityInfo(QuantityType.ReactivePower, PhaseType.Total),
+                                               new QuantityInfo(QuantityType.ReactivePower, PhaseType.Totals),
                                                totalsReactivePower));
                 }
                 else
@@ -599,14 +599,14 @@ namespace Elsalix.PowerView.Instrument
                 // positive-reactive variant, and a zero value falls into the negative one.
                 if ((totalsActivePower > 0 && totalsReactivePower > 0) || (totalsActivePower < 0 && totalsReactivePower < 0))
                 {
-                    powerFactorQuantityType = QuantityType.PowerFactorHasReactivePowerPositive;
+                    powerFactorQuantityType = QuantityType.PowerFactorInductive;
                 }
                 else
                 {
-                    powerFactorQuantityType = QuantityType.PowerFactorHasReactivePowerNegative;
+                    powerFactorQuantityType = QuantityType.PowerFactorCapacitive;
                 }
 
-                returnScalarValues.Add(new ScalarValue(powerFactorQuantityType, PhaseType.Total, powerFactor));
+                returnScalarValues.Add(new ScalarValue(powerFactorQuantityType, PhaseType.Totals, powerFactor));
 
 
                 return returnScalarValues;
@@ -702,8 +702,8 @@ namespace Elsalix.PowerView.Instrument
                     case QuantityType.Voltage:
                         valueCalculator = GetVoltageCurrentCalculator();
                         break;
-                    case QuantityType.VoltageHarmonicsOneToFortyRms:
-                    case QuantityType.CurrentHarmonicsOneToFortyRms:
+                    case QuantityType.VoltageHarmonic:
+                    case QuantityType.CurrentHarmonic:
                         valueCalculator = GetVoltageCurrentHarmonicsCalculator();
                         break;
                 }
@@ -721,7 +721,7 @@ namespace Elsalix.PowerView.Instrument
             // Wiring One uses only the three-wire totals and produces no per-phase power. All
             // other wirings first compute per-phase power, then totals that read those per-phase
             // values, so this order must be kept.
-            if (measurementData.Settings.WiringConfiguration == WiringConfiguration.One)
+            if (measurementData.Settings.WiringConfiguration == WiringConfiguration.Unknown)
             {
                 returnScalarValues.AddRange(GetPower3WCalculator().GetRmsValues(measurementData, returnScalarValues));
             }

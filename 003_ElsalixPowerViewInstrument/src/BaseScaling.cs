@@ -42,14 +42,14 @@ namespace Elsalix.PowerView.Instrument
 		{
 			switch (intervalType)
 			{
-				case IntervalType.MinMax10cyclesDetailed:
-					return IntervalType.THD10cyclesShortMM;
-				case IntervalType.Sig10cycles:
-					return IntervalType.THD10cyclesShortSG;
-				case IntervalType.MinMax200msDetailed:
-					return IntervalType.THD200msShortMM;
+				case IntervalType.RmsMax:
+					return IntervalType.THDabsMax;
+				case IntervalType.RmsAvgOn:
+					return IntervalType.THDpercAvg;
+				case IntervalType.RmsMin:
+					return IntervalType.THDpercMax;
 				default:
-					return IntervalType.THD10cyclesShort;
+					return IntervalType.THDabsAvg;
 			}
 		}
 
@@ -102,57 +102,30 @@ namespace Elsalix.PowerView.Instrument
             var originalQType = qInfo.QuantityType;
             switch (originalQType)
             {
-                case QuantityType.Qh1:
-                case QuantityType.Qh2:
-                case QuantityType.Qh3:
-                case QuantityType.QhAll:
-                case QuantityType.Qhf:
-                case QuantityType.QhSum:
-                case QuantityType.Qhd1:
-                    return QuantityType.Qh1;
+                case QuantityType.Voltage:
+                    return QuantityType.Voltage;
 
-                case QuantityType.Ph1:
-                case QuantityType.Ph2:
-                case QuantityType.Ph3:
-                case QuantityType.PhAll:
-                case QuantityType.Phf:
-                case QuantityType.PhSum:
-                    return QuantityType.Ph1;
+                case QuantityType.Current:
+                    return QuantityType.Current;
 
                 case QuantityType.ActivePower:
                 case QuantityType.ReactivePower:
                 case QuantityType.ApparentPower:
-                case QuantityType.NonActivePower:
-                case QuantityType.ActivePowerTotal:
-                case QuantityType.ReactivePowerTotal:
-                case QuantityType.ApparentPowerTotal:
-                case QuantityType.NonActivePowerTotal:
-                    return QuantityType.Power;
+                    return QuantityType.ActivePower;
 
-                case QuantityType.Uiver1:
-                case QuantityType.Uiver2:
-                case QuantityType.Uiver0:
-                case QuantityType.Iiver1:
-                case QuantityType.Iiver2:
-                case QuantityType.Iiver0:
-                case QuantityType.Usb:
-                case QuantityType.Uso:
-                case QuantityType.Isb:
-                case QuantityType.Iso:
-                case QuantityType.PstMin:
-                case QuantityType.PstMax:
-                case QuantityType.PltMin:
-                case QuantityType.PltMax:
-                case QuantityType.PstMinUse:
-                case QuantityType.PstMaxUse:
-                case QuantityType.PltMinUse:
-                case QuantityType.PltMaxUse:
-                case QuantityType.PinPst:
-                case QuantityType.PinPlt:
-                case QuantityType.ClippingUnitPst:
-                case QuantityType.ClippingUnitPlt:
-                case QuantityType.PstMinURL:
-                    return QuantityType.Pst;
+                case QuantityType.VoltageSymmetryPositive:
+                case QuantityType.VoltageSymmetryNegative:
+                case QuantityType.VoltageSymmetryZero:
+                case QuantityType.CurrentSymmetryPositive:
+                case QuantityType.CurrentSymmetryNegative:
+                case QuantityType.CurrentSymmetryZero:
+                case QuantityType.VoltageUnsymmetryNegative:
+                case QuantityType.VoltageUnsymmetryZero:
+                case QuantityType.CurrentUnsymmetryNegative:
+                case QuantityType.CurrentUnsymmetryZero:
+                case QuantityType.FlickerPST:
+                case QuantityType.FlickerPLT:
+                    return QuantityType.FlickerPST;
 
                 default:
                     // For harmonic-percent intervals these stay unmapped so GetRatio returns 1 for
@@ -161,15 +134,13 @@ namespace Elsalix.PowerView.Instrument
                     {
                         switch (originalQType)
                         {
-                            case QuantityType.Uiver:
-                            case QuantityType.Uidc:
-                            case QuantityType.EvenHarmonicU:
-                                return QuantityType.Qh1;
+                            case QuantityType.VoltageHarmonic:
+                            case QuantityType.VoltageInterHarmonic:
+                                return QuantityType.Voltage;
 
-                            case QuantityType.Iiver:
-                            case QuantityType.Iidc:
-                            case QuantityType.EvenHarmonicI:
-                                return QuantityType.Ph1;
+                            case QuantityType.CurrentHarmonic:
+                            case QuantityType.CurrentInterHarmonic:
+                                return QuantityType.Current;
                         }
                     }
                     break;
@@ -187,40 +158,37 @@ namespace Elsalix.PowerView.Instrument
             var quantity = GetScalingBaseQuantityType(scalingData.QuantityInfo);
 			switch (quantity)
 			{
-				case QuantityType.Qh1:
+				case QuantityType.Voltage:
 					return scalingData.VoltageRatio.Ratio;
 
-				case QuantityType.Ph1:
+				case QuantityType.Current:
 					return scalingData.ClampData.ClampRatio;
 
-				case QuantityType.EvenHarmonicI:
-				case QuantityType.EvenHarmonicU:
-				case QuantityType.Iidc:
-				case QuantityType.Iiver:
-				case QuantityType.Uidc:
-				case QuantityType.Uiver:
+				case QuantityType.CurrentHarmonic:
+				case QuantityType.VoltageHarmonic:
+				case QuantityType.CurrentInterHarmonic:
+				case QuantityType.VoltageInterHarmonic:
 					return 1;
 
 				case QuantityType.PowerFactor:
-				case QuantityType.CosPhi:
-				case QuantityType.ThdU:
-				case QuantityType.ThdI:
+				case QuantityType.DisplacementFactor:
+				case QuantityType.VoltageTHD:
+				case QuantityType.CurrentTHD:
 					return 0.01f;
 
-				case QuantityType.Power:
+				case QuantityType.ActivePower:
 					// Power combines the voltage ratio, the clamp ratio, a factor of 1000 and the
 					// current range in percent.
 					return scalingData.ClampData.ClampRatio * scalingData.VoltageRatio.Ratio * 1000.0 * GetPowerRatioScaling(scalingData);
 
-				case QuantityType.Pst:
-				case QuantityType.Plt:
+				case QuantityType.FlickerPST:
+				case QuantityType.FlickerPLT:
 					return 0.1f;
 					
-				case QuantityType.MainsSignallingValue:
+				case QuantityType.Signaling:
 					return 1;
 					
-				case QuantityType.RapidVoltageChangeMax:
-				case QuantityType.RapidVoltageChangeMax1m:	
+				case QuantityType.VoltageDeviationPerc:
 					return 0.1f;
 			}
 			return 0.1f;
@@ -430,7 +398,7 @@ namespace Elsalix.PowerView.Instrument
 
             var rmsCounts = GetRmsValueInCounts(inputValue, scalingData);			
 			double rms = 0;
-			if (scalingData.WiringConfiguration == WiringConfiguration.Wiring2W)
+			if (scalingData.WiringConfiguration == WiringConfiguration.Unknown)
 			{
                 rms = GetWfValueRmsInternal(rmsCounts, ratioCorrection, gainCorrection, noiseThreshold);
 			}
@@ -532,7 +500,7 @@ namespace Elsalix.PowerView.Instrument
             QuantityInfo qInfo, Elsalix.PowerView.PQ.IntervalType iType, int intervalNumber)
         {
             if (FlickerChannelsContainOverflowBit &&
-                qInfo.QuantityCategory == QuantityCategory.Flickers)
+                qInfo.QuantityCategory == QuantityCategory.Flicker)
             {
                 return RemoveFlickerFlagAndSaveOverflowBit(value, intermediateData, qInfo, iType, intervalNumber);
             }
@@ -692,8 +660,8 @@ namespace Elsalix.PowerView.Instrument
 			}
 			switch (GetWiringConfigurationFromMeastype(meastype))
 			{
-				case WiringConfiguration.Wiring4W: return RangeU3W[Urange];
-				case WiringConfiguration.Wiring2W: return RangeU[Urange];
+				case WiringConfiguration.FourWire: return RangeU3W[Urange];
+				case WiringConfiguration.Unknown: return RangeU[Urange];
 				default: throw new NotImplementedException("Unknown voltage range");
 			}
 		}
@@ -705,8 +673,8 @@ namespace Elsalix.PowerView.Instrument
 		{
 			switch (meastype & 0x01)
 			{
-				case 0: return WiringConfiguration.Wiring4W;
-				case 1: return WiringConfiguration.Wiring2W;
+				case 0: return WiringConfiguration.FourWire;
+				case 1: return WiringConfiguration.Unknown;
 				default: throw new NotImplementedException("Unknown wiring config");
 			}
 		}

@@ -25,12 +25,12 @@ namespace Elsalix.PowerView.Instrument
                     {
                         if (vectorValue.QuantityInfo.PhaseNumber > 0)
                         {
-                            if (vectorValue.QuantityInfo.QuantityType == QuantityType.Qh1 &&
+                            if (vectorValue.QuantityInfo.QuantityType == QuantityType.Voltage &&
                                 vectorValue.QuantityInfo.PhaseType == primaryPhaseType)
                             {
                                 VRST[vectorValue.QuantityInfo.PhaseNumber - 1] = vectorValue;
                             }
-                            else if (vectorValue.QuantityInfo.QuantityType == QuantityType.Ph1)
+                            else if (vectorValue.QuantityInfo.QuantityType == QuantityType.Current)
                             {
                                 IRST[vectorValue.QuantityInfo.PhaseNumber - 1] = vectorValue;
                             }
@@ -60,12 +60,12 @@ namespace Elsalix.PowerView.Instrument
                 var iM1 = (IRST[0] + aOPrim * IRST[1] + aOSec * IRST[2]) / 3;
                 var iM2 = (IRST[0] + aOSec * IRST[1] + aOPrim * IRST[2]) / 3;
 
-                vM0.QuantityInfo = new QuantityInfo(QuantityType.Uiver0, PhaseType.UndefinedF0);
-                vM1.QuantityInfo = new QuantityInfo(QuantityType.Uiver1, PhaseType.UndefinedF0);
-                vM2.QuantityInfo = new QuantityInfo(QuantityType.Uiver2, PhaseType.UndefinedF0);
-                iM0.QuantityInfo = new QuantityInfo(QuantityType.Iiver0, PhaseType.UndefinedF0);
-                iM1.QuantityInfo = new QuantityInfo(QuantityType.Iiver1, PhaseType.UndefinedF0);
-                iM2.QuantityInfo = new QuantityInfo(QuantityType.Iiver2, PhaseType.UndefinedF0);
+                vM0.QuantityInfo = new QuantityInfo(QuantityType.VoltageSymmetryZero, PhaseType.Undefined);
+                vM1.QuantityInfo = new QuantityInfo(QuantityType.VoltageSymmetryPositive, PhaseType.Undefined);
+                vM2.QuantityInfo = new QuantityInfo(QuantityType.VoltageSymmetryNegative, PhaseType.Undefined);
+                iM0.QuantityInfo = new QuantityInfo(QuantityType.CurrentSymmetryZero, PhaseType.Undefined);
+                iM1.QuantityInfo = new QuantityInfo(QuantityType.CurrentSymmetryPositive, PhaseType.Undefined);
+                iM2.QuantityInfo = new QuantityInfo(QuantityType.CurrentSymmetryNegative, PhaseType.Undefined);
 
                 pqDataSingleRecord.PQRecord.AddVector(vM0);
                 pqDataSingleRecord.PQRecord.AddVector(vM1);
@@ -89,14 +89,14 @@ namespace Elsalix.PowerView.Instrument
                 if (uoI > 100)
                     uoI = 100;
 
-                pqDataSingleRecord.PQRecord.AddScalar(new ScalarValue(QuantityType.Usb,
-                    PhaseType.UndefinedF0, ubV));
-                pqDataSingleRecord.PQRecord.AddScalar(new ScalarValue(QuantityType.Uso,
-                    PhaseType.UndefinedF0, uoV));
-                pqDataSingleRecord.PQRecord.AddScalar(new ScalarValue(QuantityType.Isb,
-                    PhaseType.UndefinedF0, ubI));
-                pqDataSingleRecord.PQRecord.AddScalar(new ScalarValue(QuantityType.Iso,
-                    PhaseType.UndefinedF0, uoI));
+                pqDataSingleRecord.PQRecord.AddScalar(new ScalarValue(QuantityType.VoltageUnsymmetryNegative,
+                    PhaseType.Undefined, ubV));
+                pqDataSingleRecord.PQRecord.AddScalar(new ScalarValue(QuantityType.VoltageUnsymmetryZero,
+                    PhaseType.Undefined, uoV));
+                pqDataSingleRecord.PQRecord.AddScalar(new ScalarValue(QuantityType.CurrentUnsymmetryNegative,
+                    PhaseType.Undefined, ubI));
+                pqDataSingleRecord.PQRecord.AddScalar(new ScalarValue(QuantityType.CurrentUnsymmetryZero,
+                    PhaseType.Undefined, uoI));
             }
         }
 

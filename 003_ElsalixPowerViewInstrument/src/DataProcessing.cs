@@ -158,7 +158,7 @@ namespace Elsalix.PowerView.Instrument
             {
                 // Only Un_1 measurements produce a value. The cast throws if a measurement lacks
                 // ISupportQuantityInfo.
-                if (((ISupportQuantityInfo)x.Measurement).QuantityInfo.QuantityType != QuantityType.Un_1)
+                if (((ISupportQuantityInfo)x.Measurement).QuantityInfo.QuantityType != QuantityType.Voltage)
                 {
                     continue;
                 }

@@ -5,8 +5,6 @@ using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Instrument.Instruments;
 using System.Threading;
-using Elsalix.PowerView.Instrument.BinaryCommands;
-using Elsalix.PowerView.PQ.Enum;
 using Elsalix.PowerView.Common.Fourier;
 
 namespace Elsalix.PowerView.Instrument

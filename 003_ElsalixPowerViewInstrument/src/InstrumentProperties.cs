@@ -95,12 +95,12 @@ namespace Elsalix.PowerView.Instrument
 		public static PQ.Family GetInstrumentFamily(ulong hw, ulong fw, long build)
 		{
 			if (fw >= 110)
-				return Family.PQ4000;
+				return Family.PowerQ4;
 			else if (fw >= 100)
-				return Family.PQ100;
+				return Family.PowerQPlusPlus;
 			else if (fw >= 92)
-				return Family.PQ92_PQ3000_PQ900;
-			return Family.voltage1Phase;
+				return Family.PowerQPlus;
+			return Family.PowerQ;
 		}
 
 		private PQInstrument pqInstrumentDefinition;

@@ -74,7 +74,7 @@ namespace Elsalix.PowerView.Instrument
             int phaseNo = GetPhaseNo(channelCode);
             if (phaseNo == 0)
             {
-                return GetQuantityInfo(channelCode, PhaseType.Total);
+                return GetQuantityInfo(channelCode, PhaseType.Totals);
             }
             return GetQuantityInfo(channelCode, PQ100Constants.QuantityLookupTables.PhaseType[channelCode & QUANTITY_MASK]);
         }
@@ -89,7 +89,7 @@ namespace Elsalix.PowerView.Instrument
             int phaseNo = GetPhaseNo(channelCode);
             if (phaseNo == 0)
             {
-                return new QuantityInfo(tables.Totals[quantityCode], PhaseType.Total, 0);
+                return new QuantityInfo(tables.Totals[quantityCode], PhaseType.Totals, 0);
             }
             return new QuantityInfo(tables.PhaseQuantity[quantityCode], phaseType, phaseNo);
         }
@@ -97,7 +97,7 @@ namespace Elsalix.PowerView.Instrument
         public double GetVoltageRangeFromChannelCode(ushort channelCode)
         {
             int rangeIndex = (channelCode >> URANGE_SHIFT) & URANGE_MASK;
-            if (GetWiringConfigurationFromChannelCode(channelCode) == WiringConfiguration.Wiring2W)
+            if (GetWiringConfigurationFromChannelCode(channelCode) == WiringConfiguration.Unknown)
             {
                 return _scaling.RangeU[rangeIndex];
             }
@@ -111,7 +111,7 @@ namespace Elsalix.PowerView.Instrument
 
         public WiringConfiguration GetWiringConfigurationFromChannelCode(ushort channelCode)
         {
-            return (channelCode & WIRING_2W) == WIRING_2W ? WiringConfiguration.Wiring2W : WiringConfiguration.Wiring4W;
+            return (channelCode & WIRING_2W) == WIRING_2W ? WiringConfiguration.Unknown : WiringConfiguration.FourWire;
         }
 
         private static int GetPhaseNo(ushort channelCode)

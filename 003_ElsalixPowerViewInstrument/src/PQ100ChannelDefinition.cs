@@ -11,12 +11,12 @@ namespace Elsalix.PowerView.Instrument {
         protected override IntervalType GetEnIntervalType(int measurementNumber) {
 
             if (QuantityInfo.IsHarmonic || QuantityInfo.IsInterharmonic) {
-                return IntervalType._10CyclesPhase;
+                return IntervalType.HarmAvgOn;
             }
             if (QuantityInfo.QuantityCategory == QuantityCategory.THD) {
-                return IntervalType._10CyclesTHD;
+                return IntervalType.THDabsAvg;
             }
-            return IntervalType._10CyclesRMS;
+            return IntervalType.RmsAvg;
         }
 
     }

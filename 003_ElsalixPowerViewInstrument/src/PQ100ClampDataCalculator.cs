@@ -12,52 +12,52 @@ namespace Elsalix.PowerView.Instrument {
             ushort code = (ushort)(nativeCode & 0x1F);
             switch (code) {
                 case 0:
-                    return ClampType.None;
+                    return ClampType.Undefined;
                 case 1:
-                    return ClampType.ACSensor_1A;
+                    return ClampType.A1099;
                 case 2:
-                    return ClampType.ACSensor_10A;
+                    return ClampType.A1099;
                 case 3:
-                    return ClampType.ACSensor_100A;
+                    return ClampType.A1099;
                 case 4:
-                    return ClampType.ACSensor_1000A;
+                    return ClampType.A1099;
                 case 5:
-                    return ClampType.ACSensor_5A;
+                    return ClampType.A1099;
                 case 6:
-                    return ClampType.ACCurrentProbe_5A;
+                    return ClampType.A1120;
 
                 // Several codes map to one probe type, so the code cannot be rebuilt from a
                 // ClampType.
                 case 7:
                 case 8:
                 case 9:
-                    return ClampType.ACCurrentProbe_50A;
+                    return ClampType.A1120;
 
                 case 10:
                 case 11:
                 case 12:
-                    return ClampType.ACCurrentProbe_100A;
+                    return ClampType.A1120;
 
                 case 13:
                 case 14:
                 case 15:
-                    return ClampType.ACCurrentProbe_1000A;
+                    return ClampType.A1120;
 
                 case 16:
                 case 17:
                 case 18:
-                    return ClampType.DCCurrentProbe_50A;
+                    return ClampType.A1287;
 
                 case 19:
                 case 20:
                 case 21:
-                    return ClampType.DCCurrentProbe_1000A;
+                    return ClampType.A1287;
 
                 case 22:
                 case 23:
                 case 24:
                 case 25:
-                    return ClampType.ACSensor_50A;
+                    return ClampType.A1099;
 
                 // Codes 26 to 31 give Unknown.
                 default:

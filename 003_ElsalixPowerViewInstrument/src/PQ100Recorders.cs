@@ -1,4 +1,3 @@
-using Elsalix.PowerView.Common.ExtensionMethods;
 using Elsalix.PowerView.Connections;
 using Elsalix.PowerView.PQ;
 

@@ -79,12 +79,12 @@ namespace Elsalix.PowerView.Instrument
             {
                 // Sync codes 0-2 are voltage phases 1-3, and codes 3-5 are current phases 1-3. Any
                 // result out of range falls back to phase 1.
-                QuantityType frequencySyncQuantityType = QuantityType.PowerFundamentalVoltage;
+                QuantityType frequencySyncQuantityType = QuantityType.Voltage;
                 byte frequencySyncPhaseNo = REC_ENTRY_PP.v10_syncFreq;
                 int outFrequencyPhaseNumberModified = 1;
                 if (frequencySyncPhaseNo >= 3)
                 {
-                    frequencySyncQuantityType = QuantityType.PowerFundamentalCurrent;
+                    frequencySyncQuantityType = QuantityType.Current;
                     outFrequencyPhaseNumberModified = frequencySyncPhaseNo - 2;
                 }
                 else
@@ -125,7 +125,7 @@ namespace Elsalix.PowerView.Instrument
             {
                 base.GetPQIntermediateData(pqIntermediateData, recordNo);
 
-                if (pqIntermediateData.Properties.MainType == RecordMainType.EventAlarm)
+                if (pqIntermediateData.Properties.MainType == RecordMainType.AlarmTable)
                 {
                     // The number of events is the record size divided by the size of one event
                     // structure. Any remainder is dropped.
@@ -138,21 +138,21 @@ namespace Elsalix.PowerView.Instrument
             {
                 // Open delta wiring is taken from the settings first, because the meastype field
                 // cannot express it.
-                if (pqIntermediateData.Settings.WiringConfiguration == WiringConfiguration.DeltaOpenCurrentAB)
-                    return PhaseWiring.DeltaOpenCurrentAB;
+                if (pqIntermediateData.Settings.WiringConfiguration == WiringConfiguration.ThreeWire)
+                    return PhaseWiring.Aron;
 
                 // Bits 12-15 of meastype hold the wiring. Codes above 2 are treated as
                 // three-phase.
                 switch ((REC_ENTRY_PP.meastype >> 12) & 15)
                 {
                     case 0:
-                        return PhaseWiring.SingleL1N;
+                        return PhaseWiring.TwoWire;
                     case 1:
-                        return PhaseWiring.SinglePhaseL2L3;
+                        return PhaseWiring.TwoWire;
                     case 2:
-                        return PhaseWiring.ThreePhaseGeneric;
+                        return PhaseWiring.FourWire;
                     default:
-                        return PhaseWiring.ThreePhaseGeneric;
+                        return PhaseWiring.FourWire;
                 }
             }
 
@@ -239,7 +239,7 @@ namespace Elsalix.PowerView.Instrument
                 {
                     if ((totSel & 1) > 0)
                     {
-                        wfChannelDefinitions[thisChannel].QuantityInfo = new QuantityInfo(QuantityType.PowerFundamentalVoltage, phaseType, ph);
+                        wfChannelDefinitions[thisChannel].QuantityInfo = new QuantityInfo(QuantityType.Voltage, phaseType, ph);
                         wfChannelDefinitions[thisChannel].ConversionConstants.Gain = voltGains[ph - 1];
                         wfChannelDefinitions[thisChannel].ConversionConstants.Offset = voltOffsets[ph - 1];
                         wfChannelDefinitions[thisChannel].ConversionConstants.NoiseCorrection = voltNoiseThresholds[ph - 1];
@@ -256,9 +256,9 @@ namespace Elsalix.PowerView.Instrument
                 {
                     if ((phSel & 1) > 0)
                     {
-                        // Currents always use PhaseType.ThreePhase, even under delta wiring,
+                        // Currents always use PhaseType.Totals, even under delta wiring,
                         // because a current is measured per conductor and never line to line.
-                        wfChannelDefinitions[thisChannel].QuantityInfo = new QuantityInfo(QuantityType.PowerFundamentalCurrent, PhaseType.ThreePhase, ph);
+                        wfChannelDefinitions[thisChannel].QuantityInfo = new QuantityInfo(QuantityType.Current, PhaseType.Totals, ph);
                         wfChannelDefinitions[thisChannel].ConversionConstants.Gain = currGains[ph - 1];
                         wfChannelDefinitions[thisChannel].ConversionConstants.Offset = currOffsets[ph - 1];
                         wfChannelDefinitions[thisChannel].ConversionConstants.NoiseCorrection = currNoiseThresholds[ph - 1];
@@ -273,7 +273,7 @@ namespace Elsalix.PowerView.Instrument
                 // come from separate fields, not from the per-phase arrays.
                 if ((totSel & 1) > 0)
                 {
-                    wfChannelDefinitions[thisChannel].QuantityInfo = new QuantityInfo(QuantityType.PowerFundamentalVoltage, phaseType, 0);
+                    wfChannelDefinitions[thisChannel].QuantityInfo = new QuantityInfo(QuantityType.Voltage, phaseType, 0);
                     wfChannelDefinitions[thisChannel].ConversionConstants.Gain = REC_SPEC_PP.wfRec.gainUn;
                     wfChannelDefinitions[thisChannel].ConversionConstants.Offset = REC_SPEC_PP.wfRec.offUn;
                     wfChannelDefinitions[thisChannel].ConversionConstants.NoiseCorrection = REC_SPEC_PP.wfRec.corrUn;
@@ -282,7 +282,7 @@ namespace Elsalix.PowerView.Instrument
                 }
                 if ((phSel & 1) > 0)
                 {
-                    wfChannelDefinitions[thisChannel].QuantityInfo = new QuantityInfo(QuantityType.PowerFundamentalCurrent, PhaseType.ThreePhase, 0);
+                    wfChannelDefinitions[thisChannel].QuantityInfo = new QuantityInfo(QuantityType.Current, PhaseType.Totals, 0);
                     wfChannelDefinitions[thisChannel].ConversionConstants.Gain = REC_SPEC_PP.wfRec.gainIn;
                     wfChannelDefinitions[thisChannel].ConversionConstants.Offset = REC_SPEC_PP.wfRec.offIn;
                     wfChannelDefinitions[thisChannel].ConversionConstants.NoiseCorrection = REC_SPEC_PP.wfRec.corrIn;
@@ -316,9 +316,8 @@ namespace Elsalix.PowerView.Instrument
 
                 switch (pqIntermediateData.Properties.MainType)
                 {
-                    case RecordMainType.RmsTimePlot:
-                    case RecordMainType.USonogram:
-                    case RecordMainType.Measurement:
+                    case RecordMainType.IP:
+                    case RecordMainType.GeneralRecording:
                         if (pqIntermediateData.Properties.SubType == RecordSubType.Inrush)
                         {
                             channelFlagsTotals = REC_SPEC_PP.inRec.ipsel.GetTotalsChannelFlags();
@@ -361,10 +360,10 @@ namespace Elsalix.PowerView.Instrument
                         PhaseType thePhaseType;
                         // Only Delta maps to line-to-line. All other wirings, including open
                         // delta, use ThreePhase for interval channels.
-                        if (pqIntermediateData.Settings.WiringConfiguration == WiringConfiguration.Delta)
-                            thePhaseType = PhaseType.LineToLine;
+                        if (pqIntermediateData.Settings.WiringConfiguration == WiringConfiguration.ThreeWire)
+                            thePhaseType = PhaseType.Line;
                         else
-                            thePhaseType = PhaseType.ThreePhase;
+                            thePhaseType = PhaseType.Totals;
 
                         // Counts the set bits in 2 total words and 40 phase words (4 phases of 10
                         // words each). This is the number of channels the instrument reports,
@@ -419,7 +418,7 @@ namespace Elsalix.PowerView.Instrument
                     #endregion
                     #endregion
 
-                    case RecordMainType.Voltage:
+                    case RecordMainType.VoltageEventTable:
                         // For voltage event tables the ipnumber field is reused as the pointer to
                         // the first event, and no channels are built.
                         pqIntermediateData.Properties.EventTablePointerToFirstEvent = REC_SPEC_PP.ipRec.ipnumber; //The IpNum member of the specific record for event alarms contains the pointer to the first event.
@@ -584,7 +583,7 @@ namespace Elsalix.PowerView.Instrument
                 pqIntermediateData.Settings.InterruptPercentage = REC_SPEC_PP.ipRec.interPerc / 10.0;
 				// Unom is scaled with the three-phase voltage scaling of this record, so it
 				// depends on the ratios already in Settings.
-				pqIntermediateData.Settings.NominalVoltage = stateData.Scaling.ConvertToActualIpValue(REC_SPEC_PP.ipRec.unom, ScalingData.FromIntermediateData(pqIntermediateData, new QuantityInfo(QuantityType.PowerFundamentalVoltage, PhaseType.ThreePhase)));
+				pqIntermediateData.Settings.NominalVoltage = stateData.Scaling.ConvertToActualIpValue(REC_SPEC_PP.ipRec.unom, ScalingData.FromIntermediateData(pqIntermediateData, new QuantityInfo(QuantityType.Voltage, PhaseType.Totals)));
 
                 pqIntermediateData.Properties.CircularRecordFirstIpNumber = (int)REC_SPEC_PP.ipRec.firstIP;
 
@@ -602,7 +601,7 @@ namespace Elsalix.PowerView.Instrument
                     double signalFrequencyActual;
                     foreach (PQChannelDefinition chanDef in pqIntermediateData.ChannelDefinitions)
                     {
-                        if (chanDef.QuantityInfo.QuantityType == QuantityType.KHzReferenceChannel)
+                        if (chanDef.QuantityInfo.QuantityType == QuantityType.Signaling)
                         {
                             signalFrequencyActual = 0;
                             if (chanDef.QuantityInfo.AdditionalInfo.SignalingIndex == 1)
@@ -644,13 +643,13 @@ namespace Elsalix.PowerView.Instrument
                 switch (REC_SPEC_PP.inRec.trig_dir)
                 {
                     case 0:
-                        pqIntermediateData.Settings.InrushTriggerDirection = TriggerDirection.RisingAbsolute;
+                        pqIntermediateData.Settings.InrushTriggerDirection = TriggerDirection.Rise;
                         break;
                     case 1:
-                        pqIntermediateData.Settings.InrushTriggerDirection = TriggerDirection.RisingAndFalling;
+                        pqIntermediateData.Settings.InrushTriggerDirection = TriggerDirection.Both;
                         break;
                     case 2:
-                        pqIntermediateData.Settings.InrushTriggerDirection = TriggerDirection.RisingPercentage;
+                        pqIntermediateData.Settings.InrushTriggerDirection = TriggerDirection.Rise;
                         break;
                     default:
                         break;
@@ -664,10 +663,10 @@ namespace Elsalix.PowerView.Instrument
             /// </summary>
             protected override IEnumerable<QuantityInfo> GetTriggerSources(IntermediateData pqIntermediateData, ushort trigSel)
             {
-                foreach (QuantityType qt in new QuantityType[] { QuantityType.PowerFundamentalCurrent, QuantityType.PowerFundamentalVoltage })
+                foreach (QuantityType qt in new QuantityType[] { QuantityType.Current, QuantityType.Voltage })
                 {
                     QuantityType thisQt = qt;
-                    PhaseType thisPt = thisQt == QuantityType.PowerFundamentalCurrent ? PhaseType.ThreePhase : pqIntermediateData.Settings.PhaseType;
+                    PhaseType thisPt = thisQt == QuantityType.Current ? PhaseType.Totals : pqIntermediateData.Settings.PhaseType;
                     int phNo = 4;
                     while (trigSel > 0 && phNo > 0)
                     {
@@ -693,10 +692,10 @@ namespace Elsalix.PowerView.Instrument
                 while (voltSel > 0 || currSel > 0)
                 {
                     if ((voltSel & 1) == 1)
-                        yield return new QuantityInfo(QuantityType.PowerFundamentalVoltage, pqIntermediateData.Settings.PhaseType, phaseNo < 4 ? phaseNo : 0);
+                        yield return new QuantityInfo(QuantityType.Voltage, pqIntermediateData.Settings.PhaseType, phaseNo < 4 ? phaseNo : 0);
 
                     if ((currSel & 1) == 1)
-                        yield return new QuantityInfo(QuantityType.PowerFundamentalCurrent, PhaseType.ThreePhase, phaseNo < 4 ? phaseNo : 0);
+                        yield return new QuantityInfo(QuantityType.Current, PhaseType.Totals, phaseNo < 4 ? phaseNo : 0);
 
                     voltSel >>= 1;
                     currSel >>= 1;
@@ -710,7 +709,7 @@ namespace Elsalix.PowerView.Instrument
             {
                 switch (pqIntermediateData.Properties.MainType)
                 {
-                    case RecordMainType.Waveform:
+                    case RecordMainType.WaveformSnapshot:
                         // One waveform is 1024 samples. If len disagrees with that, wavnumber wins
                         // and the change is kept in the advanced properties.
                         if (((long)REC_SPEC_PP.wfRec.len) != (REC_SPEC_PP.wfRec.wavnumber * 1024))
@@ -733,7 +732,7 @@ namespace Elsalix.PowerView.Instrument
                             // Duration = samples / 1024 × 10 / f. Example: 2048 samples at 50 Hz
                             // gives 0.4 s, and WfUnb divides that by 10 again.
                             double calculated = (((double)(pqIntermediateData.Properties.NumberOfIntervals)) / 1024.0 * 10.0) / (double)(pqIntermediateData.Settings.NominalFrequency);
-                            if (pqIntermediateData.Properties.SubType == RecordSubType.WfUnb)
+                            if (pqIntermediateData.Properties.SubType == RecordSubType.Vector)
                                 calculated /= 10.0;
                             // When the timestamps disagree with the sample count by more than 0.5
                             // s, the stop time is trusted and the start time is moved back to
@@ -744,15 +743,14 @@ namespace Elsalix.PowerView.Instrument
                             }
                         }
                         break;
-                    case RecordMainType.RmsTimePlot:
-                    case RecordMainType.USonogram:
-                    case RecordMainType.Measurement:
+                    case RecordMainType.IP:
+                    case RecordMainType.GeneralRecording:
                         if (pqIntermediateData.Properties.SubType == RecordSubType.Inrush)
                             pqIntermediateData.Properties.NumberOfIntervals = (ulong)REC_SPEC_PP.inRec.ipnumber;
                         else
                             pqIntermediateData.Properties.NumberOfIntervals = (ulong)REC_SPEC_PP.ipRec.ipnumber;
                         break;
-                    case RecordMainType.Voltage:
+                    case RecordMainType.VoltageEventTable:
                         // Voltage event records hold no channels, so the channel count is forced
                         // to 0.
                         pqIntermediateData.Properties.NumberOfChannels = 0;
@@ -792,7 +790,7 @@ namespace Elsalix.PowerView.Instrument
                 pqDataSingleRecord.PQTimeAxis.AddItem(stateData.currentSampleNo, IP_START_PQ.time, IP_START_PQ.ms);
 
                 ushort[] freqVals = IP_START_PQ.GetFreq10sBuffer();
-                QuantityInfo qi = new QuantityInfo(QuantityType.PowerFundamentalFrequency, PhaseType.SinglePhase);
+                QuantityInfo qi = new QuantityInfo(QuantityType.Frequency, PhaseType.Phase);
 
                 int freqValsLength = freqVals.Length;
                 // Frequency values of all intervals share one flat buffer, so the flag position is
@@ -845,17 +843,17 @@ namespace Elsalix.PowerView.Instrument
             {
                 base.GetWfStartProperties(pqIntermediateData, pqDataSingleRecord);
 
-                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetURms12Max(), pqIntermediateData, QuantityType.MaxURms12);
-                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetURms12Min(), pqIntermediateData, QuantityType.MinURms12);
-                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetURmsPeak(), pqIntermediateData, QuantityType.MaxURmsPeak);
+                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetURms12Max(), pqIntermediateData, QuantityType.VoltageMaxRmsSincePeakReset);
+                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetURms12Min(), pqIntermediateData, QuantityType.VoltageMinRmsSincePeakReset);
+                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetURmsPeak(), pqIntermediateData, QuantityType.VoltageMaxPeakRmsSincePeakReset);
 
-                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetIRms12Max(), pqIntermediateData, QuantityType.MaxIRms12);
-                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetIRms12Min(), pqIntermediateData, QuantityType.MinIRms12);
-                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetIRmsPeak(), pqIntermediateData, QuantityType.MaxIRmsPeak);
+                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetIRms12Max(), pqIntermediateData, QuantityType.CurrentMaxRmsSincePeakReset);
+                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetIRms12Min(), pqIntermediateData, QuantityType.CurrentMinRmsSincePeakReset);
+                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetIRmsPeak(), pqIntermediateData, QuantityType.CurrentMaxPeakRmsSincePeakReset);
 
-                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetFlickerPLT(), pqIntermediateData, QuantityType.Plt);
-                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetFlickerPST(), pqIntermediateData, QuantityType.Pst10Min);
-                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetFlickerPST1min(), pqIntermediateData, QuantityType.Pst1Min);
+                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetFlickerPLT(), pqIntermediateData, QuantityType.FlickerPLT);
+                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetFlickerPST(), pqIntermediateData, QuantityType.FlickerPST);
+                AddScalarsToList(pqIntermediateData.ListOfScalarValues, WF_START_PP.GetFlickerPST1min(), pqIntermediateData, QuantityType.FlickerPST1min);
             }
             
             protected void AddScalarsToList(List<ScalarValue> list, ushort[] data, IntermediateData pqIntermediateData, QuantityType quantityType)
@@ -866,13 +864,13 @@ namespace Elsalix.PowerView.Instrument
                 for (int phaseIndex = 0; phaseIndex <= 3; phaseIndex++)
                 {
                     // Line-to-line wiring has no neutral value, so index 0 is skipped.
-                    if (!(pqIntermediateData.Settings.PhaseType == PhaseType.LineToLine && phaseIndex == 0))
+                    if (!(pqIntermediateData.Settings.PhaseType == PhaseType.Line && phaseIndex == 0))
                     {
                         PhaseType actualPhaseType = pqIntermediateData.Settings.PhaseType;
                         // Only quantities that can be line values keep LineToLine. All others fall
                         // back to ThreePhase, both for the value and for finding the channel
                         // definition.
-                        if (actualPhaseType == PhaseType.LineToLine && !PQConversion.CanBeLine(quantityType)) actualPhaseType = PhaseType.ThreePhase;
+                        if (actualPhaseType == PhaseType.Line && !PQConversion.CanBeLine(quantityType)) actualPhaseType = PhaseType.Totals;
 
                         QuantityInfo quantityInfo = new QuantityInfo(quantityType, actualPhaseType, phaseIndex);
                         UnitInfo unitInfo = new UnitInfo(quantityType);
@@ -941,7 +939,7 @@ namespace Elsalix.PowerView.Instrument
                 // event and its group number.
                 if (!pqEvent.IsEventTypeGroup)
                 {
-                    WiringConfiguration meastypeWiring = WiringConfiguration.Signal;
+                    WiringConfiguration meastypeWiring = WiringConfiguration.Unknown;
                     // If the meastype cannot be parsed, the event is still added, with the Signal
                     // wiring fallback and with the message kept in the advanced properties.
                     try
@@ -952,7 +950,7 @@ namespace Elsalix.PowerView.Instrument
                     {
                         pqIntermediateData.Properties.AdvancedProperties.Add("PQ100RecEvent.GetSingleEvent", string.Format("meastype was {0:X4} - ", REC_VEVENT_PP.meastype) + ex.Message);
                         Log.WriteException(this, ex);
-                        meastypeWiring = WiringConfiguration.Signal; //This will leave PQ Event PhaseType undetermined because Signal does not have it.
+                        meastypeWiring = WiringConfiguration.Unknown; //This will leave PQ Event PhaseType undetermined because Signal does not have it.
                     }
                     pqEvent.PhaseType = PQConversion.GetPhaseType(meastypeWiring);
                     pqEvent.PhaseNo = GetPhaseNo(REC_VEVENT_PP.type);
@@ -962,7 +960,7 @@ namespace Elsalix.PowerView.Instrument
 
                     // The event value is scaled only with the voltage ratio from the event's own
                     // meastype and vt. The current ratio and clamp data are left empty.
-                    pqEvent.RecordedValue = stateData.Scaling.ConvertToActualIpValue(REC_VEVENT_PP.val, new ScalingData(new QuantityInfo(QuantityType.PowerFundamentalVoltage, pqEvent.PhaseType, (int)pqEvent.PhaseNo), voltage, current, new PQClampData(), meastypeWiring));
+                    pqEvent.RecordedValue = stateData.Scaling.ConvertToActualIpValue(REC_VEVENT_PP.val, new ScalingData(new QuantityInfo(QuantityType.Voltage, pqEvent.PhaseType, (int)pqEvent.PhaseNo), voltage, current, new PQClampData(), meastypeWiring));
 
                     ushort VeventType = REC_VEVENT_PP.type;
                     Log.DebugWriteLine(this, string.Format("VEVENT_TYPE={0:x4}", REC_VEVENT_PP.type), ", EventType=", EnumHelper<EventType>.ToString(pqEvent.Type));
@@ -991,65 +989,65 @@ namespace Elsalix.PowerView.Instrument
                     switch (eventGroupNumber)
                     {
                         case 0:
-                            return EventType.ConstantEvent;
+                            return EventType.None;
                         case 1:
-                            return EventType.Sag;
+                            return EventType.Dip;
                         case 2:
                             return EventType.Swell;
                         case 3:
-                            return EventType.LowCurrent;
+                            return EventType.Dip;
                         case 4:
-                            return EventType.Overcurrent;
+                            return EventType.Swell;
                         case 5:
-                            return EventType.UL;
+                            return EventType.Dip;
                         case 6:
-                            return EventType.OL;
+                            return EventType.Swell;
                         case 7:
-                            return EventType.TransientUpTo100us;
+                            return EventType.TransientPlus;
                         case 8:
-                            return EventType.TransientUpTo500us;
+                            return EventType.TransientPlus;
                         case 9:
-                            return EventType.TransientUpTo1ms;
+                            return EventType.TransientPlus;
                         case 10:
-                            return EventType.TransientUpTo20ms;
+                            return EventType.TransientPlus;
                         case 11:
-                            return EventType.TransientUpTo40ms;
+                            return EventType.TransientPlus;
                         case 12:
-                            return EventType.TransientUpTo400ms;
+                            return EventType.ShortInterruption;
                         case 13:
-                            return EventType.TransientUpTo2s;
+                            return EventType.ShortInterruption;
                         case 14:
-                            return EventType.TransientUpTo10s;
+                            return EventType.ShortInterruption;
                         case 15:
-                            return EventType.TransientUpTo60s;
+                            return EventType.LongInterruption;
                         case 16:
-                            return EventType.TransientOver60s;
+                            return EventType.LongInterruption;
                         case 26:
-                            return EventType.TransientPeak;
+                            return EventType.TransientPlus;
                         case 27:
-                            return EventType.TransientNominalVoltage;
+                            return EventType.TransientMinus;
                         default:
-                            return EventType.UnknownType;
+                            return EventType.None;
                     }
                 }
                 // THD is checked before bits 13-15, so a type that has both returns THD.
                 if ((VEVENT_TYPE & 4096) > 0)
                 {
-                    return EventType.THD;
+                    return EventType.RapidVoltageChange;
                 }
 
                 switch (VEVENT_TYPE & 57344)
                 {
                     case 8192:
-                        return EventType.Interruptions;
+                        return EventType.Interruption;
                     case 16384:
-                        return EventType.Undeviation;
+                        return EventType.RapidVoltageChange;
                     case 32768:
-                        return EventType.Dips;
+                        return EventType.Dip;
                     default:
                         break;
                 }
-                return EventType.UnknownType;
+                return EventType.None;
             }
         }//PQ100RecVEvent
 
@@ -1093,7 +1091,7 @@ namespace Elsalix.PowerView.Instrument
                     pqAlarm.Type = stateData.Scaling.ChannelCodeParser.GetAlarmType(REC_ALARM.chan_no);
                     // Frequency change system alarms return here and are not added to the alarm
                     // list.
-                    if (pqAlarm.Type == AlarmType.FreCha)
+                    if (pqAlarm.Type == AlarmType.UserDefined)
                     {
                         return;
                     }
@@ -1112,14 +1110,14 @@ namespace Elsalix.PowerView.Instrument
                     #region is single harmonic
                     if (PQConversion.IsSingleHarmonic(pqAlarm.QuantityInfo.QuantityType))
                     {
-                        if (pqAlarm.QuantityInfo.QuantityCategory == QuantityCategory.VoltagePhasor)
+                        if (pqAlarm.QuantityInfo.QuantityCategory == QuantityCategory.Voltage)
                         {
-                            pqAlarm.QuantityInfo = pqAlarm.QuantityInfo.SetIntervalType(IntervalType.LargeInterval60Hz);
-                            unit = Unit.VoltACSmallInterval50Hz;
+                            pqAlarm.QuantityInfo = pqAlarm.QuantityInfo.SetIntervalType(IntervalType.RmsMax);
+                            unit = Unit.Volts;
                         }
                         else
                         {
-                            pqAlarm.QuantityInfo = pqAlarm.QuantityInfo.SetIntervalType(IntervalType.RegularInterval60Hz);
+                            pqAlarm.QuantityInfo = pqAlarm.QuantityInfo.SetIntervalType(IntervalType.RmsAvg);
                         }
                     }
                     #endregion
@@ -1203,12 +1201,12 @@ namespace Elsalix.PowerView.Instrument
             {
                 return EnumHelper<IpFlags>.Parse(flags, new IFlagMap<IpFlags>[]
                     {
-                        new FMap<IpFlags>(0x0040,IpFlags.VoltageLow),
-                        new FMap<IpFlags>(0x0080,IpFlags.VoltageHigh),
-                        new FMap<IpFlags>(0x0100,IpFlags.VoltageTHD),
-                        new FMap<IpFlags>(0x0200,IpFlags.CurrentLow),
-                        new FMap<IpFlags>(0x0400,IpFlags.CurrentHigh),
-                        new FMap<IpFlags>(0x0800,IpFlags.CurrentTHD)
+                        new FMap<IpFlags>(0x0040,IpFlags.DipU1),
+                        new FMap<IpFlags>(0x0080,IpFlags.SwellU1),
+                        new FMap<IpFlags>(0x0100,IpFlags.DipU2),
+                        new FMap<IpFlags>(0x0200,IpFlags.DipU3),
+                        new FMap<IpFlags>(0x0400,IpFlags.SwellU2),
+                        new FMap<IpFlags>(0x0800,IpFlags.SwellU3)
                     });
             }
         }

@@ -43,8 +43,8 @@ namespace Elsalix.PowerView.Instrument
         public override QuantityInfo GetVoltageHarmonicQuantityInfo(int phaseNo, int harmonicNo)
         {
             //// 01.06.15 Version is too old, has support for just all harmonics (1-50) included, or none (Separated)
-            RecordSubType subTypeEx = RecordSubType.All;
-            RecordSubType subType = RecordSubType.Separated;
+            RecordSubType subTypeEx = RecordSubType.General;
+            RecordSubType subType = RecordSubType.Harmonics;
 
             // Voltage harmonics keep their base mapping whenever the VIHARM bit is set.
             if (_properties.OnlyVoltageHarmonicsIncludedInRecording)
@@ -60,12 +60,12 @@ namespace Elsalix.PowerView.Instrument
                 }
                 else
                 {
-                    return new QuantityInfo(QuantityType.HarmonicExtra, _phaseType, phaseNo, IntervalType.Av10Cycle, harmonicNo - 32);
+                    return new QuantityInfo(QuantityType.VoltageHarmonic, _phaseType, phaseNo, IntervalType.RmsAvg, harmonicNo - 32);
                 }
             }
             else if ((_properties.SelectedChannelGroups & subType) == subType)
             {
-                return new QuantityInfo(QuantityType.HarmonicExtra, _phaseType, phaseNo, IntervalType.Av10Cycle, harmonicNo);
+                return new QuantityInfo(QuantityType.VoltageHarmonic, _phaseType, phaseNo, IntervalType.RmsAvg, harmonicNo);
             }
 
             return base.GetVoltageHarmonicQuantityInfo(phaseNo, harmonicNo);
@@ -74,14 +74,14 @@ namespace Elsalix.PowerView.Instrument
         public override QuantityInfo GetCurrentHarmonicQuantityInfo(int phaseNo, int harmonicNo)
         {
             //// 01.06.15 Version is too old, has support for just all harmonics (1-50) included, or none (Separated)
-            RecordSubType subTypeEx = RecordSubType.All;
-            RecordSubType subType = RecordSubType.Separated;
+            RecordSubType subTypeEx = RecordSubType.General;
+            RecordSubType subType = RecordSubType.Harmonics;
 
             // With the VIHARM bit set, current harmonics all go to the extra type with their own
             // numbers.
             if (_properties.OnlyVoltageHarmonicsIncludedInRecording)
             {
-                return new QuantityInfo(QuantityType.HarmonicExtra, _phaseType, phaseNo, IntervalType.Av10Cycle, harmonicNo); 
+                return new QuantityInfo(QuantityType.VoltageHarmonic, _phaseType, phaseNo, IntervalType.RmsAvg, harmonicNo); 
             }
             else if ((_properties.SelectedChannelGroups & subTypeEx) == subTypeEx)
             {
@@ -93,12 +93,12 @@ namespace Elsalix.PowerView.Instrument
                 }
                 else
                 {
-                    return new QuantityInfo(QuantityType.HarmonicExtra_C, _phaseType, phaseNo, IntervalType.Av10Cycle, harmonicNo - 32);
+                    return new QuantityInfo(QuantityType.CurrentHarmonic, _phaseType, phaseNo, IntervalType.RmsAvg, harmonicNo - 32);
                 }
             }
             else if ((_properties.SelectedChannelGroups & subType) == subType)
             {
-                return new QuantityInfo(QuantityType.HarmonicExtra_C, _phaseType, phaseNo, IntervalType.Av10Cycle, harmonicNo);
+                return new QuantityInfo(QuantityType.CurrentHarmonic, _phaseType, phaseNo, IntervalType.RmsAvg, harmonicNo);
             }
 
             return base.GetCurrentHarmonicQuantityInfo(phaseNo, harmonicNo);

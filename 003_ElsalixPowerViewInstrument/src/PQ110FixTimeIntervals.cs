@@ -17,7 +17,7 @@ namespace Elsalix.PowerView.Instrument
             // correct.
             if (pqDataSingleRecord.IsRecordWaveformSnapshot || pqDataSingleRecord.IsRecordTriggered) return;
 
-            if (pqDataSingleRecord.PQRecordProperties.SubType == RecordSubType.TransientOnly)
+            if (pqDataSingleRecord.PQRecordProperties.SubType == RecordSubType.Transient)
             {
                 return;
             }

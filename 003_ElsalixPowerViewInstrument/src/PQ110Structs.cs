@@ -63,17 +63,17 @@ namespace Elsalix.PowerView.Instrument
 
             protected override void GenerateSpecData(IntermediateData pqIntermediateData)
             {
-                if (pqIntermediateData.Properties.MainType == RecordMainType.Waveform)
+                if (pqIntermediateData.Properties.MainType == RecordMainType.WaveformSnapshot)
                 {
-                    if ((pqIntermediateData.Properties.SubType == RecordSubType.WaveformEvent) 
-                        ||(pqIntermediateData.Properties.SubType == RecordSubType.TransientEvent))
+                    if ((pqIntermediateData.Properties.SubType == RecordSubType.Triggered) 
+                        ||(pqIntermediateData.Properties.SubType == RecordSubType.Transient))
                     {
                         // Bits 4 to 15 of trigSel select the trigger channel; bits 0 to 3 hold the
                         // trigger source flags.
                         ushort triggerSourceCombinedWithBuffer = (ushort)((this.REC_SPEC_PP.wfRec.trigSel & 0xfff0) >> 4);
-                        TriggerSource triggerSource = TriggerSource.OutofLimits;
+                        TriggerSource triggerSource = TriggerSource.Alarms;
 
-                        if (pqIntermediateData.Properties.SubType == RecordSubType.TransientEvent)
+                        if (pqIntermediateData.Properties.SubType == RecordSubType.Transient)
                         {
                             triggerSource = GetTransientTriggerSources(REC_SPEC_PP.wfRec.trigSel);
                         }
@@ -133,15 +133,15 @@ namespace Elsalix.PowerView.Instrument
 
                 if (source == 0)
                 {
-                    return TriggerSource.OutofLimits;
+                    return TriggerSource.Alarms;
                 }
                 else
                 {
                     return FlagsMapper.Map<TriggerSource>
                         (
                             source,
-                            Fmap.Get<TriggerSource>((uint)REC_TRIG_SEL.WF_TRIG_LIMIT, TriggerSource.Level1),
-                            Fmap.Get<TriggerSource>((uint)REC_TRIG_SEL.WF_TRGI_DIR, TriggerSource.Slew1)
+                            Fmap.Get<TriggerSource>((uint)REC_TRIG_SEL.WF_TRIG_LIMIT, TriggerSource.Events),
+                            Fmap.Get<TriggerSource>((uint)REC_TRIG_SEL.WF_TRGI_DIR, TriggerSource.Manual)
                         );
                 }
             }
@@ -156,11 +156,11 @@ namespace Elsalix.PowerView.Instrument
 
                 if (source == 0)
                 {
-                    return TriggerSource.OutofLimits;
+                    return TriggerSource.Alarms;
                 }
                 else
                 {
-                    return TriggerSource.Peak;
+                    return TriggerSource.DiffVoltage;
                 }
             }
 
@@ -179,8 +179,8 @@ namespace Elsalix.PowerView.Instrument
                 base.GetMiscProperties(pqIntermediateData);
 
                 // Earth-leak and transient records carry no channel group selection.
-                if(pqIntermediateData.Properties.MainType == RecordMainType.EarthLeak 
-                    || pqIntermediateData.Properties.MainType == RecordMainType.Transient)
+                if(pqIntermediateData.Properties.MainType == RecordMainType.GeneralRecording 
+                    || pqIntermediateData.Properties.MainType == RecordMainType.WaveformSnapshot)
                 {
                     return;
                 }
@@ -190,16 +190,16 @@ namespace Elsalix.PowerView.Instrument
                 pqIntermediateData.Properties.SelectedChannelGroups = FlagsMapper.Map<RecordSubType>
                     (
                     selectedChannelGroups,
-                    Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_INC_VCF, RecordSubType.VoltageHarmonics),
+                    Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_INC_VCF, RecordSubType.IHarmonics),
                     Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_INC_FLICK, RecordSubType.Flicker),
                     Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_INC_HARM, RecordSubType.Power),
                     Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_INC_IHARM, RecordSubType.Harmonics),
-                    Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_INC_VIHARM, RecordSubType.VoltageCurrentHarmonics),
-                    Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_INC_PWR_ENG, RecordSubType.EventCharacterization),
-                    Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_INC_SIG, RecordSubType.SignalHarmonics),
-                    Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_INC_SYM, RecordSubType.SymmetricalComponents),
-                    Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_START_MAN_AUTO, RecordSubType.SelectiveModeActive),
-                    Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_CIRC_FLASH, RecordSubType.CyclicFlickerProcessing)
+                    Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_INC_VIHARM, RecordSubType.Harmonics),
+                    Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_INC_PWR_ENG, RecordSubType.Triggered),
+                    Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_INC_SIG, RecordSubType.Signaling),
+                    Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_INC_SYM, RecordSubType.Symmetry),
+                    Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_START_MAN_AUTO, RecordSubType.UIF),
+                    Fmap.Get<RecordSubType>((uint)PQ110Constants.REC_CIRC_FLASH, RecordSubType.Flicker)
                     );
 
                 // True whenever the VIHARM bit is set, regardless of the other group bits.

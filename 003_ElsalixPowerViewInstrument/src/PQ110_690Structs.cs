@@ -17,21 +17,21 @@ namespace Elsalix.PowerView.Instrument
         {
             protected override PhaseWiring GetPhaseWiring(IntermediateData pqIntermediateData)
             {
-                if (pqIntermediateData.Settings.WiringConfiguration == WiringConfiguration.Split)
+                if (pqIntermediateData.Settings.WiringConfiguration == WiringConfiguration.ThreeWire)
                 {
                     // Bits 12 to 15 of meastype pick the split wiring; unknown values fall back to
                     // 4-wire.
                     switch ((this.REC_ENTRY_PP.meastype >> 12) & 0x0F)
                     {
                         case 0:
-                            return Elsalix.PowerView.PQ.PhaseWiring.Wiring4;
+                            return Elsalix.PowerView.PQ.PhaseWiring.FourWire;
 
                         /// 4 Wiring Open 3 Phase wiring in S690 instrument
                         case 1:
-                            return Elsalix.PowerView.PQ.PhaseWiring.Wiring4OpenIN;
+                            return Elsalix.PowerView.PQ.PhaseWiring.ThreeWire;
 
                         default:
-                            return PhaseWiring.Wiring4;
+                            return PhaseWiring.FourWire;
                     }
                 }
 

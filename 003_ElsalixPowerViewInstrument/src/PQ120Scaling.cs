@@ -31,7 +31,7 @@ namespace Elsalix.PowerView.Instrument
             // For voltage distortion measured on the lowest range (70 V, or 120 V for the
             // three-wire table) the voltage ratio is divided by 10 before the base scaling runs,
             // e.g. ratio 1 becomes 0.1.
-            if (GetScalingBaseQuantityType(scalingData.QuantityInfo) == QuantityType.VoltageDistortion)
+            if (GetScalingBaseQuantityType(scalingData.QuantityInfo) == QuantityType.VoltageTHD)
             {
                 // Exact double comparison works here because Range is expected to hold one of
                 // these same table values.

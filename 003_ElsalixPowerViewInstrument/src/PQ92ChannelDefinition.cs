@@ -49,22 +49,22 @@ namespace Elsalix.PowerView.Instrument {
             // The order gives the slot order: slot 0 is 10-cycle RMS, 150-cycle harmonics and
             // 150-cycle THD.
             ipIntervalsRms = new IntervalType[] { 
-                IntervalType._10CyclesRMS,
-                IntervalType._128CyclesRMS,
-                IntervalType._150CyclesRMS,
-                IntervalType.Variable10_12CyclesRMS
+                IntervalType.RmsAvg,
+                IntervalType.RmsMax,
+                IntervalType.RmsMin,
+                IntervalType.RmsAvgOn
             };
             ipIntervalsHarm = new IntervalType[] {
-                IntervalType._150CyclesPhase,
-                IntervalType._10CyclesChannel,
-                IntervalType._128CyclesPhase,
-                IntervalType._10CyclesPhase
+                IntervalType.HarmMaxPerc,
+                IntervalType.HarmAvgPerc,
+                IntervalType.HarmMax,
+                IntervalType.HarmAvgOn
             };
             ipIntervalsTHD = new IntervalType[] {
-                IntervalType._150CyclesTHD,
-                IntervalType._10CyclesChannelTHD,
-                IntervalType._128CyclesTHD,
-                IntervalType._10CyclesTHD
+                IntervalType.THDpercMax,
+                IntervalType.THDpercAvg,
+                IntervalType.THDabsMax,
+                IntervalType.THDabsAvg
             };
         }
 
@@ -98,17 +98,16 @@ namespace Elsalix.PowerView.Instrument {
         public override Unit GetUnit(RecordMainType recordMainType) {
             switch (recordMainType) {
                 case RecordMainType.IP:
-                case RecordMainType.EN:
-                case RecordMainType.RD:
+                case RecordMainType.PowerQualityEN50160:
+                case RecordMainType.GeneralRecording:
                     switch (QuantityInfo.QuantityType) {
-                        case QuantityType.CrestFactor:
-                            return Unit.Ratio;
-                        case QuantityType.Unbalance:
-                            return Unit.Percentage;
+                        case QuantityType.VoltageCrestFactor:
+                            return Unit.None;
+                        case QuantityType.VoltageUnsymmetry:
+                            return Unit.Percent;
                         default:
                             return PQConversion.GetDefaultUnit(QuantityInfo.QuantityType);
                     }
-                case RecordMainType.IQ:
                 default:
                     return PQConversion.GetDefaultUnit(QuantityInfo.QuantityType);
             }
@@ -119,10 +118,10 @@ namespace Elsalix.PowerView.Instrument {
         /// </summary>
         public override Unit GetUnit(RecordMainType recordMainType, IntervalType intervalType) {
             switch (intervalType) {
-                case IntervalType._10CyclesPhase:
-                case IntervalType._10CyclesTHD:
-                case IntervalType._128CyclesTHD:
-                    return Unit.PercentOfFundamental;
+                case IntervalType.HarmAvgOn:
+                case IntervalType.THDabsAvg:
+                case IntervalType.THDabsMax:
+                    return Unit.Percent;
                 default:
                     return GetUnit(recordMainType);
             }
@@ -132,12 +131,11 @@ namespace Elsalix.PowerView.Instrument {
             switch (intermediateData.Properties.MainType) {
                 case RecordMainType.IP:
                     return GetIpIntervalType(measurementNumber);
-                case RecordMainType.EN:
-                case RecordMainType.RD:
+                case RecordMainType.PowerQualityEN50160:
+                case RecordMainType.GeneralRecording:
                     return GetEnIntervalType(measurementNumber);
-                case RecordMainType.IQ:
                 default:
-                    return IntervalType.Unknown;
+                    return IntervalType.Undefined;
             }
         }
 
@@ -157,15 +155,15 @@ namespace Elsalix.PowerView.Instrument {
             int multi = 1;
             switch (pqIntermediateData.Properties.MainType) {
                 case RecordMainType.IP:
-                case RecordMainType.EN:
-                case RecordMainType.RD:
+                case RecordMainType.PowerQualityEN50160:
+                case RecordMainType.GeneralRecording:
                     switch (pqIntermediateData.Properties.RecordComplexity) {
-                        case RecordComplexity.A:
+                        case RecordComplexity.Simple:
                             break;
-                        case RecordComplexity.B:
+                        case RecordComplexity.Standard:
                             multi = 3;
                             break;
-                        case RecordComplexity.C:
+                        case RecordComplexity.Extended:
                             multi = 4;
                             break;
                         default:

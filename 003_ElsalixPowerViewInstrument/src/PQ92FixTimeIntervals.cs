@@ -10,12 +10,13 @@ namespace Elsalix.PowerView.Instrument
     {
         public void Process(PQDataSingleRecord pqDataSingleRecord)
         {
-            // Snapshot, triggered and trend-snapshot records are left unchanged.
+            // Snapshot, triggered and trend-snapshot records are left unchanged; PQ has no
+            // trend-snapshot subtype, so records of unknown subtype are left unchanged too.
             if (pqDataSingleRecord.IsRecordWaveformSnapshot || pqDataSingleRecord.IsRecordTriggered)
             {
                 return;
             }
-            if (pqDataSingleRecord.PQRecordProperties.SubType == PQRecordProperties.PQRecordSubType.RecordTypeTrendSnapshot)
+            if (pqDataSingleRecord.PQRecordProperties.SubType == RecordSubType.Unknown)
             {
                 return;
             }

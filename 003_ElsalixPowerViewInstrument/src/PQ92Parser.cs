@@ -220,7 +220,7 @@ namespace Elsalix.PowerView.Instrument
                 if ((calculatedExpectedNumberOfItems * singleRecordListItemLength) != stateData.remainingDataLength)
                 {
                     Log.DebugWriteLine(this, "Record List Request Parsing Error! ReceivedDataLength is not a multiple of expected SingleEntrySize");
-                    OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.REC_LIST_CHECKSUM_NEQ_DATA));
+                    OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.InvalidDataLength));
                 }
 
                 // make more meters parse (new records found, the list is longer now)
@@ -319,7 +319,7 @@ namespace Elsalix.PowerView.Instrument
                 else
                 {
                     Log.DebugWriteLine(this, "CRC error");
-                    OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.REC_LIST_CRC));
+                    OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.CrcFailed));
                 }
             }
         }
@@ -397,13 +397,13 @@ namespace Elsalix.PowerView.Instrument
         {
             // Alarm tables have no REC_START structure and go straight to event or alarm parsing,
             // each with an empty record.
-            if (pqIntermediateData.Properties.MainType == RecordMainType.RecAlarmTable)
+            if (pqIntermediateData.Properties.MainType == RecordMainType.AlarmTable)
             {
                 pqDataSingleRecord.PQRecord = new PQRecord();
                 State = ParserState.RecordVoltageEventsStarted;
                 return;
             }
-            else if (pqIntermediateData.Properties.MainType == RecordMainType.RecVRMS1sAlarmTable)
+            else if (pqIntermediateData.Properties.MainType == RecordMainType.IpVoltageEvents)
             {
                 pqDataSingleRecord.PQRecord = new PQRecord();
                 State = ParserState.RecordVoltageAlarmsStarted;
@@ -421,16 +421,16 @@ namespace Elsalix.PowerView.Instrument
                 // standard IP layout.
                 switch (pqIntermediateData.Properties.MainType)
                 {
-                    case RecordMainType.RecIntegration:
+                    case RecordMainType.IP:
                         switch (pqIntermediateData.Properties.RecordComplexity)
                         {
-                            case RecordComplexity.RecNormal:
+                            case RecordComplexity.Simple:
                                 State = ParserState.RecordIPsmpStarted;
                                 break;
-                            case RecordComplexity.RecComplex:
+                            case RecordComplexity.Standard:
                                 State = ParserState.RecordIPstdStarted;
                                 break;
-                            case RecordComplexity.RecExtRms:
+                            case RecordComplexity.Extended:
                                 State = ParserState.RecordIPextStarted;
                                 break;
                             default:
@@ -440,7 +440,7 @@ namespace Elsalix.PowerView.Instrument
                                 break;
                         }
                         break;
-                    case RecordMainType.Wave:
+                    case RecordMainType.WaveformSnapshot:
                         if (pqIntermediateData.Properties.IsRecordTriggered)
                         {
                             State = ParserState.RecordTriggeredWaveformStarted;
@@ -450,16 +450,16 @@ namespace Elsalix.PowerView.Instrument
                             State = ParserState.RecordWaveformStarted;
                         }
                         break;
-                    case RecordMainType.RecVoltageQuality:
-                    case RecordMainType.RecVoltageQualitySnapshot:
+                    case RecordMainType.PowerQualityEN50160:
+                    case RecordMainType.PowerQualityGOST:
                         State = ParserState.RecordIPEN50160Started;
                         break;
-                    case RecordMainType.RecEventsBuffer:
+                    case RecordMainType.VoltageEventTable:
                         State = ParserState.RecordVoltageEventsStarted;
                         break;
                     default:
                         Log.DebugWriteLine(this, "Unsupported record type: " + pqIntermediateDataList[stateData.currentRecordNo].Properties.MainType);
-                        OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.UNSUPPORTED_RECORD_TYPE));
+                        OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.UnsupportedRecordType));
                         break;
                 }
 
@@ -500,7 +500,7 @@ namespace Elsalix.PowerView.Instrument
                     PQChannelDefinition channel = pqIntermediateData.ChannelDefinitions[chNo];
                     currentSampleChannelValues[chNo] = stateData.Scaling.ProcessIpValue(
                         currentSampleChannelValues[chNo], pqIntermediateData, channel.QuantityInfo,
-                        channel.GetIntervalType(pqIntermediateData, IpFlags.None),
+                        channel.GetIntervalType(pqIntermediateData, 0),
                         stateData.currentSampleNo);
                     pqDataSingleRecord.AddSingleIpValue(chNo, 0, stateData.currentSampleNo,
                         stateData.Scaling.ConvertToActualIpValue(currentSampleChannelValues[chNo],
@@ -717,7 +717,7 @@ namespace Elsalix.PowerView.Instrument
 
                 // In TN_EMEA wiring, channels with phase number 0 are read so the CRC and length
                 // still update, but they are not stored.
-                if (pqIntermediateData.Settings.WiringConfiguration != WiringConfiguration.TN_EMEA ||
+                if (pqIntermediateData.Settings.WiringConfiguration != WiringConfiguration.FourWire ||
                     chanDef.QuantityInfo.PhaseNumber != 0)
                 {
                     pqDataSingleRecord.SetMeasurement(
@@ -928,7 +928,7 @@ namespace Elsalix.PowerView.Instrument
                 {
                     Log.WriteLine(this, "Constant CRC=", ((ushort)0x0c4d).ToString("x4"), ", Expected Actual CRC=", stateData.calculatedCRC.ToString("x4"), ", Received CRC=", receivedCRC.ToString("x4"));
                     Log.WriteLine(this, "CRC error");
-                    OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.REC_LIST_CRC));
+                    OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.CrcFailed));
                     return ParserResult.CookieNotFound;
                 } 
             }
@@ -1007,25 +1007,25 @@ namespace Elsalix.PowerView.Instrument
                 if (pqDataSingleRecord.PQRecord.PQVoltageQualityData != null &&
                     pqIntermediateData.Frequency10sBuffer.Count > 0)
                 {
-                    QuantityType freqQuantityType = QuantityType.PQ_FRQ;
-                    PQMeasurement frequency10sMeasurement = new PQMeasurement(IntervalType.PQ_IP_FREQ_EN50160_INTERVAL,
+                    QuantityType freqQuantityType = QuantityType.Frequency10s;
+                    PQMeasurement frequency10sMeasurement = new PQMeasurement(IntervalType.RmsAvg,
                         PQConversion.GetDefaultUnit(freqQuantityType), pqIntermediateData.Frequency10sBuffer.ToArray());
                     pqDataSingleRecord.PQRecord.PQVoltageQualityData.Frequency10sIntervals =
-                        new PQChannel(new QuantityInfo(freqQuantityType, PhaseType.PQ_PHASE_NONE), frequency10sMeasurement);
+                        new PQChannel(new QuantityInfo(freqQuantityType, PhaseType.Undefined), frequency10sMeasurement);
 
-                    PQMeasurement frequency10Flags = new PQMeasurement(IntervalType.PQ_IP_FREQ_EN50160_INTERVAL,
-                        Unit.Normal, pqIntermediateData.Freq10EventFlags.Select<int, float>(Convert.ToSingle).ToArray());
+                    PQMeasurement frequency10Flags = new PQMeasurement(IntervalType.RmsAvg,
+                        Unit.None, pqIntermediateData.Freq10EventFlags.Select<int, float>(Convert.ToSingle).ToArray());
                     pqDataSingleRecord.PQRecord.PQVoltageQualityData.Frequency10sEventFlags =
-                        new PQChannel(new QuantityInfo(QuantityType.PQ_EVENT_FLAGS_6_WINDOW, PhaseType.PQ_PHASE_NONE), frequency10Flags);
+                        new PQChannel(new QuantityInfo(QuantityType.IpFlags, PhaseType.Undefined), frequency10Flags);
                 }
 
                 // Snapshot waveforms in TN_EMEA wiring drop every phase-number-0 channel that has
                 // a phase. This matches the channels skipped while the waveform was parsed.
                 if (pqDataSingleRecord.IsRecordWaveformSnapshot &&
-                    pqIntermediateData.Settings.WiringConfiguration == WiringConfiguration.TN_EMEA)
+                    pqIntermediateData.Settings.WiringConfiguration == WiringConfiguration.FourWire)
                 {
                     SmartQIList<PQChannel> zeroChannels =
-                        pqDataSingleRecord.PQRecord.GetChannels(qInfo => qInfo.PhaseType != PhaseType.PQ_PHASE_NONE && qInfo.PhaseNumber == 0);
+                        pqDataSingleRecord.PQRecord.GetChannels(qInfo => qInfo.PhaseType != PhaseType.Undefined && qInfo.PhaseNumber == 0);
                     zeroChannels.ExecuteForAll(channelToRemove => pqDataSingleRecord.PQRecord.RemoveChannel(channelToRemove));
                 }
 
@@ -1100,9 +1100,9 @@ namespace Elsalix.PowerView.Instrument
 
             var data = ipFlags.Select<IpFlags, float>(i => Convert.ToSingle((int)i)).ToArray();
 
-            var measurement = new PQMeasurement(IntervalType.PQ_IP_FREQ_EN50160_INTERVAL, Unit.Normal, data);
+            var measurement = new PQMeasurement(IntervalType.RmsAvg, Unit.None, data);
 
-            var channel = new PQChannel(new QuantityInfo(QuantityType.PQ_EVENT_FLAGS_6_WINDOW, PhaseType.PQ_PHASE_NONE), measurement);
+            var channel = new PQChannel(new QuantityInfo(QuantityType.IpFlags, PhaseType.Undefined), measurement);
             pqDataSingleRecord.PQRecord.AddChannel(channel);
         }
 
@@ -1116,9 +1116,9 @@ namespace Elsalix.PowerView.Instrument
                 return;
 
             var flickerQuantities = new List<QuantityType>();
-            flickerQuantities.Add(PQ.QuantityType.FLICKER_WINDOW_700_POINTS);
-            flickerQuantities.Add(PQ.QuantityType.FLICKER_WINDOW_200_POINTS);
-            flickerQuantities.Add(PQ.QuantityType.FLICKER_WINDOW_30_POINTS);
+            flickerQuantities.Add(PQ.QuantityType.FlickerPLT);
+            flickerQuantities.Add(PQ.QuantityType.FlickerPST);
+            flickerQuantities.Add(PQ.QuantityType.FlickerPST1min);
 
             for (int phaseNo = 0; phaseNo <= 3; phaseNo++)
             {
@@ -1126,7 +1126,7 @@ namespace Elsalix.PowerView.Instrument
 
                 if (channels.Count > 0)
                 {
-                    var flickerChannel = new PQChannel(channels[0].QuantityInfo.SetQuantityType(QuantityType.FLICKER_COMPOSITE));
+                    var flickerChannel = new PQChannel(channels[0].QuantityInfo.SetQuantityType(QuantityType.FlickerFlags));
 
                     foreach (var channel in channels)
                     {
@@ -1180,13 +1180,13 @@ namespace Elsalix.PowerView.Instrument
         {
             switch (quantityInfo.QuantityType)
             {
-                case QuantityType.FLICKER_WINDOW_700_POINTS:
+                case QuantityType.FlickerPLT:
                     return 1;
 
-                case QuantityType.FLICKER_WINDOW_200_POINTS:
+                case QuantityType.FlickerPST:
                     return 2;
 
-                case QuantityType.FLICKER_WINDOW_30_POINTS:
+                case QuantityType.FlickerPST1min:
                     return 4;
             }
 

@@ -192,14 +192,14 @@ namespace Elsalix.PowerView.Instrument
                 return Elsalix.PowerView.Common.FlagsMapper.MapSingleExact<Elsalix.PowerView.PQ.RecordMainType>(
                     maskedPadded, new Elsalix.PowerView.Common.IFlagMap<Elsalix.PowerView.PQ.RecordMainType>[8]
                     {
-                        Elsalix.PowerView.Common.Fmap.Get(256U, Elsalix.PowerView.PQ.RecordMainType.RMS),
-                        Elsalix.PowerView.Common.Fmap.Get(1280U, Elsalix.PowerView.PQ.RecordMainType.RMS),
-                        Elsalix.PowerView.Common.Fmap.Get(512U, Elsalix.PowerView.PQ.RecordMainType.Waveform),
-                        Elsalix.PowerView.Common.Fmap.Get(768U, Elsalix.PowerView.PQ.RecordMainType.PVT),
-                        Elsalix.PowerView.Common.Fmap.Get(1792U, Elsalix.PowerView.PQ.RecordMainType.FREQ),
-                        Elsalix.PowerView.Common.Fmap.Get(32768U, Elsalix.PowerView.PQ.RecordMainType.WF),
-                        Elsalix.PowerView.Common.Fmap.Get(8192U, Elsalix.PowerView.PQ.RecordMainType.Voltage),
-                        Elsalix.PowerView.Common.Fmap.Get(16384U, Elsalix.PowerView.PQ.RecordMainType.Current)
+                        Elsalix.PowerView.Common.Fmap.Get(256U, Elsalix.PowerView.PQ.RecordMainType.IP),
+                        Elsalix.PowerView.Common.Fmap.Get(1280U, Elsalix.PowerView.PQ.RecordMainType.IP),
+                        Elsalix.PowerView.Common.Fmap.Get(512U, Elsalix.PowerView.PQ.RecordMainType.WaveformSnapshot),
+                        Elsalix.PowerView.Common.Fmap.Get(768U, Elsalix.PowerView.PQ.RecordMainType.IP),
+                        Elsalix.PowerView.Common.Fmap.Get(1792U, Elsalix.PowerView.PQ.RecordMainType.IP),
+                        Elsalix.PowerView.Common.Fmap.Get(32768U, Elsalix.PowerView.PQ.RecordMainType.WaveformSnapshot),
+                        Elsalix.PowerView.Common.Fmap.Get(8192U, Elsalix.PowerView.PQ.RecordMainType.VoltageEventTable),
+                        Elsalix.PowerView.Common.Fmap.Get(16384U, Elsalix.PowerView.PQ.RecordMainType.IP)
                     });
             }
 
@@ -214,32 +214,32 @@ namespace Elsalix.PowerView.Instrument
                     Elsalix.PowerView.Common.FlagsMapper.MapSingleExact<Elsalix.PowerView.PQ.RecordSubType>(maskedPacked,
                         new Elsalix.PowerView.Common.IFlagMap<Elsalix.PowerView.PQ.RecordSubType>[4]
                         {
-                            Elsalix.PowerView.Common.Fmap.Get(16U, Elsalix.PowerView.PQ.RecordSubType.PERIODIC),
-                            Elsalix.PowerView.Common.Fmap.Get(32U, Elsalix.PowerView.PQ.RecordSubType.CONT),
-                            Elsalix.PowerView.Common.Fmap.Get(48U, Elsalix.PowerView.PQ.RecordSubType.AVG_VALUE),
-                            Elsalix.PowerView.Common.Fmap.Get(96U, Elsalix.PowerView.PQ.RecordSubType.VOLT_DIP)
+                            Elsalix.PowerView.Common.Fmap.Get(16U, Elsalix.PowerView.PQ.RecordSubType.General),
+                            Elsalix.PowerView.Common.Fmap.Get(32U, Elsalix.PowerView.PQ.RecordSubType.General),
+                            Elsalix.PowerView.Common.Fmap.Get(48U, Elsalix.PowerView.PQ.RecordSubType.General),
+                            Elsalix.PowerView.Common.Fmap.Get(96U, Elsalix.PowerView.PQ.RecordSubType.UIF)
                         });
-                if (recordSubType == Elsalix.PowerView.PQ.RecordSubType.UNKNOWN)
+                if (recordSubType == Elsalix.PowerView.PQ.RecordSubType.Unknown)
                 {
                     // Depends on MainType already being set; GetPQIntermediateData assigns
                     // MainType before calling this.
-                    if (pqIntermediateData.Properties.MainType == Elsalix.PowerView.PQ.RecordMainType.Waveform)
+                    if (pqIntermediateData.Properties.MainType == Elsalix.PowerView.PQ.RecordMainType.WaveformSnapshot)
                         recordSubType = Elsalix.PowerView.Common.FlagsMapper.MapSingleExact<Elsalix.PowerView.PQ.RecordSubType>(
                             maskedPacked, new Elsalix.PowerView.Common.IFlagMap<Elsalix.PowerView.PQ.RecordSubType>[4]
                             {
-                                Elsalix.PowerView.Common.Fmap.Get(64U, Elsalix.PowerView.PQ.RecordSubType.AVERAGE_ON_INTERVALS),
+                                Elsalix.PowerView.Common.Fmap.Get(64U, Elsalix.PowerView.PQ.RecordSubType.General),
                                 Elsalix.PowerView.Common.Fmap.Get(80U, Elsalix.PowerView.PQ.RecordSubType.EN50160),
-                                Elsalix.PowerView.Common.Fmap.Get(4096U, Elsalix.PowerView.PQ.RecordSubType.MAINS_SIGNAL),
-                                Elsalix.PowerView.Common.Fmap.Get(0U, Elsalix.PowerView.PQ.RecordSubType.Power_Norm)
+                                Elsalix.PowerView.Common.Fmap.Get(4096U, Elsalix.PowerView.PQ.RecordSubType.Signaling),
+                                Elsalix.PowerView.Common.Fmap.Get(0U, Elsalix.PowerView.PQ.RecordSubType.Power)
                             });
                     else
                         recordSubType = Elsalix.PowerView.Common.FlagsMapper
                             .MapSingleExact<Elsalix.PowerView.PQ.RecordSubType>(maskedPacked,
                                 new Elsalix.PowerView.Common.IFlagMap<Elsalix.PowerView.PQ.RecordSubType>[3]
                                 {
-                                    Elsalix.PowerView.Common.Fmap.Get(64U, Elsalix.PowerView.PQ.RecordSubType.INRUSH),
-                                    Elsalix.PowerView.Common.Fmap.Get(80U, Elsalix.PowerView.PQ.RecordSubType.BASIC),
-                                    Elsalix.PowerView.Common.Fmap.Get(0U, Elsalix.PowerView.PQ.RecordSubType.UNKNOWN)
+                                    Elsalix.PowerView.Common.Fmap.Get(64U, Elsalix.PowerView.PQ.RecordSubType.Inrush),
+                                    Elsalix.PowerView.Common.Fmap.Get(80U, Elsalix.PowerView.PQ.RecordSubType.General),
+                                    Elsalix.PowerView.Common.Fmap.Get(0U, Elsalix.PowerView.PQ.RecordSubType.Unknown)
                                 });
                 }
 
@@ -257,15 +257,15 @@ namespace Elsalix.PowerView.Instrument
                         this.REC_ENTRY.stopType,
                         new Elsalix.PowerView.Common.IFlagMap<Elsalix.PowerView.PQ.RecordStopCause>[9]
                         {
-                            Elsalix.PowerView.Common.Fmap.Get(32768U, Elsalix.PowerView.PQ.RecordStopCause.Reserved15),
-                            Elsalix.PowerView.Common.Fmap.Get(16384U, Elsalix.PowerView.PQ.RecordStopCause.Reserved14),
-                            Elsalix.PowerView.Common.Fmap.Get(8192U, Elsalix.PowerView.PQ.RecordStopCause.Reserved13),
-                            Elsalix.PowerView.Common.Fmap.Get(2U, Elsalix.PowerView.PQ.RecordStopCause.UserStop),
-                            Elsalix.PowerView.Common.Fmap.Get(1U, Elsalix.PowerView.PQ.RecordStopCause.Intern),
+                            Elsalix.PowerView.Common.Fmap.Get(32768U, Elsalix.PowerView.PQ.RecordStopCause.Undefined),
+                            Elsalix.PowerView.Common.Fmap.Get(16384U, Elsalix.PowerView.PQ.RecordStopCause.Undefined),
+                            Elsalix.PowerView.Common.Fmap.Get(8192U, Elsalix.PowerView.PQ.RecordStopCause.Undefined),
+                            Elsalix.PowerView.Common.Fmap.Get(2U, Elsalix.PowerView.PQ.RecordStopCause.ManualStop),
+                            Elsalix.PowerView.Common.Fmap.Get(1U, Elsalix.PowerView.PQ.RecordStopCause.ProgrammedStop),
                             Elsalix.PowerView.Common.Fmap.Get(4U, Elsalix.PowerView.PQ.RecordStopCause.MemoryFull),
-                            Elsalix.PowerView.Common.Fmap.Get(8U, Elsalix.PowerView.PQ.RecordStopCause.Diskfull),
-                            Elsalix.PowerView.Common.Fmap.Get(16U, Elsalix.PowerView.PQ.RecordStopCause.ClockChanged),
-                            Elsalix.PowerView.Common.Fmap.Get(32U, Elsalix.PowerView.PQ.RecordStopCause.LowBattery)
+                            Elsalix.PowerView.Common.Fmap.Get(8U, Elsalix.PowerView.PQ.RecordStopCause.MemoryFull),
+                            Elsalix.PowerView.Common.Fmap.Get(16U, Elsalix.PowerView.PQ.RecordStopCause.Undefined),
+                            Elsalix.PowerView.Common.Fmap.Get(32U, Elsalix.PowerView.PQ.RecordStopCause.BatteryLow)
                         });
                 Elsalix.PowerView.Common.Log.WriteLine((object) this,
                     new string[1]
@@ -281,8 +281,8 @@ namespace Elsalix.PowerView.Instrument
             {
                 // Waveform records do not take their complexity from the low bits of rec_type;
                 // this also depends on MainType being set first.
-                if (pqIntermediateData.Properties.MainType == Elsalix.PowerView.PQ.RecordMainType.Waveform)
-                    return Elsalix.PowerView.PQ.RecordComplexity.Energy_Emmission;
+                if (pqIntermediateData.Properties.MainType == Elsalix.PowerView.PQ.RecordMainType.WaveformSnapshot)
+                    return Elsalix.PowerView.PQ.RecordComplexity.NotApplicable;
                 // Low two bits: 0 gives Simple, 1 Extended, 3 Full, and 2 Unknown.
                 switch ((int) this.REC_ENTRY.rec_type & 3)
                 {
@@ -291,7 +291,7 @@ namespace Elsalix.PowerView.Instrument
                     case 1:
                         return Elsalix.PowerView.PQ.RecordComplexity.Extended;
                     case 3:
-                        return Elsalix.PowerView.PQ.RecordComplexity.Full;
+                        return Elsalix.PowerView.PQ.RecordComplexity.Standard;
                     default:
                         return Elsalix.PowerView.PQ.RecordComplexity.Unknown;
                 }
@@ -303,8 +303,8 @@ namespace Elsalix.PowerView.Instrument
                 // Bit 0 chooses the sync type. The same bit also separates Simple from Extended in
                 // GetRecordComplexity.
                 return ((int) this.REC_ENTRY.rec_type & 1) != 1
-                    ? Elsalix.PowerView.PQ.RecordSyncType.Phase_Locked
-                    : Elsalix.PowerView.PQ.RecordSyncType.RMS_Snapshot;
+                    ? Elsalix.PowerView.PQ.RecordSyncType.SyncWithRTCstart
+                    : Elsalix.PowerView.PQ.RecordSyncType.Unsynchronized;
             }
 
             protected virtual void GenerateRangesAndRatios(Elsalix.PowerView.PQ.IntermediateData pqIntermediateData)
@@ -444,9 +444,9 @@ namespace Elsalix.PowerView.Instrument
                 pqIntermediateData)
             {
                 return pqIntermediateData.Settings.WiringConfiguration ==
-                       Elsalix.PowerView.PQ.WiringConfiguration.ThreePhase
-                    ? Elsalix.PowerView.PQ.PhaseWiring.Three
-                    : Elsalix.PowerView.PQ.PhaseWiring.Single;
+                       Elsalix.PowerView.PQ.WiringConfiguration.FourWire
+                    ? Elsalix.PowerView.PQ.PhaseWiring.FourWire
+                    : Elsalix.PowerView.PQ.PhaseWiring.TwoWire;
             }
 
             protected virtual void GetMiscProperties(Elsalix.PowerView.PQ.IntermediateData pqIntermediateData)
@@ -513,9 +513,9 @@ namespace Elsalix.PowerView.Instrument
 
             protected virtual void GetNumberOfIntervals(Elsalix.PowerView.PQ.IntermediateData pqIntermediateData)
             {
-                if (pqIntermediateData.Properties.MainType == Elsalix.PowerView.PQ.RecordMainType.Waveform)
+                if (pqIntermediateData.Properties.MainType == Elsalix.PowerView.PQ.RecordMainType.WaveformSnapshot)
                     pqIntermediateData.Properties.NumberOfIntervals = (ulong) this.REC_SPEC.wfRec.len;
-                else if (pqIntermediateData.Properties.SubType == Elsalix.PowerView.PQ.RecordSubType.INRUSH)
+                else if (pqIntermediateData.Properties.SubType == Elsalix.PowerView.PQ.RecordSubType.Inrush)
                     pqIntermediateData.Properties.NumberOfIntervals = (ulong) this.REC_SPEC.inRec.ipnumber;
                 else
                     pqIntermediateData.Properties.NumberOfIntervals = (ulong) this.REC_SPEC.ipRec.ipnumber;
@@ -537,10 +537,10 @@ namespace Elsalix.PowerView.Instrument
                 byte numberOfPhases = 0;
                 Elsalix.PowerView.PQ.PhaseType phaseType;
                 if (pqIntermediateData.Settings.WiringConfiguration ==
-                    Elsalix.PowerView.PQ.WiringConfiguration.ThreePhase)
-                    phaseType = Elsalix.PowerView.PQ.PhaseType.Three_Phase;
+                    Elsalix.PowerView.PQ.WiringConfiguration.FourWire)
+                    phaseType = Elsalix.PowerView.PQ.PhaseType.Totals;
                 else
-                    phaseType = Elsalix.PowerView.PQ.PhaseType.Single_Phase;
+                    phaseType = Elsalix.PowerView.PQ.PhaseType.Phase;
                 // The array is sized from chNum, not from the number of set bits in sel; if sel
                 // has more bits set than chNum, index1 runs past the end and the write throws.
                 Elsalix.PowerView.PQ.PQChannelDefinition[] pqChannelDefinitionArray =
@@ -564,7 +564,7 @@ namespace Elsalix.PowerView.Instrument
                     if (((int) num1 & 1) > 0)
                     {
                         Elsalix.PowerView.PQ.QuantityInfo quantityInfo = new Elsalix.PowerView.PQ.QuantityInfo(
-                            Elsalix.PowerView.PQ.QuantityType.U, phaseType);
+                            Elsalix.PowerView.PQ.QuantityType.Voltage, phaseType);
                         // Channel 4 of each group has no gain, offset or noise entry, so only its
                         // quantity type is set and the conversion constants keep their defaults.
                         if ((int) index2 < 4)
@@ -596,7 +596,7 @@ namespace Elsalix.PowerView.Instrument
                     if (((int) num1 & 1) > 0)
                     {
                         Elsalix.PowerView.PQ.QuantityInfo quantityInfo = new Elsalix.PowerView.PQ.QuantityInfo(
-                            Elsalix.PowerView.PQ.QuantityType.I, Elsalix.PowerView.PQ.PhaseType.Single_Phase);
+                            Elsalix.PowerView.PQ.QuantityType.Current, Elsalix.PowerView.PQ.PhaseType.Phase);
                         if ((int) index2 < 4)
                         {
                             quantityInfo = quantityInfo.SetPhaseNumber((int) index2);
@@ -672,7 +672,7 @@ namespace Elsalix.PowerView.Instrument
                 ushort[] chanDefs1;
                 ushort[] chanDefs2;
                 int index1 = 0;
-                if (pqIntermediateData.Properties.SubType == Elsalix.PowerView.PQ.RecordSubType.INRUSH)
+                if (pqIntermediateData.Properties.SubType == Elsalix.PowerView.PQ.RecordSubType.Inrush)
                 {
                     ipChannelDefinitions =
                         new Elsalix.PowerView.PQ.PQChannelDefinition[this.REC_SPEC.inRec.harmChSel +
@@ -841,7 +841,7 @@ namespace Elsalix.PowerView.Instrument
             {
                 for (int index = 0; index < chanDefs.Length; ++index)
                 {
-                    if (chanDefs[index].QuantityInfo.QuantityType == Elsalix.PowerView.PQ.QuantityType.NotSpecified ||
+                    if (chanDefs[index].QuantityInfo.QuantityType == Elsalix.PowerView.PQ.QuantityType.Unknown ||
                         chanDefs[index].QuantityInfo.QuantityType == Elsalix.PowerView.PQ.QuantityType.Unknown)
                         Elsalix.PowerView.Common.Log.WriteLine((object) this,
                             "WARNING! Quantity type not recognized while parsing REC_SPEC: channel no. ",
@@ -851,7 +851,7 @@ namespace Elsalix.PowerView.Instrument
 
             protected virtual void GenerateChannelDefinitions(Elsalix.PowerView.PQ.IntermediateData pqIntermediateData)
             {
-                if (pqIntermediateData.Properties.MainType == Elsalix.PowerView.PQ.RecordMainType.Waveform)
+                if (pqIntermediateData.Properties.MainType == Elsalix.PowerView.PQ.RecordMainType.WaveformSnapshot)
                     pqIntermediateData.ChannelDefinitions = this.GetWfChannelDefinitions(pqIntermediateData);
                 else
                     pqIntermediateData.ChannelDefinitions = this.GetIpChannelDefinitions(pqIntermediateData);
@@ -861,11 +861,9 @@ namespace Elsalix.PowerView.Instrument
             {
                 switch (pqIntermediateData.Properties.MainType)
                 {
-                    case Elsalix.PowerView.PQ.RecordMainType.RMS:
-                    case Elsalix.PowerView.PQ.RecordMainType.PVT:
-                    case Elsalix.PowerView.PQ.RecordMainType.FREQ:
-                    case Elsalix.PowerView.PQ.RecordMainType.Voltage:
-                        if (pqIntermediateData.Properties.SubType == Elsalix.PowerView.PQ.RecordSubType.INRUSH)
+                    case Elsalix.PowerView.PQ.RecordMainType.IP:
+                    case Elsalix.PowerView.PQ.RecordMainType.VoltageEventTable:
+                        if (pqIntermediateData.Properties.SubType == Elsalix.PowerView.PQ.RecordSubType.Inrush)
                         {
                             this.GenerateInrushData(pqIntermediateData);
                             break;
@@ -927,7 +925,7 @@ namespace Elsalix.PowerView.Instrument
                                                              pqIntermediateData.Settings.IntervalDuration);
                     pqIntermediateData.Properties.ActualStopTime =
                         pqIntermediateData.Properties.ActualStartTime.Add(timeSpan);
-                    pqIntermediateData.Properties.StopCause |= Elsalix.PowerView.PQ.RecordStopCause.EndTimeEstimated;
+                    pqIntermediateData.Properties.StopCause |= Elsalix.PowerView.PQ.RecordStopCause.RecordEndTimeEstimated;
                 }
             }
 
@@ -948,8 +946,8 @@ namespace Elsalix.PowerView.Instrument
                 // Bit 15 of trig_sel selects the falling edge.
                 pqIntermediateData.Settings.InrushTriggerDirection =
                     ((int) this.REC_SPEC.inRec.trig_sel & 32768) == 32768
-                        ? Elsalix.PowerView.PQ.TriggerDirection.Falling_Edge
-                        : Elsalix.PowerView.PQ.TriggerDirection.Rising_Edge;
+                        ? Elsalix.PowerView.PQ.TriggerDirection.Fall
+                        : Elsalix.PowerView.PQ.TriggerDirection.Rise;
             }
 
             protected virtual System.Collections.Generic.IEnumerable<Elsalix.PowerView.PQ.QuantityInfo>
@@ -966,7 +964,7 @@ namespace Elsalix.PowerView.Instrument
             {
                 Elsalix.PowerView.PQ.PQRecordSetting settings = intermediateData.Settings;
                 if (settings.InrushTriggerSources.Find((System.Predicate<Elsalix.PowerView.PQ.QuantityInfo>) (q =>
-                    q.QuantityType == Elsalix.PowerView.PQ.QuantityType.U)) != (Elsalix.PowerView.PQ.QuantityInfo) null)
+                    q.QuantityType == Elsalix.PowerView.PQ.QuantityType.Voltage)) != (Elsalix.PowerView.PQ.QuantityInfo) null)
                 {
                     // Uses the phase 2 voltage ratio (list index 1); GenerateRangesAndRatios adds
                     // the same range for all three phases.
@@ -1018,17 +1016,17 @@ namespace Elsalix.PowerView.Instrument
             {
                 // Untriggered waveforms are a single snapshot, so they get one timestamp rather
                 // than a time axis.
-                if (pqIntermediateData.Properties.MainType == Elsalix.PowerView.PQ.RecordMainType.Waveform &&
+                if (pqIntermediateData.Properties.MainType == Elsalix.PowerView.PQ.RecordMainType.WaveformSnapshot &&
                     !pqIntermediateData.Properties.IsRecordTriggered)
-                    pqIntermediateData.DateTimeRepresentation = Elsalix.PowerView.PQ.Representation.SingleValue;
+                    pqIntermediateData.DateTimeRepresentation = Elsalix.PowerView.PQ.Representation.Undefined;
                 else
-                    pqIntermediateData.DateTimeRepresentation = Elsalix.PowerView.PQ.Representation.DateTimeAxis;
+                    pqIntermediateData.DateTimeRepresentation = Elsalix.PowerView.PQ.Representation.ActualValues;
                 this.AllocateChannels(pqIntermediateData, pqDataSingleRecord);
                 // Channel and event counters are reset here so that the following interval and
                 // event structures start from channel 0.
                 this.stateData.currentChannelNo = 0;
                 this.stateData.currentEventNo = 0;
-                if (pqIntermediateData.Properties.SubType != Elsalix.PowerView.PQ.RecordSubType.INRUSH)
+                if (pqIntermediateData.Properties.SubType != Elsalix.PowerView.PQ.RecordSubType.Inrush)
                     return;
 
                 pqIntermediateData.Properties.InrushTriggerTime =
@@ -1133,12 +1131,12 @@ namespace Elsalix.PowerView.Instrument
                 if (pqEvent.IsEventTypePhase)
                 {
                     pqEvent.PhaseNo = this.GetPhaseNo(vveventType);
-                    pqEvent.PhaseType = Elsalix.PowerView.PQ.PhaseType.Single_Phase;
+                    pqEvent.PhaseType = Elsalix.PowerView.PQ.PhaseType.Phase;
                 }
                 else
                 {
                     pqEvent.PhaseNo = (byte) 0;
-                    pqEvent.PhaseType = Elsalix.PowerView.PQ.PhaseType.Unclassified;
+                    pqEvent.PhaseType = Elsalix.PowerView.PQ.PhaseType.Undefined;
                 }
 
                 pqEvent.StartTime = Elsalix.PowerView.Common.UnixTime.ConvertToDateTime(this.REC_VEVENT.start_time, (uint) this.REC_VEVENT.start_ms);
@@ -1177,13 +1175,13 @@ namespace Elsalix.PowerView.Instrument
                 switch ((int) VEVENT_TYPE & 57344)
                 {
                     case 8192:
-                        return Elsalix.PowerView.PQ.EventType.SwDip;
+                        return Elsalix.PowerView.PQ.EventType.Dip;
                     case 16384:
-                        return Elsalix.PowerView.PQ.EventType.SwSpike;
+                        return Elsalix.PowerView.PQ.EventType.TransientPlus;
                     case 32768:
-                        return Elsalix.PowerView.PQ.EventType.SwInterrupt;
+                        return Elsalix.PowerView.PQ.EventType.Interruption;
                     default:
-                        return Elsalix.PowerView.PQ.EventType.Unclassified;
+                        return Elsalix.PowerView.PQ.EventType.None;
                 }
             }
         }
@@ -1212,7 +1210,7 @@ namespace Elsalix.PowerView.Instrument
             {
                 // Inrush records skip this because their time axis is built in full from the
                 // trigger time in REC_START.
-                if (pqIntermediateData.Properties.SubType == Elsalix.PowerView.PQ.RecordSubType.INRUSH)
+                if (pqIntermediateData.Properties.SubType == Elsalix.PowerView.PQ.RecordSubType.Inrush)
                     return;
                 pqDataSingleRecord.AddSingleIpCommonAxisDataItem(this.stateData.currentSampleNo,
                     this.IP_START.time, (ushort) 0);
@@ -1335,9 +1333,9 @@ namespace Elsalix.PowerView.Instrument
                             this.IP_REC.rms.max
                         }, new Elsalix.PowerView.PQ.IntervalType[3]
                         {
-                            Elsalix.PowerView.PQ.IntervalType.AVERAGE,
-                            Elsalix.PowerView.PQ.IntervalType.MIN,
-                            Elsalix.PowerView.PQ.IntervalType.MAX
+                            Elsalix.PowerView.PQ.IntervalType.RmsAvg,
+                            Elsalix.PowerView.PQ.IntervalType.RmsMin,
+                            Elsalix.PowerView.PQ.IntervalType.RmsMax
                         });
                 else
                     this.stateData.Scaling.AddIpIntervals(pqDataSingleRecord, currentChannelNo, currentSampleNo,
@@ -1348,9 +1346,9 @@ namespace Elsalix.PowerView.Instrument
                             this.IP_REC.harm.maxTHDrms
                         }, new Elsalix.PowerView.PQ.IntervalType[3]
                         {
-                            Elsalix.PowerView.PQ.IntervalType.AVERAGE_ON_HARM,
-                            Elsalix.PowerView.PQ.IntervalType.MAX_HARM,
-                            Elsalix.PowerView.PQ.IntervalType.THD_MAX
+                            Elsalix.PowerView.PQ.IntervalType.HarmAvgOn,
+                            Elsalix.PowerView.PQ.IntervalType.HarmMax,
+                            Elsalix.PowerView.PQ.IntervalType.THDabsMax
                         });
                 this.stateData.currentChannelNo = currentChannelNo + 1;
             }
@@ -1409,10 +1407,10 @@ namespace Elsalix.PowerView.Instrument
                             this.IP_REC_EXT.erms.avgon
                         }, new Elsalix.PowerView.PQ.IntervalType[4]
                         {
-                            Elsalix.PowerView.PQ.IntervalType.AVERAGE,
-                            Elsalix.PowerView.PQ.IntervalType.MIN,
-                            Elsalix.PowerView.PQ.IntervalType.MAX,
-                            Elsalix.PowerView.PQ.IntervalType.AVERAGE_ON
+                            Elsalix.PowerView.PQ.IntervalType.RmsAvg,
+                            Elsalix.PowerView.PQ.IntervalType.RmsMin,
+                            Elsalix.PowerView.PQ.IntervalType.RmsMax,
+                            Elsalix.PowerView.PQ.IntervalType.RmsAvgOn
                         });
                 else
                     this.stateData.Scaling.AddIpIntervals(pqDataSingleRecord, index1, index2, pqIntermediateData,
@@ -1424,10 +1422,10 @@ namespace Elsalix.PowerView.Instrument
                             this.IP_REC_EXT.eharm.maxTHDrms
                         }, new Elsalix.PowerView.PQ.IntervalType[4]
                         {
-                            Elsalix.PowerView.PQ.IntervalType.AVERAGE_ON_HARM,
-                            Elsalix.PowerView.PQ.IntervalType.AVERAGE_ON_PERCENTAGE,
-                            Elsalix.PowerView.PQ.IntervalType.MAX_HARM,
-                            Elsalix.PowerView.PQ.IntervalType.THD_MAX
+                            Elsalix.PowerView.PQ.IntervalType.HarmAvgOn,
+                            Elsalix.PowerView.PQ.IntervalType.HarmAvgPerc,
+                            Elsalix.PowerView.PQ.IntervalType.HarmMax,
+                            Elsalix.PowerView.PQ.IntervalType.THDabsMax
                         });
                 this.stateData.currentChannelNo = index1 + 1;
             }
@@ -1507,11 +1505,11 @@ namespace Elsalix.PowerView.Instrument
                 Elsalix.PowerView.PQ.QuantityInfo frequencySyncQuantity =
                     pqIntermediateData.Settings.FrequencySyncQuantity;
                 // A frequency scalar is added only when a sync quantity is set.
-                if (frequencySyncQuantity.QuantityType == Elsalix.PowerView.PQ.QuantityType.NotSpecified)
+                if (frequencySyncQuantity.QuantityType == Elsalix.PowerView.PQ.QuantityType.Unknown)
                     return;
                 pqIntermediateData.ListOfScalarValues.Add(new Elsalix.PowerView.PQ.ScalarValue(
-                    frequencySyncQuantity.SetQuantityType(Elsalix.PowerView.PQ.QuantityType.f),
-                    new Elsalix.PowerView.PQ.UnitInfo(Elsalix.PowerView.PQ.Unit.Hz), pqIntermediateData.Properties.SnapshotFrequencyHz));
+                    frequencySyncQuantity.SetQuantityType(Elsalix.PowerView.PQ.QuantityType.Frequency),
+                    new Elsalix.PowerView.PQ.UnitInfo(Elsalix.PowerView.PQ.Unit.Hertz), pqIntermediateData.Properties.SnapshotFrequencyHz));
             }
         }
 

@@ -8,9 +8,7 @@ using Elsalix.PowerView.Common;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Connections;
 using System.Diagnostics;
-using Elsalix.PowerView.Library;
 using System.Runtime.InteropServices;
-using Elsalix.PowerView.PQ.Qualities;
 
 #endregion
 
@@ -162,7 +160,7 @@ namespace Elsalix.PowerView.Instrument
                     Log.WriteLine(this, "Main Parser Loop: ", exceptionDetails);
                     Log.WriteException(this, "Main Parser Loop", ex);
                     // The reported state is the state at the time of the exception.
-                    OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Other, EnumHelper<ParserState>.ToString(State), ex.Message));
+                    OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Unknown, EnumHelper<ParserState>.ToString(State), ex.Message));
                 }
                 finally
                 {
@@ -265,12 +263,12 @@ namespace Elsalix.PowerView.Instrument
                     if (receiveBuffer.Length == 0)
                     {
                         Log.DebugWriteLine(this, "Communication Timeout");
-                        OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.CommunicationTimeout));
+                        OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Timeout));
                     }
                     else
                     {
                         Log.DebugWriteLine(this, "Expected data was not received");
-                        OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.CommunicationFailed));
+                        OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.ExpectedDataNotReceived));
                     }
                     return;
                 }
@@ -393,7 +391,7 @@ namespace Elsalix.PowerView.Instrument
         /// </summary>
         private void instrumentConnection_CommunicationError(object sender, InstrumentCommErrorEventArgs e)
         {
-            OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.CommunicationError));
+            OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.LinkNotEstablished));
         }
 
         /// <summary>
@@ -629,7 +627,7 @@ namespace Elsalix.PowerView.Instrument
             {
                 Log.WriteException(this, ex);
                 Log.DebugWriteLine(this, "TryRecordDownload", " EXCEPTION");
-                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Other));
+                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Unknown));
             }
         }
 
@@ -665,7 +663,7 @@ namespace Elsalix.PowerView.Instrument
             {
                 Log.WriteException(this, ex);
                 Log.DebugWriteLine(this, "TryFlashDownload", " EXCEPTION");
-                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Other));
+                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Unknown));
             }
         }
 
@@ -701,7 +699,7 @@ namespace Elsalix.PowerView.Instrument
             {
                 Log.WriteException(this, ex);
                 Log.DebugWriteLine(this, "TryTestSequenceDownload", " EXCEPTION");
-                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Other));
+                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Unknown));
             }
         }
 
@@ -735,7 +733,7 @@ namespace Elsalix.PowerView.Instrument
             {
                 Log.WriteException(this, ex);
                 Log.DebugWriteLine(this, "TryRecordListDownload", " EXCEPTION");
-                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Other));
+                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Unknown));
             }
         }
 
@@ -769,7 +767,7 @@ namespace Elsalix.PowerView.Instrument
             {
                 Log.WriteException(this, ex);
                 Log.DebugWriteLine(this, "TryRecordEntryDownload", " EXCEPTION");
-                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Other));
+                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Unknown));
             }
         }
 
@@ -906,7 +904,7 @@ namespace Elsalix.PowerView.Instrument
 
                 // A user selection becomes a site. Any other destination is treated as a subsite
                 // and wrapped in a new site.
-                if (this.currentRecordEntryInfo.DestinationType == PQType.UserSelection)
+                if (this.currentRecordEntryInfo.DestinationType == PQType.PQSite)
                 {
                     pq = PQSite.CreateUsingID(this.currentRecordEntryInfo.Destination);
                     e.PQData.PQDataRecords[0].PQRecordProperties.ActualSiteUsed = pq;
@@ -941,7 +939,7 @@ namespace Elsalix.PowerView.Instrument
                     Log.WriteException(this, "Exception while handling OnRecordDownloaded", ex);
                     // Unlike the other events, an exception in a RecordDownloaded handler is
                     // treated as a parsing error and can restart the download.
-                    OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Other));
+                    OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Unknown));
                 }
             }
         }
@@ -993,7 +991,7 @@ namespace Elsalix.PowerView.Instrument
                     || instrumentConnection.CommunicationParameters.ForceSingleBlockDownload
                     || this.totalBytesExpected < instrumentConnection.CommunicationParameters.SmallRecordSizeThreshold)
                 {
-                    if (e.ActualErrorType != ParsingErrorEventArgs.ErrorType.PowerSquareError)
+                    if (e.ActualErrorType != ParsingErrorEventArgs.ErrorType.PortBusy)
                     {
                         Log.WriteLine(this, "Parser will retry this time (retry ", this.numberOfRetries.ToString(), " of max. ", (MaxNumberOfRetries).ToString(), ")");
                         // When the model supports partial blocks but single-block download was
@@ -1007,8 +1005,8 @@ namespace Elsalix.PowerView.Instrument
                             // the "err!" reply and the failure was not a timeout or a failed
                             // transfer.
                             if (!receiveBuffer.EndsWith("err!")
-                                && e.ActualErrorType != ParsingErrorEventArgs.ErrorType.CommunicationTimeout
-                                && e.ActualErrorType != ParsingErrorEventArgs.ErrorType.CommunicationFailed)
+                                && e.ActualErrorType != ParsingErrorEventArgs.ErrorType.Timeout
+                                && e.ActualErrorType != ParsingErrorEventArgs.ErrorType.ExpectedDataNotReceived)
                             {
                                 instrumentConnection.SendStopRequest();
                             }

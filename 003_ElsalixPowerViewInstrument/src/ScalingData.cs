@@ -54,7 +54,7 @@ namespace Elsalix.PowerView.Instrument
             int phaseNumber = quantityInfo.PhaseNumber;
             // Single-phase quantities always take their ratios from phase 1, whatever PhaseNumber
             // says.
-            if (quantityInfo.PhaseType == PhaseType.Single)
+            if (quantityInfo.PhaseType == PhaseType.Phase)
             {
                 phaseNumber = 1;
             }

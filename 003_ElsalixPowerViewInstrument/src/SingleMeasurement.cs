@@ -5,9 +5,9 @@ namespace Elsalix.PowerView.Instrument
     /// <summary>
     /// Helper that collects the IPQMeasurement from each single measurement.
     /// </summary>
-    public class ISingleMeasurementExtension
+    public static class ISingleMeasurementExtension
     {
-        public static SmartQUList<IPQMeasurement> GetIPQMeasurements(IMeasurementData measData)
+        public static SmartQUList<IPQMeasurement> GetIPQMeasurements(this IMeasurementData measData)
         {
             var ret = new SmartQUList<IPQMeasurement>();
             foreach (ISingleMeasurement singleMeasurement in measData.Measurements)

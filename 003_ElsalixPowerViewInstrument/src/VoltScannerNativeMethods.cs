@@ -157,7 +157,7 @@ namespace Elsalix.PowerView.Instrument
                         case 0:// OHD
                             return new VSEventInfo(
                                 7,
-                                Elsalix.PowerView.PQ.EventType.THD,
+                                Elsalix.PowerView.PQ.EventType.RapidVoltageChange,
                                 0,
                                 64,
                                 100);

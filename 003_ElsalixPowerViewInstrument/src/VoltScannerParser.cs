@@ -138,7 +138,7 @@ namespace Elsalix.PowerView.Instrument {
 		}
 
 		private void _port_CommunicationError(object sender, InstrumentCommErrorEventArgs e) {
-			OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.CommunicationError, State.ToString(), e.ActualErrorType.ToString()));
+			OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.LinkNotEstablished, State.ToString(), e.ActualErrorType.ToString()));
 		}
 
 
@@ -222,7 +222,7 @@ namespace Elsalix.PowerView.Instrument {
 
 				}
 			} catch (Exception ex) {
-				OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.GeneralError, State.ToString(), ex.GetType().ToString() + " " + ex.Message));
+				OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Unknown, State.ToString(), ex.GetType().ToString() + " " + ex.Message));
 			}
 
 		}
@@ -252,11 +252,11 @@ namespace Elsalix.PowerView.Instrument {
 
 			if (_receiveBuffer.Length == 0) {
 				Log.DebugWriteLine(this, "Communication Timeout");
-				OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.NoResponse, State.ToString()));
+				OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Timeout, State.ToString()));
 			}
 			else {
 				Log.DebugWriteLine(this, "Expected data was not received");
-				OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.UnexpectedResponse, State.ToString()));
+				OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.ExpectedDataNotReceived, State.ToString()));
 			}
 		}
 
@@ -282,7 +282,7 @@ namespace Elsalix.PowerView.Instrument {
 			if (_receiveBuffer.Length < 1)
 				return;
 			if (_receiveBuffer.Peek() != 'R') {
-				OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.UnexpectedResponse, State.ToString()));
+				OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.ExpectedDataNotReceived, State.ToString()));
 				return;
 			}
 
@@ -331,14 +331,14 @@ namespace Elsalix.PowerView.Instrument {
 			if (checksum != calculatedChecksum) {
 				Log.WriteLine(this, string.Format("Expected checksum = {0:x2}, Received checksum = {1:x2}", calculatedChecksum, checksum));
 				Log.WriteLine(this, "Checksum error");
-				OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.UnknownResponse));
+				OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.InstrumentErr));
 				return;
 			}
 
 			_stateData.RecLengthInBytes = _nativeMethods.BytesToDec(0, header[header.Length - 3], header[header.Length - 2]);
 
 			if (_stateData.RecLengthInBytes < 7) { // We want to have enough data to decode the timestamp of the last packet at least
-				OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.InvalidRecordLength, State.ToString(), "Invalid rec length: " + _stateData.RecLengthInBytes));
+				OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.InvalidDataLength, State.ToString(), "Invalid rec length: " + _stateData.RecLengthInBytes));
 				return;
 			}
 
@@ -394,20 +394,20 @@ namespace Elsalix.PowerView.Instrument {
 			intermediateRecData.Properties.DownloadedBy = Environment.UserName;
 			intermediateRecData.Properties.EntryNumber = 1;
 			intermediateRecData.Properties.NumberOfChannels = 3;
-			intermediateRecData.Properties.RecordComplexity = RecordComplexity.Basic;
-			intermediateRecData.Properties.StopCause = RecordStopCause.YourDevice;
+			intermediateRecData.Properties.RecordComplexity = RecordComplexity.Simple;
+			intermediateRecData.Properties.StopCause = RecordStopCause.Undefined;
 
 			double nominalVoltage = _stateData.Settings.Voltage == VSVoltage.Volt230 ? 230 : 120;
 			double nominalFrequency = _stateData.Settings.Frequency == VSFrequency.Freq50 ? 50 : 60;
 
 			intermediateRecData.Settings.VoltageRatios.Add(new PQChannelRatio(1, nominalVoltage, 1));
-			intermediateRecData.Settings.WiringConfiguration = WiringConfiguration.ThreePhaseFourWireEarthOrNeutral;
+			intermediateRecData.Settings.WiringConfiguration = WiringConfiguration.FourWire;
 			intermediateRecData.Settings.NominalVoltage = nominalVoltage;
 			intermediateRecData.Settings.NominalFrequency = nominalFrequency;
-			intermediateRecData.Settings.PhaseWiring = PhaseWiring.RealAndNormalized;
+			intermediateRecData.Settings.PhaseWiring = PhaseWiring.Unknown;
 
 			if (_stateData.Settings.Mode == VSMode.Events) {
-				intermediateRecData.Properties.MainType = RecordMainType.Disturbances;
+				intermediateRecData.Properties.MainType = RecordMainType.IpVoltageEvents;
 				intermediateRecData.Properties.SubType = RecordSubType.General;
 
 				// Preliminary count derived from the byte length, e.g. 700 bytes → 141. For
@@ -435,8 +435,8 @@ namespace Elsalix.PowerView.Instrument {
 				intermediateRecData.Settings.SwellPercentage = 100 * (_stateData.EventSettings.SwellP / nominalVoltage - 1);
 			}
 			else {
-				intermediateRecData.Properties.MainType = RecordMainType.Periodic;
-				intermediateRecData.Properties.SubType = RecordSubType.TheOnlySubType;
+				intermediateRecData.Properties.MainType = RecordMainType.IP;
+				intermediateRecData.Properties.SubType = RecordSubType.General;
 
 				intermediateRecData.Properties.NumberOfIntervals = (ulong)(_stateData.RecLengthInBytes / 5 + 1);
 				intermediateRecData.Settings.IntervalDuration = _stateData.PeriodicsSettings.IpDuration;
@@ -568,13 +568,13 @@ namespace Elsalix.PowerView.Instrument {
 				evt.Number = (ulong)(eventNumber++);
 				if (eventInfo.Type == EventType.Swell || eventInfo.Type == EventType.Dip) {
 					evt.QuantityType = QuantityType.Voltage;
-					evt.Unit = Unit.V;
-					evt.PhaseType = PhaseType.Ln;
+					evt.Unit = Unit.Volts;
+					evt.PhaseType = PhaseType.Phase;
 				}
 				else {
 					evt.QuantityType = QuantityType.Unknown;
-					evt.Unit = Unit.Rad;
-					evt.PhaseType = PhaseType.NG;
+					evt.Unit = Unit.Degrees;
+					evt.PhaseType = PhaseType.Undefined;
 				}
 
 				// For codes 4–8, the start time is at bytes 1–3 and the value at 4–5. An 8-byte
@@ -790,7 +790,7 @@ namespace Elsalix.PowerView.Instrument {
 			if (res)
 				_receiveBuffer.Skip(1);
 			else
-				OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.UnexpectedResponse, State.ToString(), string.Format("Sent 0x{0:X2}, but haven't received echo", b)));
+				OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.ExpectedDataNotReceived, State.ToString(), string.Format("Sent 0x{0:X2}, but haven't received echo", b)));
 
 			return res;
 		}
@@ -855,12 +855,12 @@ namespace Elsalix.PowerView.Instrument {
 				record.PQRecordProperties.ActualStopTime = _samples[_samples.Count - 1].Time;
 
 				record.PQTimeAxis = new PQTimeAxis(times);
-				record.PQTimeAxis.Representation = Representation.Absolute;
+				record.PQTimeAxis.Representation = Representation.ActualValues;
 
-				PQChannel channelLn = new PQChannel(new QuantityInfo(QuantityType.Unknown, PhaseType.NG, 1));
-				channelLn.AddMeasurement(new PQMeasurement(IntervalType.Avg, Unit.Rad, avg));
-				channelLn.AddMeasurement(new PQMeasurement(IntervalType.Min, Unit.Rad, min));
-				channelLn.AddMeasurement(new PQMeasurement(IntervalType.Max, Unit.Rad, max));
+				PQChannel channelLn = new PQChannel(new QuantityInfo(QuantityType.Unknown, PhaseType.Undefined, 1));
+				channelLn.AddMeasurement(new PQMeasurement(IntervalType.RmsAvg, Unit.Degrees, avg));
+				channelLn.AddMeasurement(new PQMeasurement(IntervalType.RmsMin, Unit.Degrees, min));
+				channelLn.AddMeasurement(new PQMeasurement(IntervalType.RmsMax, Unit.Degrees, max));
 
 				record.PQRecord = new PQRecord();
 				record.PQRecord.PQChannels.Add(channelLn);

@@ -95,7 +95,7 @@ namespace Elsalix.PowerView.Instrument.Instruments
             int timeout = 15 * 1000;
             if (Environment.TickCount - _startTime > timeout)
             {
-                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.DetectionTimeoutReached, _state.ToString()));
+                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Timeout, _state.ToString()));
                 return;
             }
 
@@ -241,7 +241,7 @@ namespace Elsalix.PowerView.Instrument.Instruments
 
 		private void instrumentConnection_CommunicationError(object sender, InstrumentCommErrorEventArgs e)
 		{
-			OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.CommunicationError));
+			OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.LinkNotEstablished));
 		}
 
         public void Dispose()

@@ -77,7 +77,7 @@ namespace Elsalix.PowerView.Instrument.Instruments
             else
             {
                 Log.DebugWriteLine(this, "Unable to initialize, instrument connection is not open");
-                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.GeneralError));
+                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Unknown));
             }
         }
 
@@ -118,7 +118,7 @@ namespace Elsalix.PowerView.Instrument.Instruments
             
             commConst = new PQ92Constants();
 
-            _actualFamily = Family.NotSupported;
+            _actualFamily = Family.Unknown;
 
             Log.DebugWriteLine(this, "Attaching event handlers here");
             AttachHandlers();
@@ -156,7 +156,7 @@ namespace Elsalix.PowerView.Instrument.Instruments
 
         private void instrumentConnection_CommunicationError(object sender, InstrumentCommErrorEventArgs e)
         {
-            OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.GeneralError));
+            OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Unknown));
         }
 
         private void SendStartCommand()
@@ -180,7 +180,7 @@ namespace Elsalix.PowerView.Instrument.Instruments
             catch (Exception ex)
             {
                 Log.WriteException(this, "Failed sending command", ex);
-                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.GeneralError, State.ToString(),
+                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Unknown, State.ToString(),
                                                          ex.Message));
             }
             Log.DebugWriteLine(this, "SendStartCommand done");
@@ -241,7 +241,7 @@ namespace Elsalix.PowerView.Instrument.Instruments
             {
                 _watchdogTimer.Enabled = false;
                 Log.DebugWriteLine(this, "Communication Timeout");
-                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.ComTimeoutError));
+                OnParsingError(new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Timeout));
             }
         }
 
@@ -354,12 +354,12 @@ namespace Elsalix.PowerView.Instrument.Instruments
 
                 // PQ92 and PQBox are complete after the basic reply. Other supported families need
                 // an extended block, parsed in InstrumentModelRequestBasicInfoReceived.
-                if (_actualFamily != Family.NotSupported)
+                if (_actualFamily != Family.Unknown)
                 {
                     switch (_actualFamily)
                     {
-                        case Family.PQ92:
-                        case Family.PQBox:
+                        case Family.PowerQPlus:
+                        case Family.PowerQ:
                             State = ParserState.Idle;
 
                             OnModelDetected(new InstrumentDetectedEventArgs(_pqDataSingleInstrument));
@@ -423,8 +423,8 @@ namespace Elsalix.PowerView.Instrument.Instruments
 
         protected virtual void OnParsingError(ParsingErrorEventArgs e)
         {
-            bool keepRetrying = e.ActualErrorType != ParsingErrorEventArgs.ErrorType.CommunicationError &&
-                                e.ActualErrorType != ParsingErrorEventArgs.ErrorType.GeneralError;
+            bool keepRetrying = e.ActualErrorType != ParsingErrorEventArgs.ErrorType.LinkNotEstablished &&
+                                e.ActualErrorType != ParsingErrorEventArgs.ErrorType.Unknown;
 
             // Timeouts and parse failures restart detection until MaxNumberOfRetries is reached.
             // Communication and general errors never retry and go straight to the Error state.
