@@ -20,14 +20,14 @@ namespace PowerView.Tests.Instrument
             });
         }
 
-        private static object Detect(IModelParser parser)
+        private static object Detect(IModelParser parser, int waitMs = 10000)
         {
             object result = null;
             var done = new ManualResetEventSlim();
             parser.ModelDetected += (s, e) => { result = e; done.Set(); };
             parser.ParsingError += (s, e) => { result = e; done.Set(); };
             parser.StartInstrumentDetection();
-            Assert.True(done.Wait(10000), "no answer from detection");
+            Assert.True(done.Wait(waitMs), "no answer from detection");
             parser.Dispose();
             return result;
         }
@@ -63,6 +63,58 @@ namespace PowerView.Tests.Instrument
 
             Assert.Equal(ParsingErrorEventArgs.ErrorType.InstrumentErr, error.ActualErrorType);
             Assert.Equal(ModelParser.MaxNumberOfRetries, port.Commands.Count);
+        }
+
+        [Fact]
+        public void DeviceTypeParserAsksAPowerQDirectlyOffSerialLines()
+        {
+            var port = new FakeInstrumentPort();
+            port.Answer = command => Records.Join(Records.Echo(command), InstData(92));
+
+            var detected = Assert.IsType<InstrumentDetectedEventArgs>(Detect(new DeviceTypeParser(port)));
+
+            Assert.Equal(Family.PowerQPlus, detected.InstrumentModel.PQInstrumentDefinition.Family);
+        }
+
+        [Fact]
+        public void DeviceTypeParserFindsAVoltScannerByItsCalibrationAnswer()
+        {
+            var port = new FakeSerialPort();
+            // Big-endian gains: PN23 281 (in range), NG1 300 (out of range), PN12 146.
+            var calibration = new byte[] { 1, 25, 1, 44, 0, 146, 0, 0, 1, 25, 1, 44, 0, 146, 0, 0 };
+            port.Answer = command => command[0] == 'W' ? Records.Join(new[] { (byte)'K' }, calibration) : null;
+
+            var detected = Assert.IsType<InstrumentDetectedEventArgs>(Detect(new DeviceTypeParser(port)));
+
+            var voltScanner = Assert.IsType<VoltScannerInstrumentProperties>(detected.InstrumentModel);
+            Assert.Equal(Family.VoltScanner, voltScanner.PQInstrumentDefinition.Family);
+            Assert.Equal(281.346 / 281, voltScanner.CalibConstants.Const50Hz.PN23, 6);
+            Assert.Equal(146.789 / 146, voltScanner.CalibConstants.Const50Hz.PN12, 6);
+            Assert.Equal(1.0, voltScanner.CalibConstants.Const50Hz.NG1);
+        }
+
+        [Fact]
+        public void DeviceTypeParserFallsBackToPowerQWhenTheProbeIsRefused()
+        {
+            var port = new FakeSerialPort();
+            port.Answer = command => command.Length == 1
+                ? System.Text.Encoding.ASCII.GetBytes("WWerr!")
+                : Records.Join(Records.Echo(command), InstData(92), new byte[0]);
+
+            var detected = Assert.IsType<InstrumentDetectedEventArgs>(Detect(new DeviceTypeParser(port)));
+
+            Assert.Equal(Family.PowerQPlus, detected.InstrumentModel.PQInstrumentDefinition.Family);
+        }
+
+        [Fact]
+        public void DeviceTypeParserTimesOutOnAnUnknownAnswer()
+        {
+            var port = new FakeSerialPort();
+            port.Answer = command => new byte[] { 0x3F };
+
+            var error = Assert.IsType<ParsingErrorEventArgs>(Detect(new DeviceTypeParser(port), 20000));
+
+            Assert.Equal(ParsingErrorEventArgs.ErrorType.Timeout, error.ActualErrorType);
         }
     }
 }

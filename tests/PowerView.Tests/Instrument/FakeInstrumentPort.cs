@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO.Ports;
+using System.Reflection;
 using Elsalix.PowerView.Connections;
 
 namespace PowerView.Tests.Instrument
@@ -53,5 +55,51 @@ namespace PowerView.Tests.Instrument
         }
 
         public override int WatchdogTime { get { return 4000; } }
+    }
+
+    /// <summary>
+    /// The same in-memory instrument behind a serial port, whose line signals DeviceTypeParser
+    /// toggles before it probes for a VoltScanner.
+    /// </summary>
+    internal class FakeSerialPort : SerialPortWrapper
+    {
+        private readonly Queue<byte[]> _input = new Queue<byte[]>();
+        private bool _open;
+
+        public Func<byte[], byte[]> Answer = command => new byte[0];
+
+        public readonly List<byte[]> Commands = new List<byte[]>();
+
+        public FakeSerialPort()
+        {
+            typeof(SerialPortWrapper).GetField("serialPort", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(this, new SerialPort());
+            Open(new CommunicationParameters());
+        }
+
+        protected override byte[] ReadInputBytes()
+        {
+            lock (_input) return _input.Count > 0 ? _input.Dequeue() : EmptyBuffer;
+        }
+
+        protected override bool WriteToPort(byte[] buffer)
+        {
+            lock (Commands) Commands.Add(buffer);
+            byte[] reply = Answer(buffer);
+            if (reply != null && reply.Length > 0) lock (_input) _input.Enqueue(reply);
+            return true;
+        }
+
+        protected override void ClosePort() { _open = false; }
+
+        protected override bool IsOpen { get { return _open; } }
+
+        protected override void ClearBuffers() { lock (_input) _input.Clear(); }
+
+        protected override bool OpenDevice(CommunicationParameters commParameters)
+        {
+            _open = true;
+            return true;
+        }
     }
 }
