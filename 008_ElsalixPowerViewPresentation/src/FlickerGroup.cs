@@ -9,7 +9,7 @@ namespace Elsalix.PowerView.Presentation
     {
         public FlickerGroup() : base(Localization.GetQuantityCategory(QuantityCategory.Flicker),
            
-            QuantityType.Pinst, QuantityType.FlickerPST, QuantityType.FlickerPLT)
+            QuantityType.FlickerPST1min, QuantityType.FlickerPST, QuantityType.FlickerPLT)
         {
           
         }

@@ -188,7 +188,7 @@ namespace Elsalix.PowerView.Presentation
             // still forwarded.
             if (e.PropertyName == "PQTimeAxis")
             {
-                TimeDataNodeView tdv = node.DataNodeView.TimeData;
+                TimeMeasurement tdv = node.DataNodeView.TimeData;
                 tdv.InvalidateCache();
             }else if(e.PropertyName == "ChannelsData")
             {

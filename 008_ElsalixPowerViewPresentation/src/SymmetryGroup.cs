@@ -8,7 +8,7 @@ namespace Elsalix.PowerView.Presentation
         /// The symmetry category name serves as the label for both asymmetry and imbalance leaves.
         /// </summary>
         public SymmetryGroup() : base(Localization.GetQuantityCategory(QuantityCategory.Unsymmetry),
-            QuantityType.Asymmetry, QuantityType.Imbalance)
+            QuantityType.VoltageUnsymmetry, QuantityType.CurrentUnsymmetry)
         {
         }
     }

@@ -12,6 +12,18 @@ namespace DW.RtfWriter
 
     public enum Direction { Top = 0, Right = 1, Bottom = 2, Left = 3 }
 
+    /// <summary>Four values in points, one for each Direction.</summary>
+    public class Margins
+    {
+        private readonly float[] _values = new float[4];
+
+        public float this[Direction direction]
+        {
+            get { return _values[(int)direction]; }
+            set { _values[(int)direction] = value; }
+        }
+    }
+
     public enum CaptionType { Figure, Table }
 
     public enum PaperSize { A4, Letter }

@@ -77,14 +77,14 @@ namespace DW.RtfWriter
                     _cells[r, c].Row = r;
                 }
             }
-            Margins = new float[4];
+            Margins = new Margins();
         }
 
         /// <summary>Points.</summary>
         public float CellPadding { get; set; }
 
         /// <summary>Points, indexed by Direction.</summary>
-        public float[] Margins { get; private set; }
+        public Margins Margins { get; private set; }
 
         public RtfTableCell Cell(int row, int column)
         {
@@ -131,9 +131,9 @@ namespace DW.RtfWriter
 
         internal void Write(StringBuilder sb)
         {
-            if (Margins[(int)Direction.Top] > 0)
+            if (Margins[Direction.Top] > 0)
             {
-                sb.Append(@"\pard\sb").Append(RtfParagraph.Twips(Margins[(int)Direction.Top])).Append(@"\par").Append('\n');
+                sb.Append(@"\pard\sb").Append(RtfParagraph.Twips(Margins[Direction.Top])).Append(@"\par").Append('\n');
             }
             for (int r = 0; r < _rows; r++)
             {

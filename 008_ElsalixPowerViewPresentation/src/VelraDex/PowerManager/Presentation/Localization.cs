@@ -693,20 +693,20 @@ namespace Elsalix.PowerView.Presentation
             // The range descriptions are built last because they read localized strings and units
             // for the current culture. They are rebuilt on every Load, so a culture change also
             // updates them.
-            _3wRanges = GetRangeDescriptions(PhaseWiring.W_3);
-            _4wRanges = GetRangeDescriptions(PhaseWiring.W_4);
+            _3wRanges = GetRangeDescriptions(PhaseWiring.ThreeWire);
+            _4wRanges = GetRangeDescriptions(PhaseWiring.FourWire);
         }
 
         /// <summary>
-        /// W_3 and W_5 share the delta (line-to-line) ranges. Every other wiring gets the star
+        /// ThreeWire and Aron share the delta (line-to-line) ranges. Every other wiring gets the star
         /// (line-to-neutral) ranges.
         /// </summary>
         public static string[] GetRanges(PhaseWiring wiring)
         {
             switch (wiring)
             {
-                case PhaseWiring.W_3:
-                case PhaseWiring.W_5:
+                case PhaseWiring.ThreeWire:
+                case PhaseWiring.Aron:
                     return _3wRanges;
                 default:
                     return _4wRanges;
@@ -738,7 +738,7 @@ namespace Elsalix.PowerView.Presentation
         /// </summary>
         private static string[] GetRangeDescriptions(PhaseWiring wiring)
         {
-            var isDelta = wiring == PhaseWiring.W_3 || wiring == PhaseWiring.W_5;
+            var isDelta = wiring == PhaseWiring.ThreeWire || wiring == PhaseWiring.Aron;
             var wiringType = isDelta ? GetString("VoltagePhaseLL") : GetString("VoltagePhaseLN");
             var unit = GetUnit(Unit.Volts);
             var suffix = unit + " " + wiringType;
@@ -746,7 +746,7 @@ namespace Elsalix.PowerView.Presentation
             var ranges =
                 isDelta ? EnumerableHelper.From("415-1730", "190-415", "86-190") : EnumerableHelper.From("240-1000", "110-240", "50-110");
 
-            return ranges.From().Select(r => r + suffix).ToArray();
+            return EnumerableHelper.From(ranges).Select(r => r + suffix).ToArray();
         }
 
         public static string NumberDecimalSeparator
@@ -974,7 +974,7 @@ namespace Elsalix.PowerView.Presentation
                     return Format(templateRecordDefaultNameFormat, recordSubType, recordMainType);
 
                 case RecordMainType.PowerQualityEN50160:
-                case RecordMainType.EN50160Events:
+                case RecordMainType.PowerQualityGOST:
                 case RecordMainType.AlarmTable:
                 case RecordMainType.VoltageEventTable:
                     {
@@ -1304,7 +1304,7 @@ namespace Elsalix.PowerView.Presentation
             if (phaseType == PhaseType.Totals || quantityType == QuantityType.Frequency)
             {
                 QuantityCategory cat = quantityType.GetQuantityCategory();
-                if (cat == QuantityCategory.PowerActive || cat == QuantityCategory.PowerApparent ||
+                if (cat == QuantityCategory.Power ||
                     cat == QuantityCategory.PowerFactor || cat == QuantityCategory.Unsymmetry)
                     return Format(templateSymbolTotals, GetSymbolOnly(quantityType, format),
                         GetQualifier(quantityType.GetQualifier(), format),
@@ -1437,11 +1437,11 @@ namespace Elsalix.PowerView.Presentation
         {
             switch (phaseType)
             {
-                case PhaseType.Phase:
+                case PhaseType.Line:
                     int revPhase = phaseNo + 1;
                     if (revPhase == 4) revPhase = 1;
                     return phaseNo + revPhase.ToString();
-                case PhaseType.Neutral: return phaseNo.ToString();
+                case PhaseType.Phase: return phaseNo.ToString();
                 default: return "";
             }
         }
@@ -1490,7 +1490,7 @@ namespace Elsalix.PowerView.Presentation
             string interval;
             // Average intervals get no suffix. Other interval types add their short name in
             // parentheses, for example "(Max)".
-            if (pqCommonQuantityData.IntervalType != IntervalType.Average)
+            if (pqCommonQuantityData.IntervalType != IntervalType.RmsAvg)
             {
                 interval = GetIntervalTypeParentheses(pqCommonQuantityData.IntervalType);
             }
@@ -1681,14 +1681,14 @@ namespace Elsalix.PowerView.Presentation
             if (!double.IsInfinity(val) && !double.IsNaN(val))
             {
                 // Line voltages are shown as their absolute value.
-                if (qInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.LVoltage)
+                if (qInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.Voltage)
                 {
                     val = Math.Abs(val);
                 }
                 // When the option is on, a Wye line voltage gets a label with the line voltage
                 // symbol and the phase pair. The pair wraps from 3 to 1, the same as
                 // GetPhaseNumber.
-                if (PresentationOptions.DisplayRmsLineValuesWithPhaseNumber && qInfo.PhaseType == PhaseType.Phase)
+                if (PresentationOptions.DisplayRmsLineValuesWithPhaseNumber && qInfo.PhaseType == PhaseType.Line)
                 {
                     int revPhase = phaseNo + 1;
                     if (revPhase == 4) revPhase = 1;
@@ -1696,7 +1696,7 @@ namespace Elsalix.PowerView.Presentation
                                   Resources.QTypeSymbolLineVoltage, phaseNo, revPhase);
                 }
                 if (qInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.Temperature ||
-                    qInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.LCurrent)
+                    qInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.Current)
                 {
                     return Format("{0:#,##0.00} {1}", val, GetQualifier(qInfo.Qualifier));
                 }
@@ -1873,11 +1873,11 @@ namespace Elsalix.PowerView.Presentation
             // types, and when sub-events exist, the phase and duration are added.
             if (eventGroup.IsEventTypeSystem)
             {
-                description = GetEventType(EventType.StartOfEventChannel);
+                description = GetEventType(EventType.SystemEventGroup);
             }
             else if (eventGroup.IsEventTypeUnknownGroup)
             {
-                description = GetEventType(EventType.OvernumberedGroup);
+                description = GetEventType(EventType.UnknownGroup);
             }
             else
             {
@@ -1946,11 +1946,11 @@ namespace Elsalix.PowerView.Presentation
         {
             if (eventGroup.IsEventTypeSystem)
             {
-                return GetEventType(EventType.StartOfEventChannel);
+                return GetEventType(EventType.SystemEventGroup);
             }
             if (eventGroup.IsEventTypeUnknownGroup)
             {
-                return GetEventType(EventType.OvernumberedGroup);
+                return GetEventType(EventType.UnknownGroup);
             }
             return GetEventTypeList(eventGroup.Type);
         }
@@ -2050,7 +2050,7 @@ namespace Elsalix.PowerView.Presentation
                 // Only neutral phases have their own icon, taken from the array by phase number.
                 // Other phase types use the waveform icon. Unmatched criteria fall back to the
                 // unknown icon.
-                if (phaseType == PhaseType.Neutral)
+                if (phaseType == PhaseType.Phase)
                 {
                     retVal = smallIconsByPhaseNo[phaseNo];
                 }
@@ -2209,7 +2209,7 @@ namespace Elsalix.PowerView.Presentation
             {
                 case PhaseType.Totals:
                     return Resources.TotalsDescription;
-                case PhaseType.Neutral:
+                case PhaseType.Phase:
 
                     // A neutral phase type with a positive number is described as a phase. Only 0
                     // is described as neutral. The "{PHASE_NO}" item becomes a format index before
@@ -2219,7 +2219,7 @@ namespace Elsalix.PowerView.Presentation
                         return Format(Resources.PhaseDescription.Replace("{PHASE_NO}", "{0}"), phaseNo);
                     }
                     return Format(Resources.PhaseNeutralDescription);
-                case PhaseType.Phase:
+                case PhaseType.Line:
                     return Format(Resources.LineDescription.Replace("{PHASE_NO}", "{0}"),
                         GetPhaseNumber(phaseType, phaseNo));
                 default:
@@ -2265,10 +2265,10 @@ namespace Elsalix.PowerView.Presentation
             else
             {
                 template = templateVoltageQualityDescription;
-                if (pqRes.QuantityInfo.QuantityType == QuantityType.Harmonics ||
+                if (pqRes.QuantityInfo.QuantityType == QuantityType.VoltageHarmonic ||
                     pqRes.QuantityInfo.QuantityType == QuantityType.EN50160)
                 {
-                    quantity = GetQuantityType(QuantityType.Harmonics) + " " +
+                    quantity = GetQuantityType(QuantityType.VoltageHarmonic) + " " +
                                        GetHarmonicNumber(pqRes.QuantityInfo.HarmonicNumber);
                 }
                 else
@@ -3249,7 +3249,7 @@ namespace Elsalix.PowerView.Presentation
                         return DataNodeType.RecordInrush;
                     return DataNodeType.RecordIp;
                 case RecordMainType.PowerQualityEN50160:
-                case RecordMainType.EN50160Events:
+                case RecordMainType.PowerQualityGOST:
                     return DataNodeType.RecordVoltageQuality;
                 case RecordMainType.WaveformSnapshot:
                     if (pQRecordProperties.IsRecordFastWaveform)
