@@ -160,7 +160,7 @@ namespace Elsalix.PowerView.Presentation
             // in RebuildCache. Min and Max return their empty sentinels.
             _initialArray = null;
             _displayAsFractions = true;
-            _nativeRepresentation = Representation.FractionValues;
+            _nativeRepresentation = Representation.EquallySpacedArray;
             _numberOfSamples = numberOfSamples;
             _snapshotLengthMs = snapshotLength;
             _startTime = startTime;
@@ -429,7 +429,7 @@ namespace Elsalix.PowerView.Presentation
         {
             switch (_nativeRepresentation)
             {
-                case Representation.FractionValues:
+                case Representation.EquallySpacedArray:
                     // Fractions must exist before the times below are derived from them, and this
                     // also fills the fraction cache.
                     _dateTimeFractions = GetFractions();

@@ -390,7 +390,7 @@ namespace Elsalix.PowerView.Presentation
 
     #endregion
 
-    private GroupCriteria groupCriteria = GroupCriteria.BySubEventType;
+    private GroupCriteria groupCriteria = GroupCriteria.Quantity;
 
     public GroupCriteria GroupCriteria
     {
