@@ -429,11 +429,11 @@ namespace Elsalix.PowerView.Reporting
                 {
                     var value = Math.Pow(10.0, p);
                     var prefixInfo = new UnitPrefixInfo(value, 1.0, false);
-                    mark = "{0} {1}".FormatWith(value * prefixInfo.Ratio, Localization.GetUnit(new UnitInfo(Unit.Second, prefixInfo.UnitPrefix)));
+                    mark = "{0} {1}".FormatWith(value * prefixInfo.Ratio, Localization.GetUnit(new UnitInfo(Unit.Seconds, prefixInfo.UnitPrefix)));
                 }
                 else
                 {
-                    mark = "10^{0} {1}".FormatWith(p, Localization.GetUnit(Unit.Second));
+                    mark = "10^{0} {1}".FormatWith(p, Localization.GetUnit(Unit.Seconds));
                 }
 
                 var size = TextRendererExtended.MeasureStringExpression(mark, baseFont, TextFormatFlags.Right | TextFormatFlags.NoPadding);

@@ -110,7 +110,7 @@ namespace Elsalix.PowerView.Reporting {
 
       double intervalW = rec.PQRecordProperties.ActualSettingsUsed.IntervalDuration * 1.5;
       var orderedTimes = rec.PQTimeAxis.ActualDateTime.OrderBy(i => i);
-      var adjacentValues = orderedTimes.GroupAdjacentValues((a, b) => (b - a).TotalSeconds < intervalW);
+      var adjacentValues = EnumerableHelper.GroupAdjacentValues(orderedTimes, (a, b) => (b - a).TotalSeconds < intervalW);
       foreach (var group in adjacentValues) {
         foreach (var ev in realEvents) {
           // An event that spans a whole run without starting or ending inside it does not count.
