@@ -485,8 +485,8 @@ namespace Elsalix.PowerView.RemoteConnection
                 new BindingInfo<int, string>("AutoRetryingSeconds", "Text", GetRetryText));
 
             var serverRetryBinding = new CompositeBindingInfo(
-                new BindingInfo<bool, bool>("Retrying", "Visible"), 
-                new BindingInfo<int, string>("SecondsRemaining", "Text", GetRetryText));
+                new BindingInfo<bool, bool>("AutoRetrying", "Visible"), 
+                new BindingInfo<int, string>("AutoRetryingSeconds", "Text", GetRetryText));
 
             _bindings.AddRange(new[] { 
 	        
@@ -505,8 +505,8 @@ namespace Elsalix.PowerView.RemoteConnection
                 BindingHelper.Bind(_manager.Computer).To(lblCompIp).Using(ipBinding),
                 BindingHelper.Bind(_manager.Computer).To(lblCompStatus).Using(messageBinding),
 
-                BindingHelper.Bind(_manager.Manager).To(btnConnect).Using(buttonTextBinding),
-                BindingHelper.Bind(_manager.Manager).To(portTb).Using(buttonActiveBinding),
+                BindingHelper.Bind(_manager.Instrument).To(btnConnect).Using(buttonTextBinding),
+                BindingHelper.Bind(_manager.Instrument).To(portTb).Using(buttonActiveBinding),
                 BindingHelper.Bind(_manager.Manager).To(portTb).Using(portBinding), 
 
                 BindingHelper.Bind(_reconnector).To(lblManagerAutoRetrying).Using(managerRetryBinding),
@@ -563,7 +563,7 @@ namespace Elsalix.PowerView.RemoteConnection
 
         /// <summary>
         /// Maps a status to its colour, picture, tray icon, label and button text; any status other
-        /// than Success, Error or Waiting, including Unknown, shows as grey and offers Connect.
+        /// than Success, Error or Waiting, including Idle, shows as grey and offers Connect.
         /// Waiting offers Disconnect so a pending attempt can be cancelled.
         /// </summary>
         IStatusProjection GetStatusProjection(NetworkStatus state)
@@ -584,12 +584,12 @@ namespace Elsalix.PowerView.RemoteConnection
             }
         }
         /// <summary>
-        /// The port can be edited only while the socket is idle (Unknown) and never for USB, where
+        /// The port can be edited only while the socket is idle (Idle) and never for USB, where
         /// the tunnel sets the port.
         /// </summary>
         private bool GetPortTbEnableFromStatus(NetworkStatus status)
         {
-            return status == NetworkStatus.Unknown && _config.ConnectionType != ConnectionType.USB;
+            return status == NetworkStatus.Idle && _config.ConnectionType != ConnectionType.USB;
         }
 
 

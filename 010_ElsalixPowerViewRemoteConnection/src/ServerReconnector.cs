@@ -1,0 +1,74 @@
+namespace Elsalix.PowerView.RemoteConnection
+{
+    using System.ComponentModel;
+    using Elsalix.PowerView.Connections;
+
+    /// <summary>
+    /// Registers with the relay server again while the server reports an error and the TCP
+    /// manager is listening on its port.
+    /// </summary>
+    public class ServerReconnector : ReconnectorBase
+    {
+        private readonly IServerNotifier _notifier;
+        private readonly ITcpConnectionManager _manager;
+
+        public ServerReconnector(IServerNotifier notifier, ITcpConnectionManager manager, int allowedNumberOfTries, int intervalSeconds)
+            : base(allowedNumberOfTries, intervalSeconds)
+        {
+            _notifier = notifier;
+            _manager = manager;
+            _notifier.PropertyChanged += Source_PropertyChanged;
+            _manager.PropertyChanged += Source_PropertyChanged;
+        }
+
+        public bool Retrying
+        {
+            get { return IsRetrying; }
+        }
+
+        public int SecondsRemaining
+        {
+            get { return Remaining; }
+        }
+
+        protected override string[] CountdownProperties
+        {
+            get { return new[] { "Retrying", "SecondsRemaining" }; }
+        }
+
+        private NetworkStatus ServerStatus
+        {
+            get { return NetworkNodeServer.GetServerStatus(_manager, _notifier.State.Type); }
+        }
+
+        protected override bool NeedsReconnect
+        {
+            get { return _manager.State == TcpManagerState.Listening && ServerStatus == NetworkStatus.Error; }
+        }
+
+        protected override bool IsUp
+        {
+            get { return ServerStatus == NetworkStatus.Success; }
+        }
+
+        protected override void Reconnect()
+        {
+            _notifier.RegisterClient(_manager.Port);
+        }
+
+        private void Source_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            Evaluate();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _notifier.PropertyChanged -= Source_PropertyChanged;
+                _manager.PropertyChanged -= Source_PropertyChanged;
+            }
+            base.Dispose(disposing);
+        }
+    }
+}
