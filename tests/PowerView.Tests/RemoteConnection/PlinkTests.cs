@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.Threading;
+using Elsalix.PowerView.RemoteConnection;
+using Elsalix.PowerView.RemoteConnection.Plink;
+using Xunit;
+
+namespace PowerView.Tests.RemoteConnection
+{
+    public class PlinkTests
+    {
+        private static PlinkOptions Options()
+        {
+            return new PlinkOptions
+            {
+                Server = "relay.test", SshPort = 2222, UserName = "pq", Password = "secret",
+                LocalForwardListenPort = 8001, LocalForwardDestinationPort = 80,
+                RemoteForwardListenPort = 8002, RemoteForwardDestinationPort = 8003
+            };
+        }
+
+        [Fact]
+        public void CommandLineHoldsBothForwardsAndTheLogin()
+        {
+            Assert.Equal("-ssh -v -N -P 2222 -l pq -pw secret -L 8001:relay.test:80 -R 8002:127.0.0.1:8003 relay.test",
+                         Options().GetParameters());
+            // No login given: plink asks the server's defaults, so no -l or -pw.
+            Assert.Equal("-ssh -v -N -P 22 -L 7780:relay.test:80 -R 7781:127.0.0.1:7781 relay.test",
+                         new PlinkOptions { Server = "relay.test" }.GetParameters());
+            Assert.Equal("http://127.0.0.1:8001/PQ/", Options().InjectHost("http://gprs.example/PQ/"));
+        }
+
+        [Fact]
+        public void ManagerRunsPlinkWithTheOptionsAndIsConnectedOnceBothForwardsReport()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "plinktest" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var argsFile = Path.Combine(dir, "args");
+            var plink = Path.Combine(dir, "plink");
+            // Stands in for plink: notes its arguments and prints what plink -v prints once the tunnel is up.
+            File.WriteAllText(plink, "#!/bin/sh\necho \"$@\" > " + argsFile +
+                "\necho 'Local port 8001 forwarding to relay.test:80'\necho 'Remote port forwarding from 8002 enabled'\nsleep 5\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + plink).WaitForExit();
+
+            var connected = new ManualResetEventSlim();
+            var manager = new PlinkManager(plink, 5000, (s, m) => { }, Options());
+            manager.ConnectedEvent += (s, e) => connected.Set();
+            manager.Start();
+
+            Assert.True(connected.Wait(5000));
+            Assert.True(manager.IsConnected);
+            Assert.Equal(Options().GetParameters(), File.ReadAllText(argsFile).Trim());
+            manager.TryKillPlink();
+            Assert.False(manager.IsConnected);
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void MissingPlinkOrARefusedForwardDisconnects()
+        {
+            var disconnects = 0;
+            var manager = new PlinkManager("/nonexistent/plink", 5000, (s, m) => { }, Options());
+            manager.DisconnectedEvent += (s, e) => disconnects++;
+
+            manager.Start();
+            Assert.Equal(1, disconnects);
+
+            manager.EvaluateOutput("Local port 8001 forwarding to relay.test:80");
+            manager.EvaluateOutput("Remote port forwarding from 8002 refused");
+            Assert.Equal(2, disconnects);
+            Assert.False(manager.IsConnected);
+        }
+    }
+}
