@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading;
+using Elsalix.PowerView.Common;
 using Elsalix.PowerView.PQ;
 using Xunit;
 
@@ -9,6 +10,16 @@ namespace PowerView.Tests.PQ
     public class PQSerializerTests : IDisposable
     {
         private readonly string _file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pqx");
+
+        /// <summary>
+        /// Installs the schema that ships with PQ where the serializer looks for it.
+        /// </summary>
+        public PQSerializerTests()
+        {
+            string schema = UserFolders.GetCommonAppDataPath() + @"XmlSchema\v1.0\PQdata.xsd";
+            Directory.CreateDirectory(Path.GetDirectoryName(schema));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PQdata.xsd"), schema, true);
+        }
 
         public void Dispose()
         {
@@ -29,7 +40,7 @@ namespace PowerView.Tests.PQ
             var serializer = new PQSerializer();
 
             serializer.XmlSerialize(_file, data);
-            var read = serializer.XmlDeserializeUnsafe(_file);
+            var read = serializer.XmlDeserialize(_file);
 
             Assert.Equal(data, read);
             var channel = read.PQDataRecords[0].PQRecord.PQChannels[2];
@@ -39,13 +50,23 @@ namespace PowerView.Tests.PQ
         }
 
         [Fact]
+        public void FileBreakingTheSchemaIsNotRead()
+        {
+            var serializer = new PQSerializer();
+            serializer.XmlSerialize(_file, CreateData());
+            File.WriteAllText(_file, File.ReadAllText(_file).Replace("<NumberOfIntervals>6<", "<NumberOfIntervals>six<"));
+
+            Assert.Null(serializer.XmlDeserialize(_file));
+        }
+
+        [Fact]
         public void AsyncSerializerRaisesFileOpenedWithTheRecordReadBack()
         {
             var data = CreateData();
             new PQSerializer().XmlSerialize(_file, data);
             var opened = new ManualResetEventSlim();
             DeserializedArgs<PQData> args = null;
-            var serializer = new PQSerializerAsync(new UnvalidatedSerializer());
+            var serializer = new PQSerializerAsync();
             serializer.FileOpened += (s, e) => { args = e; opened.Set(); };
             serializer.OpeningFailed += (s, e) => opened.Set();
 
@@ -56,24 +77,6 @@ namespace PowerView.Tests.PQ
             Assert.Equal(_file, args.FileName);
             Assert.Equal(data, args.Data);
             serializer.Dispose();
-        }
-
-        /// <summary>
-        /// No Xml schema is installed here, so reading skips the validation.
-        /// </summary>
-        private class UnvalidatedSerializer : IPQSerializer<PQData>
-        {
-            private readonly PQSerializer _serializer = new PQSerializer();
-
-            public void XmlSerialize(string fileName, PQData data)
-            {
-                _serializer.XmlSerialize(fileName, data);
-            }
-
-            public PQData XmlDeserialize(string fileName)
-            {
-                return _serializer.XmlDeserializeUnsafe(fileName);
-            }
         }
     }
 }
