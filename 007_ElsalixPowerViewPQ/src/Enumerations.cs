@@ -29,7 +29,10 @@ namespace Elsalix.PowerView.PQ
         Unknown = 0x00,
         Customized = 0x01,
         EN_50160 = 0x100,
-        GOST_P_54149_2010 = 0x1000
+        GOST_P_54149_2010 = 0x1000,
+        EN50160_99 = 0x200,
+        EN50160_2010 = 0x400,
+        AllStandards = 0xFFFF,
     }
 
     [Serializable]
@@ -60,7 +63,8 @@ namespace Elsalix.PowerView.PQ
         AllIntervals = 0xFFFF,
 
         // Interval types of single instruments. They are compared whole, never combined, so they
-        // are numbered above the 16 flag bits: n << 16.
+        // are numbered above the 16 flag bits in bits 16-21: n << 16. The four interval lengths
+        // that the Analyzer filters between are flags of their own, bits 22-25.
         _10CyclesChannel = 0x10000,
         _10CyclesChannelTHD = 0x20000,
         _10CyclesPhase = 0x30000,
@@ -102,6 +106,18 @@ namespace Elsalix.PowerView.PQ
         THD200msShortMM = 0x270000,
         Variable10_12CyclesRMS = 0x280000,
         WfCycle = 0x290000,
+        CycleByCycle10 = 0x400000,
+        CycleByCycle12 = 0x800000,
+        Interval150 = 0x1000000,
+        Interval180 = 0x2000000,
+        AggregationInterval = 0x2A0000,
+        Interval1Second = 0x2B0000,
+        MinMaxAvg200ms = 0x2C0000,
+        ShortInterval = 0x2D0000,
+        TenMinAggregated = 0x2E0000,
+        _200ms = 0x2F0000,
+        _30sMaximum = 0x300000,
+        _3s = 0x310000,
     }
 
     [Serializable]
@@ -193,6 +209,9 @@ namespace Elsalix.PowerView.PQ
         Unclassified = 24,
         UndefinedF0 = 25,
         UnknownPhaseType = 26,
+        A = 27,
+        AllPhasesPhaseToNeutral = 28,
+        LN = 29,
     }
 
     [Serializable]
@@ -262,6 +281,8 @@ namespace Elsalix.PowerView.PQ
         PowerActive = 17,
         PowerApparent = 18,
         VoltagePhasor = 19,
+        ActiveEnergy = 20,
+        ApparantEnergy = 21,
     }
 
     [Serializable]
@@ -274,6 +295,7 @@ namespace Elsalix.PowerView.PQ
         Negative = 2,
         Unknown = 3,
         All = 4,
+        Zero = 5,
     }
 
     [Serializable]
@@ -602,6 +624,27 @@ namespace Elsalix.PowerView.PQ
         Waveform_IhTHD = 318,
         Waveform_ITHD = 319,
         Zero = 320,
+        ApparentPowerVI = 321,
+        FluctuationsOvladnost = 322,
+        FluctuationsPlt10 = 323,
+        FluctuationsPst10 = 324,
+        FluctuationsRapidVoltageChanges = 325,
+        Harmonic = 326,
+        HarmonicsQu = 327,
+        IDirectPositive = 328,
+        IDirectZero = 329,
+        InharmU = 330,
+        Iz = 331,
+        MarkedEvents = 332,
+        MeanValue10m = 333,
+        MeanValue10m10s = 334,
+        NonSingleharmU = 335,
+        ProbabilityMV_InterharmonicVoltage = 336,
+        RestVoltage = 337,
+        SingleharmU = 338,
+        Time = 339,
+        TotharmU = 340,
+        UNullChargeInDroop = 341,
     }
 
     [Serializable]
@@ -665,6 +708,10 @@ namespace Elsalix.PowerView.PQ
         Wave = 32,
         Waveform = 33,
         WF = 34,
+        Logger = 35,
+        RecordLP = 36,
+        RecordWF = 37,
+        WaveformEvent = 38,
     }
 
     [Serializable]
@@ -721,7 +768,7 @@ namespace Elsalix.PowerView.PQ
         Unknown = 0x8000000,
 
         // Sub types of single instruments: the channel groups that PQ110 records combine take the
-        // free bits 15-21; the rest are compared whole and are numbered in bits 22-25: n << 22.
+        // free bits 15-21; the rest are compared whole and are numbered in bits 22-26: n << 22.
         VoltageHarmonics = 0x8000,
         VoltageCurrentHarmonics = 0x10000,
         EventCharacterization = 0x20000,
@@ -744,6 +791,10 @@ namespace Elsalix.PowerView.PQ
         VOLT_DIP = 0x3400000,
         WaveformEvent = 0x3800000,
         WfUnb = 0x3C00000,
+        RMS = 0x4000000,
+        Transients_50Hz = 0x4400000,
+        WaveformDip = 0x4800000,
+        WaveformRms = 0x4C00000,
     }
 
     [Serializable]
@@ -802,6 +853,7 @@ namespace Elsalix.PowerView.PQ
         Peak = 0x40,
         Slew1 = 0x80,
         ThresholdExceeded = 0x100,
+        Rms = 0x200,
     }
 
     [Serializable]

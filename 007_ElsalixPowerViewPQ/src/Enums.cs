@@ -106,6 +106,14 @@ namespace Elsalix.PowerView.PQ
         VisionVS,
 
         voltage1Phase,
+
+        Default,
+
+        Mi300x,
+
+        OutputMetry,
+
+        _1000,
     }
 
     [Serializable()]
@@ -233,7 +241,8 @@ namespace Elsalix.PowerView.PQ
         GroupByIsRegisterOrDemand = 0x00000020,
         GroupByPowerRegister = 0x00000040,
         IntervalType = 0x00000080,
-
+        ByDataType = 0x00000100,
+        FileOrPresets = 0x00000200,
     }
 
     [Flags]

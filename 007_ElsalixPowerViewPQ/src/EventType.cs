@@ -73,5 +73,7 @@ namespace Elsalix.PowerView.PQ
         UL = 0x0100000000000000L,
         Undeviation = 0x0200000000000000L,
         UnknownType = 0x0400000000000000L,
+        Inrush = 0x0800000000000000L,
+        Notch = 0x1000000000000000L,
     }
 }
