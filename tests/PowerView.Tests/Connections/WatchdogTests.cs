@@ -15,7 +15,8 @@ namespace PowerView.Tests.Connections
             timer.TimeExpired += (s, e) => Interlocked.Increment(ref expired);
 
             timer.Start();
-            Thread.Sleep(500);
+            SpinWait.SpinUntil(() => expired > 0, 5000);
+            Thread.Sleep(300);
             Assert.Equal(1, expired);
 
             timer.Start();
@@ -35,7 +36,7 @@ namespace PowerView.Tests.Connections
                 Assert.Equal(0, processor.Timeouts);
 
                 processor.Start();
-                Thread.Sleep(300);
+                SpinWait.SpinUntil(() => processor.Timeouts > 0, 5000);
                 Assert.InRange(processor.Timeouts, 1, 3);
                 Assert.True(processor.IsRunning);
 
