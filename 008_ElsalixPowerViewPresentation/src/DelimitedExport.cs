@@ -29,9 +29,9 @@ namespace Elsalix.PowerView.Presentation
         public void Transform(IExportData exportData, string outputFile)
         {
             string dir = Path.GetDirectoryName(outputFile);
-            if (!dir.EndsWith("\\"))
+            if (!dir.EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
-                dir += "\\";
+                dir += Path.DirectorySeparatorChar;
             }
 
             foreach (IExportTable table in exportData.Tables)

@@ -1,4 +1,4 @@
-using System.Xml;
+using System.IO;
 using System.Xml.Serialization;
 
 namespace Elsalix.PowerView.Presentation
@@ -20,7 +20,7 @@ namespace Elsalix.PowerView.Presentation
         {
             XmlSerializer serializer = overrides == null ? new XmlSerializer(typeof(T)) : new XmlSerializer(typeof(T), overrides);
 
-            using (XmlWriter writer = XmlWriter.Create(fileName, new XmlWriterSettings { Indent = true }))
+            using (TextWriter writer = new StreamWriter(fileName))
             {
                 serializer.Serialize(writer, data);
             }
@@ -30,7 +30,7 @@ namespace Elsalix.PowerView.Presentation
         {
             XmlSerializer serializer = new XmlSerializer(typeof(T));
 
-            using (XmlReader reader = XmlReader.Create(fileName))
+            using (TextReader reader = new StreamReader(fileName))
             {
                 return (T)serializer.Deserialize(reader);
             }
