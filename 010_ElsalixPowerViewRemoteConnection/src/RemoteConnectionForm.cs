@@ -511,8 +511,8 @@ namespace Elsalix.PowerView.RemoteConnection
 
                 BindingHelper.Bind(_reconnector).To(lblManagerAutoRetrying).Using(managerRetryBinding),
 
-                BindingHelper.Bind(_manager.ServerNotifier.Config.SelectedInstrument).To(lblInstSerial).Using(new TextBoxBindingInfo<string>("SerialNumber", GetSerialNumberText)), 
-                BindingHelper.Bind(_manager.ServerNotifier.Config.SelectedInstrument).To(lblInstPhone).Using(new TextBoxBindingInfo<string>("PhoneNumber", GetPhoneNumberText))
+                BindingHelper.Bind(_manager.ServerNotifier.Config.SelectedInstrument).OneWay(lblInstSerial).Using(new TextBoxBindingInfo<string>("SerialNumber", GetSerialNumberText)), 
+                BindingHelper.Bind(_manager.ServerNotifier.Config.SelectedInstrument).OneWay(lblInstPhone).Using(new TextBoxBindingInfo<string>("PhoneNumber", GetPhoneNumberText))
             });
 
             // For USB the server and router bindings are added only while the tunnel is up;

@@ -24,7 +24,7 @@ namespace PowerView.Tests.RemoteConnection
         {
             Assert.Equal("-ssh -v -N -P 2222 -l pq -pw secret -L 8001:relay.test:80 -R 8002:127.0.0.1:8003 relay.test",
                          Options().GetParameters());
-            // No login given: plink asks the server's defaults, so no -l or -pw.
+            // No login set: -l and -pw are left out.
             Assert.Equal("-ssh -v -N -P 22 -L 7780:relay.test:80 -R 7781:127.0.0.1:7781 relay.test",
                          new PlinkOptions { Server = "relay.test" }.GetParameters());
             Assert.Equal("http://127.0.0.1:8001/PQ/", Options().InjectHost("http://gprs.example/PQ/"));
