@@ -12,7 +12,7 @@ namespace PowerView.Tests.Instrument
     /// </summary>
     internal class FakeInstrumentPort : PortWrapper
     {
-        private readonly Queue<byte[]> _input = new Queue<byte[]>();
+        private readonly Queue<KeyValuePair<DateTime, byte[]>> _input = new Queue<KeyValuePair<DateTime, byte[]>>();
         private bool _open;
 
         public Func<byte[], byte[]> Answer = command => new byte[0];
@@ -21,24 +21,37 @@ namespace PowerView.Tests.Instrument
 
         public FakeInstrumentPort()
         {
-            Open(new CommunicationParameters());
+            OpenOneAtATime(() => Open(new CommunicationParameters()));
         }
 
-        public void Send(byte[] reply)
+        /// <summary>
+        /// Each open port logs to a temporary file named to the 0.1 ms, so ports are opened one at
+        /// a time.
+        /// </summary>
+        public static void OpenOneAtATime(Action open)
         {
-            lock (_input) _input.Enqueue(reply);
+            lock (typeof(FakeInstrumentPort))
+            {
+                System.Threading.Thread.Sleep(1);
+                open();
+            }
         }
 
+        /// <summary>
+        /// Replies come 50 ms after the command, as from a cable, not within the same call.
+        /// </summary>
         protected override byte[] ReadInputBytes()
         {
-            lock (_input) return _input.Count > 0 ? _input.Dequeue() : EmptyBuffer;
+            lock (_input)
+                return _input.Count > 0 && _input.Peek().Key <= DateTime.Now ? _input.Dequeue().Value : EmptyBuffer;
         }
 
         protected override bool WriteToPort(byte[] buffer)
         {
             lock (Commands) Commands.Add(buffer);
             byte[] reply = Answer(buffer);
-            if (reply != null && reply.Length > 0) Send(reply);
+            if (reply != null && reply.Length > 0)
+                lock (_input) _input.Enqueue(new KeyValuePair<DateTime, byte[]>(DateTime.Now.AddMilliseconds(50), reply));
             return true;
         }
 
@@ -74,7 +87,7 @@ namespace PowerView.Tests.Instrument
         {
             typeof(SerialPortWrapper).GetField("serialPort", BindingFlags.NonPublic | BindingFlags.Instance)
                 .SetValue(this, new SerialPort());
-            Open(new CommunicationParameters());
+            FakeInstrumentPort.OpenOneAtATime(() => Open(new CommunicationParameters()));
         }
 
         protected override byte[] ReadInputBytes()

@@ -42,7 +42,7 @@ namespace PowerView.Tests.Instrument
 
         private static byte[] BigEndian(uint v) { return new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }; }
 
-        private static PQDataSingleRecord Download(InstrumentProperties model, FakeInstrumentPort port)
+        private static object Download(InstrumentProperties model, FakeInstrumentPort port)
         {
             var parser = model.GetParser(port);
             object result = null;
@@ -58,10 +58,8 @@ namespace PowerView.Tests.Instrument
             done.Reset();
             parser.StartRecordDownload(new RecordEntryInfo(0));
             Assert.True(done.Wait(10000), "no record");
-            var error = result as ParsingErrorEventArgs;
-            Assert.True(error == null, error == null ? "" : error.ActualErrorType + " " + error.AdditionalInfo);
             parser.Dispose();
-            return Assert.Single(Assert.IsType<PQDataEventArgs>(result).PQData.PQDataRecords);
+            return result;
         }
 
         private static InstrumentProperties Model(byte fw)
@@ -79,13 +77,17 @@ namespace PowerView.Tests.Instrument
                 new PQ92Native.IP_REC { rms = new PQ92Native.IP_RMS { avg = avg, min = min, max = max } });
         }
 
-        [Fact]
-        public void PQ92RecordOfThreeVoltageIntervalsIsScaledAndTimed()
+        private const ushort StandardIp = 0x0113;
+
+        /// <summary>
+        /// A PQ92 standard IP record of three 10-minute intervals of the phase-1 voltage, with its
+        /// list entry.
+        /// </summary>
+        private static FakeInstrumentPort PQ92Instrument(ushort startCookie)
         {
-            const ushort standardIp = 0x0113;
             var entry = new PQ92Native.REC_ENTRY
             {
-                rec_type = standardIp, vt = 1, ct = 1, meastype = 0, actStartTime = Start, actStopTime = Start + 1800,
+                rec_type = StandardIp, vt = 1, ct = 1, meastype = 0, actStartTime = Start, actStopTime = Start + 1800,
                 firm_data = "Maker", serial_no = "1", instrument = "PQ-Test", user_data = "", fw_version = 92, hw_version = 10
             };
             var spec = new PQ92Native.REC_SPEC();
@@ -95,14 +97,20 @@ namespace PowerView.Tests.Instrument
             spec.ipRec.iplen = 600000;
             spec.ipRec.unom = 230;
             var record = Records.Join(
-                new PQ92Native.REC_START { cookie = ParserConstants.COOKIE_STARTREC, time = Start, rec_type = standardIp },
+                new PQ92Native.REC_START { cookie = startCookie, time = Start, rec_type = StandardIp },
                 Interval(Start, 2300, 2250, 2350),
                 Interval(Start + 600, 2310, 2260, 2360),
                 Interval(Start + 1200, 2290, 2240, 2340),
-                new PQ92Native.REC_END { cookie = ParserConstants.COOKIE_ENDREC, rec_type = standardIp });
+                new PQ92Native.REC_END { cookie = ParserConstants.COOKIE_ENDREC, rec_type = StandardIp });
             entry.dptrEnd = (uint)record.Length;
+            return Instrument(Records.Join(entry, spec), record);
+        }
 
-            var downloaded = Download(Model(92), Instrument(Records.Join(entry, spec), record));
+        [Fact]
+        public void PQ92RecordOfThreeVoltageIntervalsIsScaledAndTimed()
+        {
+            var downloaded = Assert.IsType<PQDataEventArgs>(Download(Model(92), PQ92Instrument(ParserConstants.COOKIE_STARTREC)))
+                .PQData.PQDataRecords.Single();
 
             var voltage = Assert.Single(downloaded.PQRecord.PQChannels);
             Assert.Equal(QuantityType.Voltage, voltage.QuantityInfo.QuantityType);
@@ -114,6 +122,34 @@ namespace PowerView.Tests.Instrument
             // start plus the interval length.
             Assert.Equal(new[] { 600, 1200, 1800 }.Select(s => UnixTime.ConvertToDateTime(Start + (uint)s, 0)),
                 downloaded.PQTimeAxis.ActualDateTime);
+        }
+
+        [Fact]
+        public void RecordWithAWrongCookieFailsAfterTheRetries()
+        {
+            var port = PQ92Instrument(ParserConstants.COOKIE_IPSTART);
+
+            var error = Assert.IsType<ParsingErrorEventArgs>(Download(Model(92), port));
+
+            Assert.Contains(new ParserCookieNotFoundException(ParserConstants.COOKIE_STARTREC).Message, error.AdditionalInfo);
+            // One record list request, then the record asked for three times.
+            Assert.Equal(1 + Parser.MaxNumberOfRetries, port.Commands.Count);
+        }
+
+        [Fact]
+        public void RecordStartWithAWrongCookieThrowsOnlyWhenCookiesMustBeThere()
+        {
+            var bytes = Records.Bytes(new PQ92Native.REC_START { cookie = ParserConstants.COOKIE_ENDREC });
+            var buffer = new BinaryQueue(bytes);
+            var recStart = new PQ92Structs().GetRecStart();
+
+            Assert.Throws<ParserCookieNotFoundException>(() => recStart.GetParserResult(
+                ParserExceptionHandling.ThrowAllExceptions, buffer, new StateData(), new IntermediateData(), new PQDataSingleRecord()));
+            Assert.Equal(ParserResult.CookieNotFound, recStart.GetParserResult(
+                ParserExceptionHandling.ThrowAllExceptCookie, buffer, new StateData(), new IntermediateData(), new PQDataSingleRecord()));
+            Assert.Equal(bytes.Length, buffer.Length);
+            Assert.Equal(ParserResult.NotEnoughDataForCookie, recStart.GetParserResult(
+                ParserExceptionHandling.ThrowAllExceptions, new BinaryQueue(new byte[] { 0xD0 }), new StateData(), new IntermediateData(), new PQDataSingleRecord()));
         }
     }
 }
