@@ -24,7 +24,7 @@ namespace Elsalix.Updater
 			if (separPoints.Length > 4)
 			{
 				var compatibilityInfo = CompatibilityInfo.Neutral;
-				if (separPoints.Length == 5 && separPoints[4] != "Light" && separPoints[4] != "Full")
+				if (separPoints.Length == 5 && separPoints[4] != "light" && separPoints[4] != "full")
 					compatibilityInfo = new CompatibilityInfo(separPoints[4]);
 				version = String.Join(".", separPoints, 0, 4);
 				return new VersionInfo(version, CompatibilityInfo.Neutral, compatibilityInfo);
