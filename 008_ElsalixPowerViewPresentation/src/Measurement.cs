@@ -157,7 +157,7 @@ namespace Elsalix.PowerView.Presentation
 			// A measurement with an unspecified interval type passes every filter. Otherwise it
 			// matches if it shares at least one flag bit with the filter, so a filter of zero
 			// matches only unspecified measurements.
-			return (IntervalType == IntervalType.NonSpecified || (IntervalType & intervalTypeFilter) > 0);
+			return (IntervalType == IntervalType.Undefined || (IntervalType & intervalTypeFilter) > 0);
 		}
 		#endregion
 
@@ -310,7 +310,7 @@ namespace Elsalix.PowerView.Presentation
 
 		public override IntervalType IntervalType
 		{
-			get { return IntervalType.NonSpecified; }
+			get { return IntervalType.Undefined; }
 		}
 
 		public override T Min
