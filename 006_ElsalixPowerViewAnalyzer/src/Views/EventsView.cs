@@ -290,21 +290,21 @@ namespace Elsalix.PowerView.Analyzer.Views
         /// Occurs when [chart link requested].
         /// </summary>
         [global::System.ComponentModel.Description("Raised when ChartLinkRequested.")]
-        public event global::System.EventHandler<global::Elsalix.PowerView.Analyzer.TableRangeEventArgs> ChartLinkRequested;
+        public event global::System.EventHandler<global::Elsalix.PowerView.Analyzer.Views.TableRangeEventArgs> ChartLinkRequested;
 
         /// <summary>
         /// Raises the <see cref="ChartLinkRequested"/> event.
         /// </summary>
-        /// <param name="e">The <see cref="Elsalix.PowerView.Analyzer.TableRangeEventArgs"/> instance containing the event data.</param>
+        /// <param name="e">The <see cref="Elsalix.PowerView.Analyzer.Views.TableRangeEventArgs"/> instance containing the event data.</param>
         /// <remarks>
         /// These events should not be raised outside of the class that has the following declaration,
         /// because these events are used by the corresponding class to communicate with local box tree. 
         /// That is why this method is protected.
         /// </remarks>
         [global::System.Diagnostics.DebuggerStepThrough]
-        protected virtual void OnChartLinkRequested(global::Elsalix.PowerView.Analyzer.TableRangeEventArgs e)
+        protected virtual void OnChartLinkRequested(global::Elsalix.PowerView.Analyzer.Views.TableRangeEventArgs e)
         {
-            global::System.EventHandler<global::Elsalix.PowerView.Analyzer.TableRangeEventArgs> chartLinkRequested = this.ChartLinkRequested;
+            global::System.EventHandler<global::Elsalix.PowerView.Analyzer.Views.TableRangeEventArgs> chartLinkRequested = this.ChartLinkRequested;
             if (chartLinkRequested != null)
                 chartLinkRequested(this, e);
         }
@@ -313,7 +313,7 @@ namespace Elsalix.PowerView.Analyzer.Views
         /// <summary>
         /// Occurs when [chart highlight requested].
         /// </summary>
-        public event global::System.EventHandler<global::Elsalix.PowerView.Analyzer.TableSelectionEventArgs> ChartHighlightRequested
+        public event global::System.EventHandler<global::Elsalix.PowerView.Analyzer.Views.TableSelectionEventArgs> ChartHighlightRequested
         {
             // Handlers are discarded, so this event never reaches subscribers.
             add { }
@@ -325,21 +325,21 @@ namespace Elsalix.PowerView.Analyzer.Views
         /// Occurs when [partial delete requested].
         /// </summary>
         [global::System.ComponentModel.Description("Raised when PartialDeleteRequested.")]
-        public event global::System.EventHandler<global::Elsalix.PowerView.Analyzer.TableRangeEventArgs> PartialDeleteRequested;
+        public event global::System.EventHandler<global::Elsalix.PowerView.Analyzer.Views.TableRangeEventArgs> PartialDeleteRequested;
 
         /// <summary>
         /// Raises the <see cref="PartialDeleteRequested"/> event.
         /// </summary>
-        /// <param name="e">The <see cref="Elsalix.PowerView.Analyzer.TableRangeEventArgs"/> instance containing the event data.</param>
+        /// <param name="e">The <see cref="Elsalix.PowerView.Analyzer.Views.TableRangeEventArgs"/> instance containing the event data.</param>
         /// <remarks>
         /// These events should not be raised outside of the class that has the following declaration,
         /// because these events are used by the corresponding class to communicate with local box tree. 
         /// That is why this method is protected.
         /// </remarks>
         [global::System.Diagnostics.DebuggerStepThrough]
-        protected virtual void OnPartialDeleteRequested(global::Elsalix.PowerView.Analyzer.TableRangeEventArgs e)
+        protected virtual void OnPartialDeleteRequested(global::Elsalix.PowerView.Analyzer.Views.TableRangeEventArgs e)
         {
-            global::System.EventHandler<global::Elsalix.PowerView.Analyzer.TableRangeEventArgs> partialDeleteRequested = this.PartialDeleteRequested;
+            global::System.EventHandler<global::Elsalix.PowerView.Analyzer.Views.TableRangeEventArgs> partialDeleteRequested = this.PartialDeleteRequested;
             if (partialDeleteRequested != null)
                 partialDeleteRequested(this, e);
         }
