@@ -396,12 +396,12 @@ namespace Elsalix.PowerView.Analyzer
             // Settings changes matter only if they affect presentation or the chart. A
             // presentation change rebuilds the data before the properties are applied, so the
             // properties act on the new series.
-            if ((e.Impact & (ImpactType.Presentation | ImpactType.Chart)) > 0)
+            if ((e.Impact & (ChangedDataImpact.MustRefreshChart | ChangedDataImpact.MustUpdateChartProperties)) > 0)
             {
                 if (Properties.IgnoreUpdating)
                     return;
                 //if the library has changed, refresh data before updating library
-                if ((e.Impact & ImpactType.Presentation) > 0)
+                if ((e.Impact & ChangedDataImpact.MustRefreshChart) > 0)
                 {
                     Log.DebugWriteLine(this, "Refresh before updating properties");
                     DisplayGatheredData();

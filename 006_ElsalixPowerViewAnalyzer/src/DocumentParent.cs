@@ -792,7 +792,7 @@ namespace Elsalix.PowerView.Analyzer
     /// </summary>
     private void GlobalViewOptions_DataChanged( object sender, DataChangedEventArgs e )
     {
-      if( (e.Impact & DataChangedEventArgs.EventImpact.UpdateRecordAnalyzer) > 0 ) {
+      if( (e.Impact & ChangedDataImpact.MustReopenRecord) > 0 ) {
         TreeNodeAdv node = this.dataExplorer.TreeView.SelectedNode;
         if( node != null ) {
           DataNode recordNode = node.DataNode;
@@ -810,7 +810,7 @@ namespace Elsalix.PowerView.Analyzer
         }
       }
       // Only the selected node's voltage-quality results are cleared.
-      if( (e.Impact & DataChangedEventArgs.EventImpact.ResetVQ) > 0 ) {
+      if( (e.Impact & ChangedDataImpact.UpdateOverlayChart) > 0 ) {
         TreeNodeAdv node = this.dataExplorer.TreeView.SelectedNode;
         if( node != null ) {
           DataNode dataNode = node.DataNode;
@@ -820,15 +820,15 @@ namespace Elsalix.PowerView.Analyzer
         }
       }
       // The two view flags are tested separately, so one event can trigger both updates.
-      if( (e.Impact & (DataChangedEventArgs.EventImpact.UpdateStaticViews | DataChangedEventArgs.EventImpact.UpdateAllViews)) > 0 ) {
+      if( (e.Impact & (ChangedDataImpact.MustRefreshTabularData | (ChangedDataImpact.MustRefreshDynamicViews | ChangedDataImpact.UpdateOverlayChart | ChangedDataImpact.DataRedraw))) > 0 ) {
         foreach( RecordAnalyzer analyzer in this.GetAllRecordAnalyzers() ) {
-          if( (e.Impact & DataChangedEventArgs.EventImpact.UpdateStaticViews) > 0 )
+          if( (e.Impact & ChangedDataImpact.MustRefreshTabularData) > 0 )
             analyzer.UpdateStaticViews();
-          if( (e.Impact & DataChangedEventArgs.EventImpact.UpdateAllViews) > 0 )
+          if( (e.Impact & (ChangedDataImpact.MustRefreshDynamicViews | ChangedDataImpact.UpdateOverlayChart | ChangedDataImpact.DataRedraw)) > 0 )
             analyzer.UpdateViewsImmediately();
           }
       }
-      if( ( e.Impact & DataChangedEventArgs.EventImpact.ToggleViewVisibility ) > 0 ) {
+      if( ( e.Impact & ChangedDataImpact.MustHideEmptyViews ) > 0 ) {
         foreach ( RecordAnalyzer analyzer in this.GetAllRecordAnalyzers() ) {
           analyzer.ToggleViewVisibility();
         }
