@@ -62,9 +62,12 @@ namespace PowerView.Tests.Instrument
             return result;
         }
 
-        private static InstrumentProperties Model(byte fw)
+        private static InstrumentProperties Model(byte fw, ushort build = 0)
         {
-            return InstrumentProperties.FromInstrument(new PQInstrument { HardwareVersionSimple = 10, FirmwareVersionSimple = fw });
+            return InstrumentProperties.FromInstrument(new PQInstrument
+            {
+                HardwareVersionSimple = 10, FirmwareVersionSimple = fw, BuildVersionSimple = build
+            });
         }
 
         /// <summary>
@@ -120,6 +123,55 @@ namespace PowerView.Tests.Instrument
             Assert.Equal(UnixTime.ConvertToDateTime(Start, 0), downloaded.PQRecordProperties.ActualStartTime);
             // Each interval is stamped with its end: the next interval's start, the last one's
             // start plus the interval length.
+            Assert.Equal(new[] { 600, 1200, 1800 }.Select(s => UnixTime.ConvertToDateTime(Start + (uint)s, 0)),
+                downloaded.PQTimeAxis.ActualDateTime);
+        }
+
+        /// <summary>
+        /// The PQ100 family (PQ100, PQ110, its build-690 variant, PQ120) lists records with the
+        /// PQ100 entry and spec; here a standard IP record of the phase-1 voltage, the same three
+        /// intervals as the PQ92 one.
+        /// </summary>
+        private static FakeInstrumentPort PQ100Instrument(byte fw, ushort build)
+        {
+            var entry = new PQ100Native.REC_ENTRY
+            {
+                rec_type = StandardIp, vt = 1, ct = 1, v10_ctN = 1, meastype = 0x2000, actStartTime = Start, actStopTime = Start + 1800,
+                firm_data = "Maker", serial_no = "1", instrument = "PQ-Test", user_data = "", fw_version = fw, hw_version = 10,
+                v10_build_no = build
+            };
+            var spec = new PQ100Native.REC_SPEC();
+            spec.ipRec.ipsel.ph_00 = 1; // phase 1, quantity 0: voltage
+            spec.ipRec.ipnumber = 3;
+            spec.ipRec.iplen = 600000;
+            spec.ipRec.unom = 230;
+            var record = Records.Join(
+                new PQ92Native.REC_START { cookie = ParserConstants.COOKIE_STARTREC, time = Start, rec_type = StandardIp },
+                Interval(Start, 2300, 2250, 2350),
+                Interval(Start + 600, 2310, 2260, 2360),
+                Interval(Start + 1200, 2290, 2240, 2340),
+                new PQ92Native.REC_END { cookie = ParserConstants.COOKIE_ENDREC, rec_type = StandardIp });
+            entry.dptrEnd = (uint)record.Length;
+            return Instrument(Records.Join(entry, spec), record);
+        }
+
+        [Theory]
+        [InlineData(100, 0, typeof(PQ100InstrumentProperties))]
+        [InlineData(115, 600, typeof(PQ110InstrumentProperties))]
+        [InlineData(115, 700, typeof(PQ110_690InstrumentProperties))]
+        [InlineData(120, 700, typeof(PQ120InstrumentProperties))]
+        public void PQ100FamilyRecordIsScaledAndTimed(byte fw, ushort build, Type model)
+        {
+            Assert.IsType(model, Model(fw, build));
+
+            var result = Download(Model(fw, build), PQ100Instrument(fw, build));
+
+            var error = result as ParsingErrorEventArgs;
+            Assert.True(error == null, error == null ? "" : error.ActualErrorType + " " + error.AdditionalInfo + " " + error.ActualParserState);
+            var downloaded = Assert.IsType<PQDataEventArgs>(result).PQData.PQDataRecords.Single();
+            var voltage = downloaded.PQRecord.PQChannels.Single(c => c.QuantityInfo.QuantityType == QuantityType.Voltage);
+            Assert.Equal(1, voltage.QuantityInfo.PhaseNumber);
+            Assert.Equal(new[] { 230f, 231f, 229f }, voltage.FindMeasurement(IntervalType.RmsAvg).AsArray);
             Assert.Equal(new[] { 600, 1200, 1800 }.Select(s => UnixTime.ConvertToDateTime(Start + (uint)s, 0)),
                 downloaded.PQTimeAxis.ActualDateTime);
         }
