@@ -177,6 +177,34 @@ namespace PowerView.Tests.Instrument
         }
 
         [Fact]
+        public void VoltScannerPeriodicRecordIsScaledAndTimed()
+        {
+            var consts = new CalibConsts { PN23 = 1, PN12 = 1, NG1 = 1 };
+            var model = new VoltScannerInstrumentProperties(new VoltScannerCalibConstants(consts, consts), 0x10);
+            // Reference time 2020-09-13 12:00:00, start 60 s later, periodics at 50 Hz / 230 V,
+            // 60 s intervals, 30 bytes of record, then the checksum.
+            var header = new byte[] { 20, 20, 9, 13, 12, 0, 0, 0, 0, 60, 1, 0, 60, 0, 30, 0 };
+            header[15] = (byte)(0x10 + 0x52 + header.Take(15).Sum(b => b));
+            // Time (s after the reference), L-N, N-G and L-L counts, end cookie; 281 counts are
+            // 230 V.
+            var record = Records.Join(
+                new byte[] { 0, 0, 120, 1, 25, 0, 10, 1, 26, 0xFF },
+                new byte[] { 0, 0, 180, 1, 26, 0, 12, 1, 27, 0xFF },
+                new byte[] { 0, 0, 240, 1, 24, 0, 11, 1, 25, 0xFF });
+            var port = new FakeInstrumentPort();
+            port.Answer = command => command[0] == 'R' ? Records.Join(command, header) : command[0] == 'D' ? record : null;
+
+            var downloaded = Assert.IsType<PQDataEventArgs>(Download(model, port)).PQData.PQDataRecords.Single();
+
+            var channel = Assert.Single(downloaded.PQRecord.PQChannels);
+            Assert.Equal(new[] { 230f, 231f, 229f }, channel.FindMeasurement(IntervalType.RmsAvg).AsArray);
+            Assert.Equal(new[] { 8f, 10f, 9f }, channel.FindMeasurement(IntervalType.RmsMax).AsArray);
+            var reference = new DateTime(2020, 9, 13, 12, 0, 0, DateTimeKind.Local);
+            Assert.Equal(reference.AddSeconds(60), downloaded.PQRecordProperties.ActualStartTime);
+            Assert.Equal(new[] { 120, 180, 240 }.Select(sec => reference.AddSeconds(sec)), downloaded.PQTimeAxis.ActualDateTime);
+        }
+
+        [Fact]
         public void RecordWithAWrongCookieFailsAfterTheRetries()
         {
             var port = PQ92Instrument(ParserConstants.COOKIE_IPSTART);
