@@ -38,6 +38,12 @@ namespace PowerView.Tests.Instrument
             return port;
         }
 
+        private class Tolerance : System.Collections.Generic.IEqualityComparer<double>
+        {
+            public bool Equals(double a, double b) { return Math.Abs(a - b) <= 1e-6 * Math.Max(Math.Abs(a), Math.Abs(b)); }
+            public int GetHashCode(double v) { return 0; }
+        }
+
         private static byte[] BigEndian(ushort v) { return new[] { (byte)(v >> 8), (byte)v }; }
 
         private static byte[] BigEndian(uint v) { return new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }; }
@@ -66,56 +72,71 @@ namespace PowerView.Tests.Instrument
         {
             return InstrumentProperties.FromInstrument(new PQInstrument
             {
-                HardwareVersionSimple = 10, FirmwareVersionSimple = fw, BuildVersionSimple = build
+                HardwareVersionSimple = 10, FirmwareVersionSimple = fw, BuildVersionSimple = build,
+                BuildVersionSimpleSpecified = build != 0
             });
         }
 
         /// <summary>
-        /// One standard interval: IP_START with its time, then avg/min/max of the one channel.
+        /// One standard interval: IP_START with its time, then avg/min/max of each channel (avg,
+        /// avg - 50, avg + 50).
         /// </summary>
-        private static byte[] Interval(uint time, ushort avg, ushort min, ushort max)
+        private static byte[] Interval(uint time, params ushort[] avgs)
         {
-            return Records.Join(
-                new PQ92Native.IP_START { cookie = ParserConstants.COOKIE_IPSTART, time = time },
-                new PQ92Native.IP_REC { rms = new PQ92Native.IP_RMS { avg = avg, min = min, max = max } });
+            return Records.Join(new object[] { new PQ92Native.IP_START { cookie = ParserConstants.COOKIE_IPSTART, time = time } }
+                .Concat(avgs.Select(avg => (object)new PQ92Native.IP_REC
+                {
+                    rms = new PQ92Native.IP_RMS { avg = avg, min = (ushort)(avg - 50), max = (ushort)(avg + 50) }
+                })).ToArray());
         }
 
         private const ushort StandardIp = 0x0113;
 
         /// <summary>
-        /// A PQ92 standard IP record of three 10-minute intervals of the phase-1 voltage, with its
-        /// list entry.
+        /// A PQ92 standard IP record of three 10-minute intervals of the phase-1 voltage and
+        /// current, with its list entry. The current comes through a clamp set to mA (bit 7) with a
+        /// primary multiplier of 1 and ct 100.
         /// </summary>
         private static FakeInstrumentPort PQ92Instrument(ushort startCookie)
         {
             var entry = new PQ92Native.REC_ENTRY
             {
-                rec_type = StandardIp, vt = 1, ct = 1, meastype = 0, actStartTime = Start, actStopTime = Start + 1800,
+                rec_type = StandardIp, vt = 1, ct = 100, Iclamp = 0x1080, meastype = 0, actStartTime = Start, actStopTime = Start + 1800,
                 firm_data = "Maker", serial_no = "1", instrument = "PQ-Test", user_data = "", fw_version = 92, hw_version = 10
             };
             var spec = new PQ92Native.REC_SPEC();
-            spec.ipRec.ipsel.rms_02 = 1; // phase 1, quantity 0: voltage
-            spec.ipRec.rmsChSel = 1;
+            spec.ipRec.ipsel.rms_02 = 3; // phase 1, quantities 0 and 1: voltage and current
+            spec.ipRec.rmsChSel = 2;
             spec.ipRec.ipnumber = 3;
             spec.ipRec.iplen = 600000;
             spec.ipRec.unom = 230;
             var record = Records.Join(
                 new PQ92Native.REC_START { cookie = startCookie, time = Start, rec_type = StandardIp },
-                Interval(Start, 2300, 2250, 2350),
-                Interval(Start + 600, 2310, 2260, 2360),
-                Interval(Start + 1200, 2290, 2240, 2340),
+                Interval(Start, 2300, 2000),
+                Interval(Start + 600, 2310, 3000),
+                Interval(Start + 1200, 2290, 1000),
                 new PQ92Native.REC_END { cookie = ParserConstants.COOKIE_ENDREC, rec_type = StandardIp });
             entry.dptrEnd = (uint)record.Length;
             return Instrument(Records.Join(entry, spec), record);
         }
 
-        [Fact]
-        public void PQ92RecordOfThreeVoltageIntervalsIsScaledAndTimed()
+        /// <summary>
+        /// Builds from 529 on read the mA clamp without the extra factor of ten.
+        /// </summary>
+        [Theory]
+        [InlineData(0, 0.00001)]
+        [InlineData(529, 0.0001)]
+        public void PQ92RecordIsScaledAndTimed(ushort build, double clampRatio)
         {
-            var downloaded = Assert.IsType<PQDataEventArgs>(Download(Model(92), PQ92Instrument(ParserConstants.COOKIE_STARTREC)))
+            var downloaded = Assert.IsType<PQDataEventArgs>(Download(Model(92, build), PQ92Instrument(ParserConstants.COOKIE_STARTREC)))
                 .PQData.PQDataRecords.Single();
 
-            var voltage = Assert.Single(downloaded.PQRecord.PQChannels);
+            Assert.Equal(2, downloaded.PQRecord.PQChannels.Count);
+            var current = downloaded.PQRecord.PQChannels[1];
+            Assert.Equal(QuantityType.Current, current.QuantityInfo.QuantityType);
+            Assert.Equal(new[] { 200 * clampRatio, 300 * clampRatio, 100 * clampRatio },
+                current.FindMeasurement(IntervalType.RmsAvg).AsArray.Select(v => (double)v), new Tolerance());
+            var voltage = downloaded.PQRecord.PQChannels[0];
             Assert.Equal(QuantityType.Voltage, voltage.QuantityInfo.QuantityType);
             Assert.Equal(1, voltage.QuantityInfo.PhaseNumber);
             Assert.Equal(new[] { 230f, 231f, 229f }, voltage.FindMeasurement(IntervalType.RmsAvg).AsArray);
@@ -147,9 +168,9 @@ namespace PowerView.Tests.Instrument
             spec.ipRec.unom = 230;
             var record = Records.Join(
                 new PQ92Native.REC_START { cookie = ParserConstants.COOKIE_STARTREC, time = Start, rec_type = StandardIp },
-                Interval(Start, 2300, 2250, 2350),
-                Interval(Start + 600, 2310, 2260, 2360),
-                Interval(Start + 1200, 2290, 2240, 2340),
+                Interval(Start, 2300),
+                Interval(Start + 600, 2310),
+                Interval(Start + 1200, 2290),
                 new PQ92Native.REC_END { cookie = ParserConstants.COOKIE_ENDREC, rec_type = StandardIp });
             entry.dptrEnd = (uint)record.Length;
             return Instrument(Records.Join(entry, spec), record);
