@@ -219,7 +219,7 @@ namespace Elsalix.PowerView.Instrument
                             Elsalix.PowerView.Common.Fmap.Get(48U, Elsalix.PowerView.PQ.RecordSubType.General),
                             Elsalix.PowerView.Common.Fmap.Get(96U, Elsalix.PowerView.PQ.RecordSubType.UIF)
                         });
-                if (recordSubType == Elsalix.PowerView.PQ.RecordSubType.Unknown)
+                if (recordSubType == Elsalix.PowerView.PQ.RecordSubType.None)
                 {
                     // Depends on MainType already being set; GetPQIntermediateData assigns
                     // MainType before calling this.
@@ -239,7 +239,7 @@ namespace Elsalix.PowerView.Instrument
                                 {
                                     Elsalix.PowerView.Common.Fmap.Get(64U, Elsalix.PowerView.PQ.RecordSubType.Inrush),
                                     Elsalix.PowerView.Common.Fmap.Get(80U, Elsalix.PowerView.PQ.RecordSubType.General),
-                                    Elsalix.PowerView.Common.Fmap.Get(0U, Elsalix.PowerView.PQ.RecordSubType.Unknown)
+                                    Elsalix.PowerView.Common.Fmap.Get(0U, Elsalix.PowerView.PQ.RecordSubType.None)
                                 });
                 }
 
