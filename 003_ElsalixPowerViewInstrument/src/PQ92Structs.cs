@@ -841,7 +841,7 @@ namespace Elsalix.PowerView.Instrument
             {
                 for (int index = 0; index < chanDefs.Length; ++index)
                 {
-                    if (chanDefs[index].QuantityInfo.QuantityType == Elsalix.PowerView.PQ.QuantityType.Unknown ||
+                    if (chanDefs[index].QuantityInfo.QuantityType == Elsalix.PowerView.PQ.QuantityType.None ||
                         chanDefs[index].QuantityInfo.QuantityType == Elsalix.PowerView.PQ.QuantityType.Unknown)
                         Elsalix.PowerView.Common.Log.WriteLine((object) this,
                             "WARNING! Quantity type not recognized while parsing REC_SPEC: channel no. ",
@@ -1505,7 +1505,7 @@ namespace Elsalix.PowerView.Instrument
                 Elsalix.PowerView.PQ.QuantityInfo frequencySyncQuantity =
                     pqIntermediateData.Settings.FrequencySyncQuantity;
                 // A frequency scalar is added only when a sync quantity is set.
-                if (frequencySyncQuantity.QuantityType == Elsalix.PowerView.PQ.QuantityType.Unknown)
+                if (frequencySyncQuantity.QuantityType == Elsalix.PowerView.PQ.QuantityType.None)
                     return;
                 pqIntermediateData.ListOfScalarValues.Add(new Elsalix.PowerView.PQ.ScalarValue(
                     frequencySyncQuantity.SetQuantityType(Elsalix.PowerView.PQ.QuantityType.Frequency),
