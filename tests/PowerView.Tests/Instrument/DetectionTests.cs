@@ -10,7 +10,7 @@ namespace PowerView.Tests.Instrument
 {
     public class DetectionTests
     {
-        private static byte[] InstData(byte fw)
+        internal static byte[] InstData(byte fw)
         {
             return Records.Bytes(new PQ92Native.INSTDATA
             {

@@ -12,7 +12,7 @@ namespace PowerView.Tests.Instrument
 {
     public class RecordDownloadTests
     {
-        private const uint Start = 1600000000;
+        internal const uint Start = 1600000000;
 
         /// <summary>
         /// Plays an instrument holding one record: 'DE' returns the record list (length, entries,
@@ -20,8 +20,12 @@ namespace PowerView.Tests.Instrument
         /// </summary>
         private static FakeInstrumentPort Instrument(byte[] listEntries, byte[] record)
         {
-            var port = new FakeInstrumentPort();
-            port.Answer = command =>
+            return new FakeInstrumentPort { Answer = Answer(listEntries, record) };
+        }
+
+        private static Func<byte[], byte[]> Answer(byte[] listEntries, byte[] record)
+        {
+            return command =>
             {
                 if (command[0] == 'D' && command[1] == 'E')
                 {
@@ -35,7 +39,6 @@ namespace PowerView.Tests.Instrument
                 }
                 return null;
             };
-            return port;
         }
 
         private class Tolerance : System.Collections.Generic.IEqualityComparer<double>
@@ -99,6 +102,11 @@ namespace PowerView.Tests.Instrument
         /// </summary>
         private static FakeInstrumentPort PQ92Instrument(ushort startCookie)
         {
+            return new FakeInstrumentPort { Answer = PQ92Answer(startCookie) };
+        }
+
+        internal static Func<byte[], byte[]> PQ92Answer(ushort startCookie)
+        {
             var entry = new PQ92Native.REC_ENTRY
             {
                 rec_type = StandardIp, vt = 1, ct = 100, Iclamp = 0x1080, meastype = 0, actStartTime = Start, actStopTime = Start + 1800,
@@ -117,7 +125,7 @@ namespace PowerView.Tests.Instrument
                 Interval(Start + 1200, 2290, 1000),
                 new PQ92Native.REC_END { cookie = ParserConstants.COOKIE_ENDREC, rec_type = StandardIp });
             entry.dptrEnd = (uint)record.Length;
-            return Instrument(Records.Join(entry, spec), record);
+            return Answer(Records.Join(entry, spec), record);
         }
 
         /// <summary>
