@@ -5,16 +5,18 @@ using System.Windows.Forms;
 namespace Elsalix.PowerView.Controls
 {
     /// <summary>
-    /// Draws a cell block as a header cell: header background, which follows the mouse state, a
-    /// border at the right and bottom, and centred text that is asked for through
-    /// ColumnHeaderTextNeeded.
+    /// Draws a cell block as a header cell (see <see cref="HeaderRenderer"/>) with centred text
+    /// that is asked for through ColumnHeaderTextNeeded.
     /// </summary>
-    public class HeaderTextRenderer : ICustomRenderer, IDisposable
+    public class HeaderTextRenderer : HeaderRenderer, IDisposable
     {
         /// <summary>
         /// Pixels added to the measured text width so the text does not touch the borders.
         /// </summary>
-        private const int TextPadding = 8;
+        protected const int TextPadding = 8;
+
+        protected const TextFormatFlags TextFlags = TextFormatFlags.VerticalCenter | TextFormatFlags.WordBreak
+            | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix;
 
         private readonly Font _font;
         private readonly Color _textColor;
@@ -34,6 +36,16 @@ namespace Elsalix.PowerView.Controls
             _textColor = textColor;
         }
 
+        protected Font Font
+        {
+            get { return _font; }
+        }
+
+        protected Color TextColor
+        {
+            get { return _textColor; }
+        }
+
         protected virtual string OnColumnHeaderTextNeeded(int rowIndex, int columnIndex)
         {
             CellTextNeededEventArgs e = new CellTextNeededEventArgs(rowIndex, columnIndex);
@@ -43,50 +55,16 @@ namespace Elsalix.PowerView.Controls
             return e.Text ?? String.Empty;
         }
 
-        #region ICustomRenderer Members
-
-        public void Render(Graphics g, CellInfo cellInfo)
+        protected override void RenderContent(Graphics g, CellInfo cellInfo, Rectangle bounds)
         {
-            Rectangle bounds = cellInfo.CellBounds;
-            Region oldClip = g.Clip;
-            try
-            {
-                g.SetClip(cellInfo.ClipRectangle, System.Drawing.Drawing2D.CombineMode.Intersect);
-
-                g.FillRectangle(GetBackgroundBrush(cellInfo.State), bounds);
-                g.DrawLine(SystemPens.ControlDark, bounds.Right - 1, bounds.Top, bounds.Right - 1, bounds.Bottom - 1);
-                g.DrawLine(SystemPens.ControlDark, bounds.Left, bounds.Bottom - 1, bounds.Right - 1, bounds.Bottom - 1);
-
-                string text = OnColumnHeaderTextNeeded(cellInfo.RowIndex, cellInfo.ColumnIndex);
-                TextRenderer.DrawText(g, text, _font, bounds, _textColor,
-                    TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.WordBreak
-                    | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
-            }
-            finally
-            {
-                g.Clip = oldClip;
-            }
+            string text = OnColumnHeaderTextNeeded(cellInfo.RowIndex, cellInfo.ColumnIndex);
+            TextRenderer.DrawText(g, text, _font, bounds, _textColor, TextFormatFlags.HorizontalCenter | TextFlags);
         }
 
-        public int GetMinCellWidth(int rowIndex, int colIndex)
+        public override int GetMinCellWidth(int rowIndex, int colIndex)
         {
             string text = OnColumnHeaderTextNeeded(rowIndex, colIndex);
             return TextRenderer.MeasureText(text, _font).Width + TextPadding;
-        }
-
-        #endregion
-
-        private static Brush GetBackgroundBrush(CellState state)
-        {
-            switch (state)
-            {
-                case CellState.MouseHover:
-                    return SystemBrushes.ControlLight;
-                case CellState.MouseDown:
-                    return SystemBrushes.ControlDark;
-                default:
-                    return SystemBrushes.Control;
-            }
         }
 
         #region IDisposable Members
@@ -94,7 +72,7 @@ namespace Elsalix.PowerView.Controls
         /// <summary>
         /// Drops all handlers, so listeners are no longer held by this renderer.
         /// </summary>
-        public void Dispose()
+        public virtual void Dispose()
         {
             ColumnHeaderTextNeeded = null;
         }
