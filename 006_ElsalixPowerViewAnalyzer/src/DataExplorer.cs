@@ -1369,7 +1369,7 @@ namespace Elsalix.PowerView.Analyzer
             this.Controls.Add(this.txtSearch);
             this.Controls.Add(this.comboGroupBy);
             this.DoubleBuffered = true;
-            this.Icon = Resources.VendorImages.ApplicationIcon;
+            this.Icon = Properties.VendorImages.ApplicationIcon;
             this.Name = "DataExplorer";
             this.Load += new EventHandler(this.DataExplorer_Load);
             this.menuStripAnalyzer.ResumeLayout(false);

@@ -1,6 +1,6 @@
 namespace Elsalix.PowerView.Analyzer
 {
-    using Elsalix.PowerView.Analyzer.Resources;
+    using Elsalix.PowerView.Analyzer.Properties;
     using Elsalix.PowerView.Common;
     using Elsalix.PowerView.Controls;
     using Elsalix.PowerView.Presentation;

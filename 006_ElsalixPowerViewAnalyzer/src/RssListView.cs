@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Common.Rss;
 using Elsalix.PowerView.Presentation;
-using VendorInfo = Elsalix.PowerView.Common.VendorInfo;
+using VendorInfo = Elsalix.PowerView.VendorInfo;
 
 namespace Elsalix.PowerView.Analyzer
 {

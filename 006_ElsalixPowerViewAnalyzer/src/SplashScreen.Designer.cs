@@ -67,7 +67,7 @@ namespace Elsalix.PowerView.Analyzer
 			resources.ApplyResources(this, "$this");
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
 			this.BackColor = System.Drawing.Color.White;
-			this.BackgroundImage = Resources.VendorImages.SplashBitmap;
+			this.BackgroundImage = Properties.VendorImages.SplashBitmap;
 			this.ControlBox = false;
 			this.Controls.Add(this.lblSupport);
 			this.Controls.Add(this.lblWindows);

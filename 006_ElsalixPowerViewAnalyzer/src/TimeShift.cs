@@ -711,7 +711,7 @@ namespace Elsalix.PowerView.Analyzer
       this.Controls.Add(this.lblHelp);
       this.Controls.Add(this.lblRecordName);
       this.Font = null;
-      this.Icon = Resources.VendorImages.ApplicationIcon;
+      this.Icon = Properties.VendorImages.ApplicationIcon;
       this.Name = "TimeShift";
       this.groupBoxDownloaded.ResumeLayout(false);
       this.groupBoxDownloaded.PerformLayout();

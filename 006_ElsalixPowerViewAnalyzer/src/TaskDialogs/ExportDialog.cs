@@ -26,7 +26,7 @@ namespace Elsalix.PowerView.Analyzer.TaskDialogs
                 Localization.GetString("ExportDialogDescription"),
                 PSTaskDialog.VistaOptionsInputAdapter.GetCommandButtons(infoDialogDescriptions.ToCommandButtonInfoArray()),
                 true,
-                Resources.VendorImages.ApplicationIcon);
+                Properties.VendorImages.ApplicationIcon);
 
             // -1 means the dialog was closed without choosing a button.
             if (resDialog == -1)
