@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Windows.Forms;
-using Elsalix.PowerView.Analyzer.Protocol;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Presentation;
 using Elsalix.PowerView.Reporting;

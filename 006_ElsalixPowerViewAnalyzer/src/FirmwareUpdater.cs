@@ -7,7 +7,6 @@ using Elsalix.PowerView.Instrument;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Presentation;
 using Elsalix.Updater;
-using Elsalix.PowerView.Presentation.Utilities;
 
 namespace Elsalix.PowerView.Analyzer
 {

@@ -13,7 +13,6 @@ using Elsalix.PowerView.Controls;
 using Elsalix.PowerView.Instrument;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Presentation;
-using Elsalix.PowerView.Presentation.Settings;
 
 namespace Elsalix.PowerView.Analyzer
 {
