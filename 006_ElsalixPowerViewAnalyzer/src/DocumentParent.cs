@@ -251,6 +251,7 @@ namespace Elsalix.PowerView.Analyzer
       this.Font = SystemFonts.MessageBoxFont;
       this.AutoScaleMode = AutoScaleMode.None;
       InitializeComponent();
+      this.dockPanel.Theme = new DockPanelTheme();
       this.Model = model;
       this.toolbarManager = toolbarManager;
       Text = model.FileName;
