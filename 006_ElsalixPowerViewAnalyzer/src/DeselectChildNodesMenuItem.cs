@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Elsalix.PowerView.Presentation;
 using System.Drawing;
+using Elsalix.PowerView.Analyzer.Views;
 namespace Elsalix.PowerView.Analyzer
 {
 	/// <summary>

@@ -3,6 +3,7 @@ using System;
 using Elsalix.PowerView.Presentation;
 using Elsalix.PowerView.Analyzer.TaskDialogs;
 using System.Drawing;
+using Elsalix.PowerView.Analyzer.Views;
 
 namespace Elsalix.PowerView.Analyzer
 {

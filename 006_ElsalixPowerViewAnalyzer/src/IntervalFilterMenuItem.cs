@@ -4,6 +4,7 @@ using Elsalix.PowerView.Controls;
 using Elsalix.PowerView.Presentation;
 using System.Windows.Forms;
 using Elsalix.PowerView.PQ;
+using Elsalix.PowerView.Analyzer.Views;
 namespace Elsalix.PowerView.Analyzer
 {
 	/// <summary>

@@ -4,6 +4,7 @@ using Elsalix.PowerView.Presentation;
 using System.Drawing;
 using Elsalix.PowerView.Controls;
 using Elsalix.PowerView.PQ;
+using Elsalix.PowerView.Analyzer.Views;
 namespace Elsalix.PowerView.Analyzer
 {
 	/// <summary>

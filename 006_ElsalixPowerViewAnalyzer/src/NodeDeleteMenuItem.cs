@@ -6,6 +6,7 @@ using Elsalix.PowerView.Controls;
 using Elsalix.PowerView.Presentation;
 using Elsalix.PowerView.Presentation.ModelCommands;
 using System.Drawing;
+using Elsalix.PowerView.Analyzer.Views;
 namespace Elsalix.PowerView.Analyzer
 {
 	/// <summary>

@@ -5,6 +5,7 @@ using Elsalix.PowerView.Controls;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Presentation;
 using System.Drawing;
+using Elsalix.PowerView.Analyzer.Views;
 namespace Elsalix.PowerView.Analyzer
 {
 	/// <summary>

@@ -5,6 +5,7 @@ using Elsalix.PowerView.Presentation;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Analyzer.TaskDialogs;
 using System.Drawing;
+using Elsalix.PowerView.Analyzer.Views;
 
 namespace Elsalix.PowerView.Analyzer
 {

@@ -3,6 +3,7 @@ using System.Text;
 
 using Elsalix.PowerView.Presentation;
 using System.Drawing;
+using Elsalix.PowerView.Analyzer.Views;
 
 namespace Elsalix.PowerView.Analyzer
 {
