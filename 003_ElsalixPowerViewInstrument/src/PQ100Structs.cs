@@ -977,7 +977,8 @@ namespace Elsalix.PowerView.Instrument
             }
 
             /// <summary>
-            /// Bit 7 marks a group entry, and its low 7 bits give the group number. Otherwise bit
+            /// Bit 7 marks a group entry (PQ's EventGroup flag with the kind of event the group
+            /// counts), and its low 7 bits give the group number. Otherwise bit
             /// 12 means THD and bits 13-15 are checked as one field, where only single-bit values
             /// 1, 2 and 4 are known types.
             /// </summary>
@@ -989,48 +990,49 @@ namespace Elsalix.PowerView.Instrument
                     switch (eventGroupNumber)
                     {
                         case 0:
-                            return EventType.None;
+                            return EventType.EventGroup;
                         case 1:
-                            return EventType.Dip;
+                            return EventType.Dip | EventType.EventGroup;
                         case 2:
-                            return EventType.Swell;
+                            return EventType.Swell | EventType.EventGroup;
                         case 3:
-                            return EventType.Dip;
+                            return EventType.Dip | EventType.EventGroup;
                         case 4:
-                            return EventType.Swell;
+                            return EventType.Swell | EventType.EventGroup;
                         case 5:
-                            return EventType.Dip;
+                            return EventType.Dip | EventType.EventGroup;
                         case 6:
-                            return EventType.Swell;
+                            return EventType.Swell | EventType.EventGroup;
                         case 7:
-                            return EventType.TransientPlus;
+                            return EventType.TransientPlus | EventType.EventGroup;
                         case 8:
-                            return EventType.TransientPlus;
+                            return EventType.TransientPlus | EventType.EventGroup;
                         case 9:
-                            return EventType.TransientPlus;
+                            return EventType.TransientPlus | EventType.EventGroup;
                         case 10:
-                            return EventType.TransientPlus;
+                            return EventType.TransientPlus | EventType.EventGroup;
                         case 11:
-                            return EventType.TransientPlus;
+                            return EventType.TransientPlus | EventType.EventGroup;
                         case 12:
-                            return EventType.ShortInterruption;
+                            return EventType.ShortInterruption | EventType.EventGroup;
                         case 13:
-                            return EventType.ShortInterruption;
+                            return EventType.ShortInterruption | EventType.EventGroup;
                         case 14:
-                            return EventType.ShortInterruption;
+                            return EventType.ShortInterruption | EventType.EventGroup;
                         case 15:
-                            return EventType.LongInterruption;
+                            return EventType.LongInterruption | EventType.EventGroup;
                         case 16:
-                            return EventType.LongInterruption;
+                            return EventType.LongInterruption | EventType.EventGroup;
                         case 26:
-                            return EventType.TransientPlus;
+                            return EventType.TransientPlus | EventType.EventGroup;
                         case 27:
-                            return EventType.TransientMinus;
+                            return EventType.TransientMinus | EventType.EventGroup;
                         default:
-                            return EventType.None;
+                            return EventType.UnknownGroup;
                     }
                 }
-                // THD is checked before bits 13-15, so a type that has both returns THD.
+                // THD is checked before bits 13-15, so a type that has both is a THD event; PQ has
+                // no THD event type, so it is filed with the rapid voltage changes.
                 if ((VEVENT_TYPE & 4096) > 0)
                 {
                     return EventType.RapidVoltageChange;
@@ -1193,7 +1195,9 @@ namespace Elsalix.PowerView.Instrument
         }
 
         /// <summary>
-        /// Maps the instrument interval flag bits 6-11 to IpFlags. Other bits are ignored.
+        /// Maps the instrument interval flag bits 6-11 to IpFlags. Other bits are ignored. PQ's
+        /// IpFlags hold voltage dips and swells only: a low voltage flags a dip and a high voltage
+        /// a swell on all phases; the THD and current flags have no IpFlags and add nothing.
         /// </summary>
         internal class PQ100IpFlagsParser : IIpFlagsParser
         {
@@ -1201,12 +1205,12 @@ namespace Elsalix.PowerView.Instrument
             {
                 return EnumHelper<IpFlags>.Parse(flags, new IFlagMap<IpFlags>[]
                     {
-                        new FMap<IpFlags>(0x0040,IpFlags.DipU1),
-                        new FMap<IpFlags>(0x0080,IpFlags.SwellU1),
-                        new FMap<IpFlags>(0x0100,IpFlags.DipU2),
-                        new FMap<IpFlags>(0x0200,IpFlags.DipU3),
-                        new FMap<IpFlags>(0x0400,IpFlags.SwellU2),
-                        new FMap<IpFlags>(0x0800,IpFlags.SwellU3)
+                        new FMap<IpFlags>(0x0040,IpFlags.DipU1 | IpFlags.DipU2 | IpFlags.DipU3),
+                        new FMap<IpFlags>(0x0080,IpFlags.SwellU1 | IpFlags.SwellU2 | IpFlags.SwellU3),
+                        new FMap<IpFlags>(0x0100,IpFlags.None),
+                        new FMap<IpFlags>(0x0200,IpFlags.None),
+                        new FMap<IpFlags>(0x0400,IpFlags.None),
+                        new FMap<IpFlags>(0x0800,IpFlags.None)
                     });
             }
         }
