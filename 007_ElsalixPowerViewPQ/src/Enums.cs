@@ -36,9 +36,7 @@ namespace Elsalix.PowerView.PQ
         InstrumentTimeChanged = 0x00000100,
         InstrumentTurnedOn = 0x00000200,
         InstrumentTurnedOff = 0x00000400,
-        SystemAlarms  = 0x0000FFFE,
         Alarm = 0x00010000,
-        FreCha = 0x00020000,
     }
 
     [Serializable()]
@@ -91,21 +89,14 @@ namespace Elsalix.PowerView.PQ
 
         CMP,
 
-        NotSupported,
 
-        PQ100,
 
-        PQ4000,
 
-        PQ92,
 
-        PQ92_PQ3000_PQ900,
 
-        PQBox,
 
         VisionVS,
 
-        voltage1Phase,
 
         Default,
 
@@ -178,53 +169,30 @@ namespace Elsalix.PowerView.PQ
 
         Unknown,
 
-        ACCurrentProbe_1000A,
 
-        ACCurrentProbe_100A,
 
-        ACCurrentProbe_50A,
 
-        ACCurrentProbe_5A,
 
-        ACSensor_1000A,
 
-        ACSensor_100A,
 
-        ACSensor_10A,
 
-        ACSensor_1A,
 
-        ACSensor_50A,
 
-        ACSensor_5A,
 
-        C12M,
 
-        C1801_100A,
 
-        C1801_50A,
 
-        C1802_1A,
 
-        C1802_2_10A,
 
-        C1803_3750A,
 
-        C310_10A,
 
-        C310_1_5A,
 
-        C310_1A,
 
-        C310_5A,
 
-        DCCurrentProbe_1000A,
 
-        DCCurrentProbe_50A,
 
         None,
 
-        PanelC,
     }
 
     [Flags]
@@ -236,7 +204,6 @@ namespace Elsalix.PowerView.PQ
         PhaseOrQuantity = Phase | Quantity,
         EnergyDirection = 0x00000010,
         All = 0xFFFF,
-        BySubEventType = 0x00000004,
         DataNodeType = 0x00000008,
         GroupByIsRegisterOrDemand = 0x00000020,
         GroupByPowerRegister = 0x00000040,
