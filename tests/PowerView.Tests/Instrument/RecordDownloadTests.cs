@@ -12,7 +12,7 @@ namespace PowerView.Tests.Instrument
 {
     public class RecordDownloadTests
     {
-        private const uint Start = 1600000000;
+        internal const uint Start = 1600000000;
 
         /// <summary>
         /// Plays an instrument holding one record: 'DE' returns the record list (length, entries,
@@ -20,8 +20,12 @@ namespace PowerView.Tests.Instrument
         /// </summary>
         private static FakeInstrumentPort Instrument(byte[] listEntries, byte[] record)
         {
-            var port = new FakeInstrumentPort();
-            port.Answer = command =>
+            return new FakeInstrumentPort { Answer = Answer(listEntries, record) };
+        }
+
+        private static Func<byte[], byte[]> Answer(byte[] listEntries, byte[] record)
+        {
+            return command =>
             {
                 if (command[0] == 'D' && command[1] == 'E')
                 {
@@ -35,7 +39,12 @@ namespace PowerView.Tests.Instrument
                 }
                 return null;
             };
-            return port;
+        }
+
+        private class Tolerance : System.Collections.Generic.IEqualityComparer<double>
+        {
+            public bool Equals(double a, double b) { return Math.Abs(a - b) <= 1e-6 * Math.Max(Math.Abs(a), Math.Abs(b)); }
+            public int GetHashCode(double v) { return 0; }
         }
 
         private static byte[] BigEndian(ushort v) { return new[] { (byte)(v >> 8), (byte)v }; }
@@ -62,57 +71,80 @@ namespace PowerView.Tests.Instrument
             return result;
         }
 
-        private static InstrumentProperties Model(byte fw)
+        private static InstrumentProperties Model(byte fw, ushort build = 0)
         {
-            return InstrumentProperties.FromInstrument(new PQInstrument { HardwareVersionSimple = 10, FirmwareVersionSimple = fw });
+            return InstrumentProperties.FromInstrument(new PQInstrument
+            {
+                HardwareVersionSimple = 10, FirmwareVersionSimple = fw, BuildVersionSimple = build,
+                BuildVersionSimpleSpecified = build != 0
+            });
         }
 
         /// <summary>
-        /// One standard interval: IP_START with its time, then avg/min/max of the one channel.
+        /// One standard interval: IP_START with its time, then avg/min/max of each channel (avg,
+        /// avg - 50, avg + 50).
         /// </summary>
-        private static byte[] Interval(uint time, ushort avg, ushort min, ushort max)
+        private static byte[] Interval(uint time, params ushort[] avgs)
         {
-            return Records.Join(
-                new PQ92Native.IP_START { cookie = ParserConstants.COOKIE_IPSTART, time = time },
-                new PQ92Native.IP_REC { rms = new PQ92Native.IP_RMS { avg = avg, min = min, max = max } });
+            return Records.Join(new object[] { new PQ92Native.IP_START { cookie = ParserConstants.COOKIE_IPSTART, time = time } }
+                .Concat(avgs.Select(avg => (object)new PQ92Native.IP_REC
+                {
+                    rms = new PQ92Native.IP_RMS { avg = avg, min = (ushort)(avg - 50), max = (ushort)(avg + 50) }
+                })).ToArray());
         }
 
         private const ushort StandardIp = 0x0113;
 
         /// <summary>
-        /// A PQ92 standard IP record of three 10-minute intervals of the phase-1 voltage, with its
-        /// list entry.
+        /// A PQ92 standard IP record of three 10-minute intervals of the phase-1 voltage and
+        /// current, with its list entry. The current comes through a clamp set to mA (bit 7) with a
+        /// primary multiplier of 1 and ct 100.
         /// </summary>
         private static FakeInstrumentPort PQ92Instrument(ushort startCookie)
         {
+            return new FakeInstrumentPort { Answer = PQ92Answer(startCookie) };
+        }
+
+        internal static Func<byte[], byte[]> PQ92Answer(ushort startCookie)
+        {
             var entry = new PQ92Native.REC_ENTRY
             {
-                rec_type = StandardIp, vt = 1, ct = 1, meastype = 0, actStartTime = Start, actStopTime = Start + 1800,
+                rec_type = StandardIp, vt = 1, ct = 100, Iclamp = 0x1080, meastype = 0, actStartTime = Start, actStopTime = Start + 1800,
                 firm_data = "Maker", serial_no = "1", instrument = "PQ-Test", user_data = "", fw_version = 92, hw_version = 10
             };
             var spec = new PQ92Native.REC_SPEC();
-            spec.ipRec.ipsel.rms_02 = 1; // phase 1, quantity 0: voltage
-            spec.ipRec.rmsChSel = 1;
+            spec.ipRec.ipsel.rms_02 = 3; // phase 1, quantities 0 and 1: voltage and current
+            spec.ipRec.rmsChSel = 2;
             spec.ipRec.ipnumber = 3;
             spec.ipRec.iplen = 600000;
             spec.ipRec.unom = 230;
             var record = Records.Join(
                 new PQ92Native.REC_START { cookie = startCookie, time = Start, rec_type = StandardIp },
-                Interval(Start, 2300, 2250, 2350),
-                Interval(Start + 600, 2310, 2260, 2360),
-                Interval(Start + 1200, 2290, 2240, 2340),
+                Interval(Start, 2300, 2000),
+                Interval(Start + 600, 2310, 3000),
+                Interval(Start + 1200, 2290, 1000),
                 new PQ92Native.REC_END { cookie = ParserConstants.COOKIE_ENDREC, rec_type = StandardIp });
             entry.dptrEnd = (uint)record.Length;
-            return Instrument(Records.Join(entry, spec), record);
+            return Answer(Records.Join(entry, spec), record);
         }
 
-        [Fact]
-        public void PQ92RecordOfThreeVoltageIntervalsIsScaledAndTimed()
+        /// <summary>
+        /// Builds from 529 on read the mA clamp without the extra factor of ten.
+        /// </summary>
+        [Theory]
+        [InlineData(0, 0.00001)]
+        [InlineData(529, 0.0001)]
+        public void PQ92RecordIsScaledAndTimed(ushort build, double clampRatio)
         {
-            var downloaded = Assert.IsType<PQDataEventArgs>(Download(Model(92), PQ92Instrument(ParserConstants.COOKIE_STARTREC)))
+            var downloaded = Assert.IsType<PQDataEventArgs>(Download(Model(92, build), PQ92Instrument(ParserConstants.COOKIE_STARTREC)))
                 .PQData.PQDataRecords.Single();
 
-            var voltage = Assert.Single(downloaded.PQRecord.PQChannels);
+            Assert.Equal(2, downloaded.PQRecord.PQChannels.Count);
+            var current = downloaded.PQRecord.PQChannels[1];
+            Assert.Equal(QuantityType.Current, current.QuantityInfo.QuantityType);
+            Assert.Equal(new[] { 200 * clampRatio, 300 * clampRatio, 100 * clampRatio },
+                current.FindMeasurement(IntervalType.RmsAvg).AsArray.Select(v => (double)v), new Tolerance());
+            var voltage = downloaded.PQRecord.PQChannels[0];
             Assert.Equal(QuantityType.Voltage, voltage.QuantityInfo.QuantityType);
             Assert.Equal(1, voltage.QuantityInfo.PhaseNumber);
             Assert.Equal(new[] { 230f, 231f, 229f }, voltage.FindMeasurement(IntervalType.RmsAvg).AsArray);
@@ -122,6 +154,83 @@ namespace PowerView.Tests.Instrument
             // start plus the interval length.
             Assert.Equal(new[] { 600, 1200, 1800 }.Select(s => UnixTime.ConvertToDateTime(Start + (uint)s, 0)),
                 downloaded.PQTimeAxis.ActualDateTime);
+        }
+
+        /// <summary>
+        /// The PQ100 family (PQ100, PQ110, its build-690 variant, PQ120) lists records with the
+        /// PQ100 entry and spec; here a standard IP record of the phase-1 voltage, the same three
+        /// intervals as the PQ92 one.
+        /// </summary>
+        private static FakeInstrumentPort PQ100Instrument(byte fw, ushort build)
+        {
+            var entry = new PQ100Native.REC_ENTRY
+            {
+                rec_type = StandardIp, vt = 1, ct = 1, v10_ctN = 1, meastype = 0x2000, actStartTime = Start, actStopTime = Start + 1800,
+                firm_data = "Maker", serial_no = "1", instrument = "PQ-Test", user_data = "", fw_version = fw, hw_version = 10,
+                v10_build_no = build
+            };
+            var spec = new PQ100Native.REC_SPEC();
+            spec.ipRec.ipsel.ph_00 = 1; // phase 1, quantity 0: voltage
+            spec.ipRec.ipnumber = 3;
+            spec.ipRec.iplen = 600000;
+            spec.ipRec.unom = 230;
+            var record = Records.Join(
+                new PQ92Native.REC_START { cookie = ParserConstants.COOKIE_STARTREC, time = Start, rec_type = StandardIp },
+                Interval(Start, 2300),
+                Interval(Start + 600, 2310),
+                Interval(Start + 1200, 2290),
+                new PQ92Native.REC_END { cookie = ParserConstants.COOKIE_ENDREC, rec_type = StandardIp });
+            entry.dptrEnd = (uint)record.Length;
+            return Instrument(Records.Join(entry, spec), record);
+        }
+
+        [Theory]
+        [InlineData(100, 0, typeof(PQ100InstrumentProperties))]
+        [InlineData(115, 600, typeof(PQ110InstrumentProperties))]
+        [InlineData(115, 700, typeof(PQ110_690InstrumentProperties))]
+        [InlineData(120, 700, typeof(PQ120InstrumentProperties))]
+        public void PQ100FamilyRecordIsScaledAndTimed(byte fw, ushort build, Type model)
+        {
+            Assert.IsType(model, Model(fw, build));
+
+            var result = Download(Model(fw, build), PQ100Instrument(fw, build));
+
+            var error = result as ParsingErrorEventArgs;
+            Assert.True(error == null, error == null ? "" : error.ActualErrorType + " " + error.AdditionalInfo + " " + error.ActualParserState);
+            var downloaded = Assert.IsType<PQDataEventArgs>(result).PQData.PQDataRecords.Single();
+            var voltage = downloaded.PQRecord.PQChannels.Single(c => c.QuantityInfo.QuantityType == QuantityType.Voltage);
+            Assert.Equal(1, voltage.QuantityInfo.PhaseNumber);
+            Assert.Equal(new[] { 230f, 231f, 229f }, voltage.FindMeasurement(IntervalType.RmsAvg).AsArray);
+            Assert.Equal(new[] { 600, 1200, 1800 }.Select(s => UnixTime.ConvertToDateTime(Start + (uint)s, 0)),
+                downloaded.PQTimeAxis.ActualDateTime);
+        }
+
+        [Fact]
+        public void VoltScannerPeriodicRecordIsScaledAndTimed()
+        {
+            var consts = new CalibConsts { PN23 = 1, PN12 = 1, NG1 = 1 };
+            var model = new VoltScannerInstrumentProperties(new VoltScannerCalibConstants(consts, consts), 0x10);
+            // Reference time 2020-09-13 12:00:00, start 60 s later, periodics at 50 Hz / 230 V,
+            // 60 s intervals, 30 bytes of record, then the checksum.
+            var header = new byte[] { 20, 20, 9, 13, 12, 0, 0, 0, 0, 60, 1, 0, 60, 0, 30, 0 };
+            header[15] = (byte)(0x10 + 0x52 + header.Take(15).Sum(b => b));
+            // Time (s after the reference), L-N, N-G and L-L counts, end cookie; 281 counts are
+            // 230 V.
+            var record = Records.Join(
+                new byte[] { 0, 0, 120, 1, 25, 0, 10, 1, 26, 0xFF },
+                new byte[] { 0, 0, 180, 1, 26, 0, 12, 1, 27, 0xFF },
+                new byte[] { 0, 0, 240, 1, 24, 0, 11, 1, 25, 0xFF });
+            var port = new FakeInstrumentPort();
+            port.Answer = command => command[0] == 'R' ? Records.Join(command, header) : command[0] == 'D' ? record : null;
+
+            var downloaded = Assert.IsType<PQDataEventArgs>(Download(model, port)).PQData.PQDataRecords.Single();
+
+            var channel = Assert.Single(downloaded.PQRecord.PQChannels);
+            Assert.Equal(new[] { 230f, 231f, 229f }, channel.FindMeasurement(IntervalType.RmsAvg).AsArray);
+            Assert.Equal(new[] { 8f, 10f, 9f }, channel.FindMeasurement(IntervalType.RmsMax).AsArray);
+            var reference = new DateTime(2020, 9, 13, 12, 0, 0, DateTimeKind.Local);
+            Assert.Equal(reference.AddSeconds(60), downloaded.PQRecordProperties.ActualStartTime);
+            Assert.Equal(new[] { 120, 180, 240 }.Select(sec => reference.AddSeconds(sec)), downloaded.PQTimeAxis.ActualDateTime);
         }
 
         [Fact]

@@ -1,14 +1,21 @@
 using System.Drawing;
-using Elsalix.PowerView.Controls;
 
-namespace Elsalix.PowerView.Analyzer
+namespace Elsalix.PowerView.Controls
 {
     /// <summary>
-    /// Draws a block of column header cells: the header background, which follows the mouse
-    /// state, and a border at the right and bottom; subclasses draw the content over it.
+    /// Draws a cell block as a header cell: header background, which follows the mouse state, and
+    /// a border at the right and bottom. What stands inside the header is drawn by the derived
+    /// renderer in RenderContent.
     /// </summary>
     public abstract class HeaderRenderer : ICustomRenderer
     {
+        /// <summary>
+        /// Draws the content of the block inside its bounds; the clip is already set.
+        /// </summary>
+        protected abstract void RenderContent(Graphics g, CellInfo cellInfo, Rectangle bounds);
+
+        #region ICustomRenderer Members
+
         public void Render(Graphics g, CellInfo cellInfo)
         {
             Rectangle bounds = cellInfo.CellBounds;
@@ -16,10 +23,12 @@ namespace Elsalix.PowerView.Analyzer
             try
             {
                 g.SetClip(cellInfo.ClipRectangle, System.Drawing.Drawing2D.CombineMode.Intersect);
+
                 g.FillRectangle(GetBackgroundBrush(cellInfo.State), bounds);
                 g.DrawLine(SystemPens.ControlDark, bounds.Right - 1, bounds.Top, bounds.Right - 1, bounds.Bottom - 1);
                 g.DrawLine(SystemPens.ControlDark, bounds.Left, bounds.Bottom - 1, bounds.Right - 1, bounds.Bottom - 1);
-                RenderContent(g, cellInfo.RowIndex, cellInfo.ColumnIndex, bounds);
+
+                RenderContent(g, cellInfo, bounds);
             }
             finally
             {
@@ -29,7 +38,7 @@ namespace Elsalix.PowerView.Analyzer
 
         public abstract int GetMinCellWidth(int rowIndex, int colIndex);
 
-        protected abstract void RenderContent(Graphics g, int rowIndex, int columnIndex, Rectangle bounds);
+        #endregion
 
         private static Brush GetBackgroundBrush(CellState state)
         {

@@ -1,11 +1,11 @@
 using System;
 using System.Drawing;
 
-namespace Elsalix.PowerView.Analyzer
+namespace Elsalix.PowerView.Controls
 {
     /// <summary>
-    /// Asks the handler for the icon of one header cell; the handler sets Image. Image stays null
-    /// when the cell has no icon.
+    /// Asks the handler for the icon of one cell; the handler sets Image. Image stays null (no
+    /// icon) when no handler answers.
     /// </summary>
     public class CellIconNeededEventArgs : EventArgs
     {
