@@ -45,7 +45,7 @@ namespace Elsalix.PowerView.Analyzer.Views
             // last phase 1 voltage of another phase type is kept.
             foreach (VectorValue vector in vectors)
             {
-                if (vector.QuantityInfo.QuantityType == QuantityType.U && vector.QuantityInfo.PhaseNumber == 1)
+                if (vector.QuantityInfo.QuantityType == QuantityType.Voltage && vector.QuantityInfo.PhaseNumber == 1)
                 {
                     uVector = vector;
                     if (vector.QuantityInfo.PhaseType == PhaseType.LN)
@@ -58,7 +58,7 @@ namespace Elsalix.PowerView.Analyzer.Views
             {
                 foreach (VectorValue vector in vectors)
                 {
-                    if (vector.QuantityInfo.QuantityType == QuantityType.U)
+                    if (vector.QuantityInfo.QuantityType == QuantityType.Voltage)
                     {
                         uVector = vector;
                         if (vector.QuantityInfo.PhaseType == PhaseType.LN)
@@ -72,7 +72,7 @@ namespace Elsalix.PowerView.Analyzer.Views
             VectorValue iVector = null;
             foreach (VectorValue vector in vectors)
             {
-                if (vector.QuantityInfo.QuantityType == QuantityType.I)
+                if (vector.QuantityInfo.QuantityType == QuantityType.Current)
                 {
                     iVector = vector;
                     break;
@@ -84,12 +84,12 @@ namespace Elsalix.PowerView.Analyzer.Views
             if (uVector == null)
             {
                 uVector = new VectorValue(230, 0);
-                uVector.QuantityInfo = new QuantityInfo(QuantityType.U, PhaseType.LN, 1);
+                uVector.QuantityInfo = new QuantityInfo(QuantityType.Voltage, PhaseType.LN, 1);
             }
             if (iVector == null)
             {
                 iVector = new VectorValue(1, 0);
-                iVector.QuantityInfo = new QuantityInfo(QuantityType.I, PhaseType.LN, 1);
+                iVector.QuantityInfo = new QuantityInfo(QuantityType.Current, PhaseType.LN, 1);
             }
 
             // The phase type of the chosen voltage decides which voltages are drawn and listed.
@@ -103,9 +103,9 @@ namespace Elsalix.PowerView.Analyzer.Views
             if (!SettingsHelper<ViewOptions>.Current.Display.VectorDiagramRotateToFixedAngle)
                 referenceAngleByUPhaseLN = 0;
 
-            VectorDiagram.Axis axisU = new VectorDiagram.Axis(Localization.GetQuantityType(QuantityType.U));
+            VectorDiagram.Axis axisU = new VectorDiagram.Axis(Localization.GetQuantityType(QuantityType.Voltage));
             axisU.TextFormat = "0.0" + Localization.GetUnit(uVector.UnitInfo);
-            VectorDiagram.Axis axisI = new VectorDiagram.Axis(Localization.GetQuantityType(QuantityType.I));
+            VectorDiagram.Axis axisI = new VectorDiagram.Axis(Localization.GetQuantityType(QuantityType.Current));
             axisI.TextFormat = "0.0" + Localization.GetUnit(iVector.UnitInfo);
 
             // The zero and negative sequence axes borrow the voltage and current formats.
@@ -123,15 +123,15 @@ namespace Elsalix.PowerView.Analyzer.Views
             // Maps the base quantity type to its axis. Vectors whose type has no entry are not
             // drawn.
             axesByQuantityType = new Dictionary<QuantityType, VectorDiagram.Axis>(15);
-            axesByQuantityType.Add(QuantityType.U, axisU);
-            axesByQuantityType.Add(QuantityType.I, axisI);
+            axesByQuantityType.Add(QuantityType.Voltage, axisU);
+            axesByQuantityType.Add(QuantityType.Current, axisI);
             axesByQuantityType.Add(QuantityType.Iz, axisZero);
             axesByQuantityType.Add(QuantityType.In, axisNeg);
 
             foreach (VectorValue vector in vectors)
             {
                 // Keeps LN and LL voltages from being drawn together.
-                if (vector.QuantityInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.U && vector.QuantityInfo.PhaseType != phaseType)
+                if (vector.QuantityInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.Voltage && vector.QuantityInfo.PhaseType != phaseType)
                     continue;
                 VectorDiagram.Axis axis;
                 if(axesByQuantityType.TryGetValue(vector.QuantityInfo.QuantityTypeWithoutQualifierAndSign, out axis))
@@ -153,9 +153,9 @@ namespace Elsalix.PowerView.Analyzer.Views
             if (listVector.Count > 0)
             {
                 //INSERT VECTOR TABLE
-                phaseDiagram.VectorTable.Add(new QuantityRow(listVector.FilterByQuantityPhaseType(QuantityType.U, phaseType).SortByPhase(), referenceAngleByUPhaseLN));
+                phaseDiagram.VectorTable.Add(new QuantityRow(listVector.FilterByQuantityPhaseType(QuantityType.Voltage, phaseType).SortByPhase(), referenceAngleByUPhaseLN));
                 // Currents are not filtered by phase type, unlike voltages.
-                phaseDiagram.VectorTable.Add(new QuantityRow(listVector.FilterByQuantity(QuantityType.I).SortByPhase(), referenceAngleByUPhaseLN));
+                phaseDiagram.VectorTable.Add(new QuantityRow(listVector.FilterByQuantity(QuantityType.Current).SortByPhase(), referenceAngleByUPhaseLN));
 
                 QuantityRow vectorRowZero = new QuantityRow(listVector.FilterByQuantity(q => q.QuantityTypeWithoutQualifierAndSign == QuantityType.Iz).SortBy(VectorSymmetryOrder), referenceAngleByUPhaseLN);
                 QuantityRow vectorRowNeg = new QuantityRow(listVector.FilterByQuantity(q => q.QuantityTypeWithoutQualifierAndSign == QuantityType.In).SortBy(VectorSymmetryOrder), referenceAngleByUPhaseLN);
@@ -296,7 +296,7 @@ namespace Elsalix.PowerView.Analyzer.Views
                 QuantityType qt = this._vectorValue.QuantityInfo.QuantityTypeWithoutQualifierAndSign;
                 // Voltages and zero sequence vectors are emphasized with bold text and a 4 px line
                 // instead of 1 px.
-                _displayBold = qt == QuantityType.U || qt == QuantityType.Iz;
+                _displayBold = qt == QuantityType.Voltage || qt == QuantityType.Iz;
 			}
 
 			#region IDisplayVector members
