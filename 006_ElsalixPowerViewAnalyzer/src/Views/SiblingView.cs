@@ -6,7 +6,6 @@ using System.Runtime;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 using Elsalix.PowerView.Presentation;
-using Elsalix.PowerView.Analyzer.Dialogs;
 using Elsalix.PowerView.Analyzer.ViewSnapshots;
 
 namespace Elsalix.PowerView.Analyzer.Views
