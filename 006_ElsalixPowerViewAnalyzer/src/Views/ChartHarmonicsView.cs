@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using ChartFX.WinForms;
-using Elsalix.PowerView.Analyzer.Helpers.Charting;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Controls;
 using Elsalix.PowerView.Presentation;

@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 using ChartFX.WinForms;
 using ChartFX.WinForms.Adornments;
-using Elsalix.PowerView.Analyzer.Helpers.Charting;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Controls;
 using Elsalix.PowerView.Presentation;
