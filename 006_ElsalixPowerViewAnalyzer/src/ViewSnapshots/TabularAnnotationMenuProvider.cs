@@ -9,7 +9,6 @@ using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Analyzer.Views;
 using Elsalix.PowerView.Analyzer.ViewSnapshots;
 using Elsalix.PowerView.Controls.ColorPicker;
-using Elsalix.PowerView.Analyzer.ViewSnapshots.Options;
 
 namespace Elsalix.PowerView.Analyzer.ViewSnapshots
 {
