@@ -154,7 +154,7 @@ namespace Elsalix.PowerView.Analyzer
         private void ClearZoom()
         {
             AxisZoomList = new AxisZoomList();
-            XAxisZoomInfo = new AxisZoomInfo(new QuantityInfo(QuantityType.Time, PhaseType.None), new UnitInfo(Unit.Second));
+            XAxisZoomInfo = new AxisZoomInfo(new QuantityInfo(QuantityType.Time, PhaseType.Undefined), new UnitInfo(Unit.Seconds));
         }
 
         #region [ ZoomChanged ]

@@ -94,7 +94,7 @@ namespace Elsalix.PowerView.Analyzer
             {
                 sc.LineStyle = DashStyle.Dot;
             }
-            else if ((int)interval.IntervalType == (int)IntervalType.Maximum
+            else if ((int)interval.IntervalType == (int)IntervalType.RmsMax
                    || (int)interval.IntervalType == (int)IntervalType._30sMaximum)
             {
                 sc.LineStyle = DashStyle.Dash;
@@ -194,7 +194,7 @@ namespace Elsalix.PowerView.Analyzer
         int GetIndex( IPQMeasurementInfo pqCommonData )
         {
             int n = 0;
-            if (pqCommonData.QuantityInfo.PhaseType == PhaseType.Total)
+            if (pqCommonData.QuantityInfo.PhaseType == PhaseType.Totals)
                 n = 6;
             else
             {

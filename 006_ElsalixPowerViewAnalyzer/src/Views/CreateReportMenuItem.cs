@@ -152,7 +152,7 @@ namespace Elsalix.PowerView.Analyzer.Views
         protected override Elsalix.PowerView.PQ.PQStandard ReportStandard
         {
             // GOST reports use the base behaviour: no settings dialog, only the standard check.
-            get { return PQStandard.GOST; }
+            get { return PQStandard.GOST_P_54149_2010; }
         }
 
         public override System.Drawing.Image MenuItemImage

@@ -58,11 +58,11 @@ namespace Elsalix.PowerView.Analyzer.Views
             else
             {
                 // This template is used only for the first row of an empty table.
-                criteria = new PQCriteria(new QuantityInfo(QuantityType.Vrms,
+                criteria = new PQCriteria(new QuantityInfo(QuantityType.Voltage,
                                                         PhaseType.AllPhasesPhaseToNeutral,
                                                         0,
-                                                        IntervalType.Min,
-                                                        1, false), new UnitInfo(Unit.V), 0, 0, 2, 95.0);
+                                                        IntervalType.RmsMin,
+                                                        1, false), new UnitInfo(Unit.Volts), 0, 0, 2, 95.0);
             }
             _listOfRows.Add(new LocalizedVoltageQualityHarmonicCriteria(criteria));
         }
@@ -99,7 +99,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 
             if(v.Standard == VoltageQualityStandard.CombinedCustom )
             {
-                return t.Criteria.QuantityInfo.QuantityType.IsAnyOf(QuantityType.Current, QuantityType.Pinst, QuantityType.Pst);
+                return t.Criteria.QuantityInfo.QuantityType.IsAnyOf(QuantityType.Current, QuantityType.Pinst, QuantityType.FlickerPST);
             }
             
             return false;

@@ -29,7 +29,7 @@ namespace Elsalix.PowerView.Analyzer.Views
             {
                 // With an empty table the first row starts from fixed default criteria with
                 // harmonic number 0 in percent.
-                pqCriteria = new PQCriteria(new QuantityInfo(QuantityType.ProbabilityMV_InterharmonicVoltage, PhaseType.Total, 0, IntervalType.AggregationInterval, 1, false), new UnitInfo(Unit.Percent), 0, 0, 2, 95);
+                pqCriteria = new PQCriteria(new QuantityInfo(QuantityType.ProbabilityMV_InterharmonicVoltage, PhaseType.Totals, 0, IntervalType.AggregationInterval, 1, false), new UnitInfo(Unit.Percent), 0, 0, 2, 95);
             }
 
             _listOfRows.Add(new LocalizedVoltageQualityInterHarmonicCriteria(pqCriteria));
