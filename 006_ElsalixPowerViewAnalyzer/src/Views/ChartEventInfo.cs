@@ -40,8 +40,8 @@ namespace Elsalix.PowerView.Analyzer.Views
         {
             get 
             {
-                EventType upEvents = EventType.Event | EventType.LongUp;  // 2561
-                EventType downEvents = EventType.LongDown | EventType.Down; // 1282
+                EventType upEvents = EventType.Swell;  // 2
+                EventType downEvents = EventType.Dip | EventType.ShortInterruption | EventType.LongInterruption | EventType.Interruption; // 29
 
                 // The checks run in order, so an event whose flags match both an up and a down
                 // group is classified as up (-1).

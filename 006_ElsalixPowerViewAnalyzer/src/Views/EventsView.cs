@@ -185,7 +185,7 @@ namespace Elsalix.PowerView.Analyzer.Views
             // GetEventList returns.
             if (ViewOptions.Current.Display.ShowNativeEventsInRecordAnalyzer)
             {
-                dataNode.SetEventFilter((PQ.EventType)EventType.Unknown);
+                dataNode.SetEventFilter((PQ.EventType)EventType.None);
             }
             else
             {
