@@ -18,21 +18,21 @@ namespace Elsalix.PowerView.Analyzer
         volatile string _clientIp = "203.0.113.23";
         volatile bool _linkActive = false;
         volatile bool _fwdSuccess = false;
-        volatile TcpManagerState _state = TcpManagerState.Closed;
+        volatile TcpManagerState _state = TcpManagerState.Idle;
         /// <summary>
         /// Reported until LastServerCallbackResult is assigned.
         /// </summary>
-        volatile ResultType _resultType = ResultType.NoInternetConnection;
+        volatile ResultType _resultType = ResultType.ServerOffline;
 
         #region ITcpConnectionManager Members
 
         /// <summary>
-        /// Open moves to LocalMirror. PropertyChanged fires only if State actually changes.
+        /// Open moves to Listening. PropertyChanged fires only if State actually changes.
         /// </summary>
         public void Open()
         {
             _open = true;
-            State = TcpManagerState.LocalMirror;
+            State = TcpManagerState.Listening;
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace Elsalix.PowerView.Analyzer
         public void Close()
         {
             this._open = false;
-            State = TcpManagerState.Closed;
+            State = TcpManagerState.Idle;
         }
 
         public void SendToClient(byte[] data)
@@ -180,7 +180,7 @@ namespace Elsalix.PowerView.Analyzer
         #region IDisposable Members
 
         /// <summary>
-        /// Safe to call repeatedly. Later calls raise nothing because State is already Closed.
+        /// Safe to call repeatedly. Later calls raise nothing because State is already Idle.
         /// </summary>
         public void Dispose()
         {

@@ -93,7 +93,7 @@ namespace Elsalix.PowerView.Analyzer
 			catch ( Exception ex )
 			{
 				Log.WriteException( this, ex );
-				dataProvider_InstrumentModelError( this, new ParsingErrorEventArgs( ParsingErrorEventArgs.ErrorType.DataProviderException ) );
+				dataProvider_InstrumentModelError( this, new ParsingErrorEventArgs( ParsingErrorEventArgs.ErrorType.LinkNotEstablished ) );
 			}
 		}
 
@@ -102,9 +102,9 @@ namespace Elsalix.PowerView.Analyzer
 			switch ( _portDetection.SelectedConnectionType )
 			{
 				case ConnectionType.Serial:
-					return new SerialCommunicationParameters( uxPorts.SelectedItem as string, Convert.ToInt32( uxBaudRates.SelectedItem ), CommunicationParameters.ByteOrder.LittleEndian );
-				case ConnectionType.UsbSerial:
-					return new UsbSerialCommunicationParameters( uxPorts.SelectedItem as string, Convert.ToInt32( uxBaudRates.SelectedItem ), CommunicationParameters.ByteOrder.LittleEndian );
+					return new SerialCommunicationParameters( uxPorts.SelectedItem as string, Convert.ToInt32( uxBaudRates.SelectedItem ), CommunicationParameters.ByteOrder.Normal );
+				case ConnectionType.UsbToSerial:
+					return new UsbSerialCommunicationParameters( uxPorts.SelectedItem as string, Convert.ToInt32( uxBaudRates.SelectedItem ), CommunicationParameters.ByteOrder.Normal );
 				case ConnectionType.LcdSimulator:
 					return new LcdSimulatorCommunicationParameters( string.Empty );
 				default:

@@ -71,7 +71,7 @@ namespace Elsalix.PowerView.Analyzer
     /// Connection settings found at start. Dispose writes them back after the generator has forced
     /// its own values.
     /// </summary>
-    private ConnectionType _previousConnType = ConnectionType.Direct;
+    private ConnectionType _previousConnType = ConnectionType.Serial;
     private int _previousBaudRate = 921600;
     private InstrumentInterfaceForm _download;
     private string _pendingFilename;
@@ -597,7 +597,7 @@ namespace Elsalix.PowerView.Analyzer
       // Force communication type to be local
       _previousConnType = SettingsHelper<ViewOptions>.Current.Connection.ConnectionType;
       _previousBaudRate = SettingsHelper<ViewOptions>.Current.Connection.PortBaudRate;
-      SettingsHelper<ViewOptions>.Current.Connection.ConnectionType = ConnectionType.Direct;
+      SettingsHelper<ViewOptions>.Current.Connection.ConnectionType = ConnectionType.Serial;
       SettingsHelper<ViewOptions>.Current.Connection.PortBaudRate = 921600;
       // System channels, system records and native events are hidden so the tree layouts match the
       // hardcoded child indexes and coordinates.
@@ -768,7 +768,7 @@ namespace Elsalix.PowerView.Analyzer
     private void Figure0b()
     {
       // Force communication type to be TCP/IP
-      SettingsHelper<ViewOptions>.Current.Connection.ConnectionType = ConnectionType.TCP;
+      SettingsHelper<ViewOptions>.Current.Connection.ConnectionType = ConnectionType.TcpIp;
 
       _mainSettings = new MainSettings();
       _mainSettings.Show();

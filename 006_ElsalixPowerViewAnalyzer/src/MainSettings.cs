@@ -82,7 +82,7 @@ namespace Elsalix.PowerView.Analyzer
 			{
 				Log.WriteException(this, e);
 				dr = DialogResult.Abort;
-				if (connectionType == ConnectionType.Usb)
+				if (connectionType == ConnectionType.UsbToSerial)
 				{
 					dr = MessageBox.Show(Localization.GetString("MessageDriverNotInstalledProperly"),
 						Localization.GetString("ErrorDriverNotInstalledProperly"),
@@ -271,13 +271,13 @@ namespace Elsalix.PowerView.Analyzer
 		private void ComboLoadConnectionTypes()
 		{
 			comboCommType.Items.Add(Localization.GetConnectionType(ConnectionType.Serial));
-			comboCommType.Items.Add(Localization.GetConnectionType(ConnectionType.Usb));
-			comboCommType.Items.Add(Localization.GetConnectionType(ConnectionType.WirelessLan));
-			comboCommType.Items.Add(Localization.GetConnectionType(ConnectionType.Bluetooth));
+			comboCommType.Items.Add(Localization.GetConnectionType(ConnectionType.UsbToSerial));
+			comboCommType.Items.Add(Localization.GetConnectionType(ConnectionType.TcpIp));
+			comboCommType.Items.Add(Localization.GetConnectionType(ConnectionType.UsbFileSystem));
 			if (SettingsHelper<ViewOptions>.Current.Debug.ShowLcdSimulatorInSettings)
 			{
-				comboCommType.Items.Add(Localization.GetConnectionType(ConnectionType.SimulatedEvents));
-				comboCommType.Items.Add(Localization.GetConnectionType(ConnectionType.SimulatedLcd));
+				comboCommType.Items.Add(Localization.GetConnectionType(ConnectionType.BinaryLog));
+				comboCommType.Items.Add(Localization.GetConnectionType(ConnectionType.LcdSimulator));
 			}
 			comboCommType.SelectedIndex = Utility.FindMatch(comboCommType, SettingsHelper<ViewOptions>.Current.Connection.ConnectionType, Localization.GetConnectionType);
 		}
@@ -459,7 +459,7 @@ namespace Elsalix.PowerView.Analyzer
 						comboBaudRate.Visible = true;
 						break;
 					}
-				case ConnectionType.SimulatedEvents:
+				case ConnectionType.BinaryLog:
 					{
 						groupSerial.Visible = false;
 						groupFile.Visible = true;
@@ -468,7 +468,7 @@ namespace Elsalix.PowerView.Analyzer
 						comboBaudRate.Visible = true;
 						break;
 					}
-				case ConnectionType.Usb:
+				case ConnectionType.UsbToSerial:
 					{
 						groupSerial.Text = " " + Localization.GetString("UsbPortParameters") + " ";
 						groupSerial.Visible = true;
@@ -480,7 +480,7 @@ namespace Elsalix.PowerView.Analyzer
 					}
 				// Shows the port group but hides the baud rate. The group caption keeps whatever
 				// the previous type set.
-				case ConnectionType.SimulatedLcd:
+				case ConnectionType.LcdSimulator:
 					{
 						groupSerial.Visible = true;
 						groupFile.Visible = false;
@@ -491,14 +491,14 @@ namespace Elsalix.PowerView.Analyzer
 					}
 				// The baud-rate controls sit inside groupSerial, so hiding the group also hides
 				// them.
-				case ConnectionType.WirelessLan:
+				case ConnectionType.TcpIp:
 					{
 						groupSerial.Visible = false;
 						groupFile.Visible = false;
 						groupTcpIp.Visible = true;
 						break;
 					}
-				case ConnectionType.Bluetooth:
+				case ConnectionType.UsbFileSystem:
 					{
 						groupSerial.Visible = false;
 						groupFile.Visible = false;

@@ -344,7 +344,7 @@ namespace Elsalix.PowerView.Analyzer
                 set { _portBaudRate = value; }
             }
 
-            private ConnectionType _connectionType = ConnectionType.GuessAutomatically;
+            private ConnectionType _connectionType = ConnectionType.Unknown;
             public ConnectionType ConnectionType
             {
                 [DebuggerStepThrough]
@@ -419,7 +419,7 @@ namespace Elsalix.PowerView.Analyzer
                 {
                     // Only the Plink connection type rewrites the host; every other type uses the
                     // stored URL as is.
-                    if( _connectionType != ConnectionType.Plink )
+                    if( _connectionType != ConnectionType.SSHGateway )
                         return _serverUrl;
                     return Plink.InjectHost( _serverUrl );
                 }

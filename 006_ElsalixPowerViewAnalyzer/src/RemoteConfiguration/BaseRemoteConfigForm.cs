@@ -207,12 +207,12 @@ namespace Elsalix.PowerView.Analyzer.RemoteConfiguration
 			}
 
 			// Socket instruments restart the socket instead of showing the settings dialog.
-			if (SettingsHelper<ViewOptions>.Current.Connection.ConnectionType != ConnectionType.SocketInstrument)
+			if (SettingsHelper<ViewOptions>.Current.Connection.ConnectionType != ConnectionType.TcpIp)
 			{
 				using (MainSettings ms = new MainSettings())
 					ms.ShowDialog(this);
 			}
-			if (SettingsHelper<ViewOptions>.Current.Connection.ConnectionType == ConnectionType.SocketInstrument)
+			if (SettingsHelper<ViewOptions>.Current.Connection.ConnectionType == ConnectionType.TcpIp)
 			{
 				MDIParentForm.MainForm.RestartSocket();
 			}
