@@ -375,7 +375,7 @@ namespace Elsalix.PowerView.Analyzer
             }   
             else
             {
-                if ((e.Impact & DataChangedEventImpact.RedrawValues) > 0)
+                if ((e.Impact & ChangedDataImpact.DataRedraw) > 0)
                 {
                     foreach (var recordNode in model.GetCheckedNodes())
                     {
@@ -386,7 +386,7 @@ namespace Elsalix.PowerView.Analyzer
                     }
                 }
 
-                if ((e.Impact & DataChangedEventImpact.TreeRebuild) > 0)
+                if ((e.Impact & ChangedDataImpact.MustRefreshDataExplorer) > 0)
                 {
                     treeView.Invalidate();
                 }

@@ -788,12 +788,12 @@ namespace Elsalix.PowerView.Analyzer
     }
 
     /// <summary>
-    /// For UpdateRecordAnalyzer, the analyzer of the selected record is forgotten before Close, so
+    /// For MustReopenRecord, the analyzer of the selected record is forgotten before Close, so
     /// its closing handler finds no entry. Checking the node again then triggers a rebuild.
     /// </summary>
     private void GlobalViewOptions_DataChanged( object sender, DataChangedEventArgs e )
     {
-      if( (e.Impact & DataChangedEventArgs.EventImpact.UpdateRecordAnalyzer) > 0 ) {
+      if( (e.Impact & ChangedDataImpact.MustReopenRecord) > 0 ) {
         TreeNodeAdv node = this.dataExplorer.TreeView.SelectedNode;
         if( node != null ) {
           DataNode recordNode = node.DataNode;
@@ -811,7 +811,7 @@ namespace Elsalix.PowerView.Analyzer
         }
       }
       // Only the selected node's voltage-quality results are cleared.
-      if( (e.Impact & DataChangedEventArgs.EventImpact.ResetVQ) > 0 ) {
+      if( (e.Impact & ChangedDataImpact.UpdateOverlayChart) > 0 ) {
         TreeNodeAdv node = this.dataExplorer.TreeView.SelectedNode;
         if( node != null ) {
           DataNode dataNode = node.DataNode;
@@ -821,15 +821,15 @@ namespace Elsalix.PowerView.Analyzer
         }
       }
       // The two view flags are tested separately, so one event can trigger both updates.
-      if( (e.Impact & (DataChangedEventArgs.EventImpact.UpdateStaticViews | DataChangedEventArgs.EventImpact.UpdateAllViews)) > 0 ) {
+      if( (e.Impact & (ChangedDataImpact.MustRefreshTabularData | ChangedDataImpact.MustRefreshDynamicViews)) > 0 ) {
         foreach( RecordAnalyzer analyzer in this.GetAllRecordAnalyzers() ) {
-          if( (e.Impact & DataChangedEventArgs.EventImpact.UpdateStaticViews) > 0 )
+          if( (e.Impact & ChangedDataImpact.MustRefreshTabularData) > 0 )
             analyzer.UpdateStaticViews();
-          if( (e.Impact & DataChangedEventArgs.EventImpact.UpdateAllViews) > 0 )
+          if( (e.Impact & ChangedDataImpact.MustRefreshDynamicViews) > 0 )
             analyzer.UpdateViewsImmediately();
           }
       }
-      if( ( e.Impact & DataChangedEventArgs.EventImpact.ToggleViewVisibility ) > 0 ) {
+      if( ( e.Impact & ChangedDataImpact.MustHideEmptyViews ) > 0 ) {
         foreach ( RecordAnalyzer analyzer in this.GetAllRecordAnalyzers() ) {
           analyzer.ToggleViewVisibility();
         }
