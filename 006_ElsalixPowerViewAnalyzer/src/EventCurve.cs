@@ -10,7 +10,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using Elsalix.PowerView.Presentation;
 using Elsalix.PowerView.Common;
-using System.Reflection;
+using EventInfo = Elsalix.PowerView.Reporting.EventInfo;
 
 #endregion
 
