@@ -821,11 +821,11 @@ namespace Elsalix.PowerView.Analyzer
         }
       }
       // The two view flags are tested separately, so one event can trigger both updates.
-      if( (e.Impact & (ChangedDataImpact.MustRefreshTabularData | ChangedDataImpact.MustRefreshDynamicViews)) > 0 ) {
+      if( (e.Impact & (ChangedDataImpact.MustRefreshTabularData | (ChangedDataImpact.MustRefreshDynamicViews | ChangedDataImpact.UpdateOverlayChart | ChangedDataImpact.DataRedraw))) > 0 ) {
         foreach( RecordAnalyzer analyzer in this.GetAllRecordAnalyzers() ) {
           if( (e.Impact & ChangedDataImpact.MustRefreshTabularData) > 0 )
             analyzer.UpdateStaticViews();
-          if( (e.Impact & ChangedDataImpact.MustRefreshDynamicViews) > 0 )
+          if( (e.Impact & (ChangedDataImpact.MustRefreshDynamicViews | ChangedDataImpact.UpdateOverlayChart | ChangedDataImpact.DataRedraw)) > 0 )
             analyzer.UpdateViewsImmediately();
           }
       }
