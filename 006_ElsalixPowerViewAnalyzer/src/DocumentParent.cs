@@ -788,7 +788,7 @@ namespace Elsalix.PowerView.Analyzer
     }
 
     /// <summary>
-    /// For UpdateRecordAnalyzer, the analyzer of the selected record is forgotten before Close, so
+    /// For MustReopenRecord, the analyzer of the selected record is forgotten before Close, so
     /// its closing handler finds no entry. Checking the node again then triggers a rebuild.
     /// </summary>
     private void GlobalViewOptions_DataChanged( object sender, DataChangedEventArgs e )
