@@ -197,5 +197,42 @@ namespace Elsalix.PowerView
 			}
 			return result;
 		}
+
+		public static bool IsEmpty<T>(this IEnumerable<T> items)
+		{
+			using (IEnumerator<T> e = items.GetEnumerator())
+				return !e.MoveNext();
+		}
+
+		/// <summary>
+		/// Removes every item that matches; returns how many were removed.
+		/// </summary>
+		public static int RemoveAll<T>(this ICollection<T> collection, Func<T, bool> match)
+		{
+			var removeList = new List<T>();
+			foreach (T item in collection)
+				if (match(item))
+					removeList.Add(item);
+			foreach (T item in removeList)
+				collection.Remove(item);
+			return removeList.Count;
+		}
+
+		/// <summary>
+		/// Inserts each item before the first one whose key is greater, so a list ordered by the key
+		/// stays ordered; items with equal keys keep their insertion order.
+		/// </summary>
+		public static void InsertSorted<T, TKey>(this IList<T> list, IEnumerable<T> items, Func<T, TKey> keySelector)
+		{
+			Comparer<TKey> comparer = Comparer<TKey>.Default;
+			foreach (T item in items)
+			{
+				TKey key = keySelector(item);
+				int index = 0;
+				while (index < list.Count && comparer.Compare(keySelector(list[index]), key) <= 0)
+					index++;
+				list.Insert(index, item);
+			}
+		}
 	}
 }
