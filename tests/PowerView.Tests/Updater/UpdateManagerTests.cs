@@ -1,5 +1,7 @@
+using System.Configuration;
 using System.IO;
 using System.Net;
+using System.Threading.Tasks;
 using Elsalix.Updater;
 using Xunit;
 
@@ -50,6 +52,29 @@ namespace PowerView.Tests.Updater
             DownloadResult result = new HttpsDownloader().Download(refused, new MemoryStream(), 5000);
             Assert.Equal(DownloadResultType.FailedException, result.Type);
             Assert.Equal(HttpStatusCode.Forbidden, ((HttpWebResponse)Assert.IsType<WebException>(result.Info).Response).StatusCode);
+        }
+
+        [Fact]
+        public async Task CheckWithTheServerDownReportsTheError()
+        {
+            const string key = "Elsalix_Updater_projekti_elsalix_si_GForgeAPI";
+            var settings = (ApplicationSettingsBase)typeof(UpdateManagerFactory).Assembly
+                .GetType("Elsalix.Updater.Properties.Settings").GetProperty("Default").GetValue(null);
+            object served = settings[key];
+            settings[key] = "http://127.0.0.1:1/gf/xmlcompatibility/soap5/";
+            try
+            {
+                var installed = new VersionInfo("2.0.0.0", CompatibilityInfo.Neutral, new CompatibilityInfo("x64"));
+                var update = new BackgroundUpdate(UpdateManagerFactory.CreateForPowerView(installed), installed);
+                var thrown = new TaskCompletionSource<bool>();
+                update.ExceptionThrown += (s, e) => thrown.TrySetResult(true);
+                update.CheckForUpdates();
+                Assert.Same(thrown.Task, await Task.WhenAny(thrown.Task, Task.Delay(30000)));
+            }
+            finally
+            {
+                settings[key] = served;
+            }
         }
     }
 }
