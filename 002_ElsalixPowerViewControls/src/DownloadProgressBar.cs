@@ -244,7 +244,7 @@ namespace Elsalix.PowerView.Controls
             labelUserData.Text = Localization.GetString("InstrumentUserData") + ": " + (pqInstDef.UserData ?? Localization.NotAvailable);
 
             // The Voltscanner image takes precedence over the firmware-based choice.
-            if (pqInstDef.Family == Family.Voltscanner)
+            if (pqInstDef.Family == Family.VoltScanner)
             {
                 pictureBox.BackgroundImage = Resources.DownloadVoltscanner;
             }
@@ -665,7 +665,7 @@ namespace Elsalix.PowerView.Controls
         private string GetSizeInfo(double actualDownloadedUnits)
         {
             double size = actualDownloadedUnits;
-            UnitPrefix unitPrefix = UnitPrefix.Unit;
+            UnitPrefix unitPrefix = UnitPrefix.None;
 
             // Thresholds are strictly greater than, so exactly 1024 stays in bytes. Example:
             // 1572864 gives "1.50" with the Mega prefix.
@@ -685,7 +685,7 @@ namespace Elsalix.PowerView.Controls
                 unitPrefix = UnitPrefix.Kilo;
             }
 
-            return String.Format("{0:0.00} {1}", size, Localization.GetUnit(Unit.Byte, unitPrefix));
+            return String.Format("{0:0.00} {1}", size, Localization.GetUnit(Unit.Bytes, unitPrefix));
         }
 
         private string GetTimeRemaining()
