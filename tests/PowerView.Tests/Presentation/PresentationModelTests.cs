@@ -1,0 +1,158 @@
+using System;
+using System.IO;
+using System.Linq;
+using Elsalix.PowerView.Common;
+using Elsalix.PowerView.Presentation;
+using Elsalix.PowerView.Presentation.Commands;
+using Elsalix.PowerView.Presentation.ModelCommands;
+using Elsalix.PowerView.Presentation.RtfReport;
+using Elsalix.PowerView.PQ;
+using DW.RtfWriter;
+using OfficeOpenXml;
+using PowerView.Tests.PQ;
+using Xunit;
+
+namespace PowerView.Tests.Presentation
+{
+    public class PresentationModelTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "pv008-" + Guid.NewGuid().ToString("N"));
+        private readonly PQData _data;
+        private readonly PQDataSingleRecord _record;
+        private readonly PresentationModel _model;
+        private readonly CommandManager _commands = new CommandManager();
+
+        public PresentationModelTests()
+        {
+            Directory.CreateDirectory(_folder);
+            _record = PQRecordFactory.CreateRecord(new DateTime(2024, 3, 1), 3, QuantityType.Voltage, Unit.Volts, (phase, i) => 230 + phase + i);
+            _data = PQRecordFactory.CreateData(_record);
+            PQSite site = _data.PQSites[0];
+            site.Name = "Plant";
+            var subSite = new PQSubSite { Name = "Feeder 1" };
+            site.PQSubSites.Add(subSite);
+            _record.PQRecordProperties.ActualSubSiteUsed = subSite;
+            _record.PQRecordProperties.ActualSettingsUsed.VoltageRatios.Add(new PQChannelRatio(1, 230, 1));
+            _model = new PresentationModel(_data);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        private DataNode RecordNode
+        {
+            get { return _model.GetAllRecordNodes().First(); }
+        }
+
+        private void DoUndoRedo(ICommand command, Action done, Action undone)
+        {
+            _commands.Execute(command);
+            done();
+            _commands.Undo();
+            undone();
+            _commands.Redo();
+            done();
+        }
+
+        [Fact]
+        public void PwvFileRoundTripKeepsSitesAndRecords()
+        {
+            string file = Path.Combine(_folder, "data.pwv");
+            new PQFileManager(_data).SaveToFile(file);
+
+            PQData read = new PQDataFileSerializer().XmlDeserialize(file).PQData;
+
+            Assert.Equal(file, _data.FileName);
+            Assert.Equal("Plant", read.PQSites.Single().Name);
+            Assert.Equal("Feeder 1", read.PQSites[0].PQSubSites.Single().Name);
+            PQChannel channel = read.PQDataRecords.Single().PQRecord.PQChannels[0];
+            Assert.Equal(_record.PQRecord.PQChannels[0].PQMeasurements[0].AsArray, channel.PQMeasurements[0].AsArray);
+        }
+
+        [Fact]
+        public void AddSiteIsDoneUndoneAndRedone()
+        {
+            int sites = _data.PQSites.Count;
+            DoUndoRedo(new SiteAddCommand(_model),
+                () => Assert.Equal(sites + 1, _data.PQSites.Count),
+                () => Assert.Equal(sites, _data.PQSites.Count));
+        }
+
+        [Fact]
+        public void RenameIsDoneUndoneAndRedone()
+        {
+            DataNode siteNode = _model.GetSiteNodes().First();
+            DoUndoRedo(new RenameCommand(siteNode, "Text", "Mill"),
+                () => Assert.Equal("Mill", _data.PQSites[0].Name),
+                () => Assert.Equal("Plant", _data.PQSites[0].Name));
+        }
+
+        [Fact]
+        public void DeleteIsDoneUndoneAndRedone()
+        {
+            DoUndoRedo(new NodeDeleteCommand(RecordNode),
+                () => Assert.Empty(_data.PQDataRecords),
+                () => Assert.Single(_data.PQDataRecords));
+        }
+
+        [Fact]
+        public void CopyAndMoveToAnotherSiteAreDoneUndoneAndRedone()
+        {
+            PQSite other = _model.PQDataManager.AddSite("Depot");
+            DataNode otherNode = _model.GetSiteNodes().Single(n => n.ActualData == other);
+
+            DoUndoRedo(new NodeCopyCommand(_model, otherNode, new[] { RecordNode }),
+                () => Assert.Single(other.GetRecords()),
+                () => Assert.Empty(other.GetRecords()));
+            _commands.Undo();
+
+            DoUndoRedo(new NodeMoveCommand(_model, otherNode, new[] { RecordNode }),
+                () => Assert.Same(other, _record.PQRecordProperties.ActualSiteUsed),
+                () => Assert.Equal("Plant", _record.PQRecordProperties.ActualSiteUsed.Name));
+        }
+
+        [Fact]
+        public void RecordIsExportedAsDelimitedTextAndExcel()
+        {
+            string csv = Path.Combine(_folder, "record.csv");
+            string xlsx = Path.Combine(_folder, "record.xlsx");
+
+            Assert.True(PresentationModel.Export(RecordNode, new ExportTarget(ExportType.Csv, csv)));
+            Assert.True(PresentationModel.Export(RecordNode, new ExportTarget(ExportType.ExcelXml, xlsx)));
+
+            // One file is written for each table of the record, named after the table.
+            string text = string.Concat(Directory.GetFiles(_folder, "record.*.csv").Select(File.ReadAllText));
+            Assert.Contains(string.Format("{0:0.##}", 234f), text);
+            using (var package = new ExcelPackage(new FileInfo(xlsx)))
+            {
+                var cells = package.Workbook.Worksheets.SelectMany(w => w.Cells).Select(c => c.Value).ToList();
+                Assert.Contains(cells, v => v is double && (double)v == 234);
+            }
+        }
+
+        [Fact]
+        public void RecordInfoIsWrittenAsRtfTable()
+        {
+            var table = new NamedHierarchicalTable(new RecordInfoTable(RecordInfo.From(_record)), "Record");
+            var document = new RtfDocument();
+
+            new RtfHierarchicalTableRenderer(table).AppendToDocument(document);
+
+            string rtf = document.ToRtf();
+            Assert.StartsWith(@"{\rtf1", rtf);
+            Assert.Contains(@"\trowd", rtf);
+            Assert.Contains(Localization.GetString("InfoItemRecPropStartTime"), rtf);
+            Assert.Contains(Localization.GetLongDateTimeWithMs(_record.PQRecordProperties.ActualStartTime), rtf);
+        }
+
+        [Fact]
+        public void ValuesAreShownWithUnitPrefixes()
+        {
+            Assert.Equal(string.Format("{0:#,##0.00} V", 230.0), Localization.GetValueWithUnit(230, Unit.Volts));
+            Assert.Equal(string.Format("{0:#,##0.00} kV", 1.5), Localization.GetValueWithUnitScaled(1500, Unit.Volts));
+            Assert.Equal(string.Format("{0:#,##0.00} ms", 20.0), Localization.GetValueWithUnitScaled(0.02, Unit.Seconds));
+        }
+    }
+}
