@@ -37,9 +37,9 @@ namespace Elsalix.PowerView.Analyzer
 			{
 				switch (this._intervalType)
 				{
-				case IntervalType.IntervalMin:
+				case IntervalType.RmsMin:
 					return Analyzer.Properties.Resources.IpMin;
-				case IntervalType.IntervalMax:
+				case IntervalType.RmsMax:
 					return Analyzer.Properties.Resources.IpMax;
 				}
 				return Analyzer.Properties.Resources.IpAvg;

@@ -49,15 +49,15 @@ namespace Elsalix.PowerView.Analyzer.TaskDialogs
             // Any other value, including None, ends the export here.
             switch (type)
             {
-                case ExportType.Excel:
+                case ExportType.ExcelXml:
                     filter = Localization.ExcelFilesExtensionFilters + Localization.AndAlsoAllFilesExtensionFilters;
                     defExt = "xlsx";
                     break;
-                case ExportType.CSV:
+                case ExportType.Csv:
                     filter = Localization.CsvFilesExtensionFilters + Localization.AndAlsoAllFilesExtensionFilters;
                     defExt = "csv";
                     break;
-                case ExportType.TDL:
+                case ExportType.TabDelimited:
                     filter = Localization.TabDelimitedExtensionFilters + Localization.AndAlsoAllFilesExtensionFilters;
                     defExt = "txt";
                     break;
@@ -98,17 +98,17 @@ namespace Elsalix.PowerView.Analyzer.TaskDialogs
                 new ExportInfoList
                     {
                         new ExportInfo(
-                            (ExportType.Excel),
+                            (ExportType.ExcelXml),
                             Localization.GetString("ExportDialogExcelXmlTitle"),
                             Localization.GetString("ExportDialogExcelXmlDescription") + " " + Localization.GetString("ExportDialogMultipleSheetsSupported")),
 
                             new ExportInfo(
-                            (ExportType.CSV),
+                            (ExportType.Csv),
                             Localization.GetString("ExportDialogCsvTitle"),
                             Localization.GetString("ExportDialogCsvDescription") + " " + Localization.GetString("ExportDialogMultipleSheetsNotSupported")),
 
                             new ExportInfo(
-                            (ExportType.TDL),
+                            (ExportType.TabDelimited),
                             Localization.GetString("ExportDialogTabDelimitedTitle"),
                             Localization.GetString("ExportDialogTabDelimitedDescription") + " " + Localization.GetString("ExportDialogMultipleSheetsNotSupported"))
                     };
