@@ -35,7 +35,7 @@ namespace Elsalix.PowerView.Analyzer
         PQChannel GetTDDChannelForThisNode(DataNode dataNode)
         {
             // If TDD Data Node is selected than we need to use channel
-            if (dataNode.DataNodeType == DataNodeType.TDD)
+            if (dataNode.DataNodeType == DataNodeType.Group)
             {
                 // A TDD group node carries no channel itself, so its first child is used. No
                 // children gives null, which is rejected below.
@@ -50,7 +50,7 @@ namespace Elsalix.PowerView.Analyzer
             PQChannel channel = dataNode.ActualData as PQChannel;
 
             // Only TDD channels
-            if (channel == null || channel.QuantityInfo.QuantityType != QuantityType.TDD)
+            if (channel == null || channel.QuantityInfo.QuantityType != QuantityType.Bins_TDD)
             {
                 return null;
             }
@@ -128,7 +128,7 @@ namespace Elsalix.PowerView.Analyzer
                     recProp.TDDAverageCurrent = settings.CustomCurrent;
                     // The TDD channel is regenerated from the new properties before views are
                     // notified.
-                    PQDataManager.AddTDDChannel(record);
+                    PQDataManager.AddTDDChannel(record, false);
 
                     // Tree nodes are recreated so the regenerated channel appears, but
                     // measurements are not recalculated.

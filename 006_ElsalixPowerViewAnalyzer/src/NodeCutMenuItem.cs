@@ -53,7 +53,7 @@ namespace Elsalix.PowerView.Analyzer
 			// Ignored unless the tree is focused, so Ctrl+X in a text box still cuts text.
 			if (this.treeView.Focused)
 			{
-				this.pqModel.ClipboardCopy(this.treeView.SelectedDataNodes, CopyMode.Cut);
+				this.pqModel.ClipboardCopy(this.treeView.SelectedDataNodes, CopyMode.Move);
 				this.treeView.Invalidate();
 			}
 		}

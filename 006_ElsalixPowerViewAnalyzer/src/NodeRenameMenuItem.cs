@@ -8,15 +8,15 @@ using Elsalix.PowerView.Analyzer.Views;
 namespace Elsalix.PowerView.Analyzer
 {
 	/// <summary>
-	/// Starts in-place editing of the label of a single record, site, sub-site or waveform-cycle
-	/// criteria node.
+	/// Starts in-place editing of the label of a single record, site, sub-site or view snapshot
+	/// node.
 	/// </summary>
 	internal class NodeRenameMenuItem : NodeMenuItem
 	{
 		#region Polymorphism NodeMenuItem
 		public override bool SupportsNode(DataNode dataNode)
 		{
-			return (NodeType.IsNodeTypeRecord(dataNode.DataNodeType) || NodeType.IsNodeTypeSubSite(dataNode.DataNodeType) || NodeType.IsNodeTypeSite(dataNode.DataNodeType) || dataNode.DataNodeType == DataNodeType.WaveformCyclePQCriteria) && this.treeView.SelectedNodes.Count == 1;
+			return (NodeType.IsNodeTypeRecord(dataNode.DataNodeType) || NodeType.IsNodeTypeSubSite(dataNode.DataNodeType) || NodeType.IsNodeTypeSite(dataNode.DataNodeType) || dataNode.DataNodeType == DataNodeType.ViewSnapshot) && this.treeView.SelectedNodes.Count == 1;
 		}
 		public override bool SupportsNullNode()
 		{

@@ -50,7 +50,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 		{
 			get
 			{
-				return Localization.GetSmallNodeIcon(DataNodeType.Screen);
+				return Localization.GetSmallNodeIcon(DataNodeType.RecordVoltageQuality);
 			}
 		}
 		/// <summary>
@@ -114,10 +114,10 @@ namespace Elsalix.PowerView.Analyzer.Views
 					{
 						RecordMainType recordTypeFromStandard = PQConversion.GetRecordTypeFromStandard(pQVoltageQualityData.PQStandard);
 						rec.PQRecordProperties.MainType = recordTypeFromStandard;
-						dataNode.DataNodeType = DataNodeType.Screen;
+						dataNode.DataNodeType = DataNodeType.RecordVoltageQuality;
 						// A checked record is already open in views, which must reopen it to
 						// reflect its new type.
-						if (dataNode.CheckState == ChkState.Check)
+						if (dataNode.CheckState == ChkState.Checked)
 						{
 							SettingsHelper<ViewOptions>.Current.Display.NotifyViews(ChangedDataImpact.MustReopenRecord);
 						}
