@@ -4,7 +4,6 @@ using ChartFX.WinForms;
 using ChartFX.WinForms.Adornments;
 using Elsalix.PowerView.Analyzer.Properties;
 using Elsalix.PowerView.Analyzer.ViewSnapshots;
-using Elsalix.PowerView.Settings.Presentation;
 
 namespace Elsalix.PowerView.Analyzer
 {
@@ -16,7 +15,7 @@ namespace Elsalix.PowerView.Analyzer
 				:base( viewName, chart )
 			{}
 
-			protected override Elsalix.PowerView.Settings.Presentation.IChartContextMenu CreateChartContextMenu()
+			protected override IChartContextMenu CreateChartContextMenu()
 			{
 				return new DummyChartContextMenu();
 			}
