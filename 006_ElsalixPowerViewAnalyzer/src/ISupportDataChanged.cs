@@ -3,7 +3,7 @@ using System;
 namespace Elsalix.PowerView.Analyzer
 {
     /// <summary>
-    /// Settings that tell their listeners of each change, with how far it reaches.
+    /// Options that tell how far each of their changes reaches.
     /// </summary>
     public interface ISupportDataChanged
     {
