@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Elsalix.PowerView.Analyzer.Reports;
 using Elsalix.PowerView.Presentation;
 
 namespace Elsalix.PowerView.Analyzer.Views
