@@ -8,7 +8,7 @@ namespace Elsalix.PowerView.RemoteConnection
     /// same serial number stand for the same instrument.
     /// </summary>
     [Serializable]
-    public class KnownInstrument : INotifyPropertyChanged
+    public class KnownInstrument : IKnownInstrument
     {
         private string _serialNumber = "";
         private string _phoneNumber = "";
