@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Connections;
 using Elsalix.PowerView.Reporting;
-using Elsalix.PowerView.Flash.Controls;
 using DW.RtfWriter;
 
 namespace Elsalix.PowerView.Analyzer

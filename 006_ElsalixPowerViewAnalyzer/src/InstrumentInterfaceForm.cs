@@ -13,6 +13,7 @@ using Elsalix.PowerView.Controls;
 using Elsalix.PowerView.Instrument;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Presentation;
+using InstrumentProperties = Elsalix.PowerView.Instrument.InstrumentProperties;
 
 namespace Elsalix.PowerView.Analyzer
 {
