@@ -71,7 +71,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 		/// <summary>
 		/// Either collection may be null, in which case only the other one is filled.
 		/// </summary>
-		public void AttachEnabledItems(ToolStripItemCollection menu, ToolStripItemCollection toolbar)
+		public void AttachEnabledItems(ToolStripItemCollection menu, ToolStripItemCollection toolbar = null)
 		{
 			if (menu != null)
 			{
