@@ -137,7 +137,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
-            return dataNodeType == DataNodeType.Harmonics;
+            return dataNodeType == DataNodeType.HarmonicsData;
         }
 
         public override string Text

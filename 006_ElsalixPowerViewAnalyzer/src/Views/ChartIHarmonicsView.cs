@@ -18,7 +18,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
-            return dataNodeType == DataNodeType.InterHarmonics;
+            return dataNodeType == DataNodeType.InterHarmonicsData;
         }
 
         public override string Text

@@ -109,7 +109,7 @@ namespace Elsalix.PowerView.Analyzer.Views
                 chartData.AddToXAxis(new TimeAxis(timeData));
                 // Limit bands are enabled only when the parent recording is EN 50160 and time data
                 // exists; without time data the flag keeps its previous value.
-                addEn50160Region = (dataNode.ParentRecordDataNodeType == DataNodeType.RecordingEn50160);
+                addEn50160Region = (dataNode.ParentRecordDataNodeType == DataNodeType.RecordVoltageQuality);
             }
         }
 
@@ -259,7 +259,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 		public override bool IsDataSupported(DataNodeType dataNodeType)
 		{
             // Only logging data nodes are drawn by this view.
-            return dataNodeType == DataNodeType.LoggingDataNode;
+            return dataNodeType == DataNodeType.LoggingData;
 		}
 
         public override System.Windows.Forms.Control GetDefaultGuiControl()

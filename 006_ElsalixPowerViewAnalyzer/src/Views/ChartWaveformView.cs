@@ -112,12 +112,12 @@ namespace Elsalix.PowerView.Analyzer.Views
         {
             // The record must be a waveform, but the data the chart plots is RMS intervals; see
             // IsDataSupported.
-            return (recordDataNode.DataNodeType == DataNodeType.Waveform);
+            return (recordDataNode.DataNodeType == DataNodeType.RecordWaveform);
         }
 
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
-            return (dataNodeType == DataNodeType.RmsIntervals);
+            return (dataNodeType == DataNodeType.WaveformData);
         }
 
         /// <summary>

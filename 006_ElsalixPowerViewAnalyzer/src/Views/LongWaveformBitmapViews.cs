@@ -48,12 +48,12 @@ namespace Elsalix.PowerView.Analyzer.Views
         {
             // Only long-waveform wrapper records are accepted, and within them only the RMS data
             // node.
-            return recordDataNode.DataNodeType == DataNodeType.LongWaveformWrapper;
+            return recordDataNode.DataNodeType == DataNodeType.RecordLongWaveform;
         }
 
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
-            return dataNodeType == DataNodeType.LongWaveformRms;
+            return dataNodeType == DataNodeType.LongWaveformData;
         }
 
         private ICanZoom _detailChartView;

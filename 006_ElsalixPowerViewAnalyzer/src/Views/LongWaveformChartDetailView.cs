@@ -16,12 +16,12 @@ namespace Elsalix.PowerView.Analyzer.Views
 
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
-            return (dataNodeType == DataNodeType.RmsIntervalsLongWaveform);
+            return (dataNodeType == DataNodeType.LongWaveformData);
         }
 
         public override bool IsRecordSupported(IDataNodeView recordDataNode)
         {
-            return recordDataNode.DataNodeType == DataNodeType.LongWaveform;
+            return recordDataNode.DataNodeType == DataNodeType.RecordLongWaveform;
         }
 
         public override void UpdateMultiple(IEnumerable<Presentation.IDataNodeView> dataNodes)

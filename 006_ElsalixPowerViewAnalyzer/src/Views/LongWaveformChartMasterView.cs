@@ -16,7 +16,7 @@ namespace Elsalix.PowerView.Analyzer.Views
         
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
-            return (dataNodeType == DataNodeType.RmsIntervalsLongWaveform);
+            return (dataNodeType == DataNodeType.LongWaveformData);
         }
 
         /// <summary>

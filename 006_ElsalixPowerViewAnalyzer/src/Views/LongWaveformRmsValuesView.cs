@@ -7,12 +7,12 @@ namespace Elsalix.PowerView.Analyzer.Views
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
             // Also accepts everything the plain RMS view accepts.
-            return (base.IsDataSupported(dataNodeType) || (dataNodeType == DataNodeType.RmsIntervalsLongWaveform));
+            return (base.IsDataSupported(dataNodeType) || (dataNodeType == DataNodeType.LongWaveformData));
         }
 
         public override bool IsRecordSupported(IDataNodeView recordDataNode)
         {
-            return (base.IsRecordSupported(recordDataNode) || recordDataNode.DataNodeType == DataNodeType.LongWaveform);
+            return (base.IsRecordSupported(recordDataNode) || recordDataNode.DataNodeType == DataNodeType.RecordLongWaveform);
         }
 
         public override bool IsStatic

@@ -13,12 +13,12 @@ namespace Elsalix.PowerView.Analyzer.Views
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
             // Replaces the base type: Vectors data is not accepted here.
-            return (dataNodeType == DataNodeType.RmsIntervalsLongWaveform);
+            return (dataNodeType == DataNodeType.LongWaveformData);
         }
 
         public override bool IsRecordSupported(IDataNodeView recordDataNode)
         {
-            return recordDataNode.DataNodeType == DataNodeType.LongWaveform;
+            return recordDataNode.DataNodeType == DataNodeType.RecordLongWaveform;
         }
 
         public override bool IsStatic

@@ -45,7 +45,7 @@ namespace Elsalix.PowerView.Analyzer.Views
         /// </summary>
         public override bool IsRecordSupported(IDataNodeView recordDataNode)
         {
-            if (recordDataNode.DataNodeType == DataNodeType.Waveform)
+            if (recordDataNode.DataNodeType == DataNodeType.RecordWaveform)
                 return true;
 
             return false;
@@ -230,7 +230,7 @@ namespace Elsalix.PowerView.Analyzer.Views
         /// </summary>
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
-            return (dataNodeType == DataNodeType.Waveform);
+            return (dataNodeType == DataNodeType.WaveformData);
         }
 
         public override bool IsStatic

@@ -56,12 +56,12 @@ namespace Elsalix.PowerView.Analyzer.Views
         /// </summary>
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
-            return (dataNodeType == DataNodeType.Vectors);
+            return (dataNodeType == DataNodeType.PhaseDiagram);
         }
 
         public override bool IsRecordSupported(IDataNodeView recordDataNode)
         {
-            return recordDataNode.DataNodeType == DataNodeType.Waveform;
+            return recordDataNode.DataNodeType == DataNodeType.RecordWaveform;
         }
 
         protected override void InitInternal()
