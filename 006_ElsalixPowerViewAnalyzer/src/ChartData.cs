@@ -830,7 +830,7 @@ namespace Elsalix.PowerView.Analyzer
         private void SortChannelAxisDisplayOrder()
         {
             Log.DebugWriteLine(this, "Sorting axes START");
-            _channelAxisList.InsertionSort(new CompareByAxisDisplayOrder());
+            Common.Utility.InsertionSort(_channelAxisList, new CompareByAxisDisplayOrder().Compare);
             Log.DebugWriteLine(this, "Sorting axes END");
         }
 

@@ -1,6 +1,7 @@
 using System.IO;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Presentation;
+using Elsalix.PowerView.Analyzer.Views;
 using ChartFX.WinForms;
 using ReportPrinting;
 using System.Drawing;

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Presentation;
+using Elsalix.PowerView.Analyzer.Views;
 using ChartFX.WinForms;
 using DW.RtfWriter;
 using System.Drawing;
