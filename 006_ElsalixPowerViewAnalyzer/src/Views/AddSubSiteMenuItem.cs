@@ -58,20 +58,9 @@ namespace Elsalix.PowerView.Analyzer.Views
                     // Move checked records under site node to created sub-site
                     if (siteNode.HasRecordChildren == true)
                     {
-                        // The combined mask selects every single-record type and the compound
-                        // record type in one GetDataNodes call.
-                        const DataNodeType singleRecordOrCompundSiteRecord =
-                            DataNodeType.RecordCompound |
-                            DataNodeType.RecordIp |
-                            DataNodeType.RecordVer |
-                            DataNodeType.RecordMains |
-                            DataNodeType.RecordDimm |
-                            DataNodeType.RecordTran |
-                            DataNodeType.RecordRipple |
-                            DataNodeType.RecordMainsSignal |
-                            DataNodeType.RecordEn50160 |
-                            DataNodeType.RecordEvents |
-                            DataNodeType.RecordThd;
+                        // RecordFilter is the mask of every record type, so one GetDataNodes call
+                        // selects them all.
+                        const DataNodeType singleRecordOrCompundSiteRecord = DataNodeType.RecordFilter;
                         // Every record of these types under the site moves into the new sub-site,
                         // not only checked ones. Nodes whose data is not a PQDataSingleRecord are
                         // skipped.
