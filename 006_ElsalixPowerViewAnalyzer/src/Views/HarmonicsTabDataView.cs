@@ -9,7 +9,7 @@ namespace Elsalix.PowerView.Analyzer.Views
         /// </summary>
         public override bool IsRecordSupported(IDataNodeView recordDataNode)
         {
-            return recordDataNode.DataNodeType.IsNodeTypeRecordIp();
+            return NodeType.IsNodeTypeRecordIp(recordDataNode.DataNodeType);
         }
     }
 }

@@ -218,7 +218,7 @@ namespace Elsalix.PowerView.Analyzer.Views
     public override bool IsDataSupported(DataNodeType dataNodeType)
     {
       // Bitwise test: any record node flag in the node type makes the view applicable.
-      return ((dataNodeType & DataNodeType.RecordNodes) > 0);
+      return ((dataNodeType & DataNodeType.RecordFilter) > 0);
     }
 
     public override Control GetDefaultGuiControl()

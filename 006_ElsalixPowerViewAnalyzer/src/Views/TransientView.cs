@@ -11,12 +11,12 @@ namespace Elsalix.PowerView.Analyzer.Views
     {
         public override bool IsRecordSupported(IDataNodeView recordDataNode)
         {
-            return recordDataNode.DataNodeType == DataNodeType.RecordingStartup;
+            return recordDataNode.DataNodeType == DataNodeType.RecordTransient;
         }
 
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
-            return dataNodeType == DataNodeType.WaveformTransient;
+            return dataNodeType == DataNodeType.TransientData;
         }
     }
 
@@ -24,12 +24,12 @@ namespace Elsalix.PowerView.Analyzer.Views
     {
         public override bool IsRecordSupported(IDataNodeView recordDataNode)
         {
-            return recordDataNode.DataNodeType == DataNodeType.RecordingStartup;
+            return recordDataNode.DataNodeType == DataNodeType.RecordTransient;
         }
 
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
-            return dataNodeType == DataNodeType.WaveformTransient;
+            return dataNodeType == DataNodeType.TransientData;
         }
     }
 
@@ -37,12 +37,12 @@ namespace Elsalix.PowerView.Analyzer.Views
     {
         public override bool IsRecordSupported(IDataNodeView recordDataNode)
         {
-            return recordDataNode.DataNodeType == DataNodeType.RecordingStartup;
+            return recordDataNode.DataNodeType == DataNodeType.RecordTransient;
         }
 
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
-            return dataNodeType == DataNodeType.WaveformTransient;
+            return dataNodeType == DataNodeType.TransientData;
         }
     }
 
@@ -54,12 +54,12 @@ namespace Elsalix.PowerView.Analyzer.Views
     {
         public override bool IsRecordSupported(IDataNodeView recordDataNode)
         {
-            return recordDataNode.DataNodeType == DataNodeType.RecordingStartup;
+            return recordDataNode.DataNodeType == DataNodeType.RecordTransient;
         }
 
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
-            return dataNodeType == DataNodeType.WaveformTransient;
+            return dataNodeType == DataNodeType.TransientData;
         }
 
         protected override LongWaveformChartMasterView GetMasterView()
