@@ -44,6 +44,14 @@ namespace Elsalix.PowerView.Common
             return GetGraphicsUnitScale(unit) / 100f;
         }
 
+        /// <summary>
+        /// The value moved into the range min..max.
+        /// </summary>
+        public static int Limit(int value, int min, int max)
+        {
+            return Math.Max(min, Math.Min(max, value));
+        }
+
         #region Operating system
 
         /// <summary>
