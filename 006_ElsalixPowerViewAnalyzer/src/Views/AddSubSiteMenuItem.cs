@@ -58,9 +58,9 @@ namespace Elsalix.PowerView.Analyzer.Views
                     // Move checked records under site node to created sub-site
                     if (siteNode.HasRecordChildren == true)
                     {
-                        // The record mask selects every record type in one GetDataNodes call.
-                        const DataNodeType singleRecordOrCompundSiteRecord =
-                            DataNodeType.RecordFilter;
+                        // RecordFilter is the mask of every record type, so one GetDataNodes call
+                        // selects them all.
+                        const DataNodeType singleRecordOrCompundSiteRecord = DataNodeType.RecordFilter;
                         // Every record of these types under the site moves into the new sub-site,
                         // not only checked ones. Nodes whose data is not a PQDataSingleRecord are
                         // skipped.
