@@ -1,0 +1,32 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Elsalix.PowerView.Analyzer;
+using Elsalix.PowerView.Common;
+using Xunit;
+
+namespace PowerView.Tests.Analyzer
+{
+    public class ProgramStartTests
+    {
+        [Fact]
+        public void StartCreatesTheMainWindowWithoutShowingIt()
+        {
+            using (var spi = new SingleProgramInstance("PowerView.Tests." + Guid.NewGuid()))
+            using (MDIParentForm form = Program.Start(spi))
+            {
+                Assert.NotNull(form);
+                Assert.False(form.Visible);
+                Assert.Same(form, MDIParentForm.MainForm);
+                Assert.NotNull(form.CommandManager);
+                Assert.False(form.StartedDisposing);
+
+                MDIParentForm.SetStatusText("Updating");
+                MDIParentForm.SetStatusProgress(true, 40);
+                StatusStrip status = form.Controls.OfType<StatusStrip>().Single();
+                Assert.Equal("Updating", status.Items[0].Text);
+                Assert.Equal(40, ((ToolStripProgressBar)status.Items[1]).Value);
+            }
+        }
+    }
+}
