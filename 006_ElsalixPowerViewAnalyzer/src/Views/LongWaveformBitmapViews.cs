@@ -8,7 +8,6 @@ using Elsalix.PowerView.Analyzer.Properties;
 using Elsalix.PowerView.Controls;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Presentation;
-using Elsalix.PowerView.Presentation.DataSeries;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Connections;
 using log = Elsalix.PowerView.Common.Log;

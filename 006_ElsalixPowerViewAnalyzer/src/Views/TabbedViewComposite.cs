@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Elsalix.PowerView.Analyzer.Reports;
 using Elsalix.PowerView.Analyzer.ViewControls;
-using Elsalix.PowerView.Analyzer.ViewEntities;
 using Elsalix.PowerView.Analyzer.ViewSnapshots;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.PQ;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Elsalix.PowerView.Common.Fourier;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Presentation;
-using Elsalix.PowerView.Presentation.DataSeries;
 
 namespace Elsalix.PowerView.Analyzer.Views
 {
