@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Elsalix.PowerView.Common;
+using Elsalix.PowerView.Analyzer.Views;
 using Elsalix.PowerView.Presentation;
 using WeifenLuo.WinFormsUI.Docking;
 
@@ -8,10 +9,11 @@ namespace Elsalix.PowerView.Analyzer
 {
     /// <summary>
     /// The main window: a dock panel holding the document windows, a toolbar with undo and redo
-    /// through the program's command manager, and a status bar whose text and progress the views
-    /// set while they update. The running instance is reached through MainForm.
+    /// through the program's command manager, the edit and action toolbars of the active document,
+    /// and a status bar whose text and progress the views set while they update. The running
+    /// instance is reached through MainForm.
     /// </summary>
-    public class MDIParentForm : Form
+    public class MDIParentForm : Form, IToolbarManager
     {
         private static MDIParentForm _mainForm;
 
@@ -20,6 +22,8 @@ namespace Elsalix.PowerView.Analyzer
         private readonly ToolStrip _toolStrip;
         private readonly ToolStripButton _undoButton;
         private readonly ToolStripButton _redoButton;
+        private readonly ToolStrip _editToolStrip;
+        private readonly ToolStrip _actionToolStrip;
         private readonly StatusStrip _statusStrip;
         private readonly ToolStripStatusLabel _statusLabel;
         private readonly ToolStripProgressBar _statusProgress;
@@ -41,6 +45,10 @@ namespace Elsalix.PowerView.Analyzer
             _undoButton = new ToolStripButton(Localization.GetUndoText(""), null, new EventHandler(undoButton_Click));
             _redoButton = new ToolStripButton(Localization.GetRedoText(""), null, new EventHandler(redoButton_Click));
             _toolStrip = new ToolStrip(_undoButton, _redoButton);
+            _editToolStrip = new ToolStrip();
+            _editToolStrip.Visible = false;
+            _actionToolStrip = new ToolStrip();
+            _actionToolStrip.Visible = false;
 
             _statusLabel = new ToolStripStatusLabel();
             _statusLabel.Spring = true;
@@ -51,6 +59,8 @@ namespace Elsalix.PowerView.Analyzer
             _statusStrip.Items.AddRange(new ToolStripItem[] { _statusLabel, _statusProgress });
 
             Controls.Add(_dockPanel);
+            Controls.Add(_actionToolStrip);
+            Controls.Add(_editToolStrip);
             Controls.Add(_toolStrip);
             Controls.Add(_statusStrip);
 
@@ -122,6 +132,47 @@ namespace Elsalix.PowerView.Analyzer
             _undoButton.Text = Localization.GetUndoText(_commandManager.CanUndo ? _commandManager.UndoCommandName : "");
             _redoButton.Enabled = _commandManager.CanRedo;
             _redoButton.Text = Localization.GetRedoText(_commandManager.CanRedo ? _commandManager.RedoCommandName : "");
+        }
+
+        /// <summary>
+        /// Shows the active document's edit and action toolbar items in the main window's
+        /// toolbars; a group the document leaves out hides its toolbar.
+        /// </summary>
+        public void Update(MenuGroupList menuGroups)
+        {
+            ShowToolStripItems(_editToolStrip, menuGroups, MenuGroupType.Edit);
+            ShowToolStripItems(_actionToolStrip, menuGroups, MenuGroupType.Action);
+        }
+
+        /// <summary>
+        /// Puts the main window's own items at the top of a document's main menu: undo and redo
+        /// lead the edit menu.
+        /// </summary>
+        public void PrepareMainMenuItems(MenuGroupType menuGroupType, ToolStripItemCollection items)
+        {
+            if (menuGroupType == MenuGroupType.Edit)
+            {
+                ToolStripMenuItem undo = new ToolStripMenuItem(_undoButton.Text, null, new EventHandler(undoButton_Click));
+                undo.Enabled = _undoButton.Enabled;
+                ToolStripMenuItem redo = new ToolStripMenuItem(_redoButton.Text, null, new EventHandler(redoButton_Click));
+                redo.Enabled = _redoButton.Enabled;
+                items.Add(undo);
+                items.Add(redo);
+                items.Add(new ToolStripSeparator());
+            }
+        }
+
+        private static void ShowToolStripItems(ToolStrip target, MenuGroupList menuGroups, MenuGroupType menuGroupType)
+        {
+            target.Items.Clear();
+            if (menuGroups.Contains(menuGroupType) && menuGroups[menuGroupType] != null)
+            {
+                ToolStripItemCollection source = menuGroups[menuGroupType].Items;
+                ToolStripItem[] items = new ToolStripItem[source.Count];
+                source.CopyTo(items, 0);
+                target.Items.AddRange(items);
+            }
+            target.Visible = target.Items.Count > 0;
         }
 
         public void ShowSettings()

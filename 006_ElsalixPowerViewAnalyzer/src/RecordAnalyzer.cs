@@ -18,6 +18,7 @@ using Elsalix.PowerView.Presentation;
 using Elsalix.PowerView.Presentation.ModelCommands;
 using System.ComponentModel;
 using System.Diagnostics;
+using View = Elsalix.PowerView.Analyzer.Views.View;
 
 namespace Elsalix.PowerView.Analyzer
 {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using Elsalix.PowerView.Analyzer;
+using Elsalix.PowerView.Analyzer.Views;
 using Elsalix.PowerView.Common;
 using Xunit;
 
@@ -26,6 +27,29 @@ namespace PowerView.Tests.Analyzer
                 StatusStrip status = form.Controls.OfType<StatusStrip>().Single();
                 Assert.Equal("Updating", status.Items[0].Text);
                 Assert.Equal(40, ((ToolStripProgressBar)status.Items[1]).Value);
+            }
+        }
+
+        [Fact]
+        public void MainWindowShowsTheDocumentsToolbarItemsAndHidesAnEmptyGroup()
+        {
+            using (var form = new MDIParentForm())
+            {
+                var action = new ToolStrip();
+                action.Items.Add(new ToolStripButton("Zoom"));
+                var groups = new MenuGroupList();
+                groups.Add(MenuGroupType.Action, action);
+                groups.Add(MenuGroupType.Edit, new ToolStrip());
+
+                form.Update(groups);
+
+                ToolStrip[] strips = form.Controls.OfType<ToolStrip>().Where(t => !(t is StatusStrip)).ToArray();
+                Assert.Single(strips, t => t.Items.Count == 1 && t.Items[0].Text == "Zoom");
+                Assert.Single(strips, t => t.Items.Count == 0);
+
+                var menu = new ToolStripMenuItem();
+                form.PrepareMainMenuItems(MenuGroupType.Edit, menu.DropDownItems);
+                Assert.False(menu.DropDownItems[0].Enabled);
             }
         }
     }
