@@ -8,10 +8,10 @@ using WeifenLuo.WinFormsUI.Docking;
 namespace Elsalix.PowerView.Analyzer
 {
     /// <summary>
-    /// The main window: a dock panel holding the document windows, a toolbar with undo and redo
-    /// through the program's command manager, the edit and action toolbars of the active document,
-    /// and a status bar whose text and progress the views set while they update. The running
-    /// instance is reached through MainForm.
+    /// The main window: a dock panel (in place of an MDI client) holding the document windows, a
+    /// toolbar with undo and redo through the program's command manager, the edit and action
+    /// toolbars of the active document, and a status bar whose text and progress the views set
+    /// while they update. The running instance is reached through MainForm.
     /// </summary>
     public class MDIParentForm : Form, IToolbarManager
     {
@@ -32,7 +32,6 @@ namespace Elsalix.PowerView.Analyzer
         public MDIParentForm()
         {
             Text = Localization.ApplicationFullName;
-            IsMdiContainer = true;
             Width = 1024;
             Height = 768;
 
