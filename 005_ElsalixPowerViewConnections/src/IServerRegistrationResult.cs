@@ -82,7 +82,27 @@ namespace Elsalix.PowerView.Connections {
 		/// <summary>
 		/// The device did not respond withint the specified timeout
 		/// </summary>
-		Timeout
+		Timeout,
+
+		/// <summary>
+		/// Server states and modem call steps that the remote connection shows; added after the
+		/// stored values so that those keep their numbers.
+		/// </summary>
+		Ready,
+		UnableToConnectToServer,
+		FtpPasswordUsernameNotSpecified,
+		PortNotForwardedSuccessfully,
+		ProtocolError,
+		ResponseValidationFailed,
+		AlreadyLoggedIn,
+		WaitingResponse,
+		StartingRequest,
+		Updating,
+		NeedModemCall,
+		NeedModemConnect,
+		SuccessModemConnect,
+		SuccessModemCall,
+		ModemCallPending
 	}
 
 	/// <summary>

@@ -37,7 +37,7 @@ namespace Elsalix.PowerView.RemoteConnection
                 // The port is reported open in every state except Idle and Error, which matches
                 // the Success cases of the router mapping.
                 if (_parent.Manager.State != Elsalix.PowerView.Connections.TcpManagerState.Idle &&
-                    _parent.Manager.State != Elsalix.PowerView.Connections.TcpManagerState.Error)
+                    _parent.Manager.State != Elsalix.PowerView.Connections.TcpManagerState.ReceiveError)
                     return Localization.GetAndFormat("PortIsOpen", _parent.Manager.Port.ToString());
                 return "";
             } 

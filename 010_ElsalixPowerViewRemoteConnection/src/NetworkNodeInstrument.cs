@@ -37,9 +37,9 @@ namespace Elsalix.PowerView.RemoteConnection
                 // while the status for Idle is still Idle.
                 switch (_parent.Manager.State)
                 {
-                    case TcpManagerState.InstrumentConnected:
+                    case TcpManagerState.Connected:
                         return Localization.GetString("ClientConnected");
-                    case TcpManagerState.Error:
+                    case TcpManagerState.ReceiveError:
                         return Localization.GetString("CommErrorConnectionErrorDescription");
                     default:
                         return Localization.GetString("WaitingForConnection");
@@ -68,9 +68,9 @@ namespace Elsalix.PowerView.RemoteConnection
             {
                 case TcpManagerState.Listening:
                     return NetworkStatus.Waiting;
-                case TcpManagerState.Error:
+                case TcpManagerState.ReceiveError:
                     return NetworkStatus.Error;
-                case TcpManagerState.InstrumentConnected:
+                case TcpManagerState.Connected:
                     return NetworkStatus.Success;
                 default:
                     return NetworkStatus.Idle;

@@ -27,7 +27,7 @@ namespace Elsalix.PowerView.RemoteConnection
         {
             get
             {
-                if (_parent.Manager.State == TcpManagerState.InstrumentConnected)
+                if (_parent.Manager.State == TcpManagerState.Connected)
                     return NetworkStatus.Success;
 
                 switch (_parent.ServerNotifier.State.Type)
@@ -49,7 +49,7 @@ namespace Elsalix.PowerView.RemoteConnection
         {
             get
             {
-                if (_parent.Manager.State == TcpManagerState.InstrumentConnected)
+                if (_parent.Manager.State == TcpManagerState.Connected)
                     return Localization.GetString("ClientConnected");
                 return Localization.GetServerResponse(EnumHelper<ResultType>.ToString(_parent.ServerNotifier.State.Type));
             }

@@ -110,7 +110,7 @@ namespace Elsalix.PowerView.RemoteConnection
                 case TcpManagerState.Idle:
                     return NetworkStatus.Idle;
                 case TcpManagerState.Listening:
-                case TcpManagerState.InstrumentConnected:
+                case TcpManagerState.Connected:
                     return NetworkStatus.Success;
                 default:
                     // Any state that is not listed, Error included, is shown as a router error.

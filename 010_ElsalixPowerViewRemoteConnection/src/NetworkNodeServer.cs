@@ -103,7 +103,7 @@ namespace Elsalix.PowerView.RemoteConnection
             // The manager argument is not read; the status depends only on the result type.
             switch (resultType)
             {
-                case ResultType.Ok:
+                case ResultType.Success:
                     return NetworkStatus.Success;
                 // Ready is grouped with the errors, so a server that has not yet been reached is
                 // shown in red rather than idle.

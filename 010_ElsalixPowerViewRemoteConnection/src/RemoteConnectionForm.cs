@@ -208,7 +208,7 @@ namespace Elsalix.PowerView.RemoteConnection
         {
             Shown += NetworkStatusForm_Shown;
 
-            if (_config.ConnectionType == ConnectionType.USB)
+            if (_config.ConnectionType == ConnectionType.UsbToSerial)
             {
                 portTb.Enabled = false;
             }
@@ -305,7 +305,7 @@ namespace Elsalix.PowerView.RemoteConnection
             {
                 // A connection error brings the window back and drops any pending dial prompt,
                 // since the instrument can no longer reach this socket.
-                case TcpManagerState.ConnectionError:
+                case TcpManagerState.ReceiveError:
                     ShowBalloonTip(Localization.GetString("RemoteConnectionErrorTitle"), 
                                    Localization.GetString("RemoteConnectionErrorMsg"), 
                                    ToolTipIcon.Warning);
@@ -313,7 +313,7 @@ namespace Elsalix.PowerView.RemoteConnection
                     CloseNotifyDialForm();
                     break;
                     
-                case TcpManagerState.Working:
+                case TcpManagerState.Listening:
                     ShowBalloonTip(Localization.GetString("SocketOpenTitle"),
                                    Localization.GetAndFormat("SocketOpen", _manager.Manager.Port.ToString(), VendorInfo.AppNameShort),
                                    ToolTipIcon.Info);
@@ -518,8 +518,8 @@ namespace Elsalix.PowerView.RemoteConnection
             // For USB the server and router bindings are added only while the tunnel is up;
             // otherwise SetLines drives those controls by hand. Clearing the images first stops
             // the hand-set Image from covering the bound BackgroundImage.
-            if (_config.ConnectionType != ConnectionType.USB
-                || (_config.ConnectionType == ConnectionType.USB && _plinkManager.IsConnected))
+            if (_config.ConnectionType != ConnectionType.UsbToSerial
+                || (_config.ConnectionType == ConnectionType.UsbToSerial && _plinkManager.IsConnected))
             {
                 serverStatusImage.Image = null;
                 routerStatusImage.Image = null;
@@ -589,7 +589,7 @@ namespace Elsalix.PowerView.RemoteConnection
         /// </summary>
         private bool GetPortTbEnableFromStatus(NetworkStatus status)
         {
-            return status == NetworkStatus.Idle && _config.ConnectionType != ConnectionType.USB;
+            return status == NetworkStatus.Idle && _config.ConnectionType != ConnectionType.UsbToSerial;
         }
 
 
@@ -704,7 +704,7 @@ namespace Elsalix.PowerView.RemoteConnection
         /// count, so closing the window only hides it and the button offers Disconnect.
         /// </summary>
         public bool Connected
-        { get { return _manager.Manager.State == TcpManagerState.Working
+        { get { return _manager.Manager.State == TcpManagerState.Listening
                     || _manager.Manager.State == TcpManagerState.Connected; } }
 
         private void btnConnect_Click(object sender, EventArgs e)
@@ -716,7 +716,7 @@ namespace Elsalix.PowerView.RemoteConnection
             // On USB the button toggles the plink tunnel rather than the listening socket;
             // bindings are cleared and the button disabled until the plink events report the
             // outcome.
-            if (_config.ConnectionType == ConnectionType.USB)
+            if (_config.ConnectionType == ConnectionType.UsbToSerial)
             {
                 if (!_plinkManager.IsConnected)
                 {

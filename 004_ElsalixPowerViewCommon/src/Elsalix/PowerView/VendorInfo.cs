@@ -31,6 +31,14 @@ namespace Elsalix.PowerView
             get { return "VelraDex PowerManager"; }
         }
 
+        /// <summary>
+        /// The running program's product version.
+        /// </summary>
+        public static string AppVersion
+        {
+            get { return System.Windows.Forms.Application.ProductVersion; }
+        }
+
         public static string AssemblyCompanyNamePrefix
         {
             get { return "VelraDex"; }
