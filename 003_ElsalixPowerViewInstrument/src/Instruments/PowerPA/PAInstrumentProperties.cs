@@ -82,6 +82,31 @@ namespace Elsalix.PowerView.Instrument.Instruments.PowerPA {
             get;
             private set;
         }
+
+        /// <summary>
+        /// The width of the length field depends on the download command, as for the other models;
+        /// other commands return Empty.
+        /// </summary>
+        public TypeCode GetLengthType(InstrumentCommand instrumentCommand) {
+            switch (instrumentCommand) {
+                case InstrumentCommand.DownloadRecordList:
+                case InstrumentCommand.DownloadSingleRecordListEntry:
+                    return RecordListDataLengthType;
+                case InstrumentCommand.DownloadCompleteRecord:
+                    return RecordDataLengthType;
+                case InstrumentCommand.DownloadSingleRecordBlock:
+                    return RecordBlockDataLengthType;
+                default:
+                    return TypeCode.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Commands are coded from the table the other models share.
+        /// </summary>
+        public ushort GetCommandCode(InstrumentCommand instrumentCommand) {
+            return ParserConstants.GetCommandCode(instrumentCommand);
+        }
         #endregion
 
     }

@@ -26,7 +26,42 @@ namespace Elsalix.PowerView.Instrument.Instruments.PowerPA {
         public event EventHandler<PQDataEventArgs> RecordDownloaded;
 
         public event EventHandler<RecordListDownloadedEventArgs> RecordListDownloaded;
+
+        /// <summary>
+        /// No PowerPA request or reply layout is defined (the Intermediate classes hold only the
+        /// readings of a phase), so each download is refused, as other models refuse what their
+        /// hardware lacks.
+        /// </summary>
+        public void StartRecordListDownload() {
+            throw new NotSupportedException(DownloadNotSupported);
+        }
+
+        public void StartRecordListSingleEntryDownload(IRecordEntryInfo recordEntry) {
+            throw new NotSupportedException(DownloadNotSupported);
+        }
+
+        public void StartRecordDownload(IRecordEntryInfo recordEntry) {
+            throw new NotSupportedException(DownloadNotSupported);
+        }
+
+        public void StartFlashDownload() {
+            throw new NotSupportedException(DownloadNotSupported);
+        }
+
+        /// <summary>
+        /// This parser runs no loop and holds no port, so there is nothing to put on standby.
+        /// </summary>
+        public void Standby() {
+        }
+
+        /// <summary>
+        /// This parser holds no port or handlers, so there is nothing to release.
+        /// </summary>
+        public void Dispose() {
+        }
         #endregion
+
+        private const string DownloadNotSupported = "PowerPA downloads are not supported: no request or reply layout is defined for this instrument.";
 
     }
 
