@@ -37,6 +37,8 @@ namespace Elsalix.PowerView.PQ
         InstrumentTurnedOn = 0x00000200,
         InstrumentTurnedOff = 0x00000400,
         Alarm = 0x00010000,
+        // Every system alarm bit; without UserDefined it is the system alarms' mask 0xFFFE.
+        All = 0x0000FFFF,
     }
 
     [Serializable()]

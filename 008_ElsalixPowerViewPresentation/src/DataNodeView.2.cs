@@ -71,6 +71,8 @@ namespace Elsalix.PowerView.Presentation
         /// This is exactly PowerGroup | Group | SystemGroup: 2^40 + 2^41 + 2^42.
         /// </summary>
         GroupFilter = 7696581394432L,
+        // A record of cumulated values; a free bit inside RecordFilter, so it counts as a record.
+        CumulativeRecord = 16384L,
     }
 
     /// <summary>

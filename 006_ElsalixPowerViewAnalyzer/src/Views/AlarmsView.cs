@@ -16,14 +16,14 @@ namespace Elsalix.PowerView.Analyzer.Views
 		{
 			if (SettingsHelper<ViewOptions>.Current.Display.ShowNativeEventsInRecordAnalyzer)
 			{
-				// Showing native events adds the PowerViewSpecific filter flag. Hiding them uses
-				// all flags except that one.
-				dataNode.SetAlarmFilter(AlarmType.PowerViewSpecific);
+				// Showing native events filters only the UserDefined flag. Hiding them uses all
+				// flags except that one, so the system alarms are left out.
+				dataNode.SetAlarmFilter(AlarmType.UserDefined);
 			}
 			else
 			{
-                // XOR clears only the PowerViewSpecific bit from All.
-                dataNode.SetAlarmFilter(AlarmType.All ^ AlarmType.PowerViewSpecific);
+                // XOR clears only the UserDefined bit from All.
+                dataNode.SetAlarmFilter(AlarmType.All ^ AlarmType.UserDefined);
 			}
 
 			return dataNode.GetAlarmList();
@@ -57,20 +57,20 @@ namespace Elsalix.PowerView.Analyzer.Views
 
 		public override bool IsDataSupported(DataNodeType dataNodeType)
 		{
-            return dataNodeType == DataNodeType.DatabaseRecord || dataNodeType == DataNodeType.InstrumentRecord;
+            return dataNodeType.IsNodeTypeRecord();
 		}
 
 		public override bool IsRecordSupported(IDataNodeView recordDataNode)
 		{
 			// Whole databases are not records and never get an alarms report.
-			if (recordDataNode.DataNodeType == DataNodeType.Database)
+			if (recordDataNode.DataNodeType == DataNodeType.Root)
 			{
 				return false;
 			}
 
             // Changes the node's alarm filter as a side effect. A later GetLocalizedRowList sets
             // it again from the setting.
-            recordDataNode.SetAlarmFilter(AlarmType.PowerViewSpecific);
+            recordDataNode.SetAlarmFilter(AlarmType.UserDefined);
 			return recordDataNode.GetAlarmList().Count > 0;
 		}
 		public override string Text

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
@@ -37,6 +39,14 @@ namespace Elsalix.PowerView.Analyzer.Views
             criteria.PercentOfIntervalsToConsider = 100.0;
             _listOfRows.Add(new LocalizedVoltageQualityEventsCriteria(criteria));
         }
+        /// <summary>
+        /// The rows are the event criteria of the criteria provider; the data node is not read.
+        /// </summary>
+        protected override BindingList<LocalizedVoltageQualityEventsCriteria> GetLocalizedRowList(IDataNodeView dataNode)
+        {
+            return new BindingList<LocalizedVoltageQualityEventsCriteria>(
+                CriteriaProvider.List.Where(c => c.QuantityInfo.QuantityType == QuantityType.Events).Select(c => new LocalizedVoltageQualityEventsCriteria(c)).ToList());
+        }
         public VoltageQualityCriteriaEventsView(Control ctrl, Func<IPQCriteriaProvider> providerGetter)
             : base(ctrl, providerGetter)
         {
@@ -65,6 +75,14 @@ namespace Elsalix.PowerView.Analyzer.Views
                                                         1, false), new UnitInfo(Unit.Volts), 0, 0, 2, 95.0);
             }
             _listOfRows.Add(new LocalizedVoltageQualityHarmonicCriteria(criteria));
+        }
+        /// <summary>
+        /// The rows are the harmonic criteria of the criteria provider; the data node is not read.
+        /// </summary>
+        protected override BindingList<LocalizedVoltageQualityHarmonicCriteria> GetLocalizedRowList(IDataNodeView dataNode)
+        {
+            return new BindingList<LocalizedVoltageQualityHarmonicCriteria>(
+                CriteriaProvider.List.Where(c => c.QuantityInfo.IsHarmonic).Select(c => new LocalizedVoltageQualityHarmonicCriteria(c)).ToList());
         }
         public VoltageQualityCriteriaHarmonicView(Control ctrl, Func<IPQCriteriaProvider> providerGetter)
             : base(ctrl, providerGetter)
@@ -97,7 +115,7 @@ namespace Elsalix.PowerView.Analyzer.Views
             if (v == null)
                 return true;
 
-            if(v.Standard == VoltageQualityStandard.CombinedCustom )
+            if(v.Standard == PQStandard.Customized )
             {
                 return t.Criteria.QuantityInfo.QuantityType.IsAnyOf(QuantityType.Current, QuantityType.Pinst, QuantityType.FlickerPST);
             }
@@ -118,6 +136,15 @@ namespace Elsalix.PowerView.Analyzer.Views
                 criteria = CriteriaProvider.List[0].GetUniqueDeepCopy();
             }
             _listOfRows.Add(new LocalizedVoltageQualityCriteria(criteria));
+        }
+        /// <summary>
+        /// The rows are the provider's criteria of quantities other than events, harmonics and
+        /// interharmonics; the data node is not read.
+        /// </summary>
+        protected override BindingList<LocalizedVoltageQualityCriteria> GetLocalizedRowList(IDataNodeView dataNode)
+        {
+            return new BindingList<LocalizedVoltageQualityCriteria>(
+                CriteriaProvider.List.Where(c => c.QuantityInfo.QuantityType != QuantityType.Events && !c.QuantityInfo.IsHarmonic && !c.QuantityInfo.IsInterharmonic).Select(c => new LocalizedVoltageQualityCriteria(c)).ToList());
         }
         public VoltageQualityCriteriaNonHarmonicView(Control ctrl, Func<IPQCriteriaProvider> currentProvider)
             : base(ctrl, currentProvider) { }

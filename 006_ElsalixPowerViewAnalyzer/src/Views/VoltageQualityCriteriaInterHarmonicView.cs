@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using Elsalix.PowerView.Common.Fourier;
 using Elsalix.PowerView.PQ;
@@ -35,6 +37,14 @@ namespace Elsalix.PowerView.Analyzer.Views
             _listOfRows.Add(new LocalizedVoltageQualityInterHarmonicCriteria(pqCriteria));
         }
 
+        /// <summary>
+        /// The rows are the interharmonic criteria of the criteria provider; the data node is not read.
+        /// </summary>
+        protected override BindingList<LocalizedVoltageQualityInterHarmonicCriteria> GetLocalizedRowList(IDataNodeView dataNode)
+        {
+            return new BindingList<LocalizedVoltageQualityInterHarmonicCriteria>(
+                CriteriaProvider.List.Where(c => c.QuantityInfo.IsInterharmonic).Select(c => new LocalizedVoltageQualityInterHarmonicCriteria(c)).ToList());
+        }
         public VoltageQualityCriteriaInterHarmonicView(Control ctrl, Func<IPQCriteriaProvider> providerGetter) 
             : base(ctrl, providerGetter)
         {

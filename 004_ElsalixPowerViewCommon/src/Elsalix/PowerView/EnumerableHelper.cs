@@ -169,6 +169,38 @@ namespace Elsalix.PowerView
 		}
 
 		/// <summary>
+		/// The range from the least key that minSelector gives to the greatest key that maxSelector
+		/// gives, over all items, for example from the earliest start to the latest end. Throws
+		/// InvalidOperationException for an empty sequence.
+		/// </summary>
+		public static Range<TKey> FindMinMax<T, TKey>(this IEnumerable<T> items, Func<T, TKey> minSelector, Func<T, TKey> maxSelector)
+		{
+			IComparer<TKey> comparer = Comparer<TKey>.Default;
+			bool any = false;
+			TKey min = default(TKey);
+			TKey max = default(TKey);
+			foreach (T item in items)
+			{
+				TKey low = minSelector(item);
+				TKey high = maxSelector(item);
+				if (!any || comparer.Compare(low, min) < 0)
+				{
+					min = low;
+				}
+				if (!any || comparer.Compare(high, max) > 0)
+				{
+					max = high;
+				}
+				any = true;
+			}
+			if (!any)
+			{
+				throw new InvalidOperationException("Sequence contains no elements");
+			}
+			return new Range<TKey>(min, max);
+		}
+
+		/// <summary>
 		/// Splits ordered values into runs where each value is adjacent to the one before it, and
 		/// returns each run as the range from its first to its last value.
 		/// </summary>
