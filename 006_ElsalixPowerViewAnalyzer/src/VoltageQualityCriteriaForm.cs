@@ -80,6 +80,10 @@ namespace Elsalix.PowerView.Analyzer
             _harmonicView = new VoltageQualityCriteriaHarmonicView(AddGridPage(tabs, "Harmonics"), providerGetter);
             _interHarmonicView = new VoltageQualityCriteriaInterHarmonicView(AddGridPage(tabs, "Interharmonics"), providerGetter);
             _eventsView = new VoltageQualityCriteriaEventsView(AddGridPage(tabs, Localization.GetString("VoltageInterruptions")), providerGetter);
+            // The tables show no record, so they need no container of their own; Init sets up
+            // their grids and the context menu that adds and deletes rows.
+            foreach (Views.View view in new Views.View[] { _nonHarmonicView, _harmonicView, _interHarmonicView, _eventsView })
+                view.Init(DummyViewContainer.Instance);
 
             Button btnOk = new Button();
             btnOk.Text = "OK";
