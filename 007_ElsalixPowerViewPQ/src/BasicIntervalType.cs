@@ -34,5 +34,9 @@ namespace Elsalix.PowerView.PQ
         /// Indicates average on
         /// </summary>
         AvgOn = 8,
+        /// <summary>
+        /// Indicates the 0-2 cycle values
+        /// </summary>
+        Cycle0_2 = 16,
     }
 }

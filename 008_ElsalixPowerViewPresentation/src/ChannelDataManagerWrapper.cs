@@ -42,6 +42,11 @@ namespace Elsalix.PowerView.Presentation
             return Parent.GetMeasurementData(measNo, pointNo);
         }
 
+        public virtual IEnumerable<IPQMeasurementInfo> GetAllMeasurements()
+        {
+            return Parent.GetAllMeasurements();
+        }
+
         public virtual string GetTime(int pointNo)
         {
             return Parent.GetTime(pointNo);

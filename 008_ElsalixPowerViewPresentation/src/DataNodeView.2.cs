@@ -71,6 +71,12 @@ namespace Elsalix.PowerView.Presentation
         /// This is exactly PowerGroup | Group | SystemGroup: 2^40 + 2^41 + 2^42.
         /// </summary>
         GroupFilter = 7696581394432L,
+        /// <summary>
+        /// 2032 = RecordGeneral | RecordIp | RecordInrush | RecordVoltageQuality | RecordWaveform |
+        /// RecordLongWaveform | RecordTransient: the records whose channels hold series over time.
+        /// </summary>
+        ContinuousData = 2032L,
+        RecordControl = 8796093022208L,
     }
 
     /// <summary>

@@ -55,6 +55,8 @@ namespace Elsalix.PowerView.Presentation
 
         double GetMeasurementData(int measNo, int pointNo);
 
+        IEnumerable<IPQMeasurementInfo> GetAllMeasurements();
+
         string GetTime(int pointNo);
 
         int GetNumberOfChannelsPerGroup(int groupNo);

@@ -142,7 +142,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 
         public override bool IsRecordSupported(IDataNodeView recordDataNode)
         {
-            return ((recordDataNode.DataNodeType & DataNodeType.ContinuousData) > 0) && (recordDataNode.DataNodeType != DataNodeType.RecordDeviceWaveformSnapshot);
+            return ((recordDataNode.DataNodeType & DataNodeType.ContinuousData) > 0) && (recordDataNode.DataNodeType != DataNodeType.RecordWaveform);
         }
 
         public override void UpdateMultiple(System.Collections.Generic.IEnumerable<IDataNodeView> dataNodes)
@@ -242,9 +242,9 @@ namespace Elsalix.PowerView.Analyzer.Views
                 int groupsCount = channelGroupsDataManager.NumberOfGroups;
 
                 // Ordinary continuous data gets three header rows: group, channel and interval
-                // type. Summary, record-control and waveform snapshot nodes get two: group, then
-                // symbol with unit.
-                if(!lastDataNode.IsRecordWaveformSnapshot && (lastDataNode.DataNodeType & (DataNodeType.SummaryData | DataNodeType.RecordControl)) == DataNodeType.None)
+                // type. Energy summary, record-control and waveform snapshot nodes get two: group,
+                // then symbol with unit.
+                if(!lastDataNode.IsRecordWaveformSnapshot && (lastDataNode.DataNodeType & (DataNodeType.EnergyData | DataNodeType.RecordControl)) == DataNodeType.None)
                 {
                     _dataGridView.ColumnHeadersRowSpan = 3;
 
@@ -419,7 +419,7 @@ namespace Elsalix.PowerView.Analyzer.Views
         protected virtual IChannelGroupsDataManager GetChannelGroups(IEnumerable<IDataNodeView> dataNodes, string format)
         {
             IChannelGroupsDataManager groups = new ChannelGroupsDataManager(dataNodes, groupBy, SettingsHelper<ViewOptions>.Current.Display.IntervalTypesToFilterExtended, 
-                DataNodeType.RecordFile | DataNodeType.RecordFolder | DataNodeType.RecordProject, format);
+                DataNodeType.RecordFilter, format);
 
             // If any measurement is an energy quantity, the whole manager is wrapped once in the
             // cumulative energy manager. The check for the excluded last row relies on this
@@ -461,7 +461,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
-            return dataNodeType == DataNodeType.ChannelData;
+            return (dataNodeType & DataNodeType.DataFilter) > 0;
         }
 
         protected ContextMenuStrip contextMenu = new ContextMenuStrip();
@@ -882,7 +882,7 @@ namespace Elsalix.PowerView.Analyzer.Views
                         // and any other type get no icon.
                         switch (IntervalTypeFilters.GetBasicType(channelGroupsDataManager.GetMeasurementInfo(e.ColumnIndex).IntervalType))
                         {
-                            case BasicIntervalType.Average:
+                            case BasicIntervalType.Avg:
                                 {
                                     e.Image = Resources.IpAvg;
                                     break;
@@ -897,7 +897,7 @@ namespace Elsalix.PowerView.Analyzer.Views
                                     e.Image = Resources.IpMax;
                                     break;
                                 }
-                            case BasicIntervalType.Cycle10_12:
+                            case BasicIntervalType.AvgOn:
                                 {
                                     e.Image = Resources.IpAvgOn;
                                     break;
