@@ -208,9 +208,13 @@ namespace Elsalix.PowerView.Presentation
             get { return _measurements.Count; }
         }
 
+        /// <summary>
+        /// Counted on the actual times, since TimeMeasurement.NumberOfSamples needs them read
+        /// first.
+        /// </summary>
         public int NumberOfSamples
         {
-            get { return _timeData == null ? 0 : _timeData.NumberOfSamples; }
+            get { return ActualTimeData.Length; }
         }
     }
 }
