@@ -73,6 +73,12 @@ namespace Elsalix.PowerView.Presentation
         GroupFilter = 7696581394432L,
         // A record of cumulated values; a free bit inside RecordFilter, so it counts as a record.
         CumulativeRecord = 16384L,
+        /// <summary>
+        /// 2032 = RecordGeneral | RecordIp | RecordInrush | RecordVoltageQuality | RecordWaveform |
+        /// RecordLongWaveform | RecordTransient: the records whose channels hold series over time.
+        /// </summary>
+        ContinuousData = 2032L,
+        RecordControl = 8796093022208L,
     }
 
     /// <summary>
