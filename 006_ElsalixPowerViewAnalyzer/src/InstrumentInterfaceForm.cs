@@ -14,6 +14,7 @@ using Elsalix.PowerView.Instrument;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Presentation;
 using InstrumentProperties = Elsalix.PowerView.Instrument.InstrumentProperties;
+using Instruments = Elsalix.PowerView.Instrument.Instruments;
 
 namespace Elsalix.PowerView.Analyzer
 {
@@ -379,7 +380,7 @@ namespace Elsalix.PowerView.Analyzer
 			target.ShowError(ErrorMessage, error, parserState);
 
 			// if the error is busy... try again
-			if (errorType == ParsingErrorEventArgs.ErrorType.Busy)
+			if (errorType == ParsingErrorEventArgs.ErrorType.InstrumentBusy)
 			{
 				// The retry prompt is queued on the GUI thread rather than shown inline, so the
 				// error text is already on the bar when the message box appears.
@@ -414,7 +415,7 @@ namespace Elsalix.PowerView.Analyzer
 			downloadProgressBar = new DownloadProgressBar(
 				DownloadProgressBar.ProgressBarType.InstrumentInfo,
 				Localization.GetString("DownloadDetectingInstrument"),
-				Localization.GetUnit(Unit.NoMeasurementUnit, UnitPrefix.NoPrefix),
+				Localization.GetUnit(Unit.None, UnitPrefix.None),
 				0); // It will be blank since the record size is 0
 
 			AddToLayout(downloadProgressBar);
@@ -428,9 +429,9 @@ namespace Elsalix.PowerView.Analyzer
 		private void GetRecordList()
 		{
 			downloadProgressBar = new DownloadProgressBar(
-				DownloadProgressBar.ProgressBarType.DownloadRecordListBar,
+				DownloadProgressBar.ProgressBarType.ShowTimeRemaining,
 				Localization.GetString("DownloadRetrievingRecordList"),
-				Localization.GetUnit(Unit.NoMeasurementUnit, UnitPrefix.NoPrefix), 0);
+				Localization.GetUnit(Unit.None, UnitPrefix.None), 0);
 			AttachBarHandlers(downloadProgressBar);
 
 			AddToLayout(downloadProgressBar);
@@ -504,7 +505,7 @@ namespace Elsalix.PowerView.Analyzer
 					Log.WriteLine(this, "Downloading Flash");
 
 					DownloadProgressBar flashDownloadProgressBar = new DownloadProgressBar(
-						DownloadProgressBar.ProgressBarType.DownloadProgressBar,
+						DownloadProgressBar.ProgressBarType.ShowDownloadUnits | DownloadProgressBar.ProgressBarType.ShowTimeRemaining,
 						Localization.GetString("DownloadingFlash"));
 					AttachBarHandlers(flashDownloadProgressBar);
 					// Flash download uses a fixed entry number for its single bar instead of one
@@ -521,7 +522,7 @@ namespace Elsalix.PowerView.Analyzer
 					Log.WriteLine(this, "Downloading Test Sequence");
 
 					DownloadProgressBar testDataProgressBar = new DownloadProgressBar(
-						DownloadProgressBar.ProgressBarType.DownloadProgressBar,
+						DownloadProgressBar.ProgressBarType.ShowDownloadUnits | DownloadProgressBar.ProgressBarType.ShowTimeRemaining,
 						Localization.GetString("DownloadingTestSequence"));
 					AttachBarHandlers(testDataProgressBar);
 					testDataProgressBar.EntryNumber = 0;
@@ -620,7 +621,7 @@ namespace Elsalix.PowerView.Analyzer
 								}
 							}
 
-							int EntryNumber = instrumentProperties.GetDisplayRecordEntryNumber(RecordEntry);
+							string EntryNumber = instrumentProperties.GetDisplayRecordEntryNumber(RecordEntry);
 							// The display entry number is written back onto the record so
 							// downloaded data carries the same number the user saw in the list.
 							RecordEntry.Properties.DownloadedAsEntryNo = EntryNumber;
@@ -795,7 +796,7 @@ namespace Elsalix.PowerView.Analyzer
 					{
 						if (e.ProviderState == ProviderState.DownloadOtherRecord)
 						{
-							RecordEntryDownloadBars[currentDownloadBarIndex].UpdateProgressBarType(DownloadProgressBar.ProgressBarType.WaitingToFinish);
+							RecordEntryDownloadBars[currentDownloadBarIndex].UpdateProgressBarType(DownloadProgressBar.ProgressBarType.WaitingInQueue);
 						}
 						else
 						{
@@ -803,7 +804,7 @@ namespace Elsalix.PowerView.Analyzer
 							// Don't update a control that is not in the layout.
 							if (flowLayoutPanel.Contains(RecordEntryDownloadBars[currentDownloadBarIndex]))
 							{
-								RecordEntryDownloadBars[currentDownloadBarIndex].UpdateProgressBarType(DownloadProgressBar.ProgressBarType.DownloadProgressBar);
+								RecordEntryDownloadBars[currentDownloadBarIndex].UpdateProgressBarType(DownloadProgressBar.ProgressBarType.ShowDownloadUnits | DownloadProgressBar.ProgressBarType.ShowTimeRemaining);
 								RecordEntryDownloadBars[currentDownloadBarIndex].UpdateProgress(
 									new DownloadProgressBar.ProgressData(e.Progress, e.TotalBytesToDownload, e.ActualBytesDownloaded));
 
@@ -1042,7 +1043,7 @@ namespace Elsalix.PowerView.Analyzer
 					{
 						// set according progress bar
 						// show preliminary progressbar
-						singleBar.ShowProgressBar(DownloadProgressBar.ProgressBarType.CleaningBeforeDownloadProgressBar, singleBar.Title, "", 100);
+						singleBar.ShowProgressBar(DownloadProgressBar.ProgressBarType.None, singleBar.Title, "", 100);
 						AddEntryToDownloadList(recordsToDownload, singleBar);
 					}
 					else
@@ -1105,7 +1106,7 @@ namespace Elsalix.PowerView.Analyzer
 			{
 				// Only bars still in Downloading mode are requeued, so records that already
 				// finished or failed are not fetched again.
-				if (singleBar.Mode == DownloadProgressBar.PanelMode.Downloading)
+				if (singleBar.Mode == DownloadProgressBar.PanelMode.RecordDownloading)
 				{
 					AddEntryToDownloadList(recordsToDownload, singleBar);
 				}
@@ -1141,7 +1142,7 @@ namespace Elsalix.PowerView.Analyzer
 			if (s.SelectedSiteIndex >= 0 && s.SelectedSiteIndex < listOfSites.Count)
 			{
 				ISiteNodeInfo node = listOfSites[s.SelectedSiteIndex];
-				if (node.SiteNode != null && node.SiteType != PQType.NoType)
+				if (node.SiteNode != null && node.SiteType != PQType.Undefined)
 				{
 					string siteID = (node.SiteNode.ActualData as IPQSimpleProperties).ID;
 

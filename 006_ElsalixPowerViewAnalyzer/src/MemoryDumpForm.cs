@@ -82,10 +82,10 @@ namespace Elsalix.PowerView.Analyzer
                 DownloadProgressBar progressBar = GetCurrentProgressBar();
                 if (progressBar != null)
                 {
-                    progressBar.UpdateProgressBarType(DownloadProgressBar.ProgressBarType.SettingsDownloaded);
+                    progressBar.UpdateProgressBarType(DownloadProgressBar.ProgressBarType.FinishedSuccessfully);
                 }
 
-                DownloadProgressBar downloadProgressBar = new DownloadProgressBar(DownloadProgressBar.ProgressBarType.StaticProgressBar, "Compressing and saving to disk");
+                DownloadProgressBar downloadProgressBar = new DownloadProgressBar(DownloadProgressBar.ProgressBarType.None, "Compressing and saving to disk");
                 AddToLayout(downloadProgressBar);
 
                 _rawData = args.RawData;

@@ -19,6 +19,7 @@ using Elsalix.PowerView.RemoteConfiguration;
 using Elsalix.PowerView.RemoteConfiguration.Data;
 using Elsalix.PowerView.RemoteConfiguration.Forms;
 using Elsalix.PowerView.RemoteConfiguration.Rules;
+using ResultType = Elsalix.PowerView.RemoteConfiguration.Rules.ResultType;
 
 namespace Elsalix.PowerView.Analyzer.RemoteConfiguration
 {
@@ -315,7 +316,7 @@ namespace Elsalix.PowerView.Analyzer.RemoteConfiguration
             {
                 var error = _nativeInstrumentParsingError;
                 string title = Localization.GetString("DownloadParserFailed");
-                var info = Localization.GetParserErrorInfo(EnumHelper<ParsingErrorEventArgs.ErrorType>.ToString(error.ActualErrorType), error.AdditionalInfo);
+                var info = Localization.GetParserErrorInfo(EnumHelper<ParsingErrorEventArgs.ErrorType>.ToString(error.ActualErrorType), error.AdditionalInfo, "");
                 string message = info.Description + Environment.NewLine + info.Troubleshooting + Environment.NewLine + info.AdditionalInfo + " (Last state: " + error.ActualParserState + ")";
 
                 ShowMessage(title, message);
@@ -435,7 +436,7 @@ namespace Elsalix.PowerView.Analyzer.RemoteConfiguration
             {
                 cmbRecorder.SelectedIndexChanged -= cmbRecorder_SelectedIndexChanged;
                 cmbRecorder.Items.Clear();
-                cmbRecorder.Items.AddRange(recorders.ToStringArray(t => Localization.GetString("Recorder" + t.ToString())));
+                cmbRecorder.Items.AddRange(recorders.Select(t => Localization.GetString("Recorder" + t.ToString())).ToArray());
                 cmbRecorder.SelectedIndexChanged += cmbRecorder_SelectedIndexChanged;
 
                 // If the current recorder is not in the list, IndexFromRecorderType returns -1,
@@ -552,7 +553,7 @@ namespace Elsalix.PowerView.Analyzer.RemoteConfiguration
 
         private int IndexFromRecorderType(RecorderType recType)
         {
-            return GetSupportedRecorders().IndexOf(recType);
+            return EnumerableHelper.IndexOfFirst(GetSupportedRecorders(), t => t == recType);
         }
 
         private IEnumerable<RecorderType> GetSupportedRecorders()
@@ -858,14 +859,14 @@ namespace Elsalix.PowerView.Analyzer.RemoteConfiguration
         private bool IsInstrumentBusy(SimplePort sp, IRemoteProtocol protocol)
         {
             IParserResult result = protocol.GetParserResult(sp.PeekString());
-            return result.Type == ResultType.Busy;
+            return result.Type == ResultType.InstrumentBusy;
         }
 
         private bool ReceivedOrError(SimplePort sp, IRemoteProtocol protocol)
         {
             string str = sp.PeekString();
             IParserResult result = protocol.GetParserResult(str);
-            return (result.Type != ResultType.Unknown);
+            return (result.Type != ResultType.NotEnoughData);
         }
 
         #region Execute actions
