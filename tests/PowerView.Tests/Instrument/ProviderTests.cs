@@ -54,7 +54,7 @@ namespace PowerView.Tests.Instrument
         /// A TCP link held in memory: what the program sends goes to Answer, whose reply comes
         /// back 50 ms later.
         /// </summary>
-        private class MemoryLink : ITcpConnectionManager
+        internal class MemoryLink : ITcpConnectionManager
         {
             public Func<byte[], byte[]> Answer;
 
