@@ -41,15 +41,19 @@ namespace PowerView.Tests.Analyzer
             return result;
         }
 
-        [Fact]
-        public void SelectedRecordIsDownloadedIntoTheSiteOfItsBar()
+        /// <summary>
+        /// Opens the window on an instrument that answers detection as a PQ92 and everything else
+        /// through answer, selects the record bars that select picks and clicks Download; returns
+        /// the record bars and what was downloaded.
+        /// </summary>
+        private static PQData Download(Func<byte[], byte[]> answer, Func<List<DownloadProgressBar>, IEnumerable<DownloadProgressBar>> select,
+            out List<DownloadProgressBar> bars)
         {
-            var recordAnswer = RecordDownloadTests.PQ92Answer(ParserConstants.COOKIE_STARTREC);
             var link = new ProviderTests.MemoryLink
             {
                 Answer = command => command[0] == 'R' && command[1] == 'H'
                     ? Records.Join(command, DetectionTests.InstData(92))
-                    : recordAnswer(command)
+                    : answer(command)
             };
             InstrumentDataProvider provider = null;
             FakeInstrumentPort.OpenOneAtATime(() => provider = new InstrumentDataProvider(new TcpCommunicationParameters(link)));
@@ -68,22 +72,73 @@ namespace PowerView.Tests.Analyzer
                 form.Show();
                 typeof(InstrumentInterfaceForm).GetMethod("GetInstrumentModel", Private).Invoke(form, null);
 
-                var bars = (FlowLayoutPanel)form.Controls.Find("flowLayoutPanel", false).Single();
-                var bar = WaitFor(() => bars.Controls.OfType<DownloadProgressBar>()
-                    .FirstOrDefault(b => b.Mode == DownloadProgressBar.PanelMode.RecordInfo));
+                var panel = (FlowLayoutPanel)form.Controls.Find("flowLayoutPanel", false).Single();
+                bars = WaitFor(() =>
+                {
+                    var listed = panel.Controls.OfType<DownloadProgressBar>().Where(b => b.Mode == DownloadProgressBar.PanelMode.RecordInfo).ToList();
+                    return listed.Count > 0 ? listed : null;
+                });
                 var download = (Button)form.Controls.Find("btnDownload", false).Single();
-
-                bar.Selected = true;
+                foreach (var bar in select(bars))
+                {
+                    bar.Selected = true;
+                }
                 Assert.True(download.Enabled);
                 download.PerformClick();
 
-                WaitFor(() => downloaded);
-                var record = Assert.Single(downloaded.PQDataRecords);
-                Assert.Equal("site-1", record.PQRecordProperties.ActualSiteUsed.ID);
-                Assert.Equal(bar.Title.Split('.')[0], record.PQRecordProperties.DownloadedAsEntryNo);
-                Assert.Equal(new[] { 230f, 231f, 229f },
-                    record.PQRecord.PQChannels[0].FindMeasurement(IntervalType.RmsAvg).AsArray);
+                return WaitFor(() => downloaded);
             }
+        }
+
+        [Fact]
+        public void SelectedRecordIsDownloadedIntoTheSiteOfItsBar()
+        {
+            List<DownloadProgressBar> bars;
+            var downloaded = Download(RecordDownloadTests.PQ92Answer(ParserConstants.COOKIE_STARTREC), b => b, out bars);
+
+            var record = Assert.Single(downloaded.PQDataRecords);
+            Assert.Equal("site-1", record.PQRecordProperties.ActualSiteUsed.ID);
+            Assert.Equal(bars[0].Title.Split('.')[0], record.PQRecordProperties.DownloadedAsEntryNo);
+            Assert.Equal(new[] { 230f, 231f, 229f },
+                record.PQRecord.PQChannels[0].FindMeasurement(IntervalType.RmsAvg).AsArray);
+        }
+
+        /// <summary>
+        /// Two records, both selected; the instrument refuses the first. Its bar shows the error and
+        /// the download goes on with the record still waiting.
+        /// </summary>
+        [Fact]
+        public void RecordsLeftAfterAFailedOneAreStillDownloaded()
+        {
+            var oneRecord = RecordDownloadTests.PQ92Answer(ParserConstants.COOKIE_STARTREC);
+            byte[] refused = null;
+            Func<byte[], byte[]> answer = command =>
+            {
+                byte[] reply = oneRecord(command);
+                if (command[0] == 'D' && command[1] == 'E')
+                {
+                    // The list reply: echo, length, entries, CRC; the entry is listed twice.
+                    byte[] entry = reply.Skip(8).Take(reply.Length - 10).ToArray();
+                    byte[] entries = entry.Concat(entry).ToArray();
+                    ushort crc = Conversion.CRC16Update(0, entries);
+                    return Records.Join(command, new[] { (byte)(entries.Length >> 8), (byte)entries.Length }, entries,
+                        new[] { (byte)(crc >> 8), (byte)crc });
+                }
+                if (command[0] == 'D' && (refused == null || refused.SequenceEqual(command)))
+                {
+                    refused = command;
+                    return Records.Join(new[] { command[0], command[1] }, System.Text.Encoding.ASCII.GetBytes("ERR!"));
+                }
+                return reply;
+            };
+
+            List<DownloadProgressBar> bars;
+            var downloaded = Download(answer, b => b, out bars);
+
+            Assert.Equal(2, bars.Count);
+            Assert.Equal(DownloadProgressBar.PanelMode.ErrorInfo, bars[0].Mode);
+            var record = Assert.Single(downloaded.PQDataRecords);
+            Assert.Equal(bars[1].Title.Split('.')[0], record.PQRecordProperties.DownloadedAsEntryNo);
         }
     }
 }
