@@ -1,0 +1,152 @@
+using System;
+using System.Windows.Forms;
+using ChartFX.WinForms;
+using Elsalix.PowerView.Analyzer;
+using Elsalix.PowerView.Common;
+using Xunit;
+
+namespace PowerView.Tests.Analyzer
+{
+    /// <summary>
+    /// Right-button scrolling and zooming out of a chart: X axis 0..1000 (step 10) and Y axis
+    /// 0..100 (step 1), in a 600x400 chart whose mouse events hit-test as the chart does.
+    /// </summary>
+    public class ChartZoomManagerTests : IDisposable
+    {
+        private class MouseChart : Chart
+        {
+            public void Down(int x, int y) { OnMouseDown(new MouseEventArgs(MouseButtons.Right, 1, x, y, 0)); }
+            public void Move(double x, double y) { OnMouseMove(new MouseEventArgs(MouseButtons.Right, 0, (int)Math.Round(x), (int)Math.Round(y), 0)); }
+            public void Up(int x, int y) { OnMouseUp(new MouseEventArgs(MouseButtons.Right, 1, x, y, 0)); }
+        }
+
+        /// <summary>Each pane's first Y axis, as the chart data gives them in multi-pane mode.</summary>
+        private class Panes : IPanesManager
+        {
+            private readonly Chart _chart;
+            public Panes(Chart chart) { _chart = chart; }
+            public int NumberOfPanes { get { return _chart.Panes.Count; } }
+            public Axis GetYAxisByNumber(int no) { return _chart.Panes[no].AxisY; }
+            public Axis GetYAxisByPixel(int pixel) { return _chart.AxisY; }
+        }
+
+        private readonly MDIParentForm _main = new MDIParentForm();
+        private readonly bool _zoomMode = SettingsHelper<ViewOptions>.Current.Display.ChartZoomMode;
+        private readonly MouseChart _chart = new MouseChart { Width = 600, Height = 400 };
+        private readonly ChartZoomManager _manager;
+        private readonly int _x0, _y0, _plotMiddle;
+        private int _zoomChanged;
+
+        public ChartZoomManagerTests()
+        {
+            _chart.AxisX.Min = 0;
+            _chart.AxisX.Max = 1000;
+            _chart.AxisX.Step = 10;
+            _chart.AxisY.Min = 0;
+            _chart.AxisY.Max = 100;
+            _chart.AxisY.Step = 1;
+            // On the X axis line under the middle of the plot, and in the empty plot above it.
+            _x0 = _chart.AxisX.ValueToPixel(500);
+            _y0 = _chart.AxisY.ValueToPixel(0) + 2;
+            _plotMiddle = _chart.AxisY.ValueToPixel(50);
+            _manager = new ChartZoomManager(_chart, new Panes(_chart));
+            _manager.ZoomChanged += delegate { _zoomChanged++; };
+        }
+
+        public void Dispose()
+        {
+            _manager.Dispose();
+            _chart.Dispose();
+            _main.Dispose();
+            SettingsHelper<ViewOptions>.Current.Display.ChartZoomMode = _zoomMode;
+        }
+
+        private static string View(Axis axis)
+        {
+            double min, max;
+            axis.GetScrollView(out min, out max);
+            return Math.Round(min) + ".." + Math.Round(max);
+        }
+
+        [Fact]
+        public void RightDragOnAnAxisScrollsBothAxesByWholeSteps()
+        {
+            _chart.AxisX.Zoom(100, 200);
+            _chart.AxisY.Zoom(20, 40);
+            double stepX = _chart.AxisX.Step * _chart.AxisX.PixelsPerUnit;
+            double stepY = _chart.AxisY.Step * _chart.AxisY.PixelsPerUnit;
+            int x0 = _x0, y0 = _y0;
+
+            _chart.Down(x0, y0);
+            Assert.Equal(Cursors.SizeAll, _main.Cursor);
+            _chart.Move(x0, y0);
+            // 2.6 steps left and 2.4 steps down: the X view moves 3 steps on, the Y view 2.
+            _chart.Move(x0 - 2.6 * stepX, y0 + 2.4 * stepY);
+            Assert.Equal("130..230", View(_chart.AxisX));
+            Assert.Equal("22..42", View(_chart.AxisY));
+
+            // Half a step back is too little; a further 0.6 step adds up to one step back.
+            _chart.Move(x0 - 2.1 * stepX, y0 + 2.4 * stepY);
+            Assert.Equal("130..230", View(_chart.AxisX));
+            _chart.Move(x0 - 1.5 * stepX, y0 + 2.4 * stepY);
+            Assert.Equal("120..220", View(_chart.AxisX));
+
+            // After more than three moves the release is no click: nothing zooms out.
+            _chart.Up(x0, y0);
+            Assert.Equal("120..220", View(_chart.AxisX));
+            Assert.Equal("22..42", View(_chart.AxisY));
+            Assert.Equal(Cursors.Default, _main.Cursor);
+        }
+
+        [Fact]
+        public void RightDragOnTheEmptyPlotScrollsNothing()
+        {
+            _chart.AxisX.Zoom(100, 200);
+            _chart.Down(_x0, _plotMiddle);
+            _chart.Move(_x0, _plotMiddle);
+            _chart.Move(_x0 - 200, _plotMiddle);
+
+            Assert.Equal("100..200", View(_chart.AxisX));
+        }
+
+        [Theory]
+        [InlineData(100, 200, "90..210", true)]   // a tenth wider at both ends
+        [InlineData(0, 100, "0..110", true)]      // the low end already at the axis minimum
+        [InlineData(950, 1000, "940..1000", true)] // at the maximum; a tenth (5) is less than a step (10)
+        [InlineData(0, 950, "0..1000", false)]    // the whole range: zoom mode goes off
+        public void ShortRightClickZoomsOutOneStep(double min, double max, string view, bool zoomModeAfter)
+        {
+            _chart.Zoom = true;
+            SettingsHelper<ViewOptions>.Current.Display.ChartZoomMode = true;
+            _chart.AxisX.Zoom(min, max);
+
+            _chart.Down(_x0, _y0);
+            _chart.Up(_x0, _y0);
+
+            Assert.Equal(view, View(_chart.AxisX));
+            Assert.Equal(zoomModeAfter, SettingsHelper<ViewOptions>.Current.Display.ChartZoomMode);
+            Assert.Equal(1, _zoomChanged);
+        }
+
+        [Fact]
+        public void ZoomOffUnzoomsEveryPaneAndTheXAxis()
+        {
+            _chart.Panes.Add(new Pane());
+            _chart.Panes[1].AxisY.Min = 0;
+            _chart.Panes[1].AxisY.Max = 10;
+            _manager.Zoom = true;
+            _chart.AxisX.Zoom(100, 200);
+            _chart.AxisY.Zoom(20, 40);
+            _chart.Panes[1].AxisY.Zoom(2, 4);
+
+            _manager.Zoom = false;
+
+            Assert.False(_chart.Zoom);
+            Assert.False(SettingsHelper<ViewOptions>.Current.Display.ChartZoomMode);
+            Assert.Equal("0..1000", View(_chart.AxisX));
+            Assert.Equal("0..100", View(_chart.AxisY));
+            Assert.Equal("0..10", View(_chart.Panes[1].AxisY));
+            Assert.Equal(2, _zoomChanged);
+        }
+    }
+}
