@@ -1,20 +1,29 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Elsalix.PowerView.Common;
+using Elsalix.PowerView.Controls;
 using Elsalix.PowerView.Analyzer.Views;
 using Elsalix.PowerView.Presentation;
+using Elsalix.Updater;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace Elsalix.PowerView.Analyzer
 {
     /// <summary>
-    /// The main window: a dock panel (in place of an MDI client) holding the document windows, a
-    /// toolbar with undo and redo through the program's command manager, the edit and action
+    /// The main window: a main menu (the active document's edit and action menus merged into it),
+    /// a dock panel (in place of an MDI client) holding the welcome page and the document windows,
+    /// a toolbar with undo and redo through the program's command manager, the edit and action
     /// toolbars of the active document, and a status bar whose text and progress the views set
     /// while they update. The running instance is reached through MainForm.
     /// </summary>
-    public class MDIParentForm : Form, IToolbarManager
+    public partial class MDIParentForm : Form, IToolbarManager
     {
+        /// <summary>
+        /// The number of files the recent files list keeps, newest first.
+        /// </summary>
+        private const int RecentFilesCount = 10;
+
         private static MDIParentForm _mainForm;
 
         private readonly CommandManagerFacade _commandManager = new CommandManagerFacade();
@@ -27,6 +36,13 @@ namespace Elsalix.PowerView.Analyzer
         private readonly StatusStrip _statusStrip;
         private readonly ToolStripStatusLabel _statusLabel;
         private readonly ToolStripProgressBar _statusProgress;
+        private readonly MenuStrip _menuStrip;
+        private readonly ToolStripMenuItem _fileMenu;
+        private readonly ToolStripMenuItem _recentFilesMenu;
+        private readonly ToolStripMenuItem _toolsMenu;
+        private readonly ToolStripMenuItem _helpMenu;
+        private readonly IHelpProviderWrapper _help;
+        private DataWelcome _welcomePage;
         private bool _startedDisposing;
 
         public MDIParentForm()
@@ -57,16 +73,74 @@ namespace Elsalix.PowerView.Analyzer
             _statusStrip = new StatusStrip();
             _statusStrip.Items.AddRange(new ToolStripItem[] { _statusLabel, _statusProgress });
 
+            // The documents insert their edit menu at index 1 and their action menu at index 3,
+            // so they stand after File and after Tools.
+            _recentFilesMenu = new ToolStripMenuItem(Localization.GetString("WelcomeFormRecentDocuments"));
+            _fileMenu = new ToolStripMenuItem("&File", null,
+                _recentFilesMenu,
+                new ToolStripSeparator(),
+                new ToolStripMenuItem("E&xit", null, new EventHandler(exitMenuItem_Click)));
+            _fileMenu.DropDownOpening += new EventHandler(fileMenu_DropDownOpening);
+            _toolsMenu = new ToolStripMenuItem("&Tools", null,
+                new ToolStripMenuItem(Localization.GetString("FirmwareUpdater"), Properties.Resources.download16, new EventHandler(firmwareUpdateMenuItem_Click)),
+                new ToolStripSeparator(),
+                new ToolStripMenuItem("&Settings", Properties.Resources.OptionsHS, new EventHandler(settingsMenuItem_Click)));
+            _helpMenu = new ToolStripMenuItem("&Help", null,
+                new ToolStripMenuItem("&Help", Properties.Resources.Help, new EventHandler(helpMenuItem_Click), Keys.F1),
+                new ToolStripSeparator(),
+                new ToolStripMenuItem("&About", null, new EventHandler(aboutMenuItem_Click)));
+            _menuStrip = new MenuStrip();
+            _menuStrip.Items.AddRange(new ToolStripItem[] { _fileMenu, _toolsMenu, _helpMenu });
+            MainMenuStrip = _menuStrip;
+
+            HelpProvider helpProvider = new HelpProvider();
+            helpProvider.HelpNamespace = SettingsHelper<ViewOptions>.Current.Config.HelpFileName;
+            _help = HelpProviderWrapper.CreateFrom(helpProvider);
+
             Controls.Add(_dockPanel);
             Controls.Add(_actionToolStrip);
             Controls.Add(_editToolStrip);
             Controls.Add(_toolStrip);
+            Controls.Add(_menuStrip);
             Controls.Add(_statusStrip);
 
             _commandManager.CommandStackChanged += new EventHandler(commandManager_CommandStackChanged);
+            DataWelcome.CommandClicked += new DataWelcome.CommandClickedDelegate(welcomePage_CommandClicked);
             _mainForm = this;
+            InitializeDocuments();
+            if (SettingsHelper<ViewOptions>.Current.Display.ShowWelcomeScreenOnStartup)
+            {
+                ShowWelcomePage();
+            }
             UpdateToolstrip();
         }
+
+        /// <summary>
+        /// Adds the document commands (open, save, close, export, reports, download, remote
+        /// configuration) to the menus and the closing checks of the open documents; written with
+        /// the document window (MDIParentForm.Documents.cs).
+        /// </summary>
+        partial void InitializeDocuments();
+
+        /// <summary>
+        /// Opens the file in a new document window.
+        /// </summary>
+        partial void OpenDocument(string fileName);
+
+        /// <summary>
+        /// Asks for a file and opens it in a new document window.
+        /// </summary>
+        partial void OpenDocumentWithDialog();
+
+        /// <summary>
+        /// Downloads records from an instrument into a new document window.
+        /// </summary>
+        partial void DownloadRecords();
+
+        /// <summary>
+        /// Lets the active document rebuild its menus and toolbars.
+        /// </summary>
+        partial void RebuildActiveDocumentMenus();
 
         /// <summary>
         /// The running main window.
@@ -127,6 +201,7 @@ namespace Elsalix.PowerView.Analyzer
         /// </summary>
         public void UpdateToolstrip()
         {
+            RebuildActiveDocumentMenus();
             _undoButton.Enabled = _commandManager.CanUndo;
             _undoButton.Text = Localization.GetUndoText(_commandManager.CanUndo ? _commandManager.UndoCommandName : "");
             _redoButton.Enabled = _commandManager.CanRedo;
@@ -192,8 +267,163 @@ namespace Elsalix.PowerView.Analyzer
             SettingsHelper<ViewOptions>.Current.Connection.TcpManager.OpenAsync();
         }
 
+        /// <summary>
+        /// The welcome page, the first document: the samples shipped with the program, the recent
+        /// files and the news. Shown again it is only brought to the front.
+        /// </summary>
+        public DataWelcome WelcomePage
+        {
+            get { return _welcomePage; }
+        }
+
+        public void ShowWelcomePage()
+        {
+            if (_welcomePage == null || _welcomePage.IsDisposed)
+            {
+                ViewOptions options = SettingsHelper<ViewOptions>.Current;
+                _welcomePage = new DataWelcome(new FileListProvider(options.Environment.RecentFiles), options.Config.SampleFiles);
+            }
+            _welcomePage.Show(_dockPanel, DockState.Document);
+        }
+
+        /// <summary>
+        /// Puts the file at the top of the recent files, once.
+        /// </summary>
+        public static void AddRecentFile(string fileName)
+        {
+            List<string> recentFiles = SettingsHelper<ViewOptions>.Current.Environment.RecentFiles;
+            recentFiles.RemoveAll(delegate(string f) { return string.Equals(f, fileName, StringComparison.OrdinalIgnoreCase); });
+            recentFiles.Insert(0, fileName);
+            if (recentFiles.Count > RecentFilesCount)
+            {
+                recentFiles.RemoveRange(RecentFilesCount, recentFiles.Count - RecentFilesCount);
+            }
+        }
+
+        /// <summary>
+        /// The welcome page's buttons give "Open", "Download" and "Help"; its lists give the
+        /// file that was clicked.
+        /// </summary>
+        private void welcomePage_CommandClicked(string commandType)
+        {
+            switch (commandType)
+            {
+                case "Open":
+                    OpenDocumentWithDialog();
+                    break;
+                case "Download":
+                    DownloadRecords();
+                    break;
+                case "Help":
+                    _help.ShowHelp();
+                    break;
+                default:
+                    OpenDocument(commandType);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The news are fetched once the window shows, when the settings ask for it; the feed set
+        /// in the settings replaces the default one only when they say so.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            ViewOptions.EnvironmentOptions environment = SettingsHelper<ViewOptions>.Current.Environment;
+            if (environment.FetchRssFeedOnStartup)
+            {
+                RssBackgroundLoader loader = new RssBackgroundLoader(environment.OverrideRssUrl ? environment.RssUrl : null);
+                loader.RssDownloaded += new EventHandler<RssEventArgs>(rssLoader_RssDownloaded);
+                loader.Start();
+            }
+        }
+
+        private void rssLoader_RssDownloaded(object sender, RssEventArgs e)
+        {
+            SettingsHelper<ViewOptions>.Current.Environment.RssFeed = e.Feed;
+        }
+
+        /// <summary>
+        /// The recent files submenu lists the files as they stand when the File menu opens.
+        /// </summary>
+        private void fileMenu_DropDownOpening(object sender, EventArgs e)
+        {
+            _recentFilesMenu.DropDownItems.Clear();
+            foreach (string fileName in SettingsHelper<ViewOptions>.Current.Environment.RecentFiles)
+            {
+                ToolStripMenuItem item = new ToolStripMenuItem(fileName, null, new EventHandler(recentFileMenuItem_Click));
+                item.Tag = fileName;
+                _recentFilesMenu.DropDownItems.Add(item);
+            }
+            if (_recentFilesMenu.DropDownItems.Count > 0)
+            {
+                _recentFilesMenu.DropDownItems.Add(new ToolStripSeparator());
+            }
+            _recentFilesMenu.DropDownItems.Add(new ToolStripMenuItem(Localization.GetString("ClearRecentFiles"), null, new EventHandler(clearRecentFilesMenuItem_Click)));
+        }
+
+        private void recentFileMenuItem_Click(object sender, EventArgs e)
+        {
+            OpenDocument((string)((ToolStripItem)sender).Tag);
+        }
+
+        private void clearRecentFilesMenuItem_Click(object sender, EventArgs e)
+        {
+            SettingsHelper<ViewOptions>.Current.Environment.RecentFiles.Clear();
+        }
+
+        private void exitMenuItem_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        /// <summary>
+        /// The instrument is detected first; the update for its firmware version is then looked
+        /// for, downloaded and handed to the flash programmer.
+        /// </summary>
+        private void firmwareUpdateMenuItem_Click(object sender, EventArgs e)
+        {
+            using (FirmwareUpdater firmwareUpdater = new FirmwareUpdater())
+            {
+                if (firmwareUpdater.ShowDialog(this) != DialogResult.OK)
+                {
+                    return;
+                }
+                new InstrumentUpdateForm(new MajorMinorVersionInfo(firmwareUpdater.Instrument.FirmwareVersionExtended)).Show(this);
+            }
+        }
+
+        private void settingsMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowSettings();
+        }
+
+        private void helpMenuItem_Click(object sender, EventArgs e)
+        {
+            _help.ShowHelp();
+        }
+
+        /// <summary>
+        /// The splash screen shows the version and the support link; it closes itself, and its
+        /// manager lets go of it then.
+        /// </summary>
+        private void aboutMenuItem_Click(object sender, EventArgs e)
+        {
+            new SplashScreenManager().ShowSplashScreen();
+        }
+
+        /// <summary>
+        /// The active document's edit and action menus are merged into the main menu.
+        /// </summary>
         private void dockPanel_ActiveDocumentChanged(object sender, EventArgs e)
         {
+            ToolStripManager.RevertMerge(_menuStrip);
+            Form document = _dockPanel.ActiveDocument as Form;
+            if (document != null && document.MainMenuStrip != null)
+            {
+                ToolStripManager.Merge(document.MainMenuStrip, _menuStrip);
+            }
             UpdateToolstrip();
         }
 
@@ -215,9 +445,14 @@ namespace Elsalix.PowerView.Analyzer
         protected override void Dispose(bool disposing)
         {
             _startedDisposing = true;
-            if (disposing && _mainForm == this)
+            if (disposing)
             {
-                _mainForm = null;
+                DataWelcome.CommandClicked -= new DataWelcome.CommandClickedDelegate(welcomePage_CommandClicked);
+                ((IDisposable)_help).Dispose();
+                if (_mainForm == this)
+                {
+                    _mainForm = null;
+                }
             }
             base.Dispose(disposing);
         }
