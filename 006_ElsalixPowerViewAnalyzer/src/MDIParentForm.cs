@@ -43,6 +43,7 @@ namespace Elsalix.PowerView.Analyzer
         private readonly ToolStripMenuItem _helpMenu;
         private readonly IHelpProviderWrapper _help;
         private DataWelcome _welcomePage;
+        private ToolStrip _mergedMenuStrip;
         private bool _startedDisposing;
 
         public MDIParentForm()
@@ -108,6 +109,7 @@ namespace Elsalix.PowerView.Analyzer
             DataWelcome.CommandClicked += new DataWelcome.CommandClickedDelegate(welcomePage_CommandClicked);
             _mainForm = this;
             InitializeDocuments();
+            InitializeInstruments();
             if (SettingsHelper<ViewOptions>.Current.Display.ShowWelcomeScreenOnStartup)
             {
                 ShowWelcomePage();
@@ -116,11 +118,17 @@ namespace Elsalix.PowerView.Analyzer
         }
 
         /// <summary>
-        /// Adds the document commands (open, save, close, export, reports, download, remote
-        /// configuration) to the menus and the closing checks of the open documents; written with
-        /// the document window (MDIParentForm.Documents.cs).
+        /// Adds the document commands (open, save, close, export, reports) to the File menu and
+        /// the closing checks of the open documents; written with the document window
+        /// (MDIParentForm.Documents.cs).
         /// </summary>
         partial void InitializeDocuments();
+
+        /// <summary>
+        /// Adds the instrument commands (download, remote configuration, dumps) to the Tools menu;
+        /// written with the download and remote configuration forms (MDIParentForm.Instruments.cs).
+        /// </summary>
+        partial void InitializeInstruments();
 
         /// <summary>
         /// Opens the file in a new document window.
@@ -418,11 +426,16 @@ namespace Elsalix.PowerView.Analyzer
         /// </summary>
         private void dockPanel_ActiveDocumentChanged(object sender, EventArgs e)
         {
-            ToolStripManager.RevertMerge(_menuStrip);
+            if (_mergedMenuStrip != null)
+            {
+                ToolStripManager.RevertMerge(_menuStrip, _mergedMenuStrip);
+                _mergedMenuStrip = null;
+            }
             Form document = _dockPanel.ActiveDocument as Form;
             if (document != null && document.MainMenuStrip != null)
             {
                 ToolStripManager.Merge(document.MainMenuStrip, _menuStrip);
+                _mergedMenuStrip = document.MainMenuStrip;
             }
             UpdateToolstrip();
         }

@@ -1,0 +1,288 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using Elsalix.PowerView.Common;
+using Elsalix.PowerView.PQ;
+using Elsalix.PowerView.Presentation;
+using Elsalix.PowerView.Analyzer.TaskDialogs;
+using WeifenLuo.WinFormsUI.Docking;
+
+namespace Elsalix.PowerView.Analyzer
+{
+    /// <summary>
+    /// The main window's document windows (DocumentParent, one per file, download or records sent
+    /// to a new document): opening, saving, closing, exporting and reporting them, and the
+    /// IGuiController that drives them.
+    /// </summary>
+    public partial class MDIParentForm : IGuiController
+    {
+        private ToolStripMenuItem _saveMenuItem;
+        private ToolStripMenuItem _saveAsMenuItem;
+        private ToolStripMenuItem _closeMenuItem;
+        private ToolStripMenuItem _exportMenuItem;
+        private ToolStripMenuItem _reportMenuItem;
+        private ToolStripStatusLabel _onlineStatus;
+
+        partial void InitializeDocuments()
+        {
+            _saveMenuItem = new ToolStripMenuItem("&Save", Properties.Resources.saveHS, new EventHandler(saveMenuItem_Click), Keys.Control | Keys.S);
+            _saveAsMenuItem = new ToolStripMenuItem("Save &As...", null, new EventHandler(saveAsMenuItem_Click));
+            _closeMenuItem = new ToolStripMenuItem(Localization.GetString("MenuClose"), null, new EventHandler(closeMenuItem_Click));
+            _exportMenuItem = new ToolStripMenuItem("&Export...", Properties.Resources.TableExportHS, new EventHandler(exportMenuItem_Click));
+            _reportMenuItem = new ToolStripMenuItem("&Report", Properties.Resources.Print, new EventHandler(reportMenuItem_Click));
+            InsertMenuItems(_fileMenu, new ToolStripItem[] {
+                new ToolStripMenuItem("&Open...", Properties.Resources.openHS, new EventHandler(openMenuItem_Click), Keys.Control | Keys.O),
+                _saveMenuItem,
+                _saveAsMenuItem,
+                _closeMenuItem,
+                new ToolStripSeparator(),
+                _exportMenuItem,
+                _reportMenuItem,
+                new ToolStripSeparator() });
+            _fileMenu.DropDownOpening += new EventHandler(documentFileMenu_DropDownOpening);
+
+            FormClosing += new FormClosingEventHandler(documents_FormClosing);
+        }
+
+        /// <summary>
+        /// Puts the items at the top of the menu, in their order.
+        /// </summary>
+        private static void InsertMenuItems(ToolStripMenuItem menu, ToolStripItem[] items)
+        {
+            for (int i = 0; i < items.Length; i++)
+            {
+                menu.DropDownItems.Insert(i, items[i]);
+            }
+        }
+
+        /// <summary>
+        /// Opens the model in a new document window of the running main window: the records of
+        /// another document sent to a new one, a file, a download.
+        /// </summary>
+        public static DocumentParent OpenNewWindow(PresentationModel model)
+        {
+            DocumentParent document = new DocumentParent(model, MainForm);
+            document.Show(MainForm.DockPanel, DockState.Document);
+            return document;
+        }
+
+        partial void OpenDocument(string fileName)
+        {
+            OpenFile(fileName);
+        }
+
+        partial void OpenDocumentWithDialog()
+        {
+            using (OpenFileDialog openFileDialog = new OpenFileDialog())
+            {
+                string initialDir = SettingsHelper<ViewOptions>.Current.Environment.LastOpenDialogPath;
+                if (!Directory.Exists(initialDir))
+                {
+                    initialDir = UserFolders.GetMyDocumentsPath();
+                }
+                openFileDialog.InitialDirectory = initialDir;
+                openFileDialog.Filter = Localization.PowerViewFilesExtensionFilters + Localization.AndAlsoAllFilesExtensionFilters;
+                if (openFileDialog.ShowDialog(this) != DialogResult.OK)
+                {
+                    return;
+                }
+                SettingsHelper<ViewOptions>.Current.Environment.LastOpenDialogPath = Path.GetDirectoryName(openFileDialog.FileName);
+                OpenFile(openFileDialog.FileName);
+            }
+        }
+
+        /// <summary>
+        /// The active document rebuilds its menus and toolbars into the main window's.
+        /// </summary>
+        partial void RebuildActiveDocumentMenus()
+        {
+            DocumentParent document = GetActiveDocument();
+            if (document != null)
+            {
+                document.RebuildMenuItems();
+            }
+        }
+
+        #region IGuiController
+
+        /// <summary>
+        /// Loads the file behind the loading message (the loader reports an invalid or unreadable
+        /// file itself) and opens it in a new document window; it heads the recent files then.
+        /// </summary>
+        public void OpenFile(string fileName)
+        {
+            PQDataFile pqDataFile = null;
+            using (AsyncFileLoader<PQDataFile> loader = new AsyncFileLoader<PQDataFile>(this))
+            {
+                loader.Finished += delegate(object sender, DeserializedArgs<PQDataFile> e)
+                {
+                    if (e != null && e.Data != null)
+                    {
+                        pqDataFile = e.Data;
+                        pqDataFile.FileName = e.FileName;
+                    }
+                };
+                loader.Open(fileName, new SerializerAsync<PQDataFile>(new PQDataFileSerializer()));
+            }
+            if (pqDataFile == null)
+            {
+                return;
+            }
+            OpenNewWindow(new PresentationModel(pqDataFile.PQData));
+            AddRecentFile(fileName);
+        }
+
+        /// <summary>
+        /// Opens the file as the data of an instrument that is online.
+        /// </summary>
+        public void OpenAsOnline(string fileName)
+        {
+            OpenFile(fileName);
+            SetOnline(true);
+        }
+
+        /// <summary>
+        /// Shows in the status bar whether an instrument is online.
+        /// </summary>
+        public void SetOnline(bool online)
+        {
+            if (_onlineStatus == null)
+            {
+                _onlineStatus = new ToolStripStatusLabel();
+                _statusStrip.Items.Add(_onlineStatus);
+            }
+            _onlineStatus.Image = online ? Properties.Resources.Online : Properties.Resources.Offline;
+        }
+
+        /// <summary>
+        /// Activates the document window at the index, counted in the order they were opened.
+        /// </summary>
+        public void ActivateDocument(int index)
+        {
+            GetDocuments()[index].Activate();
+        }
+
+        public DocumentParent GetActiveDocument()
+        {
+            return _dockPanel.ActiveDocument as DocumentParent;
+        }
+
+        /// <summary>
+        /// Closes every document window; each asks to save its changes first.
+        /// </summary>
+        public void CloseAll()
+        {
+            foreach (DocumentParent document in GetDocuments())
+            {
+                document.Close();
+            }
+        }
+
+        #endregion IGuiController
+
+        private List<DocumentParent> GetDocuments()
+        {
+            List<DocumentParent> documents = new List<DocumentParent>();
+            foreach (IDockContent content in _dockPanel.Documents)
+            {
+                DocumentParent document = content as DocumentParent;
+                if (document != null)
+                {
+                    documents.Add(document);
+                }
+            }
+            return documents;
+        }
+
+        private void openMenuItem_Click(object sender, EventArgs e)
+        {
+            OpenDocumentWithDialog();
+        }
+
+        /// <summary>
+        /// The document commands are enabled only with a document window active; export only with
+        /// a record's node selected.
+        /// </summary>
+        private void documentFileMenu_DropDownOpening(object sender, EventArgs e)
+        {
+            DocumentParent document = GetActiveDocument();
+            _saveMenuItem.Enabled = document != null;
+            _saveAsMenuItem.Enabled = document != null;
+            _closeMenuItem.Enabled = document != null;
+            _reportMenuItem.Enabled = document != null && document.GetActiveAnalyzer() != null;
+            _exportMenuItem.Enabled = document != null && document.CanExport;
+        }
+
+        private void saveMenuItem_Click(object sender, EventArgs e)
+        {
+            DocumentParent document = GetActiveDocument();
+            if (document != null && document.SaveToCurrentFileIfDefined())
+            {
+                AddRecentFile(document.Model.FileName);
+            }
+        }
+
+        private void saveAsMenuItem_Click(object sender, EventArgs e)
+        {
+            DocumentParent document = GetActiveDocument();
+            if (document != null && document.SaveToFileWithDialog())
+            {
+                AddRecentFile(document.Model.FileName);
+            }
+        }
+
+        private void closeMenuItem_Click(object sender, EventArgs e)
+        {
+            DocumentParent document = GetActiveDocument();
+            if (document != null)
+            {
+                document.Close();
+            }
+        }
+
+        private void exportMenuItem_Click(object sender, EventArgs e)
+        {
+            DocumentParent document = GetActiveDocument();
+            if (document == null)
+            {
+                return;
+            }
+            ExportTarget target = ExportDialog.GetExportTarget();
+            if (target != ExportTarget.None)
+            {
+                document.Export(target);
+            }
+        }
+
+        private void reportMenuItem_Click(object sender, EventArgs e)
+        {
+            DocumentParent document = GetActiveDocument();
+            if (document != null)
+            {
+                document.CreateReport();
+            }
+        }
+
+        /// <summary>
+        /// Every document is asked first (save its changes, keep its annotations); one that
+        /// refuses keeps the program open. Then they all close without asking again.
+        /// </summary>
+        private void documents_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            List<DocumentParent> documents = GetDocuments();
+            foreach (DocumentParent document in documents)
+            {
+                if (!document.IsReadyToClose)
+                {
+                    e.Cancel = true;
+                    return;
+                }
+            }
+            foreach (DocumentParent document in documents)
+            {
+                document.CloseUnconditionally();
+            }
+        }
+    }
+}
