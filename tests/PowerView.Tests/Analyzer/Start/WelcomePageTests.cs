@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Elsalix.PowerView.Analyzer;
+using Elsalix.PowerView.Common;
+using Elsalix.PowerView.Presentation;
+using Xunit;
+
+namespace PowerView.Tests.Analyzer
+{
+    /// <summary>
+    /// The sample file ships in the Analyzer's Samples folder; the program lists the samples
+    /// installed in the common application data folder.
+    /// </summary>
+    public class WelcomePageTests : IDisposable
+    {
+        private static readonly string ShippedSample = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Samples", "Sample.pwv");
+
+        private readonly ViewOptions _options = SettingsHelper<ViewOptions>.Current;
+        private readonly List<string> _recentFiles;
+        private readonly bool _showWelcome;
+
+        public WelcomePageTests()
+        {
+            _recentFiles = new List<string>(_options.Environment.RecentFiles);
+            _showWelcome = _options.Display.ShowWelcomeScreenOnStartup;
+            string samples = UserFolders.GetCommonAppDataPath() + "Samples";
+            Directory.CreateDirectory(samples);
+            File.Copy(ShippedSample, Path.Combine(samples, "Sample.pwv"), true);
+            _options.Config = new ViewOptions.ConfigOptions();
+        }
+
+        public void Dispose()
+        {
+            _options.Environment.RecentFiles.Clear();
+            _options.Environment.RecentFiles.AddRange(_recentFiles);
+            _options.Display.ShowWelcomeScreenOnStartup = _showWelcome;
+        }
+
+        private static int ListCount(DataWelcome page, string listName)
+        {
+            return ((MruListView)page.Controls.Find(listName, true).Single()).Count;
+        }
+
+        [Fact]
+        public void FirstDocumentIsTheWelcomePageListingTheSamplesAndRecentFiles()
+        {
+            _options.Environment.RecentFiles.Clear();
+            _options.Environment.RecentFiles.AddRange(new[] { "/data/a.pwv", "/data/b.pwv" });
+            _options.Display.ShowWelcomeScreenOnStartup = true;
+            using (var form = new MDIParentForm())
+            {
+                Assert.Same(form.WelcomePage, form.DockPanel.Documents.First());
+                Assert.Contains(_options.Config.SampleFiles.GetFileList(), f => Path.GetFileName(f) == "Sample.pwv");
+                Assert.Equal(_options.Config.SampleFiles.GetFileList().Count(), ListCount(form.WelcomePage, "sampleFilesList"));
+                Assert.Equal(2, ListCount(form.WelcomePage, "recentFilesList"));
+            }
+
+            _options.Display.ShowWelcomeScreenOnStartup = false;
+            using (var form = new MDIParentForm())
+            {
+                Assert.Null(form.WelcomePage);
+                Assert.Empty(form.DockPanel.Documents);
+            }
+        }
+
+        [Fact]
+        public void ShippedSampleOpensIntoAModelWithItsSiteAndRecord()
+        {
+            PQDataFile file = new PQDataFileSerializer().XmlDeserialize(ShippedSample);
+            var model = new PresentationModel(file.PQData);
+            Assert.Equal("Sample site", model.GetSiteNodes().Single().Text);
+            Assert.Equal("Sample record", model.GetAllRecordNodes().Single().Text);
+        }
+
+        [Fact]
+        public void RecentFilesKeepEachFileOnceNewestFirstAndTheLastTen()
+        {
+            _options.Environment.RecentFiles.Clear();
+            for (int i = 0; i < 12; i++)
+            {
+                MDIParentForm.AddRecentFile("/data/" + i + ".pwv");
+            }
+            MDIParentForm.AddRecentFile("/DATA/5.pwv");
+
+            List<string> recent = _options.Environment.RecentFiles;
+            Assert.Equal(10, recent.Count);
+            Assert.Equal(new[] { "/DATA/5.pwv", "/data/11.pwv", "/data/10.pwv" }, recent.Take(3));
+            Assert.Single(recent, f => f.EndsWith("5.pwv", StringComparison.OrdinalIgnoreCase));
+            Assert.DoesNotContain("/data/1.pwv", recent);
+        }
+    }
+}
