@@ -669,7 +669,7 @@ namespace Elsalix.PowerView.Analyzer
             {
                 DataNode node = treeView.SelectedNode.DataNode;
 
-                if (node.DataNodeType == NodeType.ViewSnapshot)
+                if (node.DataNodeType == DataNodeType.ViewSnapshot)
                 {
                     if (node is CurrentSnapshotActiveNode || node.ActualData == null)
                         return;
@@ -893,7 +893,7 @@ namespace Elsalix.PowerView.Analyzer
             {
                 // Without the _switchingSnapshotInProgress test, the check changes made inside
                 // SwitchToViewSnapshot would start a nested switch.
-                if (e.DataNode.DataNodeType == NodeType.ViewSnapshot && !_switchingSnapshotInProgress)
+                if (e.DataNode.DataNodeType == DataNodeType.ViewSnapshot && !_switchingSnapshotInProgress)
                 {
                     var e1 = new ViewSnapshotEventArgs(e.DataNode);
                     SwitchToViewSnapshot(e1);
@@ -946,7 +946,7 @@ namespace Elsalix.PowerView.Analyzer
 
             if (viewOptions.Display.ShowDPFactorInDegrees)
             {
-                if (e.MultipleIntervals.QuantityInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.DisplacementPowerFactor)
+                if (e.MultipleIntervals.QuantityInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.DisplacementFactor)
                 {
                     e.MultipleIntervals = new DisplacementFactorInDegreesMultipleIntervals(e.MultipleIntervals);
                 }

@@ -20,5 +20,11 @@ namespace Elsalix.PowerView.Analyzer
             this.AutoScaleMode = AutoScaleMode.Font;
 		}
         #endregion
+
+        /// <summary>
+        /// How the window's tab text is laid out when it is longer than its tab, e.g. with a path
+        /// ellipsis for file names.
+        /// </summary>
+        public TextFormatFlags TabTextCustomFormat { get; set; }
     }
 }

@@ -18,6 +18,7 @@ using Elsalix.PowerView.Presentation.ModelCommands;
 using Elsalix.PowerView.RemoteConnection;
 using WeifenLuo.WinFormsUI.Docking;
 using ICSharpCode.SharpZipLib.Zip;
+using View = Elsalix.PowerView.Analyzer.Views.View;
 
 namespace Elsalix.PowerView.Analyzer
 {

@@ -24,7 +24,7 @@ namespace Elsalix.PowerView.Analyzer
             if ((parentWindow != null) && (siteNode != null))
             {
                 string text = siteNode.Text;
-                if (siteType == PQType.SubSite)
+                if (siteType == PQType.PQSubSite)
                 {
                     // Sub-sites are prefixed with their parent site, e.g. "North/Feeder 2, in file
                     // \"Plant.pqf\"".

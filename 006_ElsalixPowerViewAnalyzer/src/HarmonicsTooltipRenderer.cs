@@ -45,11 +45,11 @@ namespace Elsalix.PowerView.Analyzer
             var phaseNumber = ((MultipleIntervals)hoveredChannel.Intervals).QuantityInfo.PhaseNumber;
             var rootQuantityType = quantityType;
             // A quantity that is not itself a single harmonic is mapped to its harmonic family. If
-            // that yields Undefined, plain Harmonic is used.
+            // that yields None, plain Harmonic is used.
             if (!PQConversion.IsSingleHarmonic(rootQuantityType)) {
                 rootQuantityType = PQConversion.GetHarmonicType(rootQuantityType);
             }
-            if (rootQuantityType == QuantityType.Undefined) {
+            if (rootQuantityType == QuantityType.None) {
                 rootQuantityType = QuantityType.Harmonic;
             }
 

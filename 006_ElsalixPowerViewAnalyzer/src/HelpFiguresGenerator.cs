@@ -911,7 +911,7 @@ namespace Elsalix.PowerView.Analyzer
 
       // The simulated connection state is set after the form is shown, so the form shows the
       // port-forwarded, registered state in the capture.
-      _commManager.State = TcpManagerState.PortForwardingDone; //to simulate portforward
+      _commManager.State = TcpManagerState.Listening; //to simulate portforward
       _commManager.PortForwardedSuccessfully = true; //to simulate portforward success
       _commManager.LastServerCallbackResult = ResultType.Success;
       srvNotifier.State = new ServerRegistrationResult(ResultType.Success, "Success", "203.0.113.10");  //remote address fake
@@ -1140,7 +1140,7 @@ namespace Elsalix.PowerView.Analyzer
 
       // Shows all interval types and hides harmonic analysis. Later figures change these settings
       // step by step.
-      SettingsHelper<ViewOptions>.Current.Display.IntervalTypesToFilter = IntervalType.All;
+      SettingsHelper<ViewOptions>.Current.Display.IntervalTypesToFilter = IntervalType.AllIntervals;
       SettingsHelper<ViewOptions>.Current.Display.ShowHarmonicAnalysis = false;
 
       Figure010a();
@@ -1200,7 +1200,7 @@ namespace Elsalix.PowerView.Analyzer
       DocumentParent doc = _controller.GetActiveDocument();
 
       var root = doc.DataExplorer.TreeView.Root;
-      root.ExpandAll();
+      doc.DataExplorer.TreeView.ExpandAll();
       TreeNodeAdv eventNodeRoot = root.Children[0].Children[0];
       TreeNodeAdv evtRecNode = eventNodeRoot.Children[0];
 
@@ -1235,7 +1235,7 @@ namespace Elsalix.PowerView.Analyzer
       DocumentParent doc = _controller.GetActiveDocument();
 
       var root = doc.DataExplorer.TreeView.Root;
-      root.ExpandAll();
+      doc.DataExplorer.TreeView.ExpandAll();
       TreeNodeAdv oneMinuteNodeRoot = root.Children[0].Children[0].Children[0];
       TreeNodeAdv rmsNode = oneMinuteNodeRoot.Children[0];
       TreeNodeAdv firstrec = rmsNode.Children[0];
@@ -1949,7 +1949,7 @@ namespace Elsalix.PowerView.Analyzer
 
       _download = new InstrumentInterfaceForm();
 
-      _dwProgressBars.Add(new DownloadProgressBar(DownloadProgressBar.ProgressBarType.Module, Localization.GetString("DownloadDetectingInstrument"), Localization.GetUnit(Unit.Bytes), 0));
+      _dwProgressBars.Add(new DownloadProgressBar(DownloadProgressBar.ProgressBarType.ShowDownloadUnits, Localization.GetString("DownloadDetectingInstrument"), Localization.GetUnit(Unit.Bytes), 0));
       _download.Controller.AddProgressBar(_dwProgressBars[0]);
       _download.Show();
 
@@ -1983,7 +1983,7 @@ namespace Elsalix.PowerView.Analyzer
       DownloadProgressBar instBar = new DownloadProgressBar(DownloadProgressBar.ProgressBarType.InstrumentInfo, string.Empty);
       // Show some instrument
       PQInstrument testInst = new PQInstrument();
-      testInst.Family = Family.PQ_4_PLUS;
+      testInst.Family = Family.PowerQ4Plus;
       testInst.FirmwareVersionSimple = 92;
       testInst.BuildVersionSimple = 920;
       testInst.BuildVersionExtended = "920";
@@ -1996,7 +1996,7 @@ namespace Elsalix.PowerView.Analyzer
       instBar.ShowInstrumentInfo(testInst);
 
       _dwProgressBars.Add(instBar);
-      _dwProgressBars.Add(new DownloadProgressBar(DownloadProgressBar.ProgressBarType.DataListDownload, Localization.GetString("DownloadRetrievingRecordList"), Localization.GetUnit(Unit.Bytes), 0));
+      _dwProgressBars.Add(new DownloadProgressBar(DownloadProgressBar.ProgressBarType.ShowDownloadUnits, Localization.GetString("DownloadRetrievingRecordList"), Localization.GetUnit(Unit.Bytes), 0));
       _download.Controller.AddMultipleBars(_dwProgressBars);
 
       GuiThreadQueue.Add(Figure21Delayed, 500);
@@ -2055,8 +2055,8 @@ namespace Elsalix.PowerView.Analyzer
       result.Add(dataRec);
 
       IntermediateData eventTable = new IntermediateData();
-      eventTable.Properties.MainType = RecordMainType.EventTable;
-      eventTable.Properties.SubType = RecordSubType.Undefined;
+      eventTable.Properties.MainType = RecordMainType.VoltageEventTable;
+      eventTable.Properties.SubType = RecordSubType.None;
       eventTable.Properties.ActualStartTime = DateTime.Now.Subtract(new TimeSpan(17, 5,40, 00, 00));
       eventTable.Properties.ActualStopTime = DateTime.Now.Subtract(new TimeSpan(10, 5, 40, 00, 00));
       eventTable.Properties.NumberOfChannels = 35;

@@ -11,7 +11,7 @@ using Elsalix.PowerView.PQ;
 namespace Elsalix.PowerView.Analyzer.Views
 {
     /// <summary>
-    /// Bar chart of harmonics for cumulative records; one bar series per channel and axis group.
+    /// Bar chart of harmonics for waveform snapshot records; one bar series per channel and axis group.
     /// </summary>
     internal class ChartHarmonicsView : ChartMultipleView
     {
@@ -19,7 +19,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 
         public override bool IsRecordSupported(IDataNodeView recordDataNode)
         {
-            return recordDataNode.DataNodeType == DataNodeType.CumulativeRecord;
+            return recordDataNode.DataNodeType == DataNodeType.RecordWaveform;
         }
 
         protected override void InitInternal()

@@ -13,7 +13,7 @@ namespace Elsalix.PowerView.Analyzer.Views
     {
         public override bool IsRecordSupported(IDataNodeView recordDataNode)
         {
-            return recordDataNode.DataNodeType == DataNodeType.CumulativeRecord;
+            return recordDataNode.DataNodeType == DataNodeType.RecordWaveform;
         }
 
         public override bool IsDataSupported(DataNodeType dataNodeType)

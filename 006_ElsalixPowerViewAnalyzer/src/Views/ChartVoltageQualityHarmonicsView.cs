@@ -270,7 +270,7 @@ namespace Elsalix.PowerView.Analyzer.Views
                 // Series are zero based and phases one based, hence the +1.
                 PQCriteriaResult result = Results[point].FindByPhase(series+1);
                 
-                return Localization.GetEn50160Tooltip(result, Localization.EN50160ToolTipHarmonicInfo.ShowAllForEqNo);
+                return Localization.GetEn50160Tooltip(result, Localization.EN50160ToolTipHarmonicInfo.DisplayWithQuantity);
             }
 
             #endregion

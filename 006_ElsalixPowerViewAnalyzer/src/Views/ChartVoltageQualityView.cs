@@ -50,7 +50,7 @@ namespace Elsalix.PowerView.Analyzer.Views
         /// <returns>true if this view supports the record</returns>
         public override bool IsRecordSupported(IDataNodeView recordDataNode)
         {
-            return recordDataNode.DataNodeType == DataNodeType.PQDataSingleRecord;
+            return recordDataNode.DataNodeType == DataNodeType.RecordVoltageQuality;
         }
 
         /// <summary>Get the number of tests that failed</summary>
@@ -184,7 +184,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
-            return dataNodeType == DataNodeType.PQDataSingleRecord;
+            return dataNodeType == DataNodeType.RecordVoltageQuality;
         }
 
         /// <summary>

@@ -355,7 +355,7 @@ namespace Elsalix.PowerView.Analyzer.Views
             {
                 // Detail components are prefixed "Detailed" once and moved 20000 later in print
                 // order so they follow the master chart.
-                return EnumerableHelper.Chain(
+                return EnumerableHelper.Chain<ISimpleReportComponent>(
                     EnumerableHelper.Yield(new ChartPrintReport(ChartData.Chart, this)),
                     from c in _detailView.GetSimpleReportComponents()
                     let name = c.Name.StartsWith("Detailed") ? c.Name : "Detailed " + c.Name

@@ -19,6 +19,15 @@ namespace Elsalix.PowerView.Analyzer.Views
 
         protected ViewOptions viewOptions = SettingsHelper<ViewOptions>.Current;
 
+        /// <summary>
+        /// Node types of captured events and alarms: selecting one of them in the tree brings the
+        /// events or the alarms table forward.
+        /// </summary>
+        public const DataNodeType CaptureEvent = DataNodeType.VoltageEvent;
+        public const DataNodeType CaptureFlickerEvent = DataNodeType.VoltageEventsGroup;
+        public const DataNodeType CaptureSnaphot = DataNodeType.Alarm;
+        public const DataNodeType CaptureStartRMS = DataNodeType.AlarmsGroup;
+
         private IViewContainer parentContainer;
 
         public abstract Control Control { get; }
