@@ -128,6 +128,22 @@ namespace PowerView.Tests.Analyzer
             Assert.Equal(1, _zoomChanged);
         }
 
+        // The chart's menu opens only for a right press held half a second without dragging.
+        [Theory]
+        [InlineData(0, 0, true)]
+        [InlineData(600, 0, false)]
+        [InlineData(600, 6, true)]
+        public void OnlyAHeldRightPressCountsAsAMenuClick(int holdMilliseconds, int moves, bool tooShort)
+        {
+            _chart.Down(_x0, _y0);
+            for (int i = 0; i < moves; i++)
+                _chart.Move(_x0, _y0 - i);
+            System.Threading.Thread.Sleep(holdMilliseconds);
+            _chart.Up(_x0, _y0);
+
+            Assert.Equal(tooShort, _manager.WasClickTooShort);
+        }
+
         [Fact]
         public void ZoomOffUnzoomsEveryPaneAndTheXAxis()
         {
