@@ -3,13 +3,15 @@ using System.Windows.Forms;
 using ChartFX.WinForms;
 using Elsalix.PowerView.Analyzer;
 using Elsalix.PowerView.Common;
+using Elsalix.PowerView.PQ;
 using Xunit;
 
 namespace PowerView.Tests.Analyzer
 {
     /// <summary>
-    /// Right-button scrolling and zooming out of a chart: X axis 0..1000 (step 10) and Y axis
-    /// 0..100 (step 1), in a 600x400 chart whose mouse events hit-test as the chart does.
+    /// Right-button scrolling and zooming out of a chart as its chart data joins them: a voltage
+    /// pane over a current pane, X axis 0..1000 (step 10), current axis 0..100 (step 1), in a
+    /// 600x400 chart whose mouse events hit-test as the chart does.
     /// </summary>
     public class ChartZoomManagerTests : IDisposable
     {
@@ -20,42 +22,38 @@ namespace PowerView.Tests.Analyzer
             public void Up(int x, int y) { OnMouseUp(new MouseEventArgs(MouseButtons.Right, 1, x, y, 0)); }
         }
 
-        /// <summary>Each pane's first Y axis, as the chart data gives them in multi-pane mode.</summary>
-        private class Panes : IPanesManager
-        {
-            private readonly Chart _chart;
-            public Panes(Chart chart) { _chart = chart; }
-            public int NumberOfPanes { get { return _chart.Panes.Count; } }
-            public Axis GetYAxisByNumber(int no) { return _chart.Panes[no].AxisY; }
-            public Axis GetYAxisByPixel(int pixel) { return _chart.AxisY; }
-        }
-
         private readonly MDIParentForm _main = new MDIParentForm();
         private readonly bool _zoomMode = SettingsHelper<ViewOptions>.Current.Display.ChartZoomMode;
         private readonly MouseChart _chart = new MouseChart { Width = 600, Height = 400 };
-        private readonly ChartZoomManager _manager;
-        private readonly int _x0, _y0, _plotMiddle;
+        private readonly ChartData _chartData;
+        private readonly IChartZoomManager _manager;
+        private readonly Axis _current;
+        private readonly int _x0, _y0, _plotX;
         private int _zoomChanged;
 
         public ChartZoomManagerTests()
         {
+            _chartData = ChartDataFactory.Create(_chart, ChartDataFactory.Axis(QuantityType.Voltage, Unit.Volts), ChartDataFactory.Axis(QuantityType.Current, Unit.Amps));
+            _current = _chart.Panes[1].AxisY;
             _chart.AxisX.Min = 0;
             _chart.AxisX.Max = 1000;
             _chart.AxisX.Step = 10;
             _chart.AxisY.Min = 0;
-            _chart.AxisY.Max = 100;
-            _chart.AxisY.Step = 1;
-            // On the X axis line under the middle of the plot, and in the empty plot above it.
-            _x0 = _chart.AxisX.ValueToPixel(500);
-            _y0 = _chart.AxisY.ValueToPixel(0) + 2;
-            _plotMiddle = _chart.AxisY.ValueToPixel(50);
-            _manager = new ChartZoomManager(_chart, new Panes(_chart));
+            _chart.AxisY.Max = 50;
+            _current.Min = 0;
+            _current.Max = 100;
+            _current.Step = 1;
+            // On the current axis line, half way up its pane, and in the empty plot beside it.
+            _x0 = _chart.AxisX.ValueToPixel(0) - 3;
+            _y0 = _current.ValueToPixel(50);
+            _plotX = _chart.AxisX.ValueToPixel(500);
+            _manager = _chartData.ChartZoomManager;
             _manager.ZoomChanged += delegate { _zoomChanged++; };
         }
 
         public void Dispose()
         {
-            _manager.Dispose();
+            _chartData.Dispose();
             _chart.Dispose();
             _main.Dispose();
             SettingsHelper<ViewOptions>.Current.Display.ChartZoomMode = _zoomMode;
@@ -69,12 +67,12 @@ namespace PowerView.Tests.Analyzer
         }
 
         [Fact]
-        public void RightDragOnAnAxisScrollsBothAxesByWholeSteps()
+        public void RightDragOnAPanesAxisScrollsTheXAxisAndThatPaneByWholeSteps()
         {
             _chart.AxisX.Zoom(100, 200);
-            _chart.AxisY.Zoom(20, 40);
+            _current.Zoom(20, 40);
             double stepX = _chart.AxisX.Step * _chart.AxisX.PixelsPerUnit;
-            double stepY = _chart.AxisY.Step * _chart.AxisY.PixelsPerUnit;
+            double stepY = _current.Step * _current.PixelsPerUnit;
             int x0 = _x0, y0 = _y0;
 
             _chart.Down(x0, y0);
@@ -83,7 +81,7 @@ namespace PowerView.Tests.Analyzer
             // 2.6 steps left and 2.4 steps down: the X view moves 3 steps on, the Y view 2.
             _chart.Move(x0 - 2.6 * stepX, y0 + 2.4 * stepY);
             Assert.Equal("130..230", View(_chart.AxisX));
-            Assert.Equal("22..42", View(_chart.AxisY));
+            Assert.Equal("22..42", View(_current));
 
             // Half a step back is too little; a further 0.6 step adds up to one step back.
             _chart.Move(x0 - 2.1 * stepX, y0 + 2.4 * stepY);
@@ -94,7 +92,7 @@ namespace PowerView.Tests.Analyzer
             // After more than three moves the release is no click: nothing zooms out.
             _chart.Up(x0, y0);
             Assert.Equal("120..220", View(_chart.AxisX));
-            Assert.Equal("22..42", View(_chart.AxisY));
+            Assert.Equal("22..42", View(_current));
             Assert.Equal(Cursors.Default, _main.Cursor);
         }
 
@@ -102,9 +100,9 @@ namespace PowerView.Tests.Analyzer
         public void RightDragOnTheEmptyPlotScrollsNothing()
         {
             _chart.AxisX.Zoom(100, 200);
-            _chart.Down(_x0, _plotMiddle);
-            _chart.Move(_x0, _plotMiddle);
-            _chart.Move(_x0 - 200, _plotMiddle);
+            _chart.Down(_plotX, _y0);
+            _chart.Move(_plotX, _y0);
+            _chart.Move(_plotX - 200, _y0);
 
             Assert.Equal("100..200", View(_chart.AxisX));
         }
@@ -147,21 +145,18 @@ namespace PowerView.Tests.Analyzer
         [Fact]
         public void ZoomOffUnzoomsEveryPaneAndTheXAxis()
         {
-            _chart.Panes.Add(new Pane());
-            _chart.Panes[1].AxisY.Min = 0;
-            _chart.Panes[1].AxisY.Max = 10;
             _manager.Zoom = true;
             _chart.AxisX.Zoom(100, 200);
             _chart.AxisY.Zoom(20, 40);
-            _chart.Panes[1].AxisY.Zoom(2, 4);
+            _current.Zoom(2, 4);
 
             _manager.Zoom = false;
 
             Assert.False(_chart.Zoom);
             Assert.False(SettingsHelper<ViewOptions>.Current.Display.ChartZoomMode);
             Assert.Equal("0..1000", View(_chart.AxisX));
-            Assert.Equal("0..100", View(_chart.AxisY));
-            Assert.Equal("0..10", View(_chart.Panes[1].AxisY));
+            Assert.Equal("0..50", View(_chart.AxisY));
+            Assert.Equal("0..100", View(_current));
             Assert.Equal(2, _zoomChanged);
         }
     }
