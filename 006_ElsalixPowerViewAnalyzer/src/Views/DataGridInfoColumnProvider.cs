@@ -54,7 +54,6 @@ namespace Elsalix.PowerView.Analyzer.Views
 
 			column.Name = info.PropertyName;
 			column.DataPropertyName = info.PropertyName;
-			column.HeaderText = info.ColumnName;
 			column.ReadOnly = (info.Options & ColumnInfoOptions.Editable) == 0;
 			column.DefaultCellStyle.Alignment = GetAlignment(info.TextAlignment);
 			if (info.TextFormat != null)
@@ -75,6 +74,8 @@ namespace Elsalix.PowerView.Analyzer.Views
 			{
 				column.SortMode = sortable ? DataGridViewColumnSortMode.Automatic : DataGridViewColumnSortMode.NotSortable;
 			}
+			// Set after the header cell, which holds the text.
+			column.HeaderText = info.ColumnName;
 
 			return column;
 		}
@@ -112,6 +113,8 @@ namespace Elsalix.PowerView.Analyzer.Views
 			public FilterColumnHeaderCell(bool sortable)
 			{
 				this._sortable = sortable;
+				// Keeps the header text clear of the button.
+				this.Style.Padding = new Padding(0, 0, ButtonWidth + 2, 0);
 			}
 
 			public override object Clone()

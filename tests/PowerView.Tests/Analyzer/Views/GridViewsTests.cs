@@ -102,6 +102,47 @@ namespace PowerView.Tests.Analyzer
             }
         }
 
+        [Fact]
+        public void EventsView_HidesSystemEventsUnlessNative_AndSortsByStartTime()
+        {
+            var record = new PQDataSingleRecord();
+            record.PQRecordProperties.ActualInstrumentUsed = new PQInstrument();
+            var late = new PQEvent(EventType.Dip) { StartTime = new DateTime(2020, 1, 1, 12, 0, 0) };
+            var early = new PQEvent(EventType.Swell) { StartTime = new DateTime(2020, 1, 1, 8, 0, 0) };
+            var system = new PQEvent(EventType.InstrumentTurnedOn) { StartTime = new DateTime(2020, 1, 1, 10, 0, 0) };
+            record.PQRecord.PQEventGroups.Add(late);
+            record.PQRecord.PQEventGroups.Add(system);
+            record.PQRecord.PQEventGroups.Add(early);
+            DataNode node = Record(DataNodeType.RecordEventTable, record);
+
+            var display = SettingsHelper<ViewOptions>.Current.Display;
+            bool saved = display.ShowNativeEventsInRecordAnalyzer;
+            try
+            {
+                using (var form = new Form { ClientSize = new Size(600, 400) })
+                using (var view = new EventsView())
+                {
+                    Control viewer = view.GetDefaultGuiControl();
+                    form.Controls.Add(viewer);
+                    form.Show();
+                    view.Init(DummyViewContainer.Instance);
+                    var grid = ((EventViewer)viewer).DataGridView;
+
+                    display.ShowNativeEventsInRecordAnalyzer = false;
+                    view.Update(node.DataNodeView);
+                    Assert.Equal(new[] { early.StartTime, late.StartTime }, Rows<LocalizedPQEvent>(grid).Select(r => r.StartTime).ToArray());
+
+                    display.ShowNativeEventsInRecordAnalyzer = true;
+                    view.Update(node.DataNodeView);
+                    Assert.Equal(new[] { early.StartTime, system.StartTime, late.StartTime }, Rows<LocalizedPQEvent>(grid).Select(r => r.StartTime).ToArray());
+                }
+            }
+            finally
+            {
+                display.ShowNativeEventsInRecordAnalyzer = saved;
+            }
+        }
+
         /// <summary>
         /// The harmonics table as the criteria form shows it, with the menu the right click opens.
         /// </summary>
