@@ -154,7 +154,7 @@ namespace Elsalix.PowerView.Common
             IOrderedEnumerable<ObjectView<T>> ordered = null;
             foreach (ListSortDescription sort in _sortDescriptions)
             {
-                PropertyDescriptor property = sort.PropertyDescriptor;
+                PropertyDescriptor property = GetProperty(sort.PropertyDescriptor.Name);
                 Func<ObjectView<T>, object> key = row => property.GetValue(row);
                 bool ascending = sort.SortDirection == ListSortDirection.Ascending;
                 if (ordered == null)
