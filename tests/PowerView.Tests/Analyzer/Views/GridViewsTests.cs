@@ -135,6 +135,15 @@ namespace PowerView.Tests.Analyzer
                     display.ShowNativeEventsInRecordAnalyzer = true;
                     view.Update(node.DataNodeView);
                     Assert.Equal(new[] { early.StartTime, system.StartTime, late.StartTime }, Rows<LocalizedPQEvent>(grid).Select(r => r.StartTime).ToArray());
+
+                    // The event type column's header menu: "all", then each type shown.
+                    var header = (DataGridInfoColumnProvider.FilterColumnHeaderCell)grid.Columns["EventType"].HeaderCell;
+                    ToolStripItemCollection items = header.CreateFilterMenu().Items;
+                    Assert.Equal(4, items.Count);
+                    items[3].PerformClick();
+                    Assert.Equal(new[] { late.StartTime }, Rows<LocalizedPQEvent>(grid).Select(r => r.StartTime).ToArray());
+                    header.CreateFilterMenu().Items[0].PerformClick();
+                    Assert.Equal(3, grid.Rows.Count);
                 }
             }
             finally
