@@ -223,17 +223,25 @@ namespace Elsalix.PowerView.Common
             Graphics gfx = Graphics.FromImage (bitmap);
             IntPtr hDC = gfx.GetHdc ();
             int result = 1;
-            while ((result != 0) && (frameCount<130))
+            // Released in finally: a Graphics finalized with its HDC still held ends the process
+            // where DrawIconEx is missing (Mono), though the caller catches the exception.
+            try
             {
-                result = DrawIconEx (hDC, 0, 0, hCur, 0, 0, frameCount, IntPtr.Zero, DI_NORMAL);
-                if (result != 0)
-                    frameCount++;
+                while ((result != 0) && (frameCount<130))
+                {
+                    result = DrawIconEx (hDC, 0, 0, hCur, 0, 0, frameCount, IntPtr.Zero, DI_NORMAL);
+                    if (result != 0)
+                        frameCount++;
+                }
+            }
+            finally
+            {
+                gfx.ReleaseHdc (hDC);
             }
             // Reaching the cap of 130 means drawing never failed, as with a static cursor that
             // ignores the step, so it is treated as a single frame.
             if (frameCount>=130)
                 frameCount = 1;
-            gfx.ReleaseHdc (hDC);
         }
 
         private void createCursor ()

@@ -397,7 +397,7 @@ namespace Elsalix.PowerView.Analyzer
         }
 
         /// <summary>
-        /// None is not offered in the combo, so it is replaced by ByDataType before the combo is
+        /// None is not offered in the combo, so it is replaced by Quantity before the combo is
         /// filled. Handlers are attached only after the initial Group call, so that call does not
         /// trigger them.
         /// </summary>
@@ -406,12 +406,12 @@ namespace Elsalix.PowerView.Analyzer
             Log.WriteLine(this, "Populating tree view");
 
             if (viewOptions.Display.GroupBy == GroupCriteria.None)
-                viewOptions.Display.GroupBy = GroupCriteria.ByDataType;
+                viewOptions.Display.GroupBy = GroupCriteria.Quantity;
 
             //Set proper grouping selection
             groupBy = viewOptions.Display.GroupBy;
+            comboGroupBy.Items.Add(Localization.GetGroupCriteriaType(GroupCriteria.Phase));
             comboGroupBy.Items.Add(Localization.GetGroupCriteriaType(GroupCriteria.Quantity));
-            comboGroupBy.Items.Add(Localization.GetGroupCriteriaType(GroupCriteria.ByDataType));
             comboGroupBy.SelectedItem = Localization.GetGroupCriteriaType(groupBy);
 
 
@@ -641,15 +641,15 @@ namespace Elsalix.PowerView.Analyzer
             if (viewOptions != null)
             {
 
-                // The index constants must match the add order in LoadTreeView: Quantity first,
-                // then ByDataType.
+                // The index constants must match the add order in LoadTreeView: Phase first,
+                // then Quantity.
                 switch (comboGroupBy.SelectedIndex)
                 {
                     case ComboGroupPhaseIdx:
-                        viewOptions.Display.GroupBy = GroupCriteria.Quantity;
+                        viewOptions.Display.GroupBy = GroupCriteria.Phase;
                         break;
                     case ComboGroupQuantityIdx:
-                        viewOptions.Display.GroupBy = GroupCriteria.ByDataType;
+                        viewOptions.Display.GroupBy = GroupCriteria.Quantity;
                         break;
                     default:
                         viewOptions.Display.GroupBy = GroupCriteria.None;
