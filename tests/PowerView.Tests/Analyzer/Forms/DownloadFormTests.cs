@@ -43,11 +43,10 @@ namespace PowerView.Tests.Analyzer
 
         /// <summary>
         /// Opens the window on an instrument that answers detection as a PQ92 and everything else
-        /// through answer, selects the record bars that select picks and clicks Download; returns
-        /// the record bars and what was downloaded.
+        /// through answer, selects every record bar and clicks Download; returns the record bars and
+        /// what was downloaded.
         /// </summary>
-        private static PQData Download(Func<byte[], byte[]> answer, Func<List<DownloadProgressBar>, IEnumerable<DownloadProgressBar>> select,
-            out List<DownloadProgressBar> bars)
+        private static PQData Download(Func<byte[], byte[]> answer, out List<DownloadProgressBar> bars)
         {
             var link = new ProviderTests.MemoryLink
             {
@@ -79,7 +78,7 @@ namespace PowerView.Tests.Analyzer
                     return listed.Count > 0 ? listed : null;
                 });
                 var download = (Button)form.Controls.Find("btnDownload", false).Single();
-                foreach (var bar in select(bars))
+                foreach (var bar in bars)
                 {
                     bar.Selected = true;
                 }
@@ -94,7 +93,7 @@ namespace PowerView.Tests.Analyzer
         public void SelectedRecordIsDownloadedIntoTheSiteOfItsBar()
         {
             List<DownloadProgressBar> bars;
-            var downloaded = Download(RecordDownloadTests.PQ92Answer(ParserConstants.COOKIE_STARTREC), b => b, out bars);
+            var downloaded = Download(RecordDownloadTests.PQ92Answer(ParserConstants.COOKIE_STARTREC), out bars);
 
             var record = Assert.Single(downloaded.PQDataRecords);
             Assert.Equal("site-1", record.PQRecordProperties.ActualSiteUsed.ID);
@@ -133,7 +132,7 @@ namespace PowerView.Tests.Analyzer
             };
 
             List<DownloadProgressBar> bars;
-            var downloaded = Download(answer, b => b, out bars);
+            var downloaded = Download(answer, out bars);
 
             Assert.Equal(2, bars.Count);
             Assert.Equal(DownloadProgressBar.PanelMode.ErrorInfo, bars[0].Mode);
