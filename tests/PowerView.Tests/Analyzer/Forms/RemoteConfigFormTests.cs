@@ -61,24 +61,40 @@ namespace PowerView.Tests.Analyzer
             Application.DoEvents();
         }
 
+        /// <summary>
+        /// Shows the window on the in-memory instrument, in place of the port the connection
+        /// settings give, and clicks Read.
+        /// </summary>
+        private static PQRemoteConfigForm ReadFrom(FakeInstrumentPort instrument)
+        {
+            var form = new PQRemoteConfigForm();
+            form.Show();
+            typeof(BaseRemoteConfigForm<RemoteData>).GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(form, instrument);
+            Click(form, "btnRead");
+            return form;
+        }
+
+        private static Control Find(Form form, string name)
+        {
+            return form.Controls.Find(name, true).Single();
+        }
+
+        private static void Click(Form form, string button)
+        {
+            ((Button)Find(form, button)).PerformClick();
+            WaitUntil(() => !((PQRemoteConfigForm)form).Working && !((PQRemoteConfigForm)form).LostSyncWithDevice);
+        }
+
         [Fact]
         public void ReadFillsTheFormAndWriteSendsTheEditBack()
         {
             var instrument = new FakeInstrumentPort { Answer = Answer };
-            using (var form = new PQRemoteConfigForm())
+            using (var form = ReadFrom(instrument))
             {
-                form.Show();
-                // The in-memory instrument takes the place of the port the connection settings give.
-                typeof(BaseRemoteConfigForm<RemoteData>).GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(form, instrument);
-                Func<string, Control> find = name => form.Controls.Find(name, true).Single();
-
-                ((Button)find("btnRead")).PerformClick();
-                WaitUntil(() => !form.Working && !form.LostSyncWithDevice);
-
                 Assert.Equal(230f, form.CurrentData.Settings.Events.NominalVoltage);
-                ((TabControl)find("tabsContainer")).SelectedIndex = 1;
-                var recorders = (ComboBox)find("cmbRecorder");
+                ((TabControl)Find(form, "tabsContainer")).SelectedIndex = 1;
+                var recorders = (ComboBox)Find(form, "cmbRecorder");
                 Assert.Equal(4, recorders.Items.Count);
                 recorders.SelectedIndex = 3;
                 Assert.Equal(RecorderType.Waveform, form.CurrentData.Recorders.CurrentRecorder);
@@ -86,12 +102,31 @@ namespace PowerView.Tests.Analyzer
 
                 form.CurrentData.Settings.Events.NominalVoltage = 240;
                 Assert.True(form.LostSyncWithDevice);
-                var write = (Button)find("btnWrite");
-                Assert.True(write.Enabled);
-                write.PerformClick();
-                WaitUntil(() => !form.Working && !form.LostSyncWithDevice);
+                Assert.True(Find(form, "btnWrite").Enabled);
+                Click(form, "btnWrite");
 
                 Assert.Contains(instrument.Commands, c => Encoding.ASCII.GetString(c).StartsWith("VE24000,"));
+            }
+        }
+
+        /// <summary>
+        /// A busy reply is not an answer: the command is sent again and the read goes on.
+        /// </summary>
+        [Fact]
+        public void ABusyInstrumentIsAskedAgain()
+        {
+            int statusQueries = 0;
+            var instrument = new FakeInstrumentPort
+            {
+                Answer = command => command[0] == 'R' && command[1] == 'S' && ++statusQueries == 1
+                    ? Encoding.ASCII.GetBytes("\r\nB:00 00 00  0000")
+                    : Answer(command)
+            };
+            using (var form = ReadFrom(instrument))
+            {
+                Assert.Equal(2, statusQueries);
+                Assert.False(form.CommError);
+                Assert.Equal(230f, form.CurrentData.Settings.Events.NominalVoltage);
             }
         }
     }
