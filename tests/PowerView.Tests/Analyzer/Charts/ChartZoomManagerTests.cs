@@ -33,6 +33,8 @@ namespace PowerView.Tests.Analyzer
 
         public ChartZoomManagerTests()
         {
+            // The main window has its handle, as in the program: work queued from the chart goes to it.
+            GC.KeepAlive(_main.Handle);
             _chartData = ChartDataFactory.Create(_chart, ChartDataFactory.Axis(QuantityType.Voltage, Unit.Volts), ChartDataFactory.Axis(QuantityType.Current, Unit.Amps));
             _current = _chart.Panes[1].AxisY;
             _chart.AxisX.Min = 0;
