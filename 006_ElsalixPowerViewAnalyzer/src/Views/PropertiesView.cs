@@ -77,9 +77,23 @@ namespace Elsalix.PowerView.Analyzer.Views
 		void propertyGrid_SelectedObjectsChanged(object sender, System.EventArgs e)
         {
             Log.DebugWriteLine(this, "propertyGrid_SelectedObjectsChanged");
+            // Setting the selection raises this event again where the grid raises it on every
+            // set, even of the same objects (Mono's grid does); the refresh runs once.
+            if (_refreshingSelection)
+                return;
+            _refreshingSelection = true;
+            try
+            {
 			// "refresh" on UI side to update other dependent properties
 			propertyGrid.SelectedObject = propertyGrid.SelectedObject;
+            }
+            finally
+            {
+                _refreshingSelection = false;
+            }
 		}
+
+        private bool _refreshingSelection;
 		
 		#endregion
 
