@@ -397,21 +397,21 @@ namespace Elsalix.PowerView.Analyzer
         }
 
         /// <summary>
-        /// Only Quantity and Phase are offered in the combo; any other criteria, such as None or the
-        /// FileOrPresets default, is replaced by Phase before the combo is filled. Handlers are attached only after the initial Group call, so that call does not
+        /// None is not offered in the combo, so it is replaced by ByDataType before the combo is
+        /// filled. Handlers are attached only after the initial Group call, so that call does not
         /// trigger them.
         /// </summary>
         private void LoadTreeView()
         {
             Log.WriteLine(this, "Populating tree view");
 
-            if (viewOptions.Display.GroupBy != GroupCriteria.Quantity && viewOptions.Display.GroupBy != GroupCriteria.Phase)
-                viewOptions.Display.GroupBy = GroupCriteria.Phase;
+            if (viewOptions.Display.GroupBy == GroupCriteria.None)
+                viewOptions.Display.GroupBy = GroupCriteria.ByDataType;
 
             //Set proper grouping selection
             groupBy = viewOptions.Display.GroupBy;
             comboGroupBy.Items.Add(Localization.GetGroupCriteriaType(GroupCriteria.Quantity));
-            comboGroupBy.Items.Add(Localization.GetGroupCriteriaType(GroupCriteria.Phase));
+            comboGroupBy.Items.Add(Localization.GetGroupCriteriaType(GroupCriteria.ByDataType));
             comboGroupBy.SelectedItem = Localization.GetGroupCriteriaType(groupBy);
 
 
@@ -642,14 +642,14 @@ namespace Elsalix.PowerView.Analyzer
             {
 
                 // The index constants must match the add order in LoadTreeView: Quantity first,
-                // then Phase.
+                // then ByDataType.
                 switch (comboGroupBy.SelectedIndex)
                 {
                     case ComboGroupPhaseIdx:
                         viewOptions.Display.GroupBy = GroupCriteria.Quantity;
                         break;
                     case ComboGroupQuantityIdx:
-                        viewOptions.Display.GroupBy = GroupCriteria.Phase;
+                        viewOptions.Display.GroupBy = GroupCriteria.ByDataType;
                         break;
                     default:
                         viewOptions.Display.GroupBy = GroupCriteria.None;
