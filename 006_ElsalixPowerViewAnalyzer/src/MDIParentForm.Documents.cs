@@ -23,6 +23,7 @@ namespace Elsalix.PowerView.Analyzer
         private ToolStripMenuItem _exportMenuItem;
         private ToolStripMenuItem _reportMenuItem;
         private ToolStripStatusLabel _onlineStatus;
+        private ICommandManager _activeCommandManager;
 
         partial void InitializeDocuments()
         {
@@ -93,11 +94,24 @@ namespace Elsalix.PowerView.Analyzer
         }
 
         /// <summary>
-        /// The active document rebuilds its menus and toolbars into the main window's.
+        /// The active document rebuilds its menus and toolbars into the main window's, and the
+        /// program's command manager forwards to the active document's (none without a document,
+        /// or before its data explorer is there). The manager is switched only when it changed,
+        /// since switching raises the command stack change that brings this here again.
         /// </summary>
         partial void RebuildActiveDocumentMenus()
         {
             DocumentParent document = GetActiveDocument();
+            ICommandManager activeCommandManager = null;
+            if (document != null && document.DataExplorer != null)
+            {
+                activeCommandManager = document.CommandManager;
+            }
+            if (activeCommandManager != _activeCommandManager)
+            {
+                _activeCommandManager = activeCommandManager;
+                _commandManager.UseCommandManager(activeCommandManager);
+            }
             if (document != null)
             {
                 document.RebuildMenuItems();

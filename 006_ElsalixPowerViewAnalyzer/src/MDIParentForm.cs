@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Controls;
+using Elsalix.PowerView.PQ;
+using Elsalix.PowerView.Analyzer.ViewControls;
 using Elsalix.PowerView.Analyzer.Views;
 using Elsalix.PowerView.Presentation;
 using Elsalix.Updater;
@@ -14,7 +17,8 @@ namespace Elsalix.PowerView.Analyzer
     /// The main window: a main menu (the active document's edit and action menus merged into it),
     /// a dock panel (in place of an MDI client) holding the welcome page and the document windows,
     /// a toolbar with undo and redo through the program's command manager, the edit and action
-    /// toolbars of the active document, and a status bar whose text and progress the views set
+    /// toolbars of the active document, the chart options (in the View menu and their toolbar,
+    /// enabled while the active view is a chart), and a status bar whose text and progress the views set
     /// while they update. The running instance is reached through MainForm.
     /// </summary>
     public partial class MDIParentForm : Form, IToolbarManager
@@ -39,6 +43,9 @@ namespace Elsalix.PowerView.Analyzer
         private readonly MenuStrip _menuStrip;
         private readonly ToolStripMenuItem _fileMenu;
         private readonly ToolStripMenuItem _recentFilesMenu;
+        private readonly ToolStripMenuItem _viewMenu;
+        private readonly ToolStrip _chartToolStrip;
+        private readonly List<MultipleMenuItemsManager> _chartItemManagers = new List<MultipleMenuItemsManager>();
         private readonly ToolStripMenuItem _toolsMenu;
         private readonly ToolStripMenuItem _helpMenu;
         private readonly IHelpProviderWrapper _help;
@@ -75,13 +82,30 @@ namespace Elsalix.PowerView.Analyzer
             _statusStrip.Items.AddRange(new ToolStripItem[] { _statusLabel, _statusProgress });
 
             // The documents insert their edit menu at index 1 and their action menu at index 3,
-            // so they stand after File and after Tools.
+            // so they stand after File and after View.
             _recentFilesMenu = new ToolStripMenuItem(Localization.GetString("WelcomeFormRecentDocuments"));
             _fileMenu = new ToolStripMenuItem("&File", null,
                 _recentFilesMenu,
                 new ToolStripSeparator(),
                 new ToolStripMenuItem("E&xit", null, new EventHandler(exitMenuItem_Click)));
             _fileMenu.DropDownOpening += new EventHandler(fileMenu_DropDownOpening);
+            _viewMenu = new ToolStripMenuItem("&View");
+            _chartToolStrip = new ToolStrip();
+            AddChartOption("ChartShowTabularData", "Show &table", Properties.Resources.ChartTableHS);
+            AddChartOption("ChartShowDataInMultiplePanes", "Multiple &panes", Properties.Resources.ChartSplitPanes);
+            AddChartOption("ChartShowLegend", "&Legend", Properties.Resources.ChartLegend);
+            AddChartOption("ChartShowMarkers", "&Markers", Properties.Resources.ChartMarkers);
+            AddChartOption("ChartFillMinMaxArea", "&Fill min/max area", Properties.Resources.ChartFillMinMax);
+            AddChartOption("ChartUseTransparency", "T&ransparency", Properties.Resources.ChartTransparency);
+            AddChartOption("ChartShowEN50160CriteriaRegions", "&EN 50160 regions", Properties.Resources.ChartEN50160Regions);
+            AddChartOption("ShowHarmonicIntervalTypesInPercent", "&Harmonics in percent", Properties.Resources.HarmonicsInPercent);
+            AddChartOption("ChartZoomMode", "&Zoom", Properties.Resources.ZoomIcon);
+            _viewMenu.DropDownItems.Add(new ToolStripSeparator());
+            _chartToolStrip.Items.Add(new ToolStripSeparator());
+            AddIntervalFilter(IntervalTypeFilters.AllMinIntervals, "M&in", Properties.Resources.IpMin);
+            AddIntervalFilter(IntervalTypeFilters.AllAvgIntervals, "&Average", Properties.Resources.IpAvg);
+            AddIntervalFilter(IntervalTypeFilters.AllAvgOnIntervals, "Average (o&n)", Properties.Resources.IpAvgOn);
+            AddIntervalFilter(IntervalTypeFilters.AllMaxIntervals, "Ma&x", Properties.Resources.IpMax);
             _toolsMenu = new ToolStripMenuItem("&Tools", null,
                 new ToolStripMenuItem(Localization.GetString("FirmwareUpdater"), Properties.Resources.download16, new EventHandler(firmwareUpdateMenuItem_Click)),
                 new ToolStripSeparator(),
@@ -91,7 +115,7 @@ namespace Elsalix.PowerView.Analyzer
                 new ToolStripSeparator(),
                 new ToolStripMenuItem("&About", null, new EventHandler(aboutMenuItem_Click)));
             _menuStrip = new MenuStrip();
-            _menuStrip.Items.AddRange(new ToolStripItem[] { _fileMenu, _toolsMenu, _helpMenu });
+            _menuStrip.Items.AddRange(new ToolStripItem[] { _fileMenu, _viewMenu, _toolsMenu, _helpMenu });
             MainMenuStrip = _menuStrip;
 
             HelpProvider helpProvider = new HelpProvider();
@@ -100,6 +124,7 @@ namespace Elsalix.PowerView.Analyzer
 
             Controls.Add(_dockPanel);
             Controls.Add(_actionToolStrip);
+            Controls.Add(_chartToolStrip);
             Controls.Add(_editToolStrip);
             Controls.Add(_toolStrip);
             Controls.Add(_menuStrip);
@@ -273,6 +298,34 @@ namespace Elsalix.PowerView.Analyzer
         {
             SettingsHelper<ViewOptions>.Current.Connection.TcpManager.Close();
             SettingsHelper<ViewOptions>.Current.Connection.TcpManager.OpenAsync();
+        }
+
+        /// <summary>
+        /// A chart option of the display settings, in the View menu and on the chart toolbar:
+        /// checked while it is on, enabled while the active view is a chart.
+        /// </summary>
+        private void AddChartOption(string propertyName, string text, Image image)
+        {
+            ToolStripMenuItem menuItem = new ToolStripMenuItem(text, image);
+            ToolStripButton button = new ToolStripButton(text, image);
+            button.DisplayStyle = ToolStripItemDisplayStyle.Image;
+            _viewMenu.DropDownItems.Add(menuItem);
+            _chartToolStrip.Items.Add(button);
+            _chartItemManagers.Add(new ReflectionStateMenuItemManager(SettingsHelper<ViewOptions>.Current.Display, propertyName, "ChartOptionsVisible", menuItem, button));
+        }
+
+        /// <summary>
+        /// An interval type the views show, in the View menu and on the chart toolbar: checked
+        /// while it is shown, enabled while the active view can filter it.
+        /// </summary>
+        private void AddIntervalFilter(IntervalType intervalTypes, string text, Image image)
+        {
+            ToolStripMenuItem menuItem = new ToolStripMenuItem(text, image);
+            ToolStripButton button = new ToolStripButton(text, image);
+            button.DisplayStyle = ToolStripItemDisplayStyle.Image;
+            _viewMenu.DropDownItems.Add(menuItem);
+            _chartToolStrip.Items.Add(button);
+            _chartItemManagers.Add(new IntervalTypeMenuItemManager(intervalTypes, menuItem, button));
         }
 
         /// <summary>
@@ -461,6 +514,10 @@ namespace Elsalix.PowerView.Analyzer
             if (disposing)
             {
                 DataWelcome.CommandClicked -= new DataWelcome.CommandClickedDelegate(welcomePage_CommandClicked);
+                foreach (MultipleMenuItemsManager manager in _chartItemManagers)
+                {
+                    manager.Dispose();
+                }
                 ((IDisposable)_help).Dispose();
                 if (_mainForm == this)
                 {
