@@ -52,5 +52,33 @@ namespace PowerView.Tests.Analyzer
                 Assert.False(menu.DropDownItems[0].Enabled);
             }
         }
+
+        [Fact]
+        public void ChartOptionsAreEnabledWhileAChartIsActiveAndToggleTheDisplayOption()
+        {
+            var display = SettingsHelper<ViewOptions>.Current.Display;
+            bool legend = display.ChartShowLegend;
+            try
+            {
+                display.ChartOptionsVisible = false;
+                using (var form = new MDIParentForm())
+                {
+                    ToolStripMenuItem view = form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "&View");
+                    ToolStripMenuItem item = view.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "&Legend");
+                    Assert.False(item.Enabled);
+
+                    display.ChartOptionsVisible = true;
+                    Assert.True(item.Enabled);
+                    item.PerformClick();
+                    Assert.Equal(!legend, display.ChartShowLegend);
+                    Assert.Equal(!legend, item.Checked);
+                }
+            }
+            finally
+            {
+                display.ChartShowLegend = legend;
+                display.ChartOptionsVisible = false;
+            }
+        }
     }
 }
