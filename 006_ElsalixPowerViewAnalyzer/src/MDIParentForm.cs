@@ -49,7 +49,6 @@ namespace Elsalix.PowerView.Analyzer
         private readonly ToolStripMenuItem _toolsMenu;
         private readonly ToolStripMenuItem _helpMenu;
         private readonly IHelpProviderWrapper _help;
-        private DataWelcome _welcomePage;
         private ToolStrip _mergedMenuStrip;
         private bool _startedDisposing;
 
@@ -330,21 +329,13 @@ namespace Elsalix.PowerView.Analyzer
 
         /// <summary>
         /// The welcome page, the first document: the samples shipped with the program, the recent
-        /// files and the news. Shown again it is only brought to the front.
+        /// files and the news.
         /// </summary>
-        public DataWelcome WelcomePage
+        private void ShowWelcomePage()
         {
-            get { return _welcomePage; }
-        }
-
-        public void ShowWelcomePage()
-        {
-            if (_welcomePage == null || _welcomePage.IsDisposed)
-            {
-                ViewOptions options = SettingsHelper<ViewOptions>.Current;
-                _welcomePage = new DataWelcome(new FileListProvider(options.Environment.RecentFiles), options.Config.SampleFiles);
-            }
-            _welcomePage.Show(_dockPanel, DockState.Document);
+            ViewOptions options = SettingsHelper<ViewOptions>.Current;
+            DataWelcome welcomePage = new DataWelcome(new FileListProvider(options.Environment.RecentFiles), options.Config.SampleFiles);
+            welcomePage.Show(_dockPanel, DockState.Document);
         }
 
         /// <summary>

@@ -51,16 +51,15 @@ namespace PowerView.Tests.Analyzer
             _options.Display.ShowWelcomeScreenOnStartup = true;
             using (var form = new MDIParentForm())
             {
-                Assert.Same(form.WelcomePage, form.DockPanel.Documents.First());
+                DataWelcome page = Assert.IsType<DataWelcome>(form.DockPanel.Documents.Single());
                 Assert.Contains(_options.Config.SampleFiles.GetFileList(), f => Path.GetFileName(f) == "Sample.pwv");
-                Assert.Equal(_options.Config.SampleFiles.GetFileList().Count(), ListCount(form.WelcomePage, "sampleFilesList"));
-                Assert.Equal(2, ListCount(form.WelcomePage, "recentFilesList"));
+                Assert.Equal(_options.Config.SampleFiles.GetFileList().Count(), ListCount(page, "sampleFilesList"));
+                Assert.Equal(2, ListCount(page, "recentFilesList"));
             }
 
             _options.Display.ShowWelcomeScreenOnStartup = false;
             using (var form = new MDIParentForm())
             {
-                Assert.Null(form.WelcomePage);
                 Assert.Empty(form.DockPanel.Documents);
             }
         }
