@@ -64,13 +64,20 @@ namespace PowerView.Tests.Analyzer
             }
         }
 
+        /// <summary>
+        /// The sample opens as a downloaded file does: nothing to save after loading, and the
+        /// record's information (settings, voltage ratio, instrument) is complete.
+        /// </summary>
         [Fact]
-        public void ShippedSampleOpensIntoAModelWithItsSiteAndRecord()
+        public void ShippedSampleOpensUnchangedWithItsSiteRecordAndRecordInfo()
         {
             PQDataFile file = new PQDataFileSerializer().XmlDeserialize(ShippedSample);
             var model = new PresentationModel(file.PQData);
+
+            Assert.False(model.FileShouldBeSaved);
             Assert.Equal("Sample site", model.GetSiteNodes().Single().Text);
             Assert.Equal("Sample record", model.GetAllRecordNodes().Single().Text);
+            Assert.NotNull(RecordInfo.From(file.PQData.PQDataRecords.Single()));
         }
 
         [Fact]
