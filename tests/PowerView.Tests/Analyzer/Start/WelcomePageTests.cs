@@ -51,27 +51,33 @@ namespace PowerView.Tests.Analyzer
             _options.Display.ShowWelcomeScreenOnStartup = true;
             using (var form = new MDIParentForm())
             {
-                Assert.Same(form.WelcomePage, form.DockPanel.Documents.First());
+                DataWelcome page = Assert.IsType<DataWelcome>(form.DockPanel.Documents.Single());
                 Assert.Contains(_options.Config.SampleFiles.GetFileList(), f => Path.GetFileName(f) == "Sample.pwv");
-                Assert.Equal(_options.Config.SampleFiles.GetFileList().Count(), ListCount(form.WelcomePage, "sampleFilesList"));
-                Assert.Equal(2, ListCount(form.WelcomePage, "recentFilesList"));
+                Assert.Equal(_options.Config.SampleFiles.GetFileList().Count(), ListCount(page, "sampleFilesList"));
+                Assert.Equal(2, ListCount(page, "recentFilesList"));
             }
 
             _options.Display.ShowWelcomeScreenOnStartup = false;
             using (var form = new MDIParentForm())
             {
-                Assert.Null(form.WelcomePage);
                 Assert.Empty(form.DockPanel.Documents);
             }
         }
 
+        /// <summary>
+        /// The sample opens as a downloaded file does: nothing to save after loading, and the
+        /// record's information (settings, voltage ratio, instrument) is complete.
+        /// </summary>
         [Fact]
-        public void ShippedSampleOpensIntoAModelWithItsSiteAndRecord()
+        public void ShippedSampleOpensUnchangedWithItsSiteRecordAndRecordInfo()
         {
             PQDataFile file = new PQDataFileSerializer().XmlDeserialize(ShippedSample);
             var model = new PresentationModel(file.PQData);
+
+            Assert.False(model.FileShouldBeSaved);
             Assert.Equal("Sample site", model.GetSiteNodes().Single().Text);
             Assert.Equal("Sample record", model.GetAllRecordNodes().Single().Text);
+            Assert.NotNull(RecordInfo.From(file.PQData.PQDataRecords.Single()));
         }
 
         [Fact]
