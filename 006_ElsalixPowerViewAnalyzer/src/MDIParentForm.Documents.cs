@@ -116,6 +116,12 @@ namespace Elsalix.PowerView.Analyzer
             {
                 document.RebuildMenuItems();
             }
+            else
+            {
+                // As a document without an analyzer leaves them: nothing to filter or chart.
+                SettingsHelper<ViewOptions>.Current.Display.ShouldEnableFilteringForIntervalType = ViewOptions.DisplayViewOptions.NoIntervalTypeFiltering;
+                SettingsHelper<ViewOptions>.Current.Display.ChartOptionsVisible = false;
+            }
         }
 
         #region IGuiController

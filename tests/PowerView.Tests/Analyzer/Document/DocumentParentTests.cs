@@ -40,6 +40,9 @@ namespace PowerView.Tests.Analyzer
             _options.Display.OpenRecordAutomaticallyIfOnlyOneInFile = _openSingle;
             _options.Environment.FetchRssFeedOnStartup = _fetchNews;
             _options.Display.GroupBy = _groupBy;
+            // The main window is disposed with its document open, as at the program's end, so
+            // nothing resets the analyzer's interval filter that the display options hold.
+            _options.Display.ShouldEnableFilteringForIntervalType = ViewOptions.DisplayViewOptions.NoIntervalTypeFiltering;
         }
 
         private static IEnumerable<T> Find<T>(Control parent) where T : Control
