@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace Elsalix.PowerView.Analyzer
@@ -8,6 +9,9 @@ namespace Elsalix.PowerView.Analyzer
     /// Theme of the program's dock panels. The docking library shows no content until a theme is
     /// set, and its built-in default theme is internal, so this theme hands the extender one
     /// instance of each factory of the default theme, matched to each factory property by type.
+    /// The auto-hide strip covers the whole panel and is cut to its edge tabs by a window region,
+    /// which Mono's X11 windows do not apply: there it hid the docked tool windows lying under it,
+    /// so the strip is kept beneath every other control of its panel.
     /// </summary>
     internal class DockPanelTheme : ThemeBase
     {
@@ -27,6 +31,26 @@ namespace Elsalix.PowerView.Analyzer
                         break;
                     }
                 }
+            }
+            Extender.AutoHideStripFactory = new AutoHideStripBeneathFactory(Extender.AutoHideStripFactory);
+        }
+
+        private class AutoHideStripBeneathFactory : DockPanelExtender.IAutoHideStripFactory
+        {
+            private readonly DockPanelExtender.IAutoHideStripFactory _factory;
+
+            public AutoHideStripBeneathFactory(DockPanelExtender.IAutoHideStripFactory factory)
+            {
+                _factory = factory;
+            }
+
+            public AutoHideStripBase CreateAutoHideStrip(DockPanel panel)
+            {
+                AutoHideStripBase strip = _factory.CreateAutoHideStrip(panel);
+                ControlEventHandler sendBack = delegate { strip.SendToBack(); };
+                panel.ControlAdded += sendBack;
+                strip.Disposed += delegate { panel.ControlAdded -= sendBack; };
+                return strip;
             }
         }
     }
