@@ -118,6 +118,29 @@ namespace PowerView.Tests.Analyzer
         }
 
         [Fact]
+        public void DataTreeIsTheTopmostControlWhereItIsDocked()
+        {
+            var record = PQRecordFactory.CreateRecord(new DateTime(2024, 3, 1), 6, QuantityType.Voltage, Unit.Volts, (phase, i) => 230);
+            record.PQRecordProperties.ActualSettingsUsed.VoltageRatios.Add(new PQChannelRatio(1, 230, 1));
+            var model = new PresentationModel(PQRecordFactory.CreateData(record));
+
+            using (var main = new MDIParentForm())
+            {
+                main.Show();
+                var doc = new DocumentParent(model, main);
+                doc.Show(main.DockPanel);
+                Wait();
+
+                // The panel-wide auto-hide strip must not lie over the docked tree.
+                DataExplorer explorer = doc.DataExplorer;
+                var panel = explorer.DockPanel;
+                var centre = panel.PointToClient(explorer.PointToScreen(new System.Drawing.Point(explorer.Width / 2, explorer.Height / 2)));
+                Control top = panel.GetChildAtPoint(centre);
+                Assert.True(top.Contains(explorer), top.GetType().Name + " covers the data tree");
+            }
+        }
+
+        [Fact]
         public void WaveformSnapshotsAnalyzerShowsItsHarmonicsAndNoTrend()
         {
             var record = PQRecordFactory.CreateRecord(new DateTime(2024, 3, 1), 1, QuantityType.Voltage, Unit.Volts, (phase, i) => 230);
