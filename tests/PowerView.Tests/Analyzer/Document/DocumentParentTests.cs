@@ -40,6 +40,9 @@ namespace PowerView.Tests.Analyzer
             _options.Display.OpenRecordAutomaticallyIfOnlyOneInFile = _openSingle;
             _options.Environment.FetchRssFeedOnStartup = _fetchNews;
             _options.Display.GroupBy = _groupBy;
+            // The last active analyzer's interval filter check outlives its window; a next main
+            // window would ask it about a disposed record.
+            _options.Display.ShouldEnableFilteringForIntervalType = null;
         }
 
         private static IEnumerable<T> Find<T>(Control parent) where T : Control
