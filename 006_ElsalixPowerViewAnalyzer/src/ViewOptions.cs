@@ -544,7 +544,7 @@ namespace Elsalix.PowerView.Analyzer
         [Serializable]
         public class DisplayViewOptions : ISupportDataChanged, INotifyPropertyChanged
         {
-            private GroupCriteria _groupBy = GroupCriteria.Quantity;
+            private GroupCriteria _groupBy = GroupCriteria.Phase;
             public GroupCriteria GroupBy
             {
                 [DebuggerStepThrough]
