@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Elsalix.PowerView.Analyzer;
 using Elsalix.PowerView.Common;
+using Elsalix.PowerView.Controls;
 using Elsalix.PowerView.Presentation;
 using Xunit;
 
@@ -36,6 +38,8 @@ namespace PowerView.Tests.Analyzer
             _options.Environment.RecentFiles.Clear();
             _options.Environment.RecentFiles.AddRange(_recentFiles);
             _options.Display.ShowWelcomeScreenOnStartup = _showWelcome;
+            // A main window disposed with its document open leaves its analyzer's interval filter.
+            _options.Display.ShouldEnableFilteringForIntervalType = ViewOptions.DisplayViewOptions.NoIntervalTypeFiltering;
         }
 
         private static int ListCount(DataWelcome page, string listName)
@@ -78,6 +82,29 @@ namespace PowerView.Tests.Analyzer
             Assert.Equal("Sample site", model.GetSiteNodes().Single().Text);
             Assert.Equal("Sample record", model.GetAllRecordNodes().Single().Text);
             Assert.NotNull(RecordInfo.From(file.PQData.PQDataRecords.Single()));
+        }
+
+        /// <summary>
+        /// Opened as the program opens a file, the sample gives a document whose data tree holds
+        /// its site and record, with the record's analyzer open beside it.
+        /// </summary>
+        [Fact]
+        public void SampleOpenedThroughTheGuiControllerGivesADocumentWithItsDataTree()
+        {
+            using (var main = new MDIParentForm())
+            {
+                main.Show();
+                IGuiController controller = main;
+                controller.OpenFile(ShippedSample);
+                Application.DoEvents();
+
+                DocumentParent document = controller.GetActiveDocument();
+                TreeNodeAdv site = document.DataExplorer.TreeView.Root.Children.Single();
+                Assert.Equal("Sample site", site.DataNode.Text);
+                DataNode record = site.DataNode.DataNodes.Single();
+                Assert.Equal("Sample record", record.Text);
+                Assert.Same(record, document.GetActiveAnalyzer().RecordDataNode);
+            }
         }
 
         [Fact]
