@@ -59,7 +59,15 @@ namespace PowerView.Tests.Instrument
 
         protected override bool IsOpen { get { return _open; } }
 
-        protected override void ClearBuffers() { lock (_input) _input.Clear(); }
+        /// <summary>
+        /// Clears what has arrived; a reply still on its way comes after the clear, as on a cable.
+        /// </summary>
+        protected override void ClearBuffers()
+        {
+            lock (_input)
+                while (_input.Count > 0 && _input.Peek().Key <= DateTime.Now)
+                    _input.Dequeue();
+        }
 
         protected override bool OpenDevice(CommunicationParameters commParameters)
         {
