@@ -7,9 +7,9 @@ namespace Elsalix.PowerView.Controls.NodeControls
 {
     /// <summary>
     /// A check box bound to a bool property or to an enum property with the states Unchecked,
-    /// Checked and Indeterminate. A click moves Unchecked to Checked; with ThreeState Checked goes
-    /// on to Indeterminate, otherwise back to Unchecked. Nodes whose data node hides its check
-    /// box get an empty space.
+    /// Checked and Indeterminate. A click checks an unchecked node and unchecks any other; the
+    /// Indeterminate state is set by the data only, and with ThreeState it is drawn grey. Nodes
+    /// whose data node hides its check box get an empty space.
     /// </summary>
     public class NodeCheckBox : BindableControl
     {
@@ -64,7 +64,7 @@ namespace Elsalix.PowerView.Controls.NodeControls
                     state = CheckBoxState.CheckedNormal;
                     break;
                 case CheckState.Indeterminate:
-                    state = CheckBoxState.MixedNormal;
+                    state = _threeState ? CheckBoxState.MixedNormal : CheckBoxState.CheckedNormal;
                     break;
                 default:
                     state = CheckBoxState.UncheckedNormal;
@@ -77,14 +77,7 @@ namespace Elsalix.PowerView.Controls.NodeControls
         {
             if (!IsShown(node))
                 return false;
-            CheckState state = GetCheckState(node);
-            if (state == CheckState.Unchecked)
-                state = CheckState.Checked;
-            else if (state == CheckState.Checked && _threeState)
-                state = CheckState.Indeterminate;
-            else
-                state = CheckState.Unchecked;
-            SetCheckState(node, state);
+            SetCheckState(node, GetCheckState(node) == CheckState.Unchecked ? CheckState.Checked : CheckState.Unchecked);
             if (Parent != null)
                 Parent.Invalidate();
             return true;

@@ -59,6 +59,11 @@ namespace PowerView.Tests.Controls
                 Assert.Equal(ChkState.Checked, u1.CheckState);
                 Assert.Contains(u1, model.GetCheckedNodes());
 
+                // A second click unchecks it: the grey state is never a click's.
+                tree.ClickAt(2 * 19 + 5, Row + Row / 2);
+                Assert.Equal(ChkState.Unchecked, u1.CheckState);
+                Assert.DoesNotContain(u1, model.GetCheckedNodes());
+
                 // A click on the text of the third row selects U2.
                 tree.ClickAt(2 * 19 + 13 + 3 + 5, 2 * Row + Row / 2);
                 Assert.Same(u2, tree.SelectedNode.DataNode);
