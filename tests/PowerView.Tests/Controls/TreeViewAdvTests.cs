@@ -69,6 +69,11 @@ namespace PowerView.Tests.Controls
                 Assert.Same(u2, tree.SelectedNode.DataNode);
                 Assert.Equal(1, selectionChanges);
 
+                // A click below the rows clears the selection.
+                tree.ClickAt(60, 5 * Row);
+                Assert.Null(tree.SelectedNode);
+                Assert.Equal(2, selectionChanges);
+
                 // A node added to the model shows up in the tree.
                 DataNode u3 = site.AddNode(new DataNode(DataNodeType.LoggingData, "U3", null));
                 Assert.Same(siteNode, tree.FindTreeNodeByDataNode(u3).Parent);
