@@ -92,10 +92,11 @@ namespace Elsalix.PowerView.Controls {
         protected override void OnEnter(EventArgs e)
         {
             // Clears the hint on focus; text matching the hint after trimming is treated as the
-            // hint.
+            // hint. The base text is set, since Enter may come before the box holds the focus
+            // (as under Mono) and the Text setter would put the hint back.
             if (this.Text.Trim() == _inactiveText)
             {
-                this.Text = "";
+                base.Text = "";
             }
             this.Font = _activeFont;
             this.ForeColor = SystemColors.ControlText;

@@ -1114,8 +1114,8 @@ namespace Elsalix.PowerView.Analyzer
 
         void txtSearch_TextChanged(object sender, EventArgs e)
         {
-            // Selected text
-            string filterText = txtSearch.Text;
+            // Selected text; the hint shown in the empty box filters nothing
+            string filterText = txtSearch.Text == txtSearch.InactiveText ? string.Empty : txtSearch.Text;
             treeView.UpdateSearchFilter(filterText);
 
         }

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Elsalix.PowerView.Analyzer;
+using Elsalix.PowerView.Common;
+using Elsalix.PowerView.Controls;
+using Elsalix.PowerView.PQ;
+using Elsalix.PowerView.Presentation;
+using PowerView.Tests.PQ;
+using Xunit;
+
+namespace PowerView.Tests.Analyzer
+{
+    /// <summary>
+    /// A one-record file opened in a document window, as the user works its data tree and chart.
+    /// </summary>
+    public class DataTreeAndChartTests : IDisposable
+    {
+        private readonly ViewOptions _options = SettingsHelper<ViewOptions>.Current;
+        private readonly bool _fetchNews;
+        private readonly MDIParentForm _main = new MDIParentForm();
+        private readonly DocumentParent _doc;
+
+        public DataTreeAndChartTests()
+        {
+            _fetchNews = _options.Environment.FetchRssFeedOnStartup;
+            _options.Environment.FetchRssFeedOnStartup = false;
+            var record = PQRecordFactory.CreateRecord(new DateTime(2024, 3, 1), 6, QuantityType.Voltage, Unit.Volts, (phase, i) => 230 + phase + i);
+            record.PQRecordProperties.ActualSettingsUsed.VoltageRatios.Add(new PQChannelRatio(1, 230, 1));
+            _main.Show();
+            _doc = new DocumentParent(new PresentationModel(PQRecordFactory.CreateData(record)), _main);
+            _doc.Show(_main.DockPanel);
+            Wait();
+        }
+
+        public void Dispose()
+        {
+            _main.Dispose();
+            _options.Environment.FetchRssFeedOnStartup = _fetchNews;
+            // Disposed with its document open, the main window leaves the analyzer's interval
+            // filter in the display options.
+            _options.Display.ShouldEnableFilteringForIntervalType = ViewOptions.DisplayViewOptions.NoIntervalTypeFiltering;
+        }
+
+        private static IEnumerable<T> Find<T>(Control parent) where T : Control
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is T)
+                    yield return (T)child;
+                foreach (T inner in Find<T>(child))
+                    yield return inner;
+            }
+        }
+
+        private static void Wait()
+        {
+            for (int i = 0; i < 30; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        [Fact]
+        public void SearchBoxFiltersOnWhatIsTypedNeverOnItsHint()
+        {
+            TreeViewAdv tree = _doc.DataExplorer.TreeView;
+            ExtendedTextBox search = Find<ExtendedTextBox>(_doc.DataExplorer).Single();
+            string hint = search.Text;
+            Assert.Equal(search.InactiveText, hint);
+
+            // Entering the box clears its hint.
+            search.Focus();
+            Wait();
+            Assert.Equal("", search.Text);
+            Assert.Null(tree.FilterValue);
+
+            search.Text = "U1";
+            Assert.Equal("U1", tree.FilterValue);
+
+            // Emptied and left, the box shows its hint again and the tree is whole.
+            search.Text = "";
+            tree.Focus();
+            Wait();
+            Assert.Equal(hint, search.Text);
+            Assert.Null(tree.FilterValue);
+            Assert.NotEmpty(tree.Root.Children);
+        }
+    }
+}
