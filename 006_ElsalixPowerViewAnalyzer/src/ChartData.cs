@@ -505,6 +505,8 @@ namespace Elsalix.PowerView.Analyzer
             _ySeriesActualChannelList = new List<ChannelAxis>();
             _axisChannelGroupingManager.Clear();
             _annotations.ClearChart();
+            // The chart's annotation objects are gone; the next paint builds them again.
+            _annotations.Invalidate();
 
         }
 

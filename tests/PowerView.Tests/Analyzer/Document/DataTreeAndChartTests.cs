@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using ChartFX.WinForms;
+using ChartFX.WinForms.Annotation;
 using Elsalix.PowerView.Analyzer;
+using Elsalix.PowerView.Analyzer.Views;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Controls;
 using Elsalix.PowerView.PQ;
@@ -88,6 +91,30 @@ namespace PowerView.Tests.Analyzer
             Assert.Equal(hint, search.Text);
             Assert.Null(tree.FilterValue);
             Assert.NotEmpty(tree.Root.Children);
+        }
+
+        [Fact]
+        public void AddedChartAnnotationStaysDrawnWhenTheChartIsFilledAgain()
+        {
+            RecordAnalyzer analyzer = _doc.GetActiveAnalyzer();
+            foreach (DataNode channel in analyzer.RecordDataNode.GetAllChildren().Where(n => n.Text.StartsWith("U")))
+                channel.CheckState = ChkState.Checked;
+            Wait();
+            ChartData chartData = Assert.IsType<ChartTrendView>(analyzer.ActiveView).ChartData;
+            Chart chart = chartData.Chart;
+
+            // The chart's context menu adds a rectangle where it was clicked.
+            var click = new HitTestEventArgs(new MouseEventArgs(MouseButtons.Right, 1, chart.Width / 2, chart.Height / 2, 0), HitType.Between, -1, -1);
+            var menu = new ContextMenuStrip();
+            new ChartActionMenuProvider(chartData, click).AppendMenuItems(menu.Items);
+            ((ToolStripMenuItem)menu.Items[0]).DropDownItems.Cast<ToolStripItem>().Last().PerformClick();
+            chart.Refresh();
+            Wait();
+
+            // Filled again, as a change of the record's views does, the chart still draws it.
+            chartData.DisplayGatheredData();
+            chart.Refresh();
+            Assert.Single(chart.Extensions.Single().List.OfType<AnnotationRectangle>());
         }
     }
 }
