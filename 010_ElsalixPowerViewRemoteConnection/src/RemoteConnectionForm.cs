@@ -208,7 +208,7 @@ namespace Elsalix.PowerView.RemoteConnection
         {
             Shown += NetworkStatusForm_Shown;
 
-            if (_config.ConnectionType == ConnectionType.UsbToSerial)
+            if (_config.ConnectionType == ConnectionType.SSHGateway)
             {
                 portTb.Enabled = false;
             }
@@ -515,11 +515,11 @@ namespace Elsalix.PowerView.RemoteConnection
                 BindingHelper.Bind(_manager.ServerNotifier.Config.SelectedInstrument).OneWay(lblInstPhone).Using(new TextBoxBindingInfo<string>("PhoneNumber", GetPhoneNumberText))
             });
 
-            // For USB the server and router bindings are added only while the tunnel is up;
+            // For the SSH gateway the server and router bindings are added only while the tunnel is up;
             // otherwise SetLines drives those controls by hand. Clearing the images first stops
             // the hand-set Image from covering the bound BackgroundImage.
-            if (_config.ConnectionType != ConnectionType.UsbToSerial
-                || (_config.ConnectionType == ConnectionType.UsbToSerial && _plinkManager.IsConnected))
+            if (_config.ConnectionType != ConnectionType.SSHGateway
+                || (_config.ConnectionType == ConnectionType.SSHGateway && _plinkManager.IsConnected))
             {
                 serverStatusImage.Image = null;
                 routerStatusImage.Image = null;
@@ -584,12 +584,12 @@ namespace Elsalix.PowerView.RemoteConnection
             }
         }
         /// <summary>
-        /// The port can be edited only while the socket is idle (Idle) and never for USB, where
+        /// The port can be edited only while the socket is idle (Idle) and never for the SSH gateway, where
         /// the tunnel sets the port.
         /// </summary>
         private bool GetPortTbEnableFromStatus(NetworkStatus status)
         {
-            return status == NetworkStatus.Idle && _config.ConnectionType != ConnectionType.UsbToSerial;
+            return status == NetworkStatus.Idle && _config.ConnectionType != ConnectionType.SSHGateway;
         }
 
 
@@ -713,10 +713,10 @@ namespace Elsalix.PowerView.RemoteConnection
             // does nothing then.
             if (_manager == null) return;
 
-            // On USB the button toggles the plink tunnel rather than the listening socket;
+            // On the SSH gateway the button toggles the plink tunnel rather than the listening socket;
             // bindings are cleared and the button disabled until the plink events report the
             // outcome.
-            if (_config.ConnectionType == ConnectionType.UsbToSerial)
+            if (_config.ConnectionType == ConnectionType.SSHGateway)
             {
                 if (!_plinkManager.IsConnected)
                 {
@@ -725,7 +725,7 @@ namespace Elsalix.PowerView.RemoteConnection
                     _plinkManager.Start();
                     return;
                 }
-                    // Disconnecting on USB closes the socket first and then ends the plink
+                    // Disconnecting the SSH gateway closes the socket first and then ends the plink
                     // process.
                     _manager.Manager.Close();                
                     _plinkManager.TryKillPlink();               

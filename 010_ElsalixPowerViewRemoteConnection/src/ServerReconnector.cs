@@ -4,8 +4,8 @@ namespace Elsalix.PowerView.RemoteConnection
     using Elsalix.PowerView.Connections;
 
     /// <summary>
-    /// Registers with the relay server again while the server reports an error and the TCP
-    /// manager is listening on its port.
+    /// Registers with the relay server each time the TCP manager starts listening on its port,
+    /// and again while the server reports an error and the manager is listening.
     /// </summary>
     public class ServerReconnector : ReconnectorBase
     {
@@ -58,6 +58,8 @@ namespace Elsalix.PowerView.RemoteConnection
 
         private void Source_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
+            if (sender == _manager && e.PropertyName == "State" && _manager.State == TcpManagerState.Listening)
+                Reconnect();
             Evaluate();
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.RemoteConnection;
@@ -12,11 +13,17 @@ namespace Elsalix.PowerView.Connections.SimpleTCP
     /// Listens on the configured socket port for the remote instrument and carries its bytes.
     /// One instrument at a time: when it hangs up the manager listens again for the next one; a
     /// socket error stops the listener and leaves the state at ReceiveError.
+    /// The relay server that puts an instrument through to this socket first sends its callbacks
+    /// on the connection, one text line each ("ServerCallback &lt;ResultType name&gt;\n"); they are
+    /// taken off the start of the connection and raised as ServerCallbackSuccess, and every byte
+    /// after them is the instrument's.
     /// </summary>
     public class SimpleTcpConnectionManager : ITcpConnectionManager
     {
         private const int OpenTimeoutMs = 10000;
         private const string ForwardingId = "PowerView";
+        private const string CallbackPrefix = "ServerCallback ";
+        private const int MaxCallbackLength = 64;
 
         private readonly IRemoteServerConfiguration _options;
         private readonly object _lock = new object();
@@ -27,6 +34,7 @@ namespace Elsalix.PowerView.Connections.SimpleTCP
         private string _clientIP = "";
         private bool _routerSupportsUPnP;
         private bool _portForwardedSuccessfully;
+        private volatile ResultType _lastServerCallbackResult = ResultType.Unknown;
 
         public SimpleTcpConnectionManager(IRemoteServerConfiguration options)
         {
@@ -198,13 +206,9 @@ namespace Elsalix.PowerView.Connections.SimpleTCP
             }
         }
 
-        /// <summary>
-        /// No server callback reaches this manager (it hears only the instrument), so there is no
-        /// last result to report.
-        /// </summary>
         public ResultType LastServerCallbackResult
         {
-            get { return ResultType.Unknown; }
+            get { return _lastServerCallbackResult; }
         }
 
         public event EventHandler<TcpDataEventArgs> DataReceived;
@@ -278,6 +282,8 @@ namespace Elsalix.PowerView.Connections.SimpleTCP
         private bool Receive(Socket client)
         {
             var buffer = new byte[4096];
+            var head = new byte[0];
+            var atStart = true;
 
             while (true)
             {
@@ -298,10 +304,75 @@ namespace Elsalix.PowerView.Connections.SimpleTCP
                 var data = new byte[count];
                 Array.Copy(buffer, data, count);
 
+                if (atStart)
+                {
+                    data = TakeServerCallbacks(head, data, out head, out atStart);
+                    if (data.Length == 0)
+                        continue;
+                }
+
                 var handler = DataReceived;
                 if (handler != null)
                     handler(this, new TcpDataEventArgs(data));
             }
+        }
+
+        /// <summary>
+        /// Takes the server's callback lines off the start of a connection (head holds what came
+        /// before and may still begin one) and gives back the instrument's bytes after them; once
+        /// a byte is no callback's, atStart is false and the rest is passed on untouched.
+        /// </summary>
+        private byte[] TakeServerCallbacks(byte[] head, byte[] data, out byte[] newHead, out bool atStart)
+        {
+            var bytes = new byte[head.Length + data.Length];
+            Array.Copy(head, bytes, head.Length);
+            Array.Copy(data, 0, bytes, head.Length, data.Length);
+            newHead = new byte[0];
+            atStart = true;
+
+            while (bytes.Length > 0)
+            {
+                var length = Math.Min(bytes.Length, CallbackPrefix.Length);
+                if (Encoding.ASCII.GetString(bytes, 0, length) != CallbackPrefix.Substring(0, length))
+                    break;
+
+                var end = Array.IndexOf(bytes, (byte)'\n');
+                if (end < 0)
+                {
+                    if (bytes.Length > MaxCallbackLength)
+                        break;
+                    // The rest of the line is still on its way.
+                    newHead = bytes;
+                    return new byte[0];
+                }
+
+                var name = Encoding.ASCII.GetString(bytes, CallbackPrefix.Length, Math.Max(0, end - CallbackPrefix.Length)).Trim();
+                ResultType type;
+                if (!Enum.TryParse(name, out type))
+                    type = ResultType.ProtocolError;
+                OnServerCallback(type);
+
+                var rest = new byte[bytes.Length - end - 1];
+                Array.Copy(bytes, end + 1, rest, 0, rest.Length);
+                bytes = rest;
+            }
+
+            atStart = bytes.Length == 0;
+            return bytes;
+        }
+
+        private void OnServerCallback(ResultType type)
+        {
+            Log.WriteLine(this, "Server callback ", type.ToString());
+            if (_lastServerCallbackResult != type)
+            {
+                _lastServerCallbackResult = type;
+                OnPropertyChanged("LastServerCallbackResult");
+            }
+
+            var handler = ServerCallbackSuccess;
+            if (handler != null)
+                handler(this, new ServerCallbackEventArgs(type));
         }
 
         private bool IsCurrent(TcpListener listener)
