@@ -15,8 +15,8 @@ namespace Elsalix.PowerView.Connections.SimpleTCP
     /// socket error stops the listener and leaves the state at ReceiveError.
     /// The relay server that puts an instrument through to this socket first sends its callbacks
     /// on the connection, one text line each ("ServerCallback &lt;ResultType name&gt;\n"); they are
-    /// taken off the start of the connection and raised as ServerCallbackSuccess, and every byte
-    /// after them is the instrument's.
+    /// taken off the start of the connection and raised as ServerCallbackSuccess. Every byte after
+    /// them, and every byte once this computer has sent on the connection, is the instrument's.
     /// </summary>
     public class SimpleTcpConnectionManager : ITcpConnectionManager
     {
@@ -35,6 +35,7 @@ namespace Elsalix.PowerView.Connections.SimpleTCP
         private bool _routerSupportsUPnP;
         private bool _portForwardedSuccessfully;
         private volatile ResultType _lastServerCallbackResult = ResultType.Unknown;
+        private volatile bool _sentToClient;
 
         public SimpleTcpConnectionManager(IRemoteServerConfiguration options)
         {
@@ -122,6 +123,7 @@ namespace Elsalix.PowerView.Connections.SimpleTCP
             if (client == null)
                 return;
 
+            _sentToClient = true;
             try
             {
                 client.Send(data);
@@ -249,6 +251,7 @@ namespace Elsalix.PowerView.Connections.SimpleTCP
                         return;
                     }
                     _client = client;
+                    _sentToClient = false;
                 }
 
                 ClientIP = client.RemoteEndPoint.ToString();
@@ -320,7 +323,8 @@ namespace Elsalix.PowerView.Connections.SimpleTCP
         /// <summary>
         /// Takes the server's callback lines off the start of a connection (head holds what came
         /// before and may still begin one) and gives back the instrument's bytes after them; once
-        /// a byte is no callback's, atStart is false and the rest is passed on untouched.
+        /// a byte is no callback's or this computer has sent, atStart is false and the rest is
+        /// passed on untouched.
         /// </summary>
         private byte[] TakeServerCallbacks(byte[] head, byte[] data, out byte[] newHead, out bool atStart)
         {
@@ -330,7 +334,7 @@ namespace Elsalix.PowerView.Connections.SimpleTCP
             newHead = new byte[0];
             atStart = true;
 
-            while (bytes.Length > 0)
+            while (bytes.Length > 0 && !_sentToClient)
             {
                 var length = Math.Min(bytes.Length, CallbackPrefix.Length);
                 if (Encoding.ASCII.GetString(bytes, 0, length) != CallbackPrefix.Substring(0, length))
@@ -357,7 +361,7 @@ namespace Elsalix.PowerView.Connections.SimpleTCP
                 bytes = rest;
             }
 
-            atStart = bytes.Length == 0;
+            atStart = bytes.Length == 0 && !_sentToClient;
             return bytes;
         }
 

@@ -88,7 +88,8 @@ namespace PowerView.Tests.RemoteConnection
 
         internal class Config : IRemoteServerConfiguration
         {
-            public string ServerUrl { get { return "http://127.0.0.1/PQ/"; } }
+            private string _serverUrl = "http://127.0.0.1/PQ/";
+            public string ServerUrl { get { return _serverUrl; } set { _serverUrl = value; } }
             public KnownInstrument SelectedInstrument { get; set; }
             public int SocketPort { get; set; }
             public bool EnableUPnP { get; set; }
