@@ -165,7 +165,8 @@ namespace Elsalix.PowerView.Connections
              // Parses the displayed localized text back to the enum, so it depends on the view's
              // current selection.
              get { return EnumHelper<ConnectionType>.ParseLocalized(_view.ConnectionType.SelectedItem, GetLocalizedName); }
-            set { _view.ConnectionType.SelectedItem = GetLocalizedName(value); }
+            // A type that is not listed leaves the selection as it is.
+            set { if (GetConnectionTypes().Contains(value)) _view.ConnectionType.SelectedItem = GetLocalizedName(value); }
         }
     }
 }

@@ -10,8 +10,9 @@ namespace UpdateServer
     /// <summary>
     /// A release folder: root/&lt;package id&gt;/&lt;release name&gt;/&lt;files&gt;. A release whose folder holds
     /// a file named ".unreleased" is listed as not released. Accounts are "user:password" lines of
-    /// root/accounts.txt. The ids of releases and files are their places in the sorted folder
-    /// listing, so they stay the same while the folder does.
+    /// root/accounts.txt; a project's news is the RSS file root/projectnews-&lt;project id&gt;.xml. The
+    /// ids of releases and files are their places in the sorted folder listing, so they stay the
+    /// same while the folder does.
     /// </summary>
     public class ReleaseStore
     {
@@ -50,6 +51,15 @@ namespace UpdateServer
             return File.ReadAllLines(file)
                 .Select(line => line.Trim())
                 .Any(line => line == user + ":" + password);
+        }
+
+        /// <summary>
+        /// The project's RSS news file, or null when it has none.
+        /// </summary>
+        public string GetProjectNewsFile(int projectId)
+        {
+            string file = Path.Combine(_root, string.Format("projectnews-{0}.xml", projectId));
+            return File.Exists(file) ? file : null;
         }
 
         public List<Release> GetReleases()
