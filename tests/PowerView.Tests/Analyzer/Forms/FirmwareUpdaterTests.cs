@@ -10,17 +10,20 @@ namespace PowerView.Tests.Analyzer
     public class FirmwareUpdaterTests
     {
         /// <summary>
-        /// The dialog lists serial and USB-serial only; a saved type it does not list (TCP/IP, or
-        /// none in fresh settings) leaves it on its first listed type.
+        /// The dialog lists serial and USB-serial, and the LCD simulator while the settings show it;
+        /// a saved type it does not list (TCP/IP, or none in fresh settings) leaves it on its first
+        /// listed type.
         /// </summary>
         [Theory]
-        [InlineData(ConnectionType.TcpIp, "Serial")]
-        [InlineData(ConnectionType.UsbToSerial, "USB TO Serial")]
-        public void OpensOnAListedConnectionType(ConnectionType saved, string shown)
+        [InlineData(ConnectionType.TcpIp, false, "Serial")]
+        [InlineData(ConnectionType.LcdSimulator, true, "LCD Simulator")]
+        public void OpensOnTheSavedConnectionTypeWhenListed(ConnectionType saved, bool showSimulator, string shown)
         {
-            ViewOptions.ConnectionOptions connection = SettingsHelper<ViewOptions>.Current.Connection;
-            ConnectionType before = connection.ConnectionType;
-            connection.ConnectionType = saved;
+            ViewOptions options = SettingsHelper<ViewOptions>.Current;
+            ConnectionType savedBefore = options.Connection.ConnectionType;
+            bool showBefore = options.Debug.ShowLcdSimulatorInSettings;
+            options.Connection.ConnectionType = saved;
+            options.Debug.ShowLcdSimulatorInSettings = showSimulator;
             try
             {
                 using (var dialog = new FirmwareUpdater())
@@ -31,7 +34,8 @@ namespace PowerView.Tests.Analyzer
             }
             finally
             {
-                connection.ConnectionType = before;
+                options.Connection.ConnectionType = savedBefore;
+                options.Debug.ShowLcdSimulatorInSettings = showBefore;
             }
         }
     }

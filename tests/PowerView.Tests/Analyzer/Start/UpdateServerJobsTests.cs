@@ -1,10 +1,9 @@
 using System;
 using System.Configuration;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Windows.Forms;
+using System.Reflection;
 using Elsalix.PowerView.Analyzer;
 using Elsalix.PowerView.Common.Rss;
 using Elsalix.Updater;
@@ -49,29 +48,19 @@ namespace PowerView.Tests.Analyzer
     public class UpdateServerJobsTests : IClassFixture<ShippedReleasesFixture>
     {
         /// <summary>
-        /// The welcome page's loader logs in and reads the project's news from the server.
+        /// The welcome page's loader logs in and reads the project's news from the server. Its
+        /// worker runs here, on the test's thread: the GUI thread that it hands the feed to is the
+        /// one that made the first window of the test run.
         /// </summary>
         [Fact]
         public void NewsLoaderReadsTheServersProjectNews()
         {
-            using (var form = new Form())
-            {
-                form.Show();
-                RssChannel feed = null;
-                var loader = new RssBackgroundLoader();
-                loader.RssDownloaded += (s, e) => feed = e.Feed;
-                loader.Start();
+            var loader = new RssBackgroundLoader();
+            typeof(RssBackgroundLoader).GetMethod("LoadRss", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(loader, null);
+            var feed = (RssChannel)typeof(RssBackgroundLoader).GetField("_rssData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(loader);
 
-                DateTime end = DateTime.Now.AddSeconds(20);
-                while (feed == null && DateTime.Now < end)
-                {
-                    Application.DoEvents();
-                    System.Threading.Thread.Sleep(10);
-                }
-                Assert.NotNull(feed);
-                Assert.Equal(2, feed.RssItems.Count);
-                Assert.All(feed.RssItems, i => Assert.False(string.IsNullOrEmpty(i.Title)));
-            }
+            Assert.Equal(2, feed.RssItems.Count);
+            Assert.All(feed.RssItems, i => Assert.False(string.IsNullOrEmpty(i.Title)));
         }
 
         /// <summary>
