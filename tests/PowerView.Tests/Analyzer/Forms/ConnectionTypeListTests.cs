@@ -7,8 +7,18 @@ using Xunit;
 
 namespace PowerView.Tests.Analyzer
 {
-    public class FirmwareUpdaterTests
+    public class ConnectionTypeListTests
     {
+        [Fact]
+        public void SettingsListEveryConnectionTypeByName()
+        {
+            using (var settings = new MainSettings())
+            {
+                ComboBox types = (ComboBox)settings.Controls.Find("comboCommType", true).Single();
+                Assert.DoesNotContain("", types.Items.Cast<string>());
+            }
+        }
+
         /// <summary>
         /// The dialog lists serial and USB-serial, and the LCD simulator while the settings show it;
         /// a saved type it does not list (TCP/IP, or none in fresh settings) leaves it on its first
