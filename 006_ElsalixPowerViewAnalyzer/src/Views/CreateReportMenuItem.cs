@@ -180,9 +180,9 @@ namespace Elsalix.PowerView.Analyzer.Views
 
         protected override Elsalix.PowerView.PQ.PQStandard ReportStandard
         {
-            // This report uses EN50160_2010; EN50160_99 record settings still pass the standard
-            // check without a warning.
-            get { return PQStandard.EN50160_2010; }
+            // This report uses EN_50160, the standard the record's EN 50160 criteria carry;
+            // EN50160_99 record settings still pass the standard check without a warning.
+            get { return PQStandard.EN_50160; }
         }
 
         public override System.Drawing.Image MenuItemImage

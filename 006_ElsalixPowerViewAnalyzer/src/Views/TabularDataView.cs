@@ -50,7 +50,7 @@ namespace Elsalix.PowerView.Analyzer.Views
                 // tells it whether column positions are shifted by the header column.
                 IPartialTableRange range = new DataGridViewSelectionRange(_parent.GetSelectedCells(), _parent._dataGridView.RowHeadersVisible);
 
-                if (range.EndRow > range.EndCol)
+                if (_parent.GetSelectedCells().Any())
                 {
                     TabDelimitedExport exporter = new TabDelimitedExport();
 
