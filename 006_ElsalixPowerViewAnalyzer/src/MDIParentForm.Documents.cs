@@ -83,7 +83,7 @@ namespace Elsalix.PowerView.Analyzer
                     initialDir = UserFolders.GetMyDocumentsPath();
                 }
                 openFileDialog.InitialDirectory = initialDir;
-                openFileDialog.Filter = Localization.PowerViewFilesExtensionFilters + Localization.AndAlsoAllFilesExtensionFilters;
+                openFileDialog.Filter = Localization.PowerViewFilesExtensionFilters;
                 if (openFileDialog.ShowDialog(this) != DialogResult.OK)
                 {
                     return;

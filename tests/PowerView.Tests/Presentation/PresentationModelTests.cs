@@ -133,6 +133,28 @@ namespace PowerView.Tests.Presentation
         }
 
         [Fact]
+        public void FileDialogFiltersPairEachDescriptionWithItsPattern()
+        {
+            // The open, save, export and settings dialogs' filters, as their callers join them.
+            string[] filters =
+            {
+                Localization.PowerViewFilesExtensionFilters, Localization.ExcelFilesExtensionFilters + Localization.AndAlsoAllFilesExtensionFilters,
+                Localization.CsvFilesExtensionFilters + Localization.AndAlsoAllFilesExtensionFilters,
+                Localization.TabDelimitedExtensionFilters + Localization.AndAlsoAllFilesExtensionFilters,
+                Localization.BinaryFilesExtensionFilters + Localization.AndAlsoAllFilesExtensionFilters
+            };
+            using (var dialog = new System.Windows.Forms.SaveFileDialog())
+            {
+                foreach (string filter in filters)
+                {
+                    dialog.Filter = filter;
+                }
+            }
+            Assert.Equal("Excel files (*.xlsx)|*.xlsx|All files (*.*)|*.*", filters[1]);
+            Assert.EndsWith("|XML Files (*.xml)|*.xml|All files (*.*)|*.*", filters[0]);
+        }
+
+        [Fact]
         public void RecordInfoIsWrittenAsRtfTable()
         {
             var table = new NamedHierarchicalTable(new RecordInfoTable(RecordInfo.From(_record)), "Record");

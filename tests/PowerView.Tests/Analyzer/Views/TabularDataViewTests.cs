@@ -63,6 +63,28 @@ namespace PowerView.Tests.Analyzer
         }
 
         [Fact]
+        public void CopyCellCopiesASingleCellOfTheFirstRowWithItsTimeAndHeader()
+        {
+            var view = new TabularDataView();
+            ShowRecord(view, recordNode =>
+            {
+                DataGridView grid = ((Table)view.Control).DataGridView;
+                grid.ClearSelection();
+                grid.Rows[0].Cells[1].Selected = true;
+                Clipboard.SetText("old");
+                var menu = new ContextMenuStrip();
+                view.ClipboardMenuProvider.AppendMenuItems(menu.Items);
+                menu.Items[0].PerformClick();
+
+                // The time column and U1's min of the first interval, with their headers.
+                string[] lines = Clipboard.GetText().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                Assert.Equal(2, lines.Length);
+                Assert.Equal(2, lines[1].Split('\t').Length);
+                Assert.EndsWith("\"" + 230.0.ToString("0.000") + "\"", lines[1]);
+            });
+        }
+
+        [Fact]
         public void ReportTableGroupsByPhaseAndLeavesFilteredSeriesOut()
         {
             var display = SettingsHelper<ViewOptions>.Current.Display;
