@@ -17,7 +17,7 @@ namespace Elsalix.PowerView.Instrument
 		/// </summary>
 		protected virtual List<PQChannel> GetLineChannels(PQMeasurement[] pqRecordVoltageChannel)
 		{
-			var lineVoltageQuantityInfo = pqRecordVoltageChannel[1].ParentChannel.QuantityInfo.SetPhaseType(PhaseType.Phase);
+			var lineVoltageQuantityInfo = pqRecordVoltageChannel[1].ParentChannel.QuantityInfo.SetPhaseType(PhaseType.Line);
 			var lineVoltageUnitInfo = pqRecordVoltageChannel[1].UnitInfo;
 			var v1 = pqRecordVoltageChannel[1].AsArray;
 			var v2 = pqRecordVoltageChannel[2].AsArray;

@@ -50,7 +50,7 @@ namespace Elsalix.PowerView.Analyzer
             PQChannel channel = dataNode.ActualData as PQChannel;
 
             // Only TDD channels
-            if (channel == null || channel.QuantityInfo.QuantityType != QuantityType.Bins_TDD)
+            if (channel == null || channel.QuantityInfo.QuantityType != QuantityType.CurrentTDD)
             {
                 return null;
             }

@@ -18,7 +18,7 @@ namespace Elsalix.PowerView.Presentation
 
         private static List<DataNode> GetGroups()
         {
-            return new List<DataNode>() { new QuantityLeafGroupNode(QuantityType.THCh), new QuantityLeafGroupNode(QuantityType.TCh), };
+            return new List<DataNode>() { new QuantityLeafGroupNode(QuantityType.VoltageHarmonic), new QuantityLeafGroupNode(QuantityType.CurrentHarmonic), };
         }
 
         public override System.Drawing.Bitmap GroupIcon
@@ -26,7 +26,7 @@ namespace Elsalix.PowerView.Presentation
             get
             {
                 // The icon comes from the harmonic quantity rather than the first listed type.
-                return Localization.GetSmallIconIpByQuantity(QuantityType.THCh);
+                return Localization.GetSmallIconIpByQuantity(QuantityType.VoltageHarmonic);
             }
         }
     }

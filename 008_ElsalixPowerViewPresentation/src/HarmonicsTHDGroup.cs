@@ -35,8 +35,8 @@ namespace Elsalix.PowerView.Presentation
 
         protected virtual void AddHarmonicNodes()
         {
-            AddNode(new QuantityGroupNode(QuantityType.THCh, GetPhases(QuantityType.Voltage)));
-            AddNode(new QuantityGroupNode(QuantityType.TCh, GetPhases(QuantityType.Current)));
+            AddNode(new QuantityGroupNode(QuantityType.VoltageHarmonic, GetPhases(QuantityType.Voltage)));
+            AddNode(new QuantityGroupNode(QuantityType.CurrentHarmonic, GetPhases(QuantityType.Current)));
         }
 
         private List<DataNode>GetPhases(QuantityType quantityType)
@@ -56,7 +56,7 @@ namespace Elsalix.PowerView.Presentation
             get
             {
               return
-                Localization.GetSmallIconByQuantity(this, QuantityType.THCh);             
+                Localization.GetSmallIconByQuantity(this, QuantityType.VoltageHarmonic);             
             }
         }
     }

@@ -19,7 +19,7 @@ namespace Elsalix.PowerView.Presentation
 
         private static List<DataNode> GetGroups()
         {
-            return new List<DataNode>() { new QuantityLeafGroupNode(QuantityType.THCi), new QuantityLeafGroupNode(QuantityType.TCi), };
+            return new List<DataNode>() { new QuantityLeafGroupNode(QuantityType.VoltageInterHarmonic), new QuantityLeafGroupNode(QuantityType.CurrentInterHarmonic), };
         }
     }
 }

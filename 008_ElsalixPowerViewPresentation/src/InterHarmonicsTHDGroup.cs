@@ -27,8 +27,8 @@ namespace Elsalix.PowerView.Presentation
 
         protected virtual void AddHarmonicNodes()
         {
-            AddNode(new QuantityGroupNode(QuantityType.THCi, GetPhases(QuantityType.Voltage)));
-            AddNode(new QuantityGroupNode(QuantityType.TCi, GetPhases(QuantityType.Current)));
+            AddNode(new QuantityGroupNode(QuantityType.VoltageInterHarmonic, GetPhases(QuantityType.Voltage)));
+            AddNode(new QuantityGroupNode(QuantityType.CurrentInterHarmonic, GetPhases(QuantityType.Current)));
         }
 
         private List<DataNode> GetPhases(QuantityType quantityType)
@@ -46,7 +46,7 @@ namespace Elsalix.PowerView.Presentation
         {
             get
             {
-                return Localization.GetSmallIconByQuantity(this, QuantityType.THCh);
+                return Localization.GetSmallIconByQuantity(this, QuantityType.VoltageHarmonic);
             }
         }
     }

@@ -430,7 +430,7 @@ namespace Elsalix.PowerView.Presentation
         /// </summary>
         public static void AddTDDChannel(PQDataSingleRecord rec, bool skipIfExists)
         {
-            var tddChannels = rec.PQRecord.GetChannels(QuantityType.Bins_TDD); //if we are running an old pv file
+            var tddChannels = rec.PQRecord.GetChannels(QuantityType.CurrentTDD); //if we are running an old pv file
             if (tddChannels.Count > 0 && skipIfExists) return; 
 
             var thdChannels = rec.PQRecord.GetChannels(QuantityType.Waveform_ITHD);
@@ -450,7 +450,7 @@ namespace Elsalix.PowerView.Presentation
                     // values can be copied across one for one.
                     var tddMeasurement = new PQMeasurement(IntervalType.Aggregation5MinHarmonics,
                         Unit.DimensionlessRatio, new float[thdChannel.PQMeasurements[0].AsArray.Length]);
-                    var tdd = new PQChannel(thdChannel.QuantityInfo.SetQuantityType(QuantityType.Bins_TDD).SetPhaseType(PhaseType.Phase), tddMeasurement);
+                    var tdd = new PQChannel(thdChannel.QuantityInfo.SetQuantityType(QuantityType.CurrentTDD).SetPhaseType(PhaseType.Phase), tddMeasurement);
                     tddChannels.Add(tdd);
                     newTddChannels.Add(tdd);
                 }

@@ -10,8 +10,8 @@ namespace Elsalix.PowerView.Presentation
     {
         public WaveformHarmonicsTHDGroup()
         {
-            AddNode(new QuantityLeafGroupNode(QuantityType.THCh));
-            AddNode(new QuantityLeafGroupNode(QuantityType.TCh));
+            AddNode(new QuantityLeafGroupNode(QuantityType.VoltageHarmonic));
+            AddNode(new QuantityLeafGroupNode(QuantityType.CurrentHarmonic));
             
         }
         public override string GroupName

@@ -63,7 +63,7 @@ namespace Elsalix.PowerView.Analyzer.Views
             // Both sides are truncated to int before comparing, so a criterion at 95.4 percent
             // matches a view built for 95.0.
             int percentOfIntervalsToDisplay = (int)_percentIntervalsToDisplay;
-            List<PQCriteriaResult> criteria = en50160Results.Results.FilterByQuantity(PQ.QuantityType.Harmonics).
+            List<PQCriteriaResult> criteria = en50160Results.Results.FilterByQuantity(PQ.QuantityType.VoltageHarmonic).
                 Where(r => (int)r.PQCriteria.PercentOfIntervalsToConsider == percentOfIntervalsToDisplay).ToList();
 
             return criteria;
