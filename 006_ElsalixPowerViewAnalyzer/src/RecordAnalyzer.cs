@@ -395,9 +395,10 @@ namespace Elsalix.PowerView.Analyzer
 
         IEnumerable<View> CreateViews()
         {
-            // These views create the selections that drive chart zoom and highlight.
+            // These views create the selections that drive chart zoom and highlight. The table
+            // here serves interval records; triggered records show theirs in their own views.
             var chartZootables = EnumerableHelper.From<ICanRequestChartZoom>(
-                new TabularDataView(),
+                new HarmonicsTabDataView(),
                 new EventsView(),
                 new AlarmsView());
 
