@@ -155,7 +155,7 @@ namespace Elsalix.PowerView.Analyzer.Views
             PQCriteriaResult en50160Result = chartBarsManager.GetEn50160Result(tableIndex, e.Series);
             if (en50160Result == null)
                 return;
-            if (en50160Result.QuantityInfo.QuantityType == QuantityType.HarmonicsQu)
+            if (en50160Result.QuantityInfo.QuantityType == QuantityType.MultipleHarmonicsAnalysis)
             {
                 OnHarmonicsClicked(en50160Result);
             }
@@ -278,7 +278,7 @@ namespace Elsalix.PowerView.Analyzer.Views
                     return;
 
                 // quantity specific filtering
-                if (result.QuantityInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.FluctuationsPst10)
+                if (result.QuantityInfo.QuantityTypeWithoutQualifierAndSign == QuantityType.FlickerPST)
                     continue;
 
                 UniqueAnalysisInfo analysisInfo = new UniqueAnalysisInfo(result);
@@ -593,7 +593,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 
             public static string GetDescription(QuantityInfo quantityInfo, EventType eventType)
             {
-                if (quantityInfo.QuantityType == QuantityType.MarkedEvents)
+                if (quantityInfo.QuantityType == QuantityType.Events)
                     return Localization.GetEventPhaseShort(eventType, quantityInfo.PhaseNumber);
                 return Localization.GetSymbolPhase(quantityInfo);
             }
@@ -649,21 +649,21 @@ namespace Elsalix.PowerView.Analyzer.Views
                     // These values fix the left-to-right column order of quantities. A new
                     // quantity type needs an entry here, or it can only be compared with listed
                     // types.
-                    case QuantityType.NonSingleharmU: return 10;
-                    case QuantityType.SingleharmU: return 20;
-                    case QuantityType.InharmU: return 30;
+                    case QuantityType.VoltageTHD: return 10;
+                    case QuantityType.VoltageHarmonic: return 20;
+                    case QuantityType.VoltageInterHarmonic: return 30;
                     case QuantityType.TotharmU: return 40;
-                    case QuantityType.HarmonicsQu: return 50;
+                    case QuantityType.MultipleHarmonicsAnalysis: return 50;
                     case QuantityType.KFactor: return 60;
-                    case QuantityType.FluctuationsPst10: return 80;
-                    case QuantityType.FluctuationsPlt10: return 90;
+                    case QuantityType.FlickerPST: return 80;
+                    case QuantityType.FlickerPLT: return 90;
                     case QuantityType.FluctuationsOvladnost: return 100;
                     case QuantityType.FluctuationsRapidVoltageChanges: return 110;
-                    case QuantityType.MeanValue10m: return 120;
-                    case QuantityType.MeanValue10m10s: return 130;
-                    case QuantityType.UNullChargeInDroop: return 140;
+                    case QuantityType.Voltage: return 120;
+                    case QuantityType.Frequency: return 130;
+                    case QuantityType.VoltageUnsymmetryNegative: return 140;
                     case QuantityType.ApparentPowerVI: return 150;
-                    case QuantityType.MarkedEvents: return 160;
+                    case QuantityType.Events: return 160;
                     case QuantityType.RestVoltage: return 170;
                     default: return int.MaxValue;
                 }
@@ -804,7 +804,7 @@ namespace Elsalix.PowerView.Analyzer.Views
                     if (analyzedClass.QuantityInfo.QuantityTypeWithoutQualifierAndSign != analysisToCompare.QuantityInfo.QuantityTypeWithoutQualifierAndSign
                         || (analyzedClass.PQCriteria.MaxThreshold != analysisToCompare.PQCriteria.MaxThreshold
                         || analyzedClass.PQCriteria.MinThreshold != analysisToCompare.PQCriteria.MinThreshold)
-                        && analysisToCompare.QuantityInfo.QuantityType != QuantityType.MarkedEvents)
+                        && analysisToCompare.QuantityInfo.QuantityType != QuantityType.Events)
                     {
                         for (int j = startIdx; j < endIdx; j++)
                         {
@@ -868,7 +868,7 @@ namespace Elsalix.PowerView.Analyzer.Views
                 {
                     // Marked events keep a span of 1 on the limits level because each event column
                     // shows its own limits. The quantity level above still spans the group.
-                    if (_sameQuantityColumnSpan[dataColumnNumber - 1].PQCriteria.QuantityInfo.QuantityType == QuantityType.MarkedEvents)
+                    if (_sameQuantityColumnSpan[dataColumnNumber - 1].PQCriteria.QuantityInfo.QuantityType == QuantityType.Events)
                         return 1;
                 }
 
@@ -901,7 +901,7 @@ namespace Elsalix.PowerView.Analyzer.Views
                         {
                             string qType = Localization.GetQuantityType(PQCriteria.QuantityInfo.QuantityTypeWithoutQualifierAndSign);
                             string value;
-                            if (PQCriteria.QuantityInfo.QuantityType != QuantityType.MarkedEvents)
+                            if (PQCriteria.QuantityInfo.QuantityType != QuantityType.Events)
                                 value = Localization.GetValueWithUnit(PQCriteria.ReferenceValue, PQCriteria.UnitInfo);
                             else
                                 return qType;
@@ -910,7 +910,7 @@ namespace Elsalix.PowerView.Analyzer.Views
                     case 1:
                         {
                             string minErr, maxErr;
-                            if (PQCriteria.QuantityInfo.QuantityType != QuantityType.MarkedEvents)
+                            if (PQCriteria.QuantityInfo.QuantityType != QuantityType.Events)
                             {
                                 minErr = Localization.GetValueWithUnit(PQCriteria.GetAbsoluteMinThreshold(), PQCriteria.UnitInfo);
                                 maxErr = Localization.GetValueWithUnit(PQCriteria.GetAbsoluteMaxThreshold(), PQCriteria.UnitInfo);
@@ -931,7 +931,7 @@ namespace Elsalix.PowerView.Analyzer.Views
                             // the real quantity.
                             if (analyzedClass.QuantityInfo.QuantityType == QuantityType.None)
                                 analyzedClass = _sortedQualityData[dataColumnNumber - 1][1];
-                            if (analyzedClass.QuantityInfo.QuantityType != QuantityType.MarkedEvents)
+                            if (analyzedClass.QuantityInfo.QuantityType != QuantityType.Events)
                                 return Localization.GetSymbolPhaseUnit(analyzedClass);
                             return Localization.GetEventPhaseShort(analyzedClass.EventType);
                         }
@@ -1172,7 +1172,7 @@ namespace Elsalix.PowerView.Analyzer.Views
                     // because merged entries already form a single bar.
                     _chartToTableRangeDict.Add(chartBarCounter, (VoltageQualityChartWithDataGrid.ColumnRange)i);
                     PQCriteriaResult analysis = _sortedListOfBars[i][0];
-                    if (analysis.QuantityInfo.QuantityType != QuantityType.MarkedEvents)
+                    if (analysis.QuantityInfo.QuantityType != QuantityType.Events)
                     {
                         _categoryAxis.Add(UniqueAnalysisInfo.GetDescription(analysis.QuantityInfo, analysis.EventType));
                         // Series 0 is the 95% errors and series 1 is the 100% errors, in line with
