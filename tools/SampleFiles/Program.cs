@@ -64,7 +64,7 @@ namespace PowerView.SampleFiles
             switch (n)
             {
                 case 3: return 0.8 + 0.6 * load;
-                case 5: return 2 + 5 * load;
+                case 5: return 2 + 6 * load;
                 case 7: return 1 + 1.5 * load;
                 case 11: return 0.6 + 0.8 * load;
                 case 13: return 0.4 + 0.6 * load;
@@ -265,20 +265,11 @@ namespace PowerView.SampleFiles
                     Series(count, i => 0.35 + 0.5 * load(i) + (i == intervalOf(dip) && ph == 2 ? 1.1 : 0)))));
                 pq.AddChannel(Channel(QuantityType.FlickerPLT, ph, new PQMeasurement(IntervalType.RmsAvg, Unit.None,
                     Series(count, i => 0.3 + 0.45 * load(i - i % 12)))));
-                if (gost)
-                {
-                    pq.AddChannel(Channel(QuantityType.VoltagePositiveDeviationPerc, ph, new PQMeasurement(IntervalType.RmsAvg, Unit.Percent,
-                        Series(count, i => Math.Max(0, (uMax[i] - Nominal) / Nominal * 100)))));
-                    pq.AddChannel(Channel(QuantityType.VoltageNegativeDeviationPerc, ph, new PQMeasurement(IntervalType.RmsAvg, Unit.Percent,
-                        Series(count, i => Math.Max(0, (Nominal - uMin[i]) / Nominal * 100)))));
-                }
             }
             pq.AddChannel(Channel(QuantityType.Frequency, 0, new PQMeasurement(IntervalType.RmsAvg, Unit.Hertz,
                 Series(count, i => Frequency + 0.04 * Math.Sin(i / 9.0) - 0.03 * load(i)))));
             pq.AddChannel(Channel(QuantityType.VoltageUnsymmetryNegative, 0, new PQMeasurement(IntervalType.RmsAvg, Unit.Percent,
                 Series(count, i => 0.4 + 0.8 * load(i)))));
-            pq.AddChannel(Channel(QuantityType.VoltageUnsymmetryZero, 0, new PQMeasurement(IntervalType.RmsAvg, Unit.Percent,
-                Series(count, i => 0.2 + 0.5 * load(i)))));
 
             // Events as the instrument lists them, one per phase; post-processing groups them.
             var events = new List<PQEvent>
