@@ -26,6 +26,7 @@ namespace PowerView.SampleFiles
         private static void Main(string[] args)
         {
             string folder = args.Length > 0 ? args[0] : ".";
+            AddClampData(Path.Combine(folder, "Sample.pwv"));
             Save(folder, "SampleData.pwv", VoltageQuality(RecordMainType.PowerQualityEN50160, "Voltage quality EN 50160"));
             Save(folder, "SampleData2.pwv", VoltageQuality(RecordMainType.PowerQualityGOST, "Voltage quality GOST"));
             Save(folder, "SampleData3.pwv", Waveform(RecordSubType.None, "Waveform snapshot", 2048, Day.AddHours(12)));
@@ -129,6 +130,31 @@ namespace PowerView.SampleFiles
                 settings.ClampData.Add(clamp);
             }
             return settings;
+        }
+
+        /// <summary>
+        /// Gives the current channels of an existing sample their current ranges and clamp data, as
+        /// a download leaves them.
+        /// </summary>
+        private static void AddClampData(string fileName)
+        {
+            PQData data = new PQDataFileSerializer().XmlDeserialize(fileName).PQData;
+            var clamps = new PQ100ClampDataCalculator();
+            foreach (PQDataSingleRecord record in data.PQDataRecords)
+            {
+                PQRecordSetting settings = record.PQRecordProperties.ActualSettingsUsed;
+                settings.CurrentRatios.Clear();
+                settings.ClampData.Clear();
+                foreach (PQChannel channel in record.PQRecord.GetChannels(QuantityType.Current))
+                {
+                    int phase = channel.QuantityInfo.PhaseNumber;
+                    settings.CurrentRatios.Add(new PQChannelRatio(phase, 100, 1));
+                    PQClampData clamp = clamps.GetSingleClampData(0x110B, 100, (ushort)record.PQRecordProperties.ActualInstrumentUsed.HardwareVersionSimple, 100);
+                    clamp.PhaseNumber = phase;
+                    settings.ClampData.Add(clamp);
+                }
+            }
+            new PQFileManager(data).SaveToFile(fileName);
         }
 
         private static PQDataSingleRecord NewRecord(string name, RecordMainType mainType, RecordSubType subType, PQInstrument instrument, PQRecordSetting settings)
