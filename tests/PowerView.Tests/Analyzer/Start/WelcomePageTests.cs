@@ -29,7 +29,8 @@ namespace PowerView.Tests.Analyzer
             _showWelcome = _options.Display.ShowWelcomeScreenOnStartup;
             string samples = UserFolders.GetCommonAppDataPath() + "Samples";
             Directory.CreateDirectory(samples);
-            File.Copy(ShippedSample, Path.Combine(samples, "Sample.pwv"), true);
+            foreach (string sample in Directory.GetFiles(Path.GetDirectoryName(ShippedSample), "*.pwv"))
+                File.Copy(sample, Path.Combine(samples, Path.GetFileName(sample)), true);
             _options.Config = new ViewOptions.ConfigOptions();
         }
 
@@ -57,6 +58,7 @@ namespace PowerView.Tests.Analyzer
             {
                 DataWelcome page = Assert.IsType<DataWelcome>(form.DockPanel.Documents.Single());
                 Assert.Contains(_options.Config.SampleFiles.GetFileList(), f => Path.GetFileName(f) == "Sample.pwv");
+                Assert.Contains(_options.Config.SampleFiles.GetFileList(), f => Path.GetFileName(f) == "SampleData6.pwv");
                 Assert.Equal(_options.Config.SampleFiles.GetFileList().Count(), ListCount(page, "sampleFilesList"));
                 Assert.Equal(2, ListCount(page, "recentFilesList"));
             }

@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using ChartFX.WinForms;
+using Elsalix.PowerView.Analyzer;
+using Elsalix.PowerView.Analyzer.Views;
+using Elsalix.PowerView.Common;
+using Elsalix.PowerView.Controls;
+using Elsalix.PowerView.PQ;
+using Elsalix.PowerView.Presentation;
+using Xunit;
+
+namespace PowerView.Tests.Analyzer
+{
+    /// <summary>
+    /// Each shipped sample opens as the welcome page opens it, and with its channels, events and
+    /// alarms checked, its record analyzer shows every view of its record kind with values.
+    /// </summary>
+    public class SampleFilesTests : IDisposable
+    {
+        private readonly ViewOptions _options = SettingsHelper<ViewOptions>.Current;
+        private readonly bool _fetchNews;
+
+        public SampleFilesTests()
+        {
+            _fetchNews = _options.Environment.FetchRssFeedOnStartup;
+            _options.Environment.FetchRssFeedOnStartup = false;
+        }
+
+        public void Dispose()
+        {
+            _options.Environment.FetchRssFeedOnStartup = _fetchNews;
+            _options.Display.ShouldEnableFilteringForIntervalType = ViewOptions.DisplayViewOptions.NoIntervalTypeFiltering;
+        }
+
+        private static string Sample(string name)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Samples", name);
+        }
+
+        private static IEnumerable<T> Find<T>(Control parent) where T : Control
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is T)
+                    yield return (T)child;
+                foreach (T inner in Find<T>(child))
+                    yield return inner;
+            }
+        }
+
+        private static void Wait()
+        {
+            for (int i = 0; i < 30; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>
+        /// What a page shows: the series of its charts, the rows of its grids, the events of its
+        /// curves.
+        /// </summary>
+        private static int Shown(TabPage page)
+        {
+            return Find<Chart>(page).Sum(c => c.Data.Series) + Find<DataGridView>(page).Sum(g => g.RowCount)
+                + Find<EventCurve>(page).Sum(c => c.PQEvents.Count());
+        }
+
+        [Theory]
+        [InlineData("SampleData.pwv", "ViewNameChartVoltageQuality|ViewNameChartVoltageQualityHarmonicsPercent|ViewNameChartLogging|ViewNameTabularData|ViewNameEvents|ViewNameAlarms|ViewNameChartCBEMACurve|ViewNameChartITICCurve|ViewNameChartIEC61000Class2Curve|ViewNameChartIEC61000Class3Curve")]
+        [InlineData("SampleData2.pwv", "ViewNameChartVoltageQuality|ViewNameChartVoltageQualityHarmonicsPercent|ViewNameEvents|ViewNameAlarms")]
+        [InlineData("SampleData3.pwv", "ViewNameRmsValues|ViewNameChartWaveform|ViewNameVectorDiagram|ViewNameChartHarmonics|ViewNameChartInterHarmonics")]
+        [InlineData("SampleData4.pwv", "ViewNameChartInrush")]
+        [InlineData("SampleData5.pwv", "ViewNameLongWaveform")]
+        [InlineData("SampleData6.pwv", "ViewNameTransient")]
+        public void SampleOpensWithTheViewsOfItsRecord(string file, string views)
+        {
+            using (var main = new MDIParentForm())
+            {
+                main.Show();
+                IGuiController controller = main;
+                controller.OpenFile(Sample(file));
+                Wait();
+                RecordAnalyzer analyzer = controller.GetActiveDocument().GetActiveAnalyzer();
+                // The single harmonics stay unchecked, as a user leaves them; the charts show them
+                // through their own views.
+                foreach (DataNode node in analyzer.RecordDataNode.GetAllChildren())
+                {
+                    var channel = node.ActualData as PQChannel;
+                    if (channel == null || channel.QuantityInfo.HarmonicNumber <= 1 || node.DataNodeType != DataNodeType.LoggingData)
+                        node.CheckState = ChkState.Checked;
+                }
+                Wait();
+
+                TabControl tabs = Find<TabControl>(analyzer).First();
+                var shown = new Dictionary<string, int>();
+                foreach (TabPage page in tabs.TabPages)
+                {
+                    tabs.SelectedTab = page;
+                    Wait();
+                    shown[page.Text] = Math.Max(Shown(page), shown.ContainsKey(page.Text) ? shown[page.Text] : 0);
+                }
+                foreach (string view in views.Split('|'))
+                {
+                    string text = view == "ViewNameChartVoltageQualityHarmonicsPercent"
+                        ? Localization.GetAndFormat(view, 95) : Localization.GetString(view);
+                    Assert.True(shown.ContainsKey(text), text + " not among " + string.Join(", ", shown.Keys));
+                    Assert.True(shown[text] > 0, text + " shows nothing");
+                }
+            }
+        }
+
+        /// <summary>
+        /// The TDD channels that the program derives from the current distortion and demand of the
+        /// voltage quality sample are in its data tree and offer their calculation settings.
+        /// </summary>
+        [Fact]
+        public void TddChannelsOfTheVoltageQualitySampleOfferTheirCalculationSettings()
+        {
+            var model = new PresentationModel(new PQDataFileSerializer().XmlDeserialize(Sample("SampleData.pwv")).PQData);
+            var explorer = new DataExplorer(model);
+            List<DataNode> tdd = model.GetAllRecordNodes().Single().GetAllChildren()
+                .Where(n => n.ActualData is PQChannel && ((PQChannel)n.ActualData).QuantityInfo.QuantityType == QuantityType.CurrentTDD).ToList();
+
+            Assert.Equal(new[] { 1, 2, 3 }, tdd.Select(n => ((PQChannel)n.ActualData).QuantityInfo.PhaseNumber));
+            Assert.All(tdd, n => Assert.True(((PQChannel)n.ActualData).PQMeasurements[0].AsArray.All(v => v > 0 && v < 100)));
+            Assert.True(new ChangeDemandCurrentMenuItem(explorer).SupportsNode(tdd[0]));
+        }
+    }
+}
