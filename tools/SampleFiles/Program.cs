@@ -26,6 +26,7 @@ namespace PowerView.SampleFiles
         private static void Main(string[] args)
         {
             string folder = args.Length > 0 ? args[0] : ".";
+            AddClampData(Path.Combine(folder, "Sample.pwv"));
             Save(folder, "SampleData.pwv", VoltageQuality(RecordMainType.PowerQualityEN50160, "Voltage quality EN 50160"));
             Save(folder, "SampleData2.pwv", VoltageQuality(RecordMainType.PowerQualityGOST, "Voltage quality GOST"));
             Save(folder, "SampleData3.pwv", Waveform(RecordSubType.None, "Waveform snapshot", 2048, Day.AddHours(12)));
@@ -64,7 +65,7 @@ namespace PowerView.SampleFiles
             switch (n)
             {
                 case 3: return 0.8 + 0.6 * load;
-                case 5: return 2 + 5 * load;
+                case 5: return 2 + 6 * load;
                 case 7: return 1 + 1.5 * load;
                 case 11: return 0.6 + 0.8 * load;
                 case 13: return 0.4 + 0.6 * load;
@@ -129,6 +130,31 @@ namespace PowerView.SampleFiles
                 settings.ClampData.Add(clamp);
             }
             return settings;
+        }
+
+        /// <summary>
+        /// Gives the current channels of an existing sample their current ranges and clamp data, as
+        /// a download leaves them.
+        /// </summary>
+        private static void AddClampData(string fileName)
+        {
+            PQData data = new PQDataFileSerializer().XmlDeserialize(fileName).PQData;
+            var clamps = new PQ100ClampDataCalculator();
+            foreach (PQDataSingleRecord record in data.PQDataRecords)
+            {
+                PQRecordSetting settings = record.PQRecordProperties.ActualSettingsUsed;
+                settings.CurrentRatios.Clear();
+                settings.ClampData.Clear();
+                foreach (PQChannel channel in record.PQRecord.GetChannels(QuantityType.Current))
+                {
+                    int phase = channel.QuantityInfo.PhaseNumber;
+                    settings.CurrentRatios.Add(new PQChannelRatio(phase, 100, 1));
+                    PQClampData clamp = clamps.GetSingleClampData(0x110B, 100, (ushort)record.PQRecordProperties.ActualInstrumentUsed.HardwareVersionSimple, 100);
+                    clamp.PhaseNumber = phase;
+                    settings.ClampData.Add(clamp);
+                }
+            }
+            new PQFileManager(data).SaveToFile(fileName);
         }
 
         private static PQDataSingleRecord NewRecord(string name, RecordMainType mainType, RecordSubType subType, PQInstrument instrument, PQRecordSetting settings)
@@ -265,20 +291,11 @@ namespace PowerView.SampleFiles
                     Series(count, i => 0.35 + 0.5 * load(i) + (i == intervalOf(dip) && ph == 2 ? 1.1 : 0)))));
                 pq.AddChannel(Channel(QuantityType.FlickerPLT, ph, new PQMeasurement(IntervalType.RmsAvg, Unit.None,
                     Series(count, i => 0.3 + 0.45 * load(i - i % 12)))));
-                if (gost)
-                {
-                    pq.AddChannel(Channel(QuantityType.VoltagePositiveDeviationPerc, ph, new PQMeasurement(IntervalType.RmsAvg, Unit.Percent,
-                        Series(count, i => Math.Max(0, (uMax[i] - Nominal) / Nominal * 100)))));
-                    pq.AddChannel(Channel(QuantityType.VoltageNegativeDeviationPerc, ph, new PQMeasurement(IntervalType.RmsAvg, Unit.Percent,
-                        Series(count, i => Math.Max(0, (Nominal - uMin[i]) / Nominal * 100)))));
-                }
             }
             pq.AddChannel(Channel(QuantityType.Frequency, 0, new PQMeasurement(IntervalType.RmsAvg, Unit.Hertz,
                 Series(count, i => Frequency + 0.04 * Math.Sin(i / 9.0) - 0.03 * load(i)))));
             pq.AddChannel(Channel(QuantityType.VoltageUnsymmetryNegative, 0, new PQMeasurement(IntervalType.RmsAvg, Unit.Percent,
                 Series(count, i => 0.4 + 0.8 * load(i)))));
-            pq.AddChannel(Channel(QuantityType.VoltageUnsymmetryZero, 0, new PQMeasurement(IntervalType.RmsAvg, Unit.Percent,
-                Series(count, i => 0.2 + 0.5 * load(i)))));
 
             // Events as the instrument lists them, one per phase; post-processing groups them.
             var events = new List<PQEvent>
