@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Connections;
@@ -43,7 +45,7 @@ namespace Elsalix.PowerView.Analyzer
 			{
 				components = new Container();
 			}
-			_portDetection = new PortDetectionFormHelper( new ComboConnectionSelector( components, uxConnType, uxPorts, uxBaudRates ) );
+			_portDetection = new FirmwarePortDetection( new ComboConnectionSelector( components, uxConnType, uxPorts, uxBaudRates ) );
 			_portDetection.ReadyToConnectChanged += new EventHandler( _portDetection_ReadyToConnectChanged );
 			_portDetection.SelectedConnectionType = SettingsHelper<ViewOptions>.Current.Connection.ConnectionType;
 			// Saved values are applied only when the current lists contain them. Otherwise the
@@ -185,6 +187,23 @@ namespace Elsalix.PowerView.Analyzer
 			// Pending messages are processed so the new state paints before any blocking call that
 			// follows.
 			Application.DoEvents();
+		}
+
+		/// <summary>
+		/// Offers the LCD simulator besides the serial connections when the settings show it, as
+		/// the settings window does; GetCommParams builds its parameters.
+		/// </summary>
+		private class FirmwarePortDetection : PortDetectionFormHelper
+		{
+			public FirmwarePortDetection( IConnectionSelector view ) : base( view )
+			{
+			}
+
+			protected override IEnumerable<ConnectionType> GetConnTypesInternal()
+			{
+				IEnumerable<ConnectionType> types = base.GetConnTypesInternal();
+				return SettingsHelper<ViewOptions>.Current.Debug.ShowLcdSimulatorInSettings ? types.Concat( new[] { ConnectionType.LcdSimulator } ) : types;
+			}
 		}
 	}
 }
