@@ -150,7 +150,8 @@ namespace LcdSimulator
             spec.ipRec.ipsel.ph_20 = PhaseUI;
             spec.ipRec.ipnumber = (uint)intervals;
             spec.ipRec.iplen = IntervalSeconds * 1000;
-            spec.ipRec.unom = 230;
+            // Nominal voltage in 0.1 V, thresholds in 0.1 % of it, as the event settings give them.
+            spec.ipRec.unom = 2300;
             spec.ipRec.swellPerc = 100;
             spec.ipRec.dipPerc = 100;
             spec.ipRec.interPerc = 50;

@@ -199,11 +199,16 @@ namespace LcdSimulator
 
         /// <summary>
         /// Entry 0 asks for the whole list, entry n for the list's entry n - 1: the length, the
-        /// entries and their CRC.
+        /// entries and their CRC. With no records in memory the answer is "NORE".
         /// </summary>
         private void SendEntries(byte[] echo, ushort entry)
         {
             var entries = new List<byte[]>();
+            if (_memory.RecordCount == 0)
+            {
+                Send(BigEndian(DownloadEntry), Encoding.ASCII.GetBytes("NORE"));
+                return;
+            }
             if (entry == 0)
             {
                 for (int i = 0; i < _memory.EntryCount; i++)
