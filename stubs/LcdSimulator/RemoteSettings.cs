@@ -104,21 +104,22 @@ namespace LcdSimulator
             }
             if (prefix == "CL")
             {
-                // Flags of the alarm, event and record lists: on a read whether each holds
-                // something, on a write whether to clear it. The instrument keeps no alarm or
-                // event list of its own.
-                if (fields != Query)
+                // Flags of the alarm, event and record lists: a read answers whether each is
+                // empty (nothing to clear), a write names the lists to clear and is echoed. The
+                // instrument keeps no alarm or event list of its own.
+                if (fields == Query)
                 {
-                    if (!IsClearLayout(fields))
-                    {
-                        return prefix + ":err" + ErrorLayout.ToString("X4");
-                    }
-                    if (fields[3] == '1')
-                    {
-                        _memory.Clear();
-                    }
+                    return "CL011" + (_memory.RecordCount > 0 ? "0" : "1");
                 }
-                return "CL000" + (_memory.RecordCount > 0 ? "1" : "0");
+                if (!IsClearLayout(fields))
+                {
+                    return prefix + ":err" + ErrorLayout.ToString("X4");
+                }
+                if (fields[3] == '1')
+                {
+                    _memory.Clear();
+                }
+                return command;
             }
 
             Group group = _groups[prefix];
