@@ -3,14 +3,15 @@
 // configuration that read and write them.
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace LcdSimulator
 {
     /// <summary>
     /// "XX????" reads setting group XX: the reply is XX and the group's fields. A write is XX and
     /// the group's writable fields, and is answered like a read. A write whose fields do not fit
-    /// the group's layout, or a write to a read-only group, gets "XX:err" and a code.
+    /// the group's layout, or a write to a read-only group, gets "XX:err" and a code. "II????"
+    /// reads the versions and the clock, "RS????" the recorder status; the recorder commands, the
+    /// trigger and a clear memory are echoed.
     /// </summary>
     public class RemoteSettings
     {
