@@ -3,14 +3,15 @@
 // configuration that read and write them.
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace LcdSimulator
 {
     /// <summary>
     /// "XX????" reads setting group XX: the reply is XX and the group's fields. A write is XX and
     /// the group's writable fields, and is answered like a read. A write whose fields do not fit
-    /// the group's layout, or a write to a read-only group, gets "XX:err" and a code.
+    /// the group's layout, or a write to a read-only group, gets "XX:err" and a code. "II????"
+    /// reads the versions and the clock, "RS????" the recorder status; the recorder commands, the
+    /// trigger and a clear memory are echoed.
     /// </summary>
     public class RemoteSettings
     {
@@ -45,11 +46,11 @@ namespace LcdSimulator
             Add("AL", "0001", 4);
             Add("CT", "0005,2,1001,0001,1,Flex,30A,300A,3000A!", 4);
             Add("CN", "0001,0,1001,0001,0,N clamp,10A!", 4);
-            Add("CO", "11201", 5);
+            Add("CO", "01201", 5);
             Add("VE", "02300,100,100,050,1", 19);
             Add("SI", "03167,00000", 11);
             Add("VT", "0001", 0);
-            Add("RE", "0,0,07,1,0:111111:O0140,A0115,N0000,N0000,00000000,00000870,00B3,00094ED0", 73);
+            Add("RE", "0,0,07,1,0:111122:O0240,N0115,A0150,O0225,00000000,00000870,00B3,00094ED0", 73);
             Add("IN", "1,0,17,0250,1,01,000F,000A,00002000", 26);
             Add("TR", "1,0,02300,0064,000A,2000", 19);
             Add("WF", "90,1,0,0400,0100,2000", 16);
@@ -104,21 +105,22 @@ namespace LcdSimulator
             }
             if (prefix == "CL")
             {
-                // Flags of the alarm, event and record lists: on a read whether each holds
-                // something, on a write whether to clear it. The instrument keeps no alarm or
-                // event list of its own.
-                if (fields != Query)
+                // Flags of the alarm, event and record lists: a read answers whether each is
+                // empty (nothing to clear), a write names the lists to clear and is echoed. The
+                // instrument keeps no alarm or event list of its own.
+                if (fields == Query)
                 {
-                    if (!IsClearLayout(fields))
-                    {
-                        return prefix + ":err" + ErrorLayout.ToString("X4");
-                    }
-                    if (fields[3] == '1')
-                    {
-                        _memory.Clear();
-                    }
+                    return "CL011" + (_memory.RecordCount > 0 ? "0" : "1");
                 }
-                return "CL000" + (_memory.RecordCount > 0 ? "1" : "0");
+                if (!IsClearLayout(fields))
+                {
+                    return prefix + ":err" + ErrorLayout.ToString("X4");
+                }
+                if (fields[3] == '1')
+                {
+                    _memory.Clear();
+                }
+                return command;
             }
 
             Group group = _groups[prefix];
