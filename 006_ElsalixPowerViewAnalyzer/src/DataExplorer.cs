@@ -280,6 +280,8 @@ namespace Elsalix.PowerView.Analyzer
             if (DockPanel != null)
             {
                 DockPanel.ActiveContentChanged += new EventHandler(DockPanel_ActiveContentChanged);
+                // Under Mono the panel tracks no focused content, only the document it shows.
+                DockPanel.ActiveDocumentChanged += new EventHandler(DockPanel_ActiveContentChanged);
             }
 
             if (txtSearch != null)
@@ -337,6 +339,7 @@ namespace Elsalix.PowerView.Analyzer
             if (DockPanel != null)
             {
                 DockPanel.ActiveContentChanged -= new EventHandler(DockPanel_ActiveContentChanged);
+                DockPanel.ActiveDocumentChanged -= new EventHandler(DockPanel_ActiveContentChanged);
             }
 
             if (comboGroupBy != null)

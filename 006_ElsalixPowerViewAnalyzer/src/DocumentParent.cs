@@ -437,6 +437,8 @@ namespace Elsalix.PowerView.Analyzer
         this.tooltipRenderer = new DummyTooltipRenderer();
       }
       this.LoadDelayed();
+      // The menus are built once the document is ready for them.
+      MDIParentForm.MainForm.UpdateToolstrip();
     }
 
     /// <summary>
@@ -709,6 +711,8 @@ namespace Elsalix.PowerView.Analyzer
       }
       if( dockPanel != null ) {
         dockPanel.ActiveContentChanged += dockPanel_ActiveContentChanged;
+        // Under Mono the panel tracks no focused content, only the document it shows.
+        dockPanel.ActiveDocumentChanged += dockPanel_ActiveContentChanged;
       }
       SettingsHelper<ViewOptions>.Current.Display.DataChanged += GlobalViewOptions_DataChanged;
     }
@@ -739,6 +743,7 @@ namespace Elsalix.PowerView.Analyzer
       }
       if( dockPanel != null ) {
         dockPanel.ActiveContentChanged -= dockPanel_ActiveContentChanged;
+        dockPanel.ActiveDocumentChanged -= dockPanel_ActiveContentChanged;
       }
       SettingsHelper<ViewOptions>.Current.Display.DataChanged -= GlobalViewOptions_DataChanged;
     }

@@ -24,6 +24,7 @@ namespace Elsalix.PowerView.Analyzer
         private ToolStripMenuItem _reportMenuItem;
         private ToolStripStatusLabel _onlineStatus;
         private ICommandManager _activeCommandManager;
+        private readonly List<ToolStripItem> _toolWindowMenuItems = new List<ToolStripItem>();
 
         partial void InitializeDocuments()
         {
@@ -42,6 +43,7 @@ namespace Elsalix.PowerView.Analyzer
                 _reportMenuItem,
                 new ToolStripSeparator() });
             _fileMenu.DropDownOpening += new EventHandler(documentFileMenu_DropDownOpening);
+            _viewMenu.DropDownOpening += new EventHandler(documentViewMenu_DropDownOpening);
 
             FormClosing += new FormClosingEventHandler(documents_FormClosing);
         }
@@ -232,6 +234,41 @@ namespace Elsalix.PowerView.Analyzer
             _closeMenuItem.Enabled = document != null;
             _reportMenuItem.Enabled = document != null && document.GetActiveAnalyzer() != null;
             _exportMenuItem.Enabled = document != null && document.CanExport;
+        }
+
+        /// <summary>
+        /// The active document's tool windows head the View menu, each checked while it is shown.
+        /// </summary>
+        private void documentViewMenu_DropDownOpening(object sender, EventArgs e)
+        {
+            foreach (ToolStripItem item in _toolWindowMenuItems)
+            {
+                _viewMenu.DropDownItems.Remove(item);
+            }
+            _toolWindowMenuItems.Clear();
+            DocumentParent document = GetActiveDocument();
+            if (document == null)
+            {
+                return;
+            }
+            foreach (BaseToolbar toolWindow in document.ToolWindows)
+            {
+                ToolStripMenuItem item = new ToolStripMenuItem(toolWindow.Text, null, new EventHandler(toolWindowMenuItem_Click));
+                item.Tag = toolWindow.Name;
+                item.Checked = document.IsToolWindowVisible(toolWindow.Name);
+                _toolWindowMenuItems.Add(item);
+            }
+            _toolWindowMenuItems.Add(new ToolStripSeparator());
+            InsertMenuItems(_viewMenu, _toolWindowMenuItems.ToArray());
+        }
+
+        private void toolWindowMenuItem_Click(object sender, EventArgs e)
+        {
+            DocumentParent document = GetActiveDocument();
+            if (document != null)
+            {
+                document.ToggleVisibility((string)((ToolStripItem)sender).Tag);
+            }
         }
 
         private void saveMenuItem_Click(object sender, EventArgs e)

@@ -18,6 +18,7 @@ namespace Elsalix.PowerView.Analyzer
             grid.Dock = DockStyle.Fill;
             Controls.Add(grid);
             Text = _propertiesView.Text;
+            Name = "PropertiesForm";
         }
 
         /// <summary>

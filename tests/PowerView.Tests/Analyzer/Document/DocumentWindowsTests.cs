@@ -1,0 +1,122 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Elsalix.PowerView.Analyzer;
+using Elsalix.PowerView.Common;
+using Elsalix.PowerView.PQ;
+using Elsalix.PowerView.Presentation;
+using PowerView.Tests.PQ;
+using WeifenLuo.WinFormsUI.Docking;
+using Xunit;
+
+namespace PowerView.Tests.Analyzer
+{
+    /// <summary>
+    /// Open documents in the main window under Mono: their tabs, the document the main window acts
+    /// on, the record the data tree marks as shown, and the tool windows of the View menu.
+    /// </summary>
+    public class DocumentWindowsTests : IDisposable
+    {
+        private readonly ViewOptions _options = SettingsHelper<ViewOptions>.Current;
+        private readonly bool _openSingle;
+        private readonly bool _fetchNews;
+        private readonly bool _welcome;
+
+        public DocumentWindowsTests()
+        {
+            _openSingle = _options.Display.OpenRecordAutomaticallyIfOnlyOneInFile;
+            _fetchNews = _options.Environment.FetchRssFeedOnStartup;
+            _welcome = _options.Display.ShowWelcomeScreenOnStartup;
+            _options.Display.OpenRecordAutomaticallyIfOnlyOneInFile = true;
+            _options.Environment.FetchRssFeedOnStartup = false;
+            _options.Display.ShowWelcomeScreenOnStartup = true;
+        }
+
+        public void Dispose()
+        {
+            _options.Display.OpenRecordAutomaticallyIfOnlyOneInFile = _openSingle;
+            _options.Environment.FetchRssFeedOnStartup = _fetchNews;
+            _options.Display.ShowWelcomeScreenOnStartup = _welcome;
+            _options.Display.ShouldEnableFilteringForIntervalType = ViewOptions.DisplayViewOptions.NoIntervalTypeFiltering;
+        }
+
+        private static void Wait()
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        private static DocumentParent Open(string name)
+        {
+            var record = PQRecordFactory.CreateRecord(new DateTime(2024, 3, 1), 6, QuantityType.Voltage, Unit.Volts, (phase, i) => 230);
+            record.PQRecordProperties.ActualSettingsUsed.VoltageRatios.Add(new PQChannelRatio(1, 230, 1));
+            PQData data = PQRecordFactory.CreateData(record);
+            data.FileName = name;
+            DocumentParent document = MDIParentForm.OpenNewWindow(new PresentationModel(data));
+            Wait();
+            return document;
+        }
+
+        private static ToolStripMenuItem Menu(MDIParentForm main, string text)
+        {
+            return main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Text.Replace("&", "") == text);
+        }
+
+        [Fact]
+        public void TwoDocumentsShowTabsAndTheShownOneIsTheOneActedOn()
+        {
+            using (var main = new MDIParentForm())
+            {
+                main.Show();
+                DocumentParent first = Open("First.pwv");
+                DocumentParent second = Open("Second.pwv");
+
+                // The welcome page and both documents have tabs to switch between them.
+                Control strip = first.Pane.Controls.OfType<DockPaneStripBase>().Single();
+                Assert.True(strip.Height > 10, "document tab strip is " + strip.Height + " px high");
+                Assert.Same(second, main.GetActiveDocument());
+
+                // A tab clicked shows its document; the menus then act on it.
+                first.Pane.ActiveContent = first;
+                Wait();
+                Assert.Same(first, main.GetActiveDocument());
+                Assert.Contains(Menu(main, "Action").DropDownItems.Cast<ToolStripItem>(), i => i.Text == Localization.GetString("ContextMenuAddViewSnapshot"));
+
+                // Each document's data tree marks the record its analyzer shows, which a view
+                // snapshot is added to.
+                DataNode record = first.Model.GetAllRecordNodes().Single();
+                Assert.Same(record, first.GetActiveAnalyzer().RecordDataNode);
+                Assert.Same(record, first.DataExplorer.TreeView.ActiveDataNode);
+            }
+        }
+
+        [Fact]
+        public void ViewMenuShowsAndHidesTheDocumentsToolWindows()
+        {
+            using (var main = new MDIParentForm())
+            {
+                main.Show();
+                DocumentParent document = Open("Tools.pwv");
+                ToolStripMenuItem view = Menu(main, "View");
+
+                view.ShowDropDown();
+                ToolStripMenuItem explorer = view.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == document.DataExplorer.Text);
+                Assert.True(explorer.Checked);
+                explorer.PerformClick();
+                view.HideDropDown();
+                Assert.True(document.DataExplorer.IsHidden);
+
+                view.ShowDropDown();
+                explorer = view.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == document.DataExplorer.Text);
+                Assert.False(explorer.Checked);
+                explorer.PerformClick();
+                view.HideDropDown();
+                Assert.False(document.DataExplorer.IsHidden);
+            }
+        }
+    }
+}
