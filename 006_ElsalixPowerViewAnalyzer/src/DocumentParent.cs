@@ -840,6 +840,13 @@ namespace Elsalix.PowerView.Analyzer
           analyzer.ToggleViewVisibility();
         }
       }
+      // The zoom set from the View menu or the chart toolbar goes to the shown chart.
+      if( ( e.Impact & ChangedDataImpact.MustToggleChartState ) > 0 ) {
+        RecordAnalyzer analyzer = this.GetActiveVisibleAnalyzer();
+        IChartState chartState = analyzer != null ? analyzer.GetChartState() : null;
+        if( chartState != null )
+          chartState.Zoom = SettingsHelper<ViewOptions>.Current.Display.ChartZoomMode;
+      }
     }
 
     public event EventHandler<FormToggleVisibilityEventArgs> ToolWindowVisibilityChanged;
