@@ -732,8 +732,10 @@ namespace Elsalix.PowerView.Analyzer
             // Keeps only the other flags among the four listed interval types. For CycleByCycle10
             // this gives CycleByCycle12 | Interval150 | Interval180. The filter is offered only
             // when the record holds the requested type and also at least one of the others, so
-            // there is something to filter between.
-            IntervalType inverseType = ~(intervalType) & (IntervalType.CycleByCycle10 | IntervalType.CycleByCycle12 | IntervalType.Interval150 | IntervalType.Interval180);
+            // there is something to filter between. The main window's min, average and maximum
+            // groups are weighed against the other groups in the same way.
+            IntervalType kinds = IntervalType.CycleByCycle10 | IntervalType.CycleByCycle12 | IntervalType.Interval150 | IntervalType.Interval180;
+            IntervalType inverseType = ~(intervalType) & ((intervalType & kinds) != 0 ? kinds : IntervalTypeFilters.AllIntervals);
             return pqDataSingleRecord.PQRecord.ContainsMeasurements(intervalType)
                 && pqDataSingleRecord.PQRecord.ContainsMeasurements(inverseType);
         }

@@ -118,5 +118,32 @@ namespace PowerView.Tests.Analyzer
                 Assert.False(document.DataExplorer.IsHidden);
             }
         }
+
+        [Fact]
+        public void ViewMenusIntervalAndZoomItemsActOnTheShownChart()
+        {
+            using (var main = new MDIParentForm())
+            {
+                main.Show();
+                DocumentParent document = Open("Chart.pwv");
+                foreach (DataNode channel in document.Model.GetAllRecordNodes().Single().GetAllChildren().Where(n => n.Text.StartsWith("U")))
+                    channel.CheckState = ChkState.Checked;
+                Wait();
+                ToolStripMenuItem view = Menu(main, "View");
+                Func<string, ToolStripItem> item = text => view.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text.Replace("&", "") == text);
+
+                // The record holds minimum, average and maximum values, no "average on".
+                Assert.True(item("Min").Enabled);
+                Assert.True(item("Max").Enabled);
+                Assert.False(item("Average (on)").Enabled);
+
+                // Zoom turns the chart's zoom on, and off again.
+                IChartState chart = document.GetActiveAnalyzer().GetChartState();
+                item("Zoom").PerformClick();
+                Assert.True(chart.Zoom);
+                item("Zoom").PerformClick();
+                Assert.False(chart.Zoom);
+            }
+        }
     }
 }
