@@ -66,7 +66,9 @@ namespace Elsalix.PowerView.Analyzer
 
             _undoButton = new ToolStripButton(Localization.GetUndoText(""), null, new EventHandler(undoButton_Click));
             _redoButton = new ToolStripButton(Localization.GetRedoText(""), null, new EventHandler(redoButton_Click));
-            _toolStrip = new ToolStrip(_undoButton, _redoButton);
+            // Mono draws no items handed to the ToolStrip constructor, only those added after.
+            _toolStrip = new ToolStrip();
+            _toolStrip.Items.AddRange(new ToolStripItem[] { _undoButton, _redoButton });
             _editToolStrip = new ToolStrip();
             _editToolStrip.Visible = false;
             _actionToolStrip = new ToolStrip();
@@ -233,11 +235,13 @@ namespace Elsalix.PowerView.Analyzer
         /// </summary>
         public void UpdateToolstrip()
         {
-            RebuildActiveDocumentMenus();
+            // The command names carry their undo and redo prefixes; the buttons are brought up
+            // to date first, since the document's edit menu copies them.
             _undoButton.Enabled = _commandManager.CanUndo;
-            _undoButton.Text = Localization.GetUndoText(_commandManager.CanUndo ? _commandManager.UndoCommandName : "");
+            _undoButton.Text = _commandManager.CanUndo ? _commandManager.UndoCommandName : Localization.GetUndoText("");
             _redoButton.Enabled = _commandManager.CanRedo;
-            _redoButton.Text = Localization.GetRedoText(_commandManager.CanRedo ? _commandManager.RedoCommandName : "");
+            _redoButton.Text = _commandManager.CanRedo ? _commandManager.RedoCommandName : Localization.GetRedoText("");
+            RebuildActiveDocumentMenus();
         }
 
         /// <summary>

@@ -145,5 +145,31 @@ namespace PowerView.Tests.Analyzer
                 Assert.False(chart.Zoom);
             }
         }
+
+        private class RenameCommand : ICommand
+        {
+            public string Name { get { return "Rename"; } }
+            public bool Execute() { return true; }
+            public void Undo() { }
+            public void Redo() { }
+            public bool CanUndo { get { return true; } }
+        }
+
+        [Fact]
+        public void EditMenuNamesTheCommandToUndoAndRedoOnceAndAtOnce()
+        {
+            using (var main = new MDIParentForm())
+            {
+                main.Show();
+                Open("Edit.pwv");
+                main.CommandManager.Execute(new RenameCommand());
+                Assert.Equal(Localization.GetUndoText("Rename").Trim(), Menu(main, "Edit").DropDownItems[0].Text);
+
+                main.CommandManager.Undo();
+                ToolStripItem redo = Menu(main, "Edit").DropDownItems[1];
+                Assert.True(redo.Enabled);
+                Assert.Equal(Localization.GetRedoText("Rename").Trim(), redo.Text);
+            }
+        }
     }
 }
