@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Presentation;
+using Elsalix.PowerView.Analyzer.Reports;
 using Elsalix.PowerView.Analyzer.TaskDialogs;
 using WeifenLuo.WinFormsUI.Docking;
 
@@ -22,6 +23,7 @@ namespace Elsalix.PowerView.Analyzer
         private ToolStripMenuItem _closeMenuItem;
         private ToolStripMenuItem _exportMenuItem;
         private ToolStripMenuItem _reportMenuItem;
+        private ToolStripMenuItem _printMenuItem;
         private ToolStripStatusLabel _onlineStatus;
         private ICommandManager _activeCommandManager;
         private readonly List<ToolStripItem> _toolWindowMenuItems = new List<ToolStripItem>();
@@ -32,7 +34,8 @@ namespace Elsalix.PowerView.Analyzer
             _saveAsMenuItem = new ToolStripMenuItem("Save &As...", null, new EventHandler(saveAsMenuItem_Click));
             _closeMenuItem = new ToolStripMenuItem(Localization.GetString("MenuClose"), null, new EventHandler(closeMenuItem_Click));
             _exportMenuItem = new ToolStripMenuItem("&Export...", Properties.Resources.TableExportHS, new EventHandler(exportMenuItem_Click));
-            _reportMenuItem = new ToolStripMenuItem("&Report", Properties.Resources.Print, new EventHandler(reportMenuItem_Click));
+            _reportMenuItem = new ToolStripMenuItem("&Report", null, new EventHandler(reportMenuItem_Click));
+            _printMenuItem = new ToolStripMenuItem("&Print...", Properties.Resources.Print, new EventHandler(printMenuItem_Click), Keys.Control | Keys.P);
             InsertMenuItems(_fileMenu, new ToolStripItem[] {
                 new ToolStripMenuItem("&Open...", Properties.Resources.openHS, new EventHandler(openMenuItem_Click), Keys.Control | Keys.O),
                 _saveMenuItem,
@@ -41,6 +44,7 @@ namespace Elsalix.PowerView.Analyzer
                 new ToolStripSeparator(),
                 _exportMenuItem,
                 _reportMenuItem,
+                _printMenuItem,
                 new ToolStripSeparator() });
             _fileMenu.DropDownOpening += new EventHandler(documentFileMenu_DropDownOpening);
             _viewMenu.DropDownOpening += new EventHandler(documentViewMenu_DropDownOpening);
@@ -233,6 +237,7 @@ namespace Elsalix.PowerView.Analyzer
             _saveAsMenuItem.Enabled = document != null;
             _closeMenuItem.Enabled = document != null;
             _reportMenuItem.Enabled = document != null && document.GetActiveAnalyzer() != null;
+            _printMenuItem.Enabled = document != null;
             _exportMenuItem.Enabled = document != null && document.CanExport;
         }
 
@@ -318,6 +323,24 @@ namespace Elsalix.PowerView.Analyzer
             if (document != null)
             {
                 document.CreateReport();
+            }
+        }
+
+        /// <summary>
+        /// The print dialog lists the report parts of the active document's record views, to
+        /// print or preview; without an open or selected record there is nothing to print.
+        /// </summary>
+        private void printMenuItem_Click(object sender, EventArgs e)
+        {
+            DocumentParent document = GetActiveDocument();
+            List<ISimpleReportComponent> parts = document != null ? document.GetSupportedReportComponents() : null;
+            if (parts == null)
+            {
+                return;
+            }
+            using (SimpleReport report = new SimpleReport(parts))
+            {
+                report.ShowDialog(this);
             }
         }
 

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Elsalix.PowerView.Analyzer;
+using Elsalix.PowerView.Analyzer.Reports;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Presentation;
@@ -169,6 +170,38 @@ namespace PowerView.Tests.Analyzer
                 ToolStripItem redo = Menu(main, "Edit").DropDownItems[1];
                 Assert.True(redo.Enabled);
                 Assert.Equal(Localization.GetRedoText("Rename").Trim(), redo.Text);
+            }
+        }
+
+        [Fact]
+        public void FilePrintListsTheReportPartsOfTheShownRecord()
+        {
+            using (var main = new MDIParentForm())
+            {
+                main.Show();
+                DocumentParent document = Open("Print.pwv");
+                ToolStripMenuItem file = Menu(main, "File");
+                file.ShowDropDown();
+                ToolStripItem print = file.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "&Print...");
+                Assert.True(print.Enabled);
+
+                string[] listed = null;
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += delegate
+                {
+                    SimpleReport report = Application.OpenForms.OfType<SimpleReport>().FirstOrDefault();
+                    if (report != null)
+                    {
+                        timer.Stop();
+                        listed = report.Controls.OfType<CheckedListBox>().Single().Items.Cast<string>().ToArray();
+                        report.Close();
+                    }
+                };
+                timer.Start();
+                print.PerformClick();
+                timer.Dispose();
+
+                Assert.Equal(document.GetSupportedReportComponents().Select(c => c.Name).OrderBy(n => n), listed.OrderBy(n => n));
             }
         }
     }
