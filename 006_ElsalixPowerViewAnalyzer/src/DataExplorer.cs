@@ -1144,7 +1144,12 @@ namespace Elsalix.PowerView.Analyzer
         public void ShowPropertiesForm()
         {
             propertiesForm.Show();
+            // Showing an auto-hidden window only activates its tab; the panel slides it out, and it
+            // stays out while its grid holds the focus (Mono gives a form's focus to no control).
+            if (WeifenLuo.WinFormsUI.Docking.DockHelper.IsDockStateAutoHide(propertiesForm.DockState))
+                DockPanel.ActiveAutoHideContent = propertiesForm;
             propertiesForm.Focus();
+            propertiesForm.SelectNextControl(null, true, true, true, true);
         }
 
         public void AdjustTreeForOnlineView()

@@ -323,11 +323,37 @@ namespace Elsalix.PowerView.Analyzer
         /// <summary>
         /// The window an auto-hidden tool window slides out in: its pane fills it, beside the
         /// splitter on the side away from the panel's edge (the default window lays out neither).
+        /// The window slides back once the mouse leaves it unless its pane is activated, which the
+        /// panel's focus hooks mark and Mono lacks; so the pane is marked activated while the
+        /// window holds the focus (as when Properties is shown with F4) and the panel looks again
+        /// once the focus leaves it.
         /// </summary>
         private class AutoHideWindow : DockPanel.AutoHideWindowControl
         {
+            private static readonly MethodInfo SetIsActivated = typeof(DockPane).GetMethod("SetIsActivated", BindingFlags.Instance | BindingFlags.NonPublic);
+
             public AutoHideWindow(DockPanel panel) : base(panel)
             {
+            }
+
+            protected override void OnEnter(EventArgs e)
+            {
+                base.OnEnter(e);
+                if (ActivePane != null)
+                {
+                    SetIsActivated.Invoke(ActivePane, new object[] { true });
+                }
+            }
+
+            protected override void OnLeave(EventArgs e)
+            {
+                base.OnLeave(e);
+                if (ActivePane != null)
+                {
+                    SetIsActivated.Invoke(ActivePane, new object[] { false });
+                    DockPanel.SuspendLayout(true);
+                    DockPanel.ResumeLayout(true, true);
+                }
             }
 
             protected override void OnLayout(LayoutEventArgs levent)

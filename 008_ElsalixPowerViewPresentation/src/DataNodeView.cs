@@ -364,6 +364,8 @@ namespace Elsalix.PowerView.Presentation
 					case PQType.PQSubSite:
 						gp = new SubSiteProperties(actualData);
 						break;
+					// A record's node holds the PQDataSingleRecord that RecordProperties reads.
+					case PQType.PQDataSingleRecord:
 					case PQType.PQRecord:
 						gp = new RecordProperties(actualData);
 						break;

@@ -204,5 +204,24 @@ namespace PowerView.Tests.Analyzer
                 Assert.Equal(document.GetSupportedReportComponents().Select(c => c.Name).OrderBy(n => n), listed.OrderBy(n => n));
             }
         }
+
+        [Fact]
+        public void EditPropertiesSlidesOutThePropertiesOfTheSelectedRecord()
+        {
+            using (var main = new MDIParentForm())
+            {
+                main.Show();
+                DocumentParent document = Open("Properties.pwv");
+                DataExplorer explorer = document.DataExplorer;
+                DataNode record = document.Model.GetAllRecordNodes().Single();
+                explorer.TreeView.SelectedNode = explorer.TreeView.FindTreeNodeByDataNode(record);
+                Wait();
+
+                explorer.ShowPropertiesForm();
+                Wait();
+                Assert.Same(explorer.PropertiesForm, explorer.DockPanel.ActiveAutoHideContent);
+                Assert.IsType<RecordProperties>(explorer.PropertiesForm.Controls.OfType<PropertyGrid>().Single().SelectedObject);
+            }
+        }
     }
 }
