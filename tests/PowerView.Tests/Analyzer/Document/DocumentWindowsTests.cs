@@ -223,5 +223,30 @@ namespace PowerView.Tests.Analyzer
                 Assert.IsType<RecordProperties>(explorer.PropertiesForm.Controls.OfType<PropertyGrid>().Single().SelectedObject);
             }
         }
+
+        [Fact]
+        public void ToolWindowsSharingAPaneHaveTabs()
+        {
+            bool annotations = _options.Display.ShowAnnotationExplorer;
+            _options.Display.ShowAnnotationExplorer = true;
+            try
+            {
+                using (var main = new MDIParentForm())
+                {
+                    main.Show();
+                    DocumentParent document = Open("Annotations.pwv");
+                    DockPane pane = document.DataExplorer.Pane;
+                    Assert.Equal(2, pane.Contents.Count);
+                    Control strip = pane.Controls.OfType<DockPaneStripBase>().Single();
+                    Assert.True(strip.Height > 10, "tool window tab strip is " + strip.Height + " px high");
+                    pane.ActiveContent = document.DataExplorer;
+                    Assert.True(document.DataExplorer.Visible);
+                }
+            }
+            finally
+            {
+                _options.Display.ShowAnnotationExplorer = annotations;
+            }
+        }
     }
 }
