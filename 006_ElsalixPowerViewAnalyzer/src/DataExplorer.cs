@@ -280,6 +280,8 @@ namespace Elsalix.PowerView.Analyzer
             if (DockPanel != null)
             {
                 DockPanel.ActiveContentChanged += new EventHandler(DockPanel_ActiveContentChanged);
+                // Under Mono the panel tracks no focused content, only the document it shows.
+                DockPanel.ActiveDocumentChanged += new EventHandler(DockPanel_ActiveContentChanged);
             }
 
             if (txtSearch != null)
@@ -337,6 +339,7 @@ namespace Elsalix.PowerView.Analyzer
             if (DockPanel != null)
             {
                 DockPanel.ActiveContentChanged -= new EventHandler(DockPanel_ActiveContentChanged);
+                DockPanel.ActiveDocumentChanged -= new EventHandler(DockPanel_ActiveContentChanged);
             }
 
             if (comboGroupBy != null)
@@ -1141,7 +1144,12 @@ namespace Elsalix.PowerView.Analyzer
         public void ShowPropertiesForm()
         {
             propertiesForm.Show();
+            // Showing an auto-hidden window only activates its tab; the panel slides it out, and it
+            // stays out while its grid holds the focus (Mono gives a form's focus to no control).
+            if (WeifenLuo.WinFormsUI.Docking.DockHelper.IsDockStateAutoHide(propertiesForm.DockState))
+                DockPanel.ActiveAutoHideContent = propertiesForm;
             propertiesForm.Focus();
+            propertiesForm.SelectNextControl(null, true, true, true, true);
         }
 
         public void AdjustTreeForOnlineView()

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Presentation;
+using Elsalix.PowerView.Analyzer.Reports;
 using Elsalix.PowerView.Analyzer.TaskDialogs;
 using WeifenLuo.WinFormsUI.Docking;
 
@@ -22,8 +23,10 @@ namespace Elsalix.PowerView.Analyzer
         private ToolStripMenuItem _closeMenuItem;
         private ToolStripMenuItem _exportMenuItem;
         private ToolStripMenuItem _reportMenuItem;
+        private ToolStripMenuItem _printMenuItem;
         private ToolStripStatusLabel _onlineStatus;
         private ICommandManager _activeCommandManager;
+        private readonly List<ToolStripItem> _toolWindowMenuItems = new List<ToolStripItem>();
 
         partial void InitializeDocuments()
         {
@@ -31,7 +34,8 @@ namespace Elsalix.PowerView.Analyzer
             _saveAsMenuItem = new ToolStripMenuItem("Save &As...", null, new EventHandler(saveAsMenuItem_Click));
             _closeMenuItem = new ToolStripMenuItem(Localization.GetString("MenuClose"), null, new EventHandler(closeMenuItem_Click));
             _exportMenuItem = new ToolStripMenuItem("&Export...", Properties.Resources.TableExportHS, new EventHandler(exportMenuItem_Click));
-            _reportMenuItem = new ToolStripMenuItem("&Report", Properties.Resources.Print, new EventHandler(reportMenuItem_Click));
+            _reportMenuItem = new ToolStripMenuItem("&Report", null, new EventHandler(reportMenuItem_Click));
+            _printMenuItem = new ToolStripMenuItem("&Print...", Properties.Resources.Print, new EventHandler(printMenuItem_Click), Keys.Control | Keys.P);
             InsertMenuItems(_fileMenu, new ToolStripItem[] {
                 new ToolStripMenuItem("&Open...", Properties.Resources.openHS, new EventHandler(openMenuItem_Click), Keys.Control | Keys.O),
                 _saveMenuItem,
@@ -40,8 +44,10 @@ namespace Elsalix.PowerView.Analyzer
                 new ToolStripSeparator(),
                 _exportMenuItem,
                 _reportMenuItem,
+                _printMenuItem,
                 new ToolStripSeparator() });
             _fileMenu.DropDownOpening += new EventHandler(documentFileMenu_DropDownOpening);
+            _viewMenu.DropDownOpening += new EventHandler(documentViewMenu_DropDownOpening);
 
             FormClosing += new FormClosingEventHandler(documents_FormClosing);
         }
@@ -231,7 +237,43 @@ namespace Elsalix.PowerView.Analyzer
             _saveAsMenuItem.Enabled = document != null;
             _closeMenuItem.Enabled = document != null;
             _reportMenuItem.Enabled = document != null && document.GetActiveAnalyzer() != null;
+            _printMenuItem.Enabled = document != null;
             _exportMenuItem.Enabled = document != null && document.CanExport;
+        }
+
+        /// <summary>
+        /// The active document's tool windows head the View menu, each checked while it is shown.
+        /// </summary>
+        private void documentViewMenu_DropDownOpening(object sender, EventArgs e)
+        {
+            foreach (ToolStripItem item in _toolWindowMenuItems)
+            {
+                _viewMenu.DropDownItems.Remove(item);
+            }
+            _toolWindowMenuItems.Clear();
+            DocumentParent document = GetActiveDocument();
+            if (document == null)
+            {
+                return;
+            }
+            foreach (BaseToolbar toolWindow in document.ToolWindows)
+            {
+                ToolStripMenuItem item = new ToolStripMenuItem(toolWindow.Text, null, new EventHandler(toolWindowMenuItem_Click));
+                item.Tag = toolWindow.Name;
+                item.Checked = document.IsToolWindowVisible(toolWindow.Name);
+                _toolWindowMenuItems.Add(item);
+            }
+            _toolWindowMenuItems.Add(new ToolStripSeparator());
+            InsertMenuItems(_viewMenu, _toolWindowMenuItems.ToArray());
+        }
+
+        private void toolWindowMenuItem_Click(object sender, EventArgs e)
+        {
+            DocumentParent document = GetActiveDocument();
+            if (document != null)
+            {
+                document.ToggleVisibility((string)((ToolStripItem)sender).Tag);
+            }
         }
 
         private void saveMenuItem_Click(object sender, EventArgs e)
@@ -281,6 +323,24 @@ namespace Elsalix.PowerView.Analyzer
             if (document != null)
             {
                 document.CreateReport();
+            }
+        }
+
+        /// <summary>
+        /// The print dialog lists the report parts of the active document's record views, to
+        /// print or preview; without an open or selected record there is nothing to print.
+        /// </summary>
+        private void printMenuItem_Click(object sender, EventArgs e)
+        {
+            DocumentParent document = GetActiveDocument();
+            List<ISimpleReportComponent> parts = document != null ? document.GetSupportedReportComponents() : null;
+            if (parts == null)
+            {
+                return;
+            }
+            using (SimpleReport report = new SimpleReport(parts))
+            {
+                report.ShowDialog(this);
             }
         }
 
