@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Elsalix.PowerView.Analyzer.ViewSnapshots;
+using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Instrument;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Presentation;
@@ -29,7 +31,7 @@ namespace PowerView.SampleFiles
             AddClampData(Path.Combine(folder, "Sample.pwv"));
             Save(folder, "SampleData.pwv", VoltageQuality(RecordMainType.PowerQualityEN50160, "Voltage quality EN 50160"));
             Save(folder, "SampleData2.pwv", VoltageQuality(RecordMainType.PowerQualityGOST, "Voltage quality GOST"));
-            Save(folder, "SampleData3.pwv", Waveform(RecordSubType.None, "Waveform snapshot", 2048, Day.AddHours(12)));
+            Save(folder, "SampleData3.pwv", Waveform(RecordSubType.None, "Waveform snapshot", 1024, Day.AddHours(12)));
             Save(folder, "SampleData4.pwv", Inrush());
             Save(folder, "SampleData5.pwv", Waveform(RecordSubType.Triggered, "Fast waveform", 8192, Day.AddHours(7).AddMinutes(32).AddSeconds(10)));
             Save(folder, "SampleData6.pwv", Waveform(RecordSubType.Transient, "Transient", 4096, Day.AddHours(9).AddMinutes(41)));
@@ -330,7 +332,14 @@ namespace PowerView.SampleFiles
             PQVoltageQualityData quality = pq.PQVoltageQualityData;
             quality.PQStandard = CriteriaProviderFactory.GetDefaultAnalysisStandard(record);
             quality.CriteriaList.AddRange(CriteriaProviderFactory.CreateDefaultCriteriaProvider(record).List);
-            record.ViewSnaphots.Add(new ViewSnapshot("Evening peak", record));
+            // A saved view snapshot: the phase voltages and currents checked in the data tree.
+            var snapshot = new ViewSnapshot("Voltages and currents", record);
+            var selected = new SerializableSelectedChannelsSnapshot { Name = "SelectedChannels" };
+            selected.AddRange(pq.GetChannels(QuantityType.Voltage).Concat(pq.GetChannels(QuantityType.Current)).Cast<IPQSimpleProperties>());
+            var explorer = new ViewInfo { Name = "DataExplorer" };
+            explorer.Properties.Add(selected);
+            snapshot.Views.Add(explorer);
+            record.ViewSnaphots.Add(snapshot);
             return record;
         }
 
@@ -389,8 +398,8 @@ namespace PowerView.SampleFiles
             settings.FrequencySyncQuantity = new QuantityInfo(QuantityType.Voltage, PhaseType.Phase, 1);
             var record = NewRecord(name, RecordMainType.WaveformSnapshot, subType, instrument, settings);
             PQRecordProperties properties = record.PQRecordProperties;
-            // 2048 samples span ten 50 Hz cycles.
-            double rate = 2048 / 0.2;
+            // 1024 samples span ten 50 Hz cycles.
+            double rate = 1024 / 0.2;
             double lengthMs = samples / rate * 1000;
             properties.ActualStartTime = properties.DownloadedStartTime = start;
             properties.ActualStopTime = properties.DownloadedStopTime = start.AddMilliseconds(lengthMs);
@@ -417,7 +426,8 @@ namespace PowerView.SampleFiles
             for (int phase = 1; phase <= 3; phase++)
             {
                 int ph = phase;
-                double shift = -2 * Math.PI / 3 * (ph - 1);
+                // The phase order that the instrument's vectors show as L1, L2, L3.
+                double shift = 2 * Math.PI / 3 * (ph - 1);
                 double u = PhaseVoltage(ph, load) * Math.Sqrt(2);
                 double current = PhaseCurrent(ph, load) * Math.Sqrt(2);
                 float[] voltage = Series(samples, k =>
