@@ -181,7 +181,7 @@ namespace PowerView.SampleFiles
 
         private static PQChannel Channel(QuantityType quantity, int phase, params PQMeasurement[] measurements)
         {
-            var channel = new PQChannel(new QuantityInfo(quantity, phase == 0 ? PhaseType.Undefined : PhaseType.Phase, phase));
+            var channel = new PQChannel(new QuantityInfo(quantity, phase == 0 ? PhaseType.Totals : PhaseType.Phase, phase));
             foreach (PQMeasurement measurement in measurements)
             {
                 channel.AddMeasurement(measurement);
