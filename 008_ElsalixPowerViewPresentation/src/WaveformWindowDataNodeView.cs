@@ -34,7 +34,7 @@ namespace Elsalix.PowerView.Presentation
         void Init()
         {
             Elsalix.PowerView.PQ.PQChannel channel = (_channelNode as DataNodeView).Internal.ActualData as Elsalix.PowerView.PQ.PQChannel;
-            Elsalix.PowerView.PQ.PQMeasurement longMeasurement = channel.FindMeasurement(Elsalix.PowerView.PQ.IntervalType.Ip);
+            Elsalix.PowerView.PQ.PQMeasurement longMeasurement = channel.FindMeasurement(Elsalix.PowerView.PQ.IntervalType.WfCycle);
             _conversionConsts = longMeasurement.ConversionConstants;
             Elsalix.PowerView.PQ.PQInstrument instrument = channel.ParentRecord.ParentPQDataSingleRecord.PQRecordProperties.ActualInstrumentUsed;
             _processing = Elsalix.PowerView.Instrument.SimpleProcessing.From(instrument);

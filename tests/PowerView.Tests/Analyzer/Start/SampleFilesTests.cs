@@ -76,8 +76,8 @@ namespace PowerView.Tests.Analyzer
         [InlineData("SampleData2.pwv", "ViewNameChartVoltageQuality|ViewNameChartVoltageQualityHarmonicsPercent|ViewNameEvents|ViewNameAlarms")]
         [InlineData("SampleData3.pwv", "ViewNameRmsValues|ViewNameChartWaveform|ViewNameVectorDiagram|ViewNameChartHarmonics|ViewNameChartInterHarmonics")]
         [InlineData("SampleData4.pwv", "ViewNameChartInrush")]
-        [InlineData("SampleData5.pwv", "ViewNameLongWaveform")]
-        [InlineData("SampleData6.pwv", "ViewNameTransient")]
+        [InlineData("SampleData5.pwv", "ViewNameLongWaveform|detail ViewNameRmsValues|detail ViewNameTabularData")]
+        [InlineData("SampleData6.pwv", "ViewNameTransient|detail ViewNameRmsValues|detail ViewNameTabularData")]
         public void SampleOpensWithTheViewsOfItsRecord(string file, string views)
         {
             using (var main = new MDIParentForm())
@@ -104,11 +104,20 @@ namespace PowerView.Tests.Analyzer
                     tabs.SelectedTab = page;
                     Wait();
                     shown[page.Text] = Math.Max(Shown(page), shown.ContainsKey(page.Text) ? shown[page.Text] : 0);
+                    // A triggered record's master chart selects a window that its detail views show.
+                    foreach (MasterDetailChart masterDetail in Find<MasterDetailChart>(page))
+                        foreach (TabPage detail in masterDetail.DetailView.TabPages)
+                        {
+                            masterDetail.DetailView.SelectedTab = detail;
+                            Wait();
+                            shown["detail " + detail.Text] = Shown(detail);
+                        }
                 }
                 foreach (string view in views.Split('|'))
                 {
-                    string text = view == "ViewNameChartVoltageQualityHarmonicsPercent"
-                        ? Localization.GetAndFormat(view, 95) : Localization.GetString(view);
+                    string key = view.Replace("detail ", "");
+                    string text = (view.StartsWith("detail ") ? "detail " : "") + (key == "ViewNameChartVoltageQualityHarmonicsPercent"
+                        ? Localization.GetAndFormat(key, 95) : Localization.GetString(key));
                     Assert.True(shown.ContainsKey(text), text + " not among " + string.Join(", ", shown.Keys));
                     Assert.True(shown[text] > 0, text + " shows nothing");
                 }
