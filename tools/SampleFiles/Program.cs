@@ -15,7 +15,8 @@ namespace PowerView.SampleFiles
     /// Writes the Analyzer's sample files (006_ElsalixPowerViewAnalyzer/Samples/SampleData*.pwv):
     /// one record of each kind the Analyzer shows, built from plain signals the way a download
     /// leaves it (instrument, settings with nominal values and clamp data, the instrument's own
-    /// post-processing), then saved by the program's own file manager.
+    /// post-processing), then saved by the program's own file manager; Sample.pwv gets the clamp
+    /// data of its current channels.
     /// Build and run:  dotnet build tools/SampleFiles &amp;&amp;
     ///   mono tools/SampleFiles/bin/Debug/SampleFiles.exe 006_ElsalixPowerViewAnalyzer/Samples
     /// </summary>

@@ -776,7 +776,7 @@ namespace Elsalix.PowerView.Analyzer.Views
                 // quantity type (without qualifier and sign) changes. A group also closes when its
                 // thresholds change, unless the next bar is a marked event. Because && binds
                 // tighter than ||, the test reads "type differs OR (thresholds differ AND next is
-                // not MarkedEvents)".
+                // not Events)".
                 for (int i = 1; i < _sortedQualityData.Count + 1; i++)
                 {
                     endIdx++;
