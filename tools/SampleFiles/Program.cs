@@ -157,6 +157,7 @@ namespace PowerView.SampleFiles
                     settings.ClampData.Add(clamp);
                 }
             }
+            PQDataManager.LocalizePQData(data);
             new PQFileManager(data).SaveToFile(fileName);
         }
 
@@ -213,6 +214,9 @@ namespace PowerView.SampleFiles
             properties.ActualSiteUsed = site;
             data.PQDataRecords.Add(record);
             PQDataManager.PostProcess(data);
+            // The names and versions that opening the file gives it are written with it, so it
+            // opens unchanged.
+            PQDataManager.LocalizePQData(data);
             new PQFileManager(data).SaveToFile(Path.Combine(folder, fileName));
         }
 

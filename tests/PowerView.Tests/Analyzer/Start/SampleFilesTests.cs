@@ -76,6 +76,7 @@ namespace PowerView.Tests.Analyzer
         [Theory]
         [InlineData("SampleData.pwv", "ViewNameChartLogging|ViewNameTabularData|ViewNameEvents|ViewNameAlarms|ViewNameChartCBEMACurve|ViewNameChartITICCurve|ViewNameChartIEC61000Class2Curve|ViewNameChartIEC61000Class3Curve")]
         [InlineData("SampleData2.pwv", "ViewNameChartLogging|ViewNameEvents|ViewNameAlarms")]
+        [InlineData("SampleData3.pwv", "ViewNameRmsValues")]
         [InlineData("SampleData4.pwv", "ViewNameChartInrush")]
         [InlineData("SampleData5.pwv", "ViewNameLongWaveform|detail ViewNameRmsValues|detail ViewNameTabularData")]
         [InlineData("SampleData6.pwv", "ViewNameTransient|detail ViewNameRmsValues|detail ViewNameTabularData")]
