@@ -35,7 +35,7 @@ namespace PowerView.Tests.Analyzer
             _main.Show();
             _doc = new DocumentParent(new PresentationModel(PQRecordFactory.CreateData(record)), _main);
             _doc.Show(_main.DockPanel);
-            Wait();
+            DocumentParentTests.Wait();
         }
 
         public void Dispose()
@@ -47,37 +47,17 @@ namespace PowerView.Tests.Analyzer
             _options.Display.ShouldEnableFilteringForIntervalType = ViewOptions.DisplayViewOptions.NoIntervalTypeFiltering;
         }
 
-        private static IEnumerable<T> Find<T>(Control parent) where T : Control
-        {
-            foreach (Control child in parent.Controls)
-            {
-                if (child is T)
-                    yield return (T)child;
-                foreach (T inner in Find<T>(child))
-                    yield return inner;
-            }
-        }
-
-        private static void Wait()
-        {
-            for (int i = 0; i < 30; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-        }
-
         [Fact]
         public void SearchBoxFiltersOnWhatIsTypedNeverOnItsHint()
         {
             TreeViewAdv tree = _doc.DataExplorer.TreeView;
-            ExtendedTextBox search = Find<ExtendedTextBox>(_doc.DataExplorer).Single();
+            ExtendedTextBox search = DocumentParentTests.Find<ExtendedTextBox>(_doc.DataExplorer).Single();
             string hint = search.Text;
             Assert.Equal(search.InactiveText, hint);
 
             // Entering the box clears its hint.
             search.Focus();
-            Wait();
+            DocumentParentTests.Wait();
             Assert.Equal("", search.Text);
             Assert.Null(tree.FilterValue);
 
@@ -87,7 +67,7 @@ namespace PowerView.Tests.Analyzer
             // Emptied and left, the box shows its hint again and the tree is whole.
             search.Text = "";
             tree.Focus();
-            Wait();
+            DocumentParentTests.Wait();
             Assert.Equal(hint, search.Text);
             Assert.Null(tree.FilterValue);
             Assert.NotEmpty(tree.Root.Children);
@@ -99,7 +79,7 @@ namespace PowerView.Tests.Analyzer
             RecordAnalyzer analyzer = _doc.GetActiveAnalyzer();
             foreach (DataNode channel in analyzer.RecordDataNode.GetAllChildren().Where(n => n.Text.StartsWith("U")))
                 channel.CheckState = ChkState.Checked;
-            Wait();
+            DocumentParentTests.Wait();
             ChartData chartData = Assert.IsType<ChartTrendView>(analyzer.ActiveView).ChartData;
             Chart chart = chartData.Chart;
 
@@ -109,7 +89,7 @@ namespace PowerView.Tests.Analyzer
             new ChartActionMenuProvider(chartData, click).AppendMenuItems(menu.Items);
             ((ToolStripMenuItem)menu.Items[0]).DropDownItems.Cast<ToolStripItem>().Last().PerformClick();
             chart.Refresh();
-            Wait();
+            DocumentParentTests.Wait();
 
             // Filled again, as a change of the record's views does, the chart still draws it.
             chartData.DisplayGatheredData();

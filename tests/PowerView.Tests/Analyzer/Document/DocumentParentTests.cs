@@ -45,7 +45,7 @@ namespace PowerView.Tests.Analyzer
             _options.Display.ShouldEnableFilteringForIntervalType = ViewOptions.DisplayViewOptions.NoIntervalTypeFiltering;
         }
 
-        private static IEnumerable<T> Find<T>(Control parent) where T : Control
+        internal static IEnumerable<T> Find<T>(Control parent) where T : Control
         {
             foreach (Control child in parent.Controls)
             {
@@ -59,7 +59,7 @@ namespace PowerView.Tests.Analyzer
         /// <summary>
         /// Lets the delayed view updates run.
         /// </summary>
-        private static void Wait()
+        internal static void Wait()
         {
             for (int i = 0; i < 30; i++)
             {

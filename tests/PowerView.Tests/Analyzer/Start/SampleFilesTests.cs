@@ -43,34 +43,14 @@ namespace PowerView.Tests.Analyzer
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Samples", name);
         }
 
-        private static IEnumerable<T> Find<T>(Control parent) where T : Control
-        {
-            foreach (Control child in parent.Controls)
-            {
-                if (child is T)
-                    yield return (T)child;
-                foreach (T inner in Find<T>(child))
-                    yield return inner;
-            }
-        }
-
-        private static void Wait()
-        {
-            for (int i = 0; i < 30; i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-        }
-
         /// <summary>
         /// What a page shows: the series of its charts, the rows of its grids, the events of its
         /// curves.
         /// </summary>
         private static int Shown(TabPage page)
         {
-            return Find<Chart>(page).Sum(c => c.Data.Series) + Find<DataGridView>(page).Sum(g => g.RowCount)
-                + Find<EventCurve>(page).Sum(c => c.PQEvents.Count());
+            return DocumentParentTests.Find<Chart>(page).Sum(c => c.Data.Series) + DocumentParentTests.Find<DataGridView>(page).Sum(g => g.RowCount)
+                + DocumentParentTests.Find<EventCurve>(page).Sum(c => c.PQEvents.Count());
         }
 
         [Theory]
@@ -87,7 +67,7 @@ namespace PowerView.Tests.Analyzer
                 main.Show();
                 IGuiController controller = main;
                 controller.OpenFile(Sample(file));
-                Wait();
+                DocumentParentTests.Wait();
                 RecordAnalyzer analyzer = controller.GetActiveDocument().GetActiveAnalyzer();
                 // The single harmonics stay unchecked, as a user leaves them; the charts show them
                 // through their own views.
@@ -97,21 +77,21 @@ namespace PowerView.Tests.Analyzer
                     if (channel == null || channel.QuantityInfo.HarmonicNumber <= 1 || node.DataNodeType != DataNodeType.LoggingData)
                         node.CheckState = ChkState.Checked;
                 }
-                Wait();
+                DocumentParentTests.Wait();
 
-                TabControl tabs = Find<TabControl>(analyzer).First();
+                TabControl tabs = DocumentParentTests.Find<TabControl>(analyzer).First();
                 var shown = new Dictionary<string, int>();
                 foreach (TabPage page in tabs.TabPages)
                 {
                     tabs.SelectedTab = page;
-                    Wait();
+                    DocumentParentTests.Wait();
                     shown[page.Text] = Math.Max(Shown(page), shown.ContainsKey(page.Text) ? shown[page.Text] : 0);
                     // A triggered record's master chart selects a window that its detail views show.
-                    foreach (MasterDetailChart masterDetail in Find<MasterDetailChart>(page))
+                    foreach (MasterDetailChart masterDetail in DocumentParentTests.Find<MasterDetailChart>(page))
                         foreach (TabPage detail in masterDetail.DetailView.TabPages)
                         {
                             masterDetail.DetailView.SelectedTab = detail;
-                            Wait();
+                            DocumentParentTests.Wait();
                             shown["detail " + detail.Text] = Shown(detail);
                         }
                 }
