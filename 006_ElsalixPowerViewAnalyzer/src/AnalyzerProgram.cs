@@ -65,14 +65,16 @@ namespace Elsalix.PowerView.Analyzer
         }
 
         /// <summary>
-        /// Loads the view options and applies the language and logging they hold. Load failures
-        /// are only logged, and the program starts with the defaults.
+        /// Loads the view options and the proxy settings, and applies the language and logging the
+        /// view options hold. Load failures are only logged, and the program starts with the
+        /// defaults.
         /// </summary>
         private static void LoadSettings()
         {
             try
             {
                 SettingsHelper<ViewOptions>.Load();
+                SettingsHelper<ProxySettings>.Load();
             }
             catch (Exception e)
             {
