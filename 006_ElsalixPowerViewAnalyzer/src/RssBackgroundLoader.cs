@@ -94,10 +94,17 @@ namespace Elsalix.PowerView.Analyzer
                 using (var ms = new System.IO.MemoryStream())
                 {
                     var info = new DownloadInfo(loginSubmitUrl, loginSubmitParams, url);
+                    info.ProxyInfo = SettingsHelper<ProxySettings>.Current;
                     var downloader = new HttpsDownloader();
                     // Downloads through the login submit URL with the package credentials before
                     // fetching the feed.
-                    downloader.Download(info, ms, 0);
+                    DownloadResult result = downloader.Download(info, ms, 0);
+                    // No size is expected, so only a request that failed (no server, a dead
+                    // proxy) is a failure; it is logged as such below.
+                    if (result.Type == DownloadResultType.FailedException)
+                    {
+                        throw (Exception)result.Info;
+                    }
 
                     using (var sr = new System.IO.StreamReader(ms))
                     {

@@ -69,6 +69,7 @@ namespace Elsalix.Updater
                 OnProgressChanged(0, fileToDownload.file_size);
 
                 var downloadInfo = new DownloadInfo(loginUrl, loginParams, fileUrl);
+                downloadInfo.ProxyInfo = SettingsHelper<ProxySettings>.Current;
                 result = _downloader.Download(downloadInfo, localFilePath, totalBytesExpected);
 
                 LogU.WriteLine(this, "  Https Downloading files. ", "tac");

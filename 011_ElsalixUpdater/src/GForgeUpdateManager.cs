@@ -64,6 +64,7 @@ namespace Elsalix.Updater
 
             LogU.WriteLine(this, "  GForge API Initializing. ", "tic");
             _gforgeApi = new GForgeAPI();
+            _gforgeApi.Proxy = SettingsHelper<ProxySettings>.Current.GetWebProxy();
             LogU.WriteLine(this, "  GForge API Initializing. ", "tac");
 
             if (ShouldStop) return false;

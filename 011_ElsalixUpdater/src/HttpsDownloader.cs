@@ -106,12 +106,18 @@ namespace Elsalix.Updater
             {
                 OnStatusChanged("Begin downloading: " + info.FileUrl);
                 webClient.Timeout = 30000;
+                // The login and the file request go through the proxy of the settings.
+                if (info.ProxyInfo != null)
+                {
+                    webClient.Proxy = info.ProxyInfo.GetWebProxy();
+                }
 
                 LogU.WriteLine(this, @"Https Login: " + info.LoginUrl);
 
                 #region Requirements to Login
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(info.LoginUrl);
                 request.CookieContainer = webClient.Cookies;
+                request.Proxy = webClient.Proxy;
                 request.KeepAlive = true;
                 request.ContentType = @"application/x-www-form-urlencoded";
                 request.Method = "POST";

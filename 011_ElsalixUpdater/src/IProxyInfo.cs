@@ -1,3 +1,5 @@
+using System.Net;
+
 namespace Elsalix.Updater
 {
     /// <summary>
@@ -5,5 +7,10 @@ namespace Elsalix.Updater
     /// </summary>
     public interface IProxyInfo
     {
+        /// <summary>
+        /// The proxy for a request to the update server: none (a direct connection), the system's,
+        /// or the given host and port with its credentials.
+        /// </summary>
+        IWebProxy GetWebProxy();
     }
 }

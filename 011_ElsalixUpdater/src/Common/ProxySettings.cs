@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Xml.Serialization;
 using Elsalix.PowerView.Presentation;
 using Elsalix.Updater;
@@ -107,6 +108,28 @@ namespace Elsalix.PowerView.Common
         {
             _proxyName = name ?? "";
             _proxyPwd = pwd ?? "";
+        }
+
+        public IWebProxy GetWebProxy()
+        {
+            switch (_proxyType)
+            {
+                case ProxyType.System:
+                    IWebProxy systemProxy = WebRequest.GetSystemWebProxy();
+                    systemProxy.Credentials = CredentialCache.DefaultCredentials;
+                    return systemProxy;
+                case ProxyType.Custom:
+                    // A port that is no number throws here, and the request fails with it.
+                    var customProxy = new WebProxy(_proxyHost, int.Parse(_proxyPort));
+                    if (_proxyPasswordNeeded)
+                    {
+                        customProxy.Credentials = new NetworkCredential(_proxyName, _proxyPwd);
+                    }
+                    return customProxy;
+                default:
+                    // A proxy without an address passes every request on directly.
+                    return new WebProxy();
+            }
         }
     }
 }
