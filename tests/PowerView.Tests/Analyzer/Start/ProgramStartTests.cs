@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Elsalix.PowerView.Analyzer;
 using Elsalix.PowerView.Analyzer.Views;
 using Elsalix.PowerView.Common;
+using Elsalix.PowerView.Presentation;
 using Xunit;
 
 namespace PowerView.Tests.Analyzer
@@ -27,6 +29,39 @@ namespace PowerView.Tests.Analyzer
                 StatusStrip status = form.Controls.OfType<StatusStrip>().Single();
                 Assert.Equal("Updating", status.Items[0].Text);
                 Assert.Equal(40, ((ToolStripProgressBar)status.Items[1]).Value);
+            }
+        }
+
+        /// <summary>
+        /// The proxy that Tools > Settings > Proxy saved is what the started program holds, so the
+        /// settings page shows it and its next OK keeps it.
+        /// </summary>
+        [Fact]
+        public void StartLoadsTheSavedProxySettings()
+        {
+            ProxySettings proxy = SettingsHelper<ProxySettings>.Current;
+            string file = proxy.DefaultFileName;
+            byte[] kept = File.Exists(file) ? File.ReadAllBytes(file) : null;
+            try
+            {
+                proxy.ProxyType = ProxyType.Custom;
+                proxy.ProxyHost = "proxy.test";
+                proxy.ProxyPort = "3128";
+                SettingsHelper<ProxySettings>.Save();
+                proxy.ProxyType = ProxyType.None;
+
+                using (var spi = new SingleProgramInstance("PowerView.Tests." + Guid.NewGuid()))
+                using (Program.Start(spi))
+                {
+                    Assert.Equal(ProxyType.Custom, SettingsHelper<ProxySettings>.Current.ProxyType);
+                    Assert.Equal("proxy.test", SettingsHelper<ProxySettings>.Current.ProxyHost);
+                }
+            }
+            finally
+            {
+                if (kept == null) File.Delete(file);
+                else File.WriteAllBytes(file, kept);
+                SettingsHelper<ProxySettings>.Load();
             }
         }
 
