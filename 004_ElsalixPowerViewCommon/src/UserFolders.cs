@@ -301,16 +301,16 @@ namespace Elsalix.PowerView.Common
         public static string GetUserTemporaryFilePath(string subFolder, string fileName)
         {
             string path = Path.GetTempPath();
-            if (!path.EndsWith("\\"))
-                path += "\\";
+            if (!path.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                path += Path.DirectorySeparatorChar;
 
             path += subFolder;
 
             if (!Directory.Exists(path))
                 Directory.CreateDirectory(path);
 
-            if (!path.EndsWith("\\"))
-                path += "\\";
+            if (!path.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                path += Path.DirectorySeparatorChar;
 
             return path + fileName;
         }

@@ -449,6 +449,13 @@ namespace Elsalix.PowerView.Analyzer
                 ShowContextMenu(treeView.SelectedNode, 5, 5);
                 e.Handled = true;
             }
+            // F4 is the properties item's shortcut; the item's copy in the merged main menu does
+            // not get it under Mono, so the tree answers it as the item does.
+            if (e.KeyCode == Keys.F4 && treeView.SelectedNode != null)
+            {
+                ShowPropertiesForm();
+                e.Handled = true;
+            }
         }
 
         private void TreeView_NodeMouseClick(object sender, TreeNodeAdvMouseEventArgs e)
@@ -484,6 +491,7 @@ namespace Elsalix.PowerView.Analyzer
                        new AddSubSiteMenuItem(this),
                        new MergeMenuItem(this),
                        new RepairRecordMenuItem(this),
+                       new ExportMenuItem(this),
                        new NodeSendToMenuItem(this),
                        new SetCustomColorMenuItem(this),
                        new NodePropertiesMenuItem(this)

@@ -67,6 +67,9 @@ namespace Elsalix.PowerView.Analyzer
 			if (this.dataExplorer.TreeView.SelectedDataNodes.Count == 1)
 			{
 				ExportTarget exportTarget = ExportDialog.GetExportTarget();
+				// A cancelled dialog gives ExportTarget.None, as for File > Export.
+				if (exportTarget == ExportTarget.None)
+					return;
 				PresentationModel.Export(this.dataExplorer.TreeView.SelectedNode.DataNode, exportTarget);
 			}
 		}

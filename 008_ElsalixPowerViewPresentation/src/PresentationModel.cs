@@ -993,6 +993,8 @@ namespace Elsalix.PowerView.Presentation
 				_pqData = null;
 
 				_root.ClearAllChildActualData();
+				// The shared clipboard lets go of this model's nodes, whose data is gone.
+				dataNodeClipboard.RemoveAll(node => node.ActualData == null);
 			}
 		}
 
@@ -1022,7 +1024,7 @@ namespace Elsalix.PowerView.Presentation
 			PQDataSingleRecord result = PQRecordMerge.MergeIpRecords(records.ToArray());
 			DataNode newNode = new DataNode(selectedDataNodes[0].DataNodeType, result);
 			ICommand moveCommand = new NodeMoveCommand(this, selectedDataNodes[0].Parent, new DataNode[] { newNode });
-			commandManager.Execute(new NamedWrapperCommand(Localization.GetString("Merge records"), moveCommand));
+			commandManager.Execute(new NamedWrapperCommand(Localization.GetString("CommandMergeRecords"), moveCommand));
 		}
 
 		#region Export

@@ -154,7 +154,10 @@ namespace DW.RtfWriter
             if (height <= 0) height = width;
             _blocks.Add(sb =>
             {
-                sb.Append(@"\pard\qc{\pict").Append(blip);
+                // A space, in a group of its own, leads the picture: Mono's RichTextBox puts a
+                // picture only into a line that its text has opened, and a picture that opens
+                // its line takes the one spare line at the end (the next one then finds none).
+                sb.Append(@"\pard\qc{ }{\pict").Append(blip);
                 if (pixelWidth > 0)
                 {
                     sb.Append(@"\picw").Append(pixelWidth).Append(@"\pich").Append(pixelHeight);
