@@ -42,6 +42,17 @@ namespace ReportPrinting
         protected override void OnPrintPage(PrintPageEventArgs e)
         {
             base.OnPrintPage(e);
+            if (!PrintController.IsPreview)
+            {
+                // Mono's printer graphics leaves the page unit out of text (lines and pictures
+                // follow it), and its page is in points: the page unit is set to points and the
+                // hundredths of an inch that the layout (and the preview) counts in are scaled
+                // to them by the world transform, which text follows too. Every page gets the
+                // same graphics, so the transform is set afresh rather than added to.
+                e.Graphics.PageUnit = GraphicsUnit.Point;
+                e.Graphics.ResetTransform();
+                e.Graphics.ScaleTransform(0.72f, 0.72f);
+            }
             Bounds bounds = new Bounds(e.MarginBounds);
             bool pageIsEmpty = true;
             while (_current < _sections.Count)
