@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Elsalix.PowerView.Common;
@@ -111,6 +112,32 @@ namespace PowerView.Tests.Presentation
             DoUndoRedo(new NodeMoveCommand(_model, otherNode, new[] { RecordNode }),
                 () => Assert.Same(other, _record.PQRecordProperties.ActualSiteUsed),
                 () => Assert.Equal("Plant", _record.PQRecordProperties.ActualSiteUsed.Name));
+        }
+
+        [Fact]
+        public void CopiedRecordIsNoLongerOfferedForPasteOnceItsDocumentIsClosed()
+        {
+            var other = new PresentationModel(PQRecordFactory.CreateData(PQRecordFactory.CreateRecord(new DateTime(2024, 4, 1), 3, QuantityType.Voltage, Unit.Volts, (phase, i) => 230)));
+            _model.ClipboardCopy(new List<DataNode> { RecordNode }, CopyMode.Copy);
+            Assert.True(other.ClipboardContainsData);
+
+            _model.Dispose();
+
+            Assert.False(other.ClipboardContainsData);
+        }
+
+        [Fact]
+        public void MergeIsUndoneUnderItsName()
+        {
+            PQDataSingleRecord next = PQRecordFactory.CreateRecord(new DateTime(2024, 3, 2), 3, QuantityType.Voltage, Unit.Volts, (phase, i) => 230);
+            next.PQRecordProperties.ActualSettingsUsed = _record.PQRecordProperties.ActualSettingsUsed;
+            next.PQRecordProperties.ActualSiteUsed = _data.PQSites[0];
+            _data.PQDataRecords.Add(next);
+            var model = new PresentationModel(_data);
+
+            model.MergeNodes(_commands, model.GetAllRecordNodes().ToList());
+
+            Assert.NotEqual(Localization.GetUndoText("").Trim(), _commands.UndoCommandName);
         }
 
         [Fact]
