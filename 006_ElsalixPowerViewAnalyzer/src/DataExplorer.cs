@@ -451,7 +451,7 @@ namespace Elsalix.PowerView.Analyzer
             }
             // F4 is the properties item's shortcut; the item's copy in the merged main menu does
             // not get it under Mono, so the tree answers it as the item does.
-            if (e.KeyCode == Keys.F4 && treeView.SelectedNode != null)
+            if (e.KeyData == Keys.F4 && treeView.SelectedNode != null)
             {
                 ShowPropertiesForm();
                 e.Handled = true;
