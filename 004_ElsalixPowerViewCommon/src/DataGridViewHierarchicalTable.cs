@@ -12,7 +12,8 @@ namespace Elsalix.PowerView.Common
     {
         private readonly DataGridView _dataGridView;
         /// <summary>
-        /// True if there is a non-null string in _dataGridView.TopLeftHeaderCell.FormattedValue and _dataGridView contains at least 1 row.
+        /// True if there is a non-null string in _dataGridView.TopLeftHeaderCell.Value and _dataGridView contains at least 1 row
+        /// (the top-left cell's value is read as it is: Mono formats no cell outside the rows).
         /// This is used to determine whether to be using the left-most column as a row header.
         /// </summary>
         private readonly bool _rowHeadersVisible;
@@ -27,7 +28,7 @@ namespace Elsalix.PowerView.Common
         {
             _dataGridView = dataGridView;
             // if TopLeftHeaderCell is not null, then the left-most column will be a row-header column instead of regular header column
-            if (_dataGridView.RowCount > 0 && !String.IsNullOrEmpty(_dataGridView.TopLeftHeaderCell.FormattedValue as String))
+            if (_dataGridView.RowCount > 0 && !String.IsNullOrEmpty(_dataGridView.TopLeftHeaderCell.Value as String))
             {
                 _rowHeadersVisible = true;
             }
@@ -82,7 +83,7 @@ namespace Elsalix.PowerView.Common
             {
                 if (dataColumnNumber == 0)         // if this is the very first column...
                 {
-                    return _dataGridView.TopLeftHeaderCell.FormattedValue as String;        // ...return TopLeftHeaderCell.  This will return null if the cell contains something other than string.
+                    return _dataGridView.TopLeftHeaderCell.Value as String;        // ...return TopLeftHeaderCell.  This will return null if the cell contains something other than string.
                 }
                 dataColumnNumber--;        // decrement dataColumnNumber because we just dealt with the row header column.
             }

@@ -96,5 +96,23 @@ namespace PowerView.Tests.Common
             Assert.Equal("r" + second.PageTableInfo.StartRow + "c1", second.PartialTable.GetTableValue(1, 0));
             Assert.True(second.GetColumnWidth(0) > 0);
         }
+
+        [Fact]
+        public void GridWithATopLeftHeaderGivesItsRowHeadersAsFirstColumn()
+        {
+            using (var grid = new System.Windows.Forms.DataGridView())
+            {
+                grid.Columns.Add("U1", "U1");
+                grid.Rows.Add("230");
+                grid.TopLeftHeaderCell.Value = "UTC";
+                grid.Rows[0].HeaderCell.Value = "00:00";
+
+                var table = new DataGridViewHierarchicalTable(grid);
+
+                Assert.Equal(1, table.NumberOfLeftmostColumnsToUseAsRowHeaders);
+                Assert.Equal("UTC", table.GetColumnHeaderText(0, 0));
+                Assert.Equal("00:00", table.GetTableValue(0, 0));
+            }
+        }
     }
 }
