@@ -68,7 +68,8 @@ namespace Elsalix.PowerView.Analyzer
         /// <summary>
         /// The remote connection window opens the socket that remote instruments reach (through the
         /// relay server at the settings' ServerUrl) and registers it there; closed while the socket
-        /// is open it stays in the notification area, and the menu shows it again.
+        /// is open it stays in the notification area, and the menu shows it again. For the SSH gateway
+        /// PlinkReconnector brings plink's tunnel up (three tries) on forward ports it picks.
         /// </summary>
         private void remoteConnectionMenuItem_Click(object sender, EventArgs e)
         {
@@ -83,7 +84,7 @@ namespace Elsalix.PowerView.Analyzer
                                     "Remote connection", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
                 _remoteConnection = new RemoteConnectionForm(connection.TcpManager, () => new RelayServerNotifier(connection), connection,
-                                                             new PlinkManager(plinkPath, 20000, Log.WriteLine, connection.Plink));
+                                                             new PlinkReconnector(new PlinkManager(plinkPath, 20000, Log.WriteLine, connection.Plink), 3));
             }
             _remoteConnection.ShowForm();
         }

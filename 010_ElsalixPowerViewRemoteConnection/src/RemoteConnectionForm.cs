@@ -186,6 +186,9 @@ namespace Elsalix.PowerView.RemoteConnection
             {
                 btnConnect.Enabled = true;
                 btnConnect.Text = Localization.GetString("ButtonCommandConnect");
+
+                // The tunnel is gone, so nothing reaches the socket any more.
+                _manager.Manager.Close();
             }));
         }
 
@@ -201,6 +204,12 @@ namespace Elsalix.PowerView.RemoteConnection
                 ClearBindings();
 
                 BindControls();
+
+                // The socket listens where the tunnel forwards the instrument's connection (a
+                // tunnel brought up again may have moved it); listening registers it.
+                _manager.Manager.Close();
+                _manager.Manager.Port = _plinkManager.Options.RemoteForwardDestinationPort;
+                _manager.Manager.OpenAsync();
             }));
         }
 

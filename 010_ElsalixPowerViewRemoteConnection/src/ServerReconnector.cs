@@ -4,13 +4,15 @@ namespace Elsalix.PowerView.RemoteConnection
     using Elsalix.PowerView.Connections;
 
     /// <summary>
-    /// Registers with the relay server each time the TCP manager starts listening on its port,
+    /// Registers with the relay server each time the TCP manager starts listening on its port (not
+    /// when it listens again after a connection, which the relay put through on that registration),
     /// and again while the server reports an error and the manager is listening.
     /// </summary>
     public class ServerReconnector : ReconnectorBase
     {
         private readonly IServerNotifier _notifier;
         private readonly ITcpConnectionManager _manager;
+        private TcpManagerState _lastState;
 
         public ServerReconnector(IServerNotifier notifier, ITcpConnectionManager manager, int allowedNumberOfTries, int intervalSeconds)
             : base(allowedNumberOfTries, intervalSeconds)
@@ -58,8 +60,13 @@ namespace Elsalix.PowerView.RemoteConnection
 
         private void Source_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (sender == _manager && e.PropertyName == "State" && _manager.State == TcpManagerState.Listening)
-                Reconnect();
+            if (sender == _manager && e.PropertyName == "State")
+            {
+                var state = _manager.State;
+                if (state == TcpManagerState.Listening && _lastState != TcpManagerState.Connected)
+                    Reconnect();
+                _lastState = state;
+            }
             Evaluate();
         }
 

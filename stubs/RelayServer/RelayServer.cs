@@ -5,6 +5,9 @@
 //     answered text/plain in three lines: the result type's name (Success, InputValidationError for
 //     a port that is no TCP port, ClientNotRegistered for an instrument this server does not know),
 //     the address the request came from, a message.
+//   A refused registration drops the computer's (the address's) earlier one. A registration that
+//   names a phone number waits for the instrument's modem call: the server connects to the
+//   computer's address and registered port, sends "ServerCallback ModemCallPending\n" and hangs up.
 //   Instruments dial the instrument port. The server puts such a call through to the computer
 //   registered last (it does not ask the instrument for its serial number): it connects to that
 //   computer's address and registered port, sends its callback "ServerCallback SuccessModemConnect\n"
@@ -98,6 +101,7 @@ namespace RelayServer
                 string serial = request.QueryString["serial"] ?? "";
                 int port;
                 string type, message;
+                Registration registration = null;
                 if (!int.TryParse(request.QueryString["port"], out port) || port < 1 || port > 65535)
                 {
                     type = "InputValidationError";
@@ -110,22 +114,53 @@ namespace RelayServer
                 }
                 else
                 {
+                    registration = new Registration { Address = address, Port = port, Serial = serial, Phone = request.QueryString["phone"] };
                     lock (_registrations)
                     {
                         _registrations.RemoveAll(r => r.Serial == serial);
-                        _registrations.Add(new Registration { Address = address, Port = port, Serial = serial, Phone = request.QueryString["phone"] });
+                        _registrations.Add(registration);
                     }
                     type = "Success";
                     message = "Instrument " + serial + " is put through to " + address + ":" + port + " when it calls";
                 }
 
+                if (registration == null)
+                {
+                    lock (_registrations)
+                        _registrations.RemoveAll(r => r.Address.Equals(address));
+                }
+
                 WriteLog("  {0}: {1}", type, message);
                 Answer(context, 200, type + "\n" + address + "\n" + message + "\n");
+
+                if (registration != null && !string.IsNullOrEmpty(registration.Phone))
+                    CallPending(registration);
             }
             catch (Exception ex)
             {
                 WriteLog("  error: {0}", ex.Message);
                 try { Answer(context, 500, ex.Message); } catch { }
+            }
+        }
+
+        /// <summary>
+        /// Tells the computer that the server waits for the instrument's modem call.
+        /// </summary>
+        private void CallPending(Registration registration)
+        {
+            using (var computer = new TcpClient())
+            {
+                try
+                {
+                    computer.Connect(registration.Address, registration.Port);
+                    byte[] callback = Encoding.ASCII.GetBytes("ServerCallback ModemCallPending\n");
+                    computer.GetStream().Write(callback, 0, callback.Length);
+                    WriteLog("  waiting for the modem call to {0}, told {1}:{2}", registration.Phone, registration.Address, registration.Port);
+                }
+                catch (SocketException ex)
+                {
+                    WriteLog("  computer {0}:{1} not reached ({2})", registration.Address, registration.Port, ex.Message);
+                }
             }
         }
 

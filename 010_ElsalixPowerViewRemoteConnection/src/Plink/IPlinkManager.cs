@@ -14,6 +14,11 @@ namespace Elsalix.PowerView.RemoteConnection.Plink
         bool IsConnecting { get; }
         bool IsConnected { get; }
 
+        /// <summary>
+        /// The tunnel's ports; the instrument's connection arrives on RemoteForwardDestinationPort.
+        /// </summary>
+        IPlinkOptions Options { get; }
+
         void Start();
         void TryKillPlink();
     }
