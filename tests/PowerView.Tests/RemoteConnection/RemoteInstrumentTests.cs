@@ -20,7 +20,7 @@ namespace PowerView.Tests.RemoteConnection
             {
                 relay.Start();
                 var config = new NetworkNodeTests.Config { SocketPort = FreePort(), ServerUrl = relay.BaseUrl + "PQ/" };
-                config.SelectedInstrument = new KnownInstrument("11500042", "+38615550142", "", DateTime.MinValue, DateTime.MinValue, "", "");
+                config.SelectedInstrument = new KnownInstrument("11500042", "", "", DateTime.MinValue, DateTime.MinValue, "", "");
                 using (var manager = new TcpConnectionManager(config))
                 using (var status = new RemoteStatusManager(manager, () => new RelayServerNotifier(config), config))
                 {
@@ -59,6 +59,34 @@ namespace PowerView.Tests.RemoteConnection
         }
 
         [Fact]
+        public void RefusedRegistrationDropsTheComputersEarlierOne()
+        {
+            int instrumentPort = FreePort();
+            using (var relay = new RelayServer.RelayServer(FreePort(), instrumentPort, new[] { "11500042" }))
+            {
+                relay.Start();
+                var config = new NetworkNodeTests.Config { SocketPort = FreePort(), ServerUrl = relay.BaseUrl + "PQ/" };
+                config.SelectedInstrument = new KnownInstrument("11500042", "", "", DateTime.MinValue, DateTime.MinValue, "", "");
+                var notifier = new RelayServerNotifier(config);
+                using (var manager = new TcpConnectionManager(config))
+                using (var status = new RemoteStatusManager(manager, () => notifier, config))
+                {
+                    manager.OpenAsync();
+                    WaitFor(() => notifier.State.Type == ResultType.Success);
+
+                    config.SelectedInstrument = new KnownInstrument("11500099", "", "", DateTime.MinValue, DateTime.MinValue, "", "");
+                    notifier.RegisterClient(manager.Port);
+                    WaitFor(() => notifier.State.Type == ResultType.ClientNotRegistered);
+
+                    // The relay hangs up on the instrument instead of putting it through.
+                    using (var instrument = new TcpClient("127.0.0.1", instrumentPort) { ReceiveTimeout = 5000 })
+                        Assert.Equal(0, instrument.GetStream().Read(new byte[1], 0, 1));
+                    Assert.Equal(TcpManagerState.Listening, manager.State);
+                }
+            }
+        }
+
+        [Fact]
         public void UnreachableRelayIsAnErrorThatTheServerNodeRetries()
         {
             var config = new NetworkNodeTests.Config { SocketPort = FreePort(), ServerUrl = "http://127.0.0.1:" + FreePort() + "/PQ/" };
@@ -75,7 +103,7 @@ namespace PowerView.Tests.RemoteConnection
             }
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
