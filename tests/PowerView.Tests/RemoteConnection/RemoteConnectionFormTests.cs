@@ -94,8 +94,11 @@ namespace PowerView.Tests.RemoteConnection
                 var dir = Path.Combine(Path.GetTempPath(), "plinktest" + Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(dir);
                 var plinkPath = Path.Combine(dir, "plink");
-                // Stands in for plink: prints what plink -v prints once the tunnel is up.
-                File.WriteAllText(plinkPath, "#!/bin/sh\necho 'Local port 8001 forwarding to gateway.test:80'\necho 'Remote port forwarding from 8002 enabled'\nsleep 10\n");
+                // Stands in for plink: prints what plink -v prints once the tunnel is up, then waits
+                // as a process named plink (the manager's watchdog looks for one).
+                Directory.CreateDirectory(Path.Combine(dir, "bin"));
+                File.Copy("/bin/sleep", Path.Combine(dir, "bin", "plink"));
+                File.WriteAllText(plinkPath, "#!/bin/sh\necho 'Local port 8001 forwarding to gateway.test:80'\necho 'Remote port forwarding from 8002 enabled'\nexec " + Path.Combine(dir, "bin", "plink") + " 10\n");
                 Process.Start("chmod", "+x " + plinkPath).WaitForExit();
 
                 var manager = new TcpConnectionManager(config);
