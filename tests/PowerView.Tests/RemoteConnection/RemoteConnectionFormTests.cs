@@ -87,6 +87,8 @@ namespace PowerView.Tests.RemoteConnection
         {
             using (var relay = new RelayServer.RelayServer(RemoteInstrumentTests.FreePort(), RemoteInstrumentTests.FreePort(), new[] { "11500042" }))
             {
+                var log = new StringWriter();
+                relay.Log = log;
                 relay.Start();
                 var config = new NetworkNodeTests.Config { SocketPort = 0, ServerUrl = relay.BaseUrl + "PQ/", ConnectionType = ConnectionType.SSHGateway };
                 config.SelectedInstrument = new KnownInstrument("11500042", "", "", DateTime.MinValue, DateTime.MinValue, "", "");
@@ -102,15 +104,16 @@ namespace PowerView.Tests.RemoteConnection
                 Process.Start("chmod", "+x " + plinkPath).WaitForExit();
 
                 var manager = new TcpConnectionManager(config);
-                var notifier = new RelayServerNotifier(config);
                 var plink = new PlinkManager(plinkPath, 5000, (s, m) => { }, options);
-                using (var form = new RemoteConnectionForm(manager, () => notifier, config, plink))
+                using (var form = new RemoteConnectionForm(manager, () => new RelayServerNotifier(config), config, plink))
                 {
                     form.Show();
                     var button = (Button)form.Controls.Find("btnConnect", true)[0];
                     Pump(() => form.Controls.Find("lblInstSerial", true)[0].Text.EndsWith("11500042"));
                     button.PerformClick();
-                    Pump(() => notifier.State.Type == ResultType.Success);
+                    // The relay's log shows the registration (in a full test run under Mono the
+                    // notifier's answer, posted through the WinForms context, never reached this thread).
+                    Pump(() => { lock (log) return log.ToString().Contains("Register?port=" + options.RemoteForwardDestinationPort + "&"); });
                     Assert.Equal(TcpManagerState.Listening, manager.State);
                     Assert.Equal(options.RemoteForwardDestinationPort, manager.Port);
                     Pump(() => button.Text == Localization.GetString("ButtonCommandDisconnect"));
