@@ -112,7 +112,8 @@ namespace Elsalix.PowerView.Presentation
 		}
 
 		/// <summary>
-		/// The series that are neither the min nor the max one.
+		/// The series that are neither the min nor the max one of a min/max pair; a lone min or
+		/// max stays among them.
 		/// </summary>
 		public List<ValueMeasurement> OtherIntervals
 		{
@@ -120,6 +121,7 @@ namespace Elsalix.PowerView.Presentation
 			{
 				ValueMeasurement min = MinInterval;
 				ValueMeasurement max = MaxInterval;
+				if (min == null || max == null) return GetAllIntervals();
 				return _measurementSeriesList.FindAll(m => m != min && m != max);
 			}
 		}
@@ -156,11 +158,15 @@ namespace Elsalix.PowerView.Presentation
 		}
 
 		/// <summary>
-		/// The series whose interval type matches the filter (see Measurement.MatchesCriteria).
+		/// The series whose interval type matches the filter (see Measurement.MatchesCriteria). The
+		/// interval types of single instruments (a waveform's cycles, a window of it...) have none of
+		/// the flags that a filter holds, so the filter has no say over them and they stay.
 		/// </summary>
 		public MultipleIntervals FilterByIntervalType(IntervalType intervalFilter)
 		{
-			return new MultipleIntervals(this, _measurementSeriesList.FindAll(m => m.MatchesCriteria(intervalFilter)));
+			IntervalType flags = IntervalType.AllIntervals | IntervalType.CycleByCycle10 | IntervalType.CycleByCycle12
+				| IntervalType.Interval150 | IntervalType.Interval180;
+			return new MultipleIntervals(this, _measurementSeriesList.FindAll(m => (m.IntervalType & flags) == 0 || m.MatchesCriteria(intervalFilter)));
 		}
 
 		public void InvalidateCache()

@@ -8,7 +8,7 @@ namespace Elsalix.PowerView.Presentation
 	/// One series of values of a channel (one interval type), with the times or x values it is
 	/// drawn against and the quantity, unit, record and site it describes.
 	/// </summary>
-	public class ValueMeasurement : Measurement<double>
+	public class ValueMeasurement : Measurement<double>, IPQMeasurement
 	{
 		#region Measurement info
 		/// <summary>
@@ -242,22 +242,31 @@ namespace Elsalix.PowerView.Presentation
 		}
 
 		/// <summary>
-		/// The values as a PQ measurement: the one they were read from, or a new one holding the
-		/// current values with this series' interval type and unit.
+		/// The values as a PQ measurement: the one they were read from when it belongs to a
+		/// channel, else this series, which holds the current values with the quantity, unit and
+		/// interval type of its info (a waveform window's measurement has no channel of its own).
 		/// </summary>
 		public IPQMeasurement ToIPQMeasurement()
 		{
-			if (_pqMeasurement != null)
+			if (_pqMeasurement != null && _pqMeasurement.ParentChannel != null)
 			{
 				return _pqMeasurement;
 			}
-			double[] values = AsSafeArray;
-			float[] data = new float[values.Length];
-			for (int i = 0; i < values.Length; i++)
+			return this;
+		}
+
+		float[] IPQMeasurement.AsArray
+		{
+			get
 			{
-				data[i] = (float)values[i];
+				double[] values = AsSafeArray;
+				float[] data = new float[values.Length];
+				for (int i = 0; i < values.Length; i++)
+				{
+					data[i] = (float)values[i];
+				}
+				return data;
 			}
-			return new PQMeasurement(IntervalType, UnitInfo, data);
 		}
 
 		private static double GetMin(double[] values)

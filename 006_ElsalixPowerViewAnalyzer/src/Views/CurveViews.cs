@@ -12,8 +12,9 @@ namespace Elsalix.PowerView.Analyzer.Views
     /// Plots the voltage events of a voltage quality record against the limit curves of one
     /// standard: duration on X, percent of the nominal voltage on Y, one marker per event and phase.
     /// The record given at construction supplies the nominal voltage, grid frequency and wiring.
+    /// Like the events table, it shows the events of the record of the node it is given.
     /// </summary>
-    internal abstract class CurveView : MultipleView
+    internal abstract class CurveView : SingleView
     {
         private readonly IDataNodeView _recordNode;
         private EventCurve _eventCurve;
@@ -46,7 +47,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
-            return dataNodeType == DataNodeType.VoltageEventsGroup;
+            return dataNodeType == DataNodeType.VoltageEventsGroup || dataNodeType == DataNodeType.VoltageEvent;
         }
 
         /// <summary>
@@ -71,22 +72,20 @@ namespace Elsalix.PowerView.Analyzer.Views
         }
 
         /// <summary>
-        /// Shows the events of the records of the checked event groups. System events carry no
-        /// voltage and the chart has markers for phases 0 to 3 only, so both are left out, as in
-        /// the EN 50160 report.
+        /// Shows the events of the node's record. System events carry no voltage and the chart has
+        /// markers for phases 0 to 3 only, so both are left out, as in the EN 50160 report.
         /// </summary>
-        public override void UpdateMultiple(IEnumerable<IDataNodeView> dataNodes)
+        public override void Update(IDataNodeView dataNode)
         {
             var settings = _recordNode.RecordProperties.ActualSettingsUsed;
             var events = new List<EventInfo>();
-            _containsData = false;
-            foreach (IDataNodeView node in dataNodes)
+            if (dataNode != null && dataNode.ParentRecord.PQRecord != null)
             {
-                _containsData = true;
-                events.AddRange(node.ParentRecord.PQRecord.GetAllSubEvents()
+                events.AddRange(dataNode.ParentRecord.PQRecord.GetAllSubEvents()
                     .Where(e => !e.IsEventTypeSystem && e.PhaseNo <= 3)
                     .Select(e => EventInfo.FromPQEvent(e, settings.NominalVoltage, settings.NominalFrequency)));
             }
+            _containsData = events.Count > 0;
             _eventCurve.DisplayEvents(settings.PhaseType, events);
         }
 
