@@ -326,9 +326,11 @@ namespace Elsalix.PowerView.Analyzer
         /// The window slides back once the mouse leaves it unless its pane is activated, which the
         /// panel's focus hooks mark and Mono lacks; so the pane is marked activated while the
         /// window holds the focus (as when Properties is shown with F4) and the panel looks again
-        /// once the focus leaves it.
+        /// once the focus leaves it. Mono raises no Leave for this window either, so while it is
+        /// activated a mouse press on another control of its form (another pane, the document)
+        /// slides it back.
         /// </summary>
-        private class AutoHideWindow : DockPanel.AutoHideWindowControl
+        private class AutoHideWindow : DockPanel.AutoHideWindowControl, IMessageFilter
         {
             private static readonly MethodInfo SetIsActivated = typeof(DockPane).GetMethod("SetIsActivated", BindingFlags.Instance | BindingFlags.NonPublic);
 
@@ -342,7 +344,32 @@ namespace Elsalix.PowerView.Analyzer
                 if (ActivePane != null)
                 {
                     SetIsActivated.Invoke(ActivePane, new object[] { true });
+                    Application.RemoveMessageFilter(this);
+                    Application.AddMessageFilter(this);
                 }
+            }
+
+            public bool PreFilterMessage(ref Message m)
+            {
+                const int WM_LBUTTONDOWN = 0x0201, WM_RBUTTONDOWN = 0x0204, WM_MBUTTONDOWN = 0x0207;
+                if (m.Msg != WM_LBUTTONDOWN && m.Msg != WM_RBUTTONDOWN && m.Msg != WM_MBUTTONDOWN)
+                    return false;
+                Control target = Control.FromChildHandle(m.HWnd);
+                if (target == null || target == this || Contains(target) || target is AutoHideStripBase || target.TopLevelControl != TopLevelControl)
+                    return false;
+                Application.RemoveMessageFilter(this);
+                if (ActivePane != null)
+                {
+                    SetIsActivated.Invoke(ActivePane, new object[] { false });
+                }
+                DockPanel.ActiveAutoHideContent = null;
+                return false;
+            }
+
+            protected override void Dispose(bool disposing)
+            {
+                Application.RemoveMessageFilter(this);
+                base.Dispose(disposing);
             }
 
             protected override void OnLeave(EventArgs e)
