@@ -826,6 +826,15 @@ namespace Elsalix.PowerView.Analyzer
           }
         }
       }
+      // New values under the records' nodes (the TDD channels after their calculation settings
+      // changed): the nodes drop what they read from their channels and every view is shown anew.
+      if( (e.Impact & ChangedDataImpact.RecreateNodesAndRefreshTreeView) > 0 ) {
+        foreach( RecordAnalyzer analyzer in this.GetAllRecordAnalyzers() ) {
+          analyzer.RecordDataNode.DataNodeView.InvalidateCache();
+          analyzer.UpdateStaticViews();
+          analyzer.UpdateViewsImmediately();
+        }
+      }
       // The two view flags are tested separately, so one event can trigger both updates.
       if( (e.Impact & (ChangedDataImpact.MustRefreshTabularData | (ChangedDataImpact.MustRefreshDynamicViews | ChangedDataImpact.UpdateOverlayChart | ChangedDataImpact.DataRedraw))) > 0 ) {
         foreach( RecordAnalyzer analyzer in this.GetAllRecordAnalyzers() ) {
