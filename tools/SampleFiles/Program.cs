@@ -322,12 +322,13 @@ namespace PowerView.SampleFiles
             properties.NumberOfEvents = (ulong)events.Count;
 
             // The alarm table as the instrument keeps it: alarms enabled at the start, a user
-            // alarm on the evening current, the last entry at the end.
+            // alarm on the evening current (whose type the instrument's parser leaves unset; only
+            // system alarms get one), the last entry at the end.
             DateTime alarmStart = Day.AddHours(18).AddMinutes(42);
             pq.PQAlarms.Add(new PQAlarm { Name = "AlarmsEnabled", Number = 1, Type = AlarmType.AlarmsEnabled, StartTime = Day, EndTime = Day });
             pq.PQAlarms.Add(new PQAlarm
             {
-                Name = "I1 > 100 A", Number = 2, Type = AlarmType.UserDefined,
+                Name = "I1 > 100 A", Number = 2,
                 QuantityInfo = new QuantityInfo(QuantityType.Current, PhaseType.Phase, 1, IntervalType.RmsMax),
                 UnitInfo = new UnitInfo(Unit.Amps), StartTime = alarmStart, EndTime = alarmStart.AddMinutes(47),
                 ThresholdValue = 100, RecordedExtremeValue = PhaseCurrent(1, Load(19)) * 1.25, TriggerDelayInMs = 1000
