@@ -1270,6 +1270,9 @@ namespace Elsalix.PowerView.Analyzer
     protected override void Dispose( bool disposing )
     {
       if( disposing ) {
+        // A document disposed without closing (its main window disposed) stops handling the
+        // settings' changes, as a closed one does.
+        this.DetachHandlers();
         if( this.model != null )
           this.model.Dispose();
         if( this.components != null ) {

@@ -346,15 +346,19 @@ namespace Elsalix.PowerView.Analyzer
 
         /// <summary>
         /// Every document is asked first (save its changes, keep its annotations); one that
-        /// refuses keeps the program open. Then they all close without asking again.
+        /// refuses keeps the program open. Then they all close without asking again. While they
+        /// are asked and closed no document rebuilds the menus: one that agreed has let go of its
+        /// data tree, and closing another's record views would rebuild them for it.
         /// </summary>
         private void documents_FormClosing(object sender, FormClosingEventArgs e)
         {
             List<DocumentParent> documents = GetDocuments();
+            _startedDisposing = true;
             foreach (DocumentParent document in documents)
             {
                 if (!document.IsReadyToClose)
                 {
+                    _startedDisposing = false;
                     e.Cancel = true;
                     return;
                 }

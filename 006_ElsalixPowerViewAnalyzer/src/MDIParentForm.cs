@@ -193,8 +193,8 @@ namespace Elsalix.PowerView.Analyzer
         }
 
         /// <summary>
-        /// Set once the window starts disposing, so documents closing with it stop rebuilding
-        /// their menus.
+        /// Set once the window starts closing its documents or disposing, so documents closing
+        /// with it stop rebuilding their menus.
         /// </summary>
         public bool StartedDisposing
         {

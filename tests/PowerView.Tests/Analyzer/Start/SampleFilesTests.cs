@@ -58,8 +58,8 @@ namespace PowerView.Tests.Analyzer
         [InlineData("SampleData2.pwv", "ViewNameChartLogging|ViewNameEvents|ViewNameAlarms")]
         [InlineData("SampleData3.pwv", "ViewNameRmsValues")]
         [InlineData("SampleData4.pwv", "ViewNameChartInrush")]
-        [InlineData("SampleData5.pwv", "ViewNameLongWaveform|detail ViewNameRmsValues|detail ViewNameTabularData")]
-        [InlineData("SampleData6.pwv", "ViewNameTransient|detail ViewNameRmsValues|detail ViewNameTabularData")]
+        [InlineData("SampleData5.pwv", "ViewNameLongWaveform|detail LongWaveformChartDetailView|detail ViewNameRmsValues|detail ViewNameTabularData")]
+        [InlineData("SampleData6.pwv", "ViewNameTransient|detail LongWaveformChartDetailView|detail ViewNameRmsValues|detail ViewNameTabularData")]
         public void SampleOpensWithTheViewsOfItsRecord(string file, string views)
         {
             using (var main = new MDIParentForm())
@@ -103,6 +103,108 @@ namespace PowerView.Tests.Analyzer
                     Assert.True(shown.ContainsKey(text), text + " not among " + string.Join(", ", shown.Keys));
                     Assert.True(shown[text] > 0, text + " shows nothing");
                 }
+            }
+        }
+
+        /// <summary>
+        /// The RMS table of a long waveform's window is computed from each channel's window, which
+        /// carries the channel's quantity: it lists the phase voltages and currents.
+        /// </summary>
+        [Fact]
+        public void LongWaveformWindowRmsTableListsVoltagesAndCurrents()
+        {
+            var model = new PresentationModel(new PQDataFileSerializer().XmlDeserialize(Sample("SampleData5.pwv")).PQData);
+            var window = new LongWaveformDataNodeView(model.GetAllRecordNodes().Single().DataNodeView);
+
+            List<ScalarValue> scalars = window.GetScalars(false).ToList();
+
+            Assert.Equal(new[] { 1, 2, 3 }, scalars.Where(s => s.QuantityInfo.QuantityType == QuantityType.Voltage).Select(s => s.QuantityInfo.PhaseNumber).OrderBy(p => p));
+            Assert.Equal(new[] { 1, 2, 3 }, scalars.Where(s => s.QuantityInfo.QuantityType == QuantityType.Current).Select(s => s.QuantityInfo.PhaseNumber).OrderBy(p => p));
+        }
+
+        /// <summary>
+        /// A channel left with its max series alone (min turned off) draws it: the max is not
+        /// dropped from the other series unless the min is there to pair it in a band.
+        /// </summary>
+        [Fact]
+        public void LoneMaxSeriesIsDrawnAmongTheOtherSeries()
+        {
+            var channel = new PQChannel(new QuantityInfo(QuantityType.Voltage, PhaseType.Phase, 1),
+                new PQMeasurement(IntervalType.RmsMax, Unit.Volts, new float[] { 231, 233 }));
+            var axis = new ChannelAxis(SameAxisMultipleIntervals.GetListOfSameAxisMultipleIntervals(new MultipleIntervals(channel)).Single(), System.Drawing.Color.Red);
+
+            Assert.False(axis.IsMinMaxRange);
+            Assert.Equal(IntervalType.RmsMax, axis.Intervals.OtherIntervals.Single().IntervalType);
+        }
+
+        /// <summary>
+        /// The user alarm of the voltage quality sample is a user alarm (no type, as the
+        /// instrument's parser leaves it), with its quantity and threshold.
+        /// </summary>
+        [Fact]
+        public void VoltageQualitySampleHoldsItsUserAlarm()
+        {
+            PQDataSingleRecord record = new PQDataFileSerializer().XmlDeserialize(Sample("SampleData.pwv")).PQData.PQDataRecords.Single();
+
+            PQAlarm alarm = record.PQRecord.PQAlarms.Single(a => !a.IsSystemAlarm);
+            Assert.Equal(QuantityType.Current, alarm.QuantityInfo.QuantityType);
+            Assert.Equal(100, alarm.ThresholdValue);
+        }
+
+        /// <summary>
+        /// After the TDD calculation settings change, the open record's TDD node shows the
+        /// recomputed values, not those it read before.
+        /// </summary>
+        [Fact]
+        public void OpenTddNodeShowsTheValuesOfNewCalculationSettings()
+        {
+            using (var main = new MDIParentForm())
+            {
+                main.Show();
+                IGuiController controller = main;
+                controller.OpenFile(Sample("SampleData.pwv"));
+                DocumentParentTests.Wait();
+                RecordAnalyzer analyzer = controller.GetActiveDocument().GetActiveAnalyzer();
+                DataNode tdd = analyzer.RecordDataNode.GetAllChildren().First(n => n.ActualData is PQChannel && ((PQChannel)n.ActualData).QuantityInfo.QuantityType == QuantityType.CurrentTDD);
+                tdd.CheckState = ChkState.Checked;
+                DocumentParentTests.Wait();
+                double before = tdd.DataNodeView.MultipleIntervalsCache.GetAnyInterval().Max;
+
+                PQDataSingleRecord record = (PQDataSingleRecord)analyzer.RecordDataNode.ActualData;
+                record.PQRecordProperties.UserSpecifiedTDDCurrent = true;
+                record.PQRecordProperties.TDDAverageCurrent = 20;
+                PQDataManager.AddTDDChannel(record, false);
+                _options.Display.NotifyViews(ChangedDataImpact.RecreateNodesAndRefreshTreeView | ChangedDataImpact.DontRecalculateMeasurements);
+                DocumentParentTests.Wait();
+
+                double after = tdd.DataNodeView.MultipleIntervalsCache.GetAnyInterval().Max;
+                Assert.NotEqual(before, after, 3);
+                Assert.Equal(((PQChannel)tdd.ActualData).PQMeasurements[0].Max, after, 3);
+            }
+        }
+
+        /// <summary>
+        /// File > Exit with several documents, the first one shown: they all close. (The shown one,
+        /// asked first, lets go of its data tree; closing the next one's record views must not
+        /// rebuild the menus for it.)
+        /// </summary>
+        [Fact]
+        public void ExitClosesEveryDocumentWithTheFirstShown()
+        {
+            using (var main = new MDIParentForm())
+            {
+                main.Show();
+                IGuiController controller = main;
+                controller.OpenFile(Sample("Sample.pwv"));
+                controller.OpenFile(Sample("SampleData4.pwv"));
+                DocumentParentTests.Wait();
+                main.ActivateDocument(0);
+                DocumentParentTests.Wait();
+
+                main.Close();
+                DocumentParentTests.Wait();
+
+                Assert.True(main.IsDisposed);
             }
         }
 
