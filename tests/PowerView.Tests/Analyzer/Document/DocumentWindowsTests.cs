@@ -224,6 +224,31 @@ namespace PowerView.Tests.Analyzer
             }
         }
 
+        /// <summary>
+        /// A tool window slid out and clicked into (Properties, Harmonic analysis) slides back when
+        /// another pane of the window is clicked; Mono tells it no Leave.
+        /// </summary>
+        [Fact]
+        public void SlidOutToolWindowSlidesBackWhenAnotherPaneIsClicked()
+        {
+            using (var main = new MDIParentForm())
+            {
+                main.Show();
+                DocumentParent document = Open("Slide.pwv");
+                DataExplorer explorer = document.DataExplorer;
+                explorer.ShowPropertiesForm();
+                Wait();
+                Assert.Same(explorer.PropertiesForm, explorer.DockPanel.ActiveAutoHideContent);
+
+                var window = (IMessageFilter)typeof(DockPanel).GetProperty("AutoHideWindow", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .GetValue(explorer.DockPanel, null);
+                Message click = Message.Create(explorer.TreeView.Handle, 0x0201, IntPtr.Zero, IntPtr.Zero);
+                window.PreFilterMessage(ref click);
+
+                Assert.Null(explorer.DockPanel.ActiveAutoHideContent);
+            }
+        }
+
         [Fact]
         public void ToolWindowsSharingAPaneHaveTabs()
         {
