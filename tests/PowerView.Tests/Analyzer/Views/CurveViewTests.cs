@@ -40,11 +40,8 @@ namespace PowerView.Tests.Analyzer
                 var chart = (EventCurve)view.GetDefaultGuiControl();
                 view.Init(DummyViewContainer.Instance);
 
-                // Nothing is plotted until the record's events group is checked.
-                view.UpdateImmediately(recordNode.DataNodeView);
-                Assert.False(view.ContainsData);
-                events.CheckState = ChkState.Checked;
-                view.UpdateImmediately(recordNode.DataNodeView);
+                // Selecting the events shows the record's events, as the events table does.
+                view.UpdateImmediately(events.DataNodeView);
 
                 Assert.True(view.ContainsData);
                 var plotted = chart.PQEvents.Single();
