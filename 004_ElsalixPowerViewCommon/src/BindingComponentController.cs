@@ -20,8 +20,8 @@ namespace Elsalix.PowerView.Common
         {
             _component.DataBindings.Add(_binding);
             // A binding that does not push changes itself (SyncProjectedBinding) gets the
-            // current value here when its control is already bound.
-            if (_binding.ControlUpdateMode == ControlUpdateMode.Never && _binding.IsBinding)
+            // current value here, as soon as the control has its binding context.
+            if (_binding.ControlUpdateMode == ControlUpdateMode.Never)
             {
                 _binding.ReadValue();
             }

@@ -22,8 +22,8 @@ namespace Elsalix.PowerView.Common
             // the control's thread.
             ControlUpdateMode = ControlUpdateMode.Never;
             _notifier.PropertyChanged += notifier_PropertyChanged;
-            // Without pushes of its own the binding shows the first value only when asked: here
-            // once the control exists, or in BindingComponentController.Bind when it already does.
+            // Without pushes of its own the binding shows the first value only when asked: in
+            // BindingComponentController.Bind, and here once the control exists.
             if (component is Control)
             {
                 ((Control)component).HandleCreated += component_HandleCreated;

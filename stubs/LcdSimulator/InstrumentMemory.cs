@@ -17,6 +17,11 @@ namespace LcdSimulator
     {
         public const int SystemEntries = 7;
 
+        /// <summary>
+        /// Bytes of flash memory, as many as PowerView asks for in a memory dump.
+        /// </summary>
+        public const int FlashSize = 8650752;
+
         private const ushort RecTypeFree = 0x7FFF;
         private const ushort RecTypeStandardIp = 0x0113;
         private const ushort RecTypeWaveHarm = 0x0230;
@@ -49,6 +54,7 @@ namespace LcdSimulator
 
         private readonly List<Record> _records = new List<Record>();
         private uint _nextAddress;
+        private byte[] _flashImage;
 
         public InstrumentMemory(DateTime now)
         {
@@ -85,6 +91,7 @@ namespace LcdSimulator
         {
             _records.Clear();
             _nextAddress = 0;
+            _flashImage = null;
         }
 
         /// <summary>
@@ -111,16 +118,24 @@ namespace LcdSimulator
         }
 
         /// <summary>
-        /// The flash memory from address 0 to the end of the last record.
+        /// The whole flash memory: the records at their addresses, the rest erased. It is built
+        /// once for the blocks of a dump, and again after the records change.
         /// </summary>
         public byte[] GetFlashImage()
         {
-            var image = new byte[_nextAddress];
-            foreach (Record record in _records)
+            if (_flashImage == null)
             {
-                Buffer.BlockCopy(record.Data, 0, image, (int)record.Entry.dptrStart, record.Data.Length);
+                _flashImage = new byte[FlashSize];
+                for (int i = 0; i < FlashSize; i++)
+                {
+                    _flashImage[i] = 0xFF;
+                }
+                foreach (Record record in _records)
+                {
+                    Buffer.BlockCopy(record.Data, 0, _flashImage, (int)record.Entry.dptrStart, record.Data.Length);
+                }
             }
-            return image;
+            return _flashImage;
         }
 
         /// <summary>

@@ -28,6 +28,7 @@ namespace LcdSimulator
         private const ushort ReadHeader = 0x5248;      // 'RH'
         private const ushort DownloadEntry = 0x4445;   // 'DE'
         private const ushort DownloadRecord = 0x444C;  // 'DL'
+        private const ushort DownloadTestSequence = 0x4458;  // 'DX'
         private const ushort FlashRecordNumber = 0xFFFF;
         private const int BlockSize = 16384;
         private const byte Escape = 0x1B;
@@ -138,7 +139,7 @@ namespace LcdSimulator
 
         private static bool IsKnown(ushort code)
         {
-            return code == ReadHeader || code == DownloadEntry || code == DownloadRecord;
+            return code == ReadHeader || code == DownloadEntry || code == DownloadRecord || code == DownloadTestSequence;
         }
 
         private void ExecuteBinary(byte[] command)
@@ -167,6 +168,9 @@ namespace LcdSimulator
                     break;
                 case DownloadRecord:
                     SendRecord(Echo(main, ext1, ext2), main, ext1, ext2);
+                    break;
+                case DownloadTestSequence:
+                    SendTestSequenceBlock(Echo(main, ext1, ext2));
                     break;
                 default:
                     Refuse(main);
@@ -231,7 +235,8 @@ namespace LcdSimulator
 
         /// <summary>
         /// Record n + 1 asks for the record at entry n, 0xFFFF for the whole flash memory. Block 0
-        /// sends it whole, block b its b-th piece of 16384 bytes; each ends with its CRC.
+        /// sends it whole, block b its b-th piece of 16384 bytes; each ends with its CRC. A block
+        /// past the end has length 0 and nothing after it.
         /// </summary>
         private void SendRecord(byte[] echo, ushort main, ushort record, ushort block)
         {
@@ -255,6 +260,24 @@ namespace LcdSimulator
                 data = piece;
             }
             Send(echo, BigEndian((uint)data.Length), data, BigEndian(Conversion.GetCRC16(data)));
+        }
+
+        /// <summary>
+        /// The test sequence is read from flash memory in blocks of 16384 bytes, the block number
+        /// given as four ASCII digits in the extended words (echoed): no length, the block, its
+        /// CRC. Past the end of the memory the instrument stays silent until stopped.
+        /// </summary>
+        private void SendTestSequenceBlock(byte[] echo)
+        {
+            int block = int.Parse(Encoding.ASCII.GetString(echo, 2, 4));
+            byte[] image = _memory.GetFlashImage();
+            if (block < 1 || block * BlockSize > image.Length)
+            {
+                return;
+            }
+            var piece = new byte[BlockSize];
+            Buffer.BlockCopy(image, (block - 1) * BlockSize, piece, 0, BlockSize);
+            Send(echo, piece, BigEndian(Conversion.GetCRC16(piece)));
         }
 
         private static byte[] Echo(ushort main, ushort ext1, ushort ext2)

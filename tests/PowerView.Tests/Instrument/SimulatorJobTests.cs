@@ -130,12 +130,14 @@ namespace PowerView.Tests.Instrument
         }
 
         /// <summary>
-        /// The memory dump window's job: the PQ110 family's parser refuses flash downloads, and the
-        /// refusal reaches the window as a parser error instead of a wait (after the parser's
-        /// retries, which may meet the refused block's leftovers and end in another error).
+        /// The memory dump and test sequence dump windows' job: the whole flash memory arrives in
+        /// one flash data event, the records where the instrument keeps them (the first record's
+        /// REC_START at address 0, the rest erased).
         /// </summary>
-        [Fact]
-        public void MemoryDumpEndsInTheParsersRefusal()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void MemoryDumpGetsTheWholeFlash(bool testSequence)
         {
             var provider = new InstrumentDataProvider(Parameters());
             try
@@ -148,9 +150,17 @@ namespace PowerView.Tests.Instrument
                 provider.ParserError += (s, e) => { result = e; done.Set(); };
                 Assert.IsType<InstrumentDetectedEventArgs>(Detect(provider, done, () => result));
 
-                provider.StartFlashDownload();
-                Assert.True(done.WaitOne(30000), "no end of the flash download");
-                Assert.IsType<ParsingErrorEventArgs>(result);
+                if (testSequence)
+                    provider.StartTestSequenceDownload();
+                else
+                    provider.StartFlashDownload();
+                Assert.True(done.WaitOne(120000), "no end of the flash download");
+                var error = result as ParsingErrorEventArgs;
+                Assert.True(error == null, error == null ? "" : error.ActualErrorType + " " + error.AdditionalInfo + " " + error.ActualParserState);
+                byte[] image = Assert.IsType<FlashDataEventArgs>(result).RawData;
+                Assert.Equal(InstrumentMemory.FlashSize, image.Length);
+                Assert.Equal(new byte[] { 0xD0, 0xDA }, image.Take(2));
+                Assert.Equal(0xFF, image[image.Length - 1]);
             }
             finally
             {

@@ -86,6 +86,26 @@ namespace PowerView.Tests.Analyzer
             WaitUntil(() => !((PQRemoteConfigForm)form).Working && !((PQRemoteConfigForm)form).LostSyncWithDevice);
         }
 
+        /// <summary>
+        /// Before any Read the window shows the values its data holds, also where they equal the
+        /// controls' own (the views are bound before their controls have handles).
+        /// </summary>
+        [Fact]
+        public void TheWindowShowsItsDataBeforeAnyRead()
+        {
+            using (var form = new PQRemoteConfigForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+                object view = typeof(PQRemoteConfigForm).GetField("remoteSetupView", Private).GetValue(form);
+                Func<string, decimal> shown = name => ((NumericUpDown)view.GetType().GetField(name, Private).GetValue(view)).Value;
+                Assert.Equal(230m, shown("tbNominalVoltage"));
+                Assert.Equal(form.CurrentData.Settings.Signaling.Freq1, (float)shown("tbFreq1"));
+                Assert.False(form.FormDirty);
+            }
+        }
+
         [Fact]
         public void ReadFillsTheFormAndWriteSendsTheEditBack()
         {
