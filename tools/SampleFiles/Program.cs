@@ -431,8 +431,8 @@ namespace PowerView.SampleFiles
             for (int phase = 1; phase <= 3; phase++)
             {
                 int ph = phase;
-                // The phase order that the instrument's vectors show as L1, L2, L3.
-                double shift = 2 * Math.PI / 3 * (ph - 1);
+                // L2 lags L1 by 120 degrees and L3 by 240: a positive sequence.
+                double shift = -2 * Math.PI / 3 * (ph - 1);
                 double u = PhaseVoltage(ph, load) * Math.Sqrt(2);
                 double current = PhaseCurrent(ph, load) * Math.Sqrt(2);
                 float[] voltage = Series(samples, k =>

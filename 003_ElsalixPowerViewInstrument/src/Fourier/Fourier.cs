@@ -19,7 +19,7 @@ namespace Elsalix.PowerView.Common.Fourier
             int length = data.Length;
             if (length < 2)
                 return;
-            double sign = direction == FourierDirection.Forward ? -1.0 : 1.0;
+            double sign = (int)direction;
             if ((length & (length - 1)) != 0)
             {
                 DirectTransform(data, sign);

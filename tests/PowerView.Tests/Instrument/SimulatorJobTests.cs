@@ -122,6 +122,10 @@ namespace PowerView.Tests.Instrument
                 Assert.Equal(RecordMainType.WaveformSnapshot, records[1].PQRecordProperties.MainType);
                 var harmonics = records[1].PQRecord.GetChannels(QuantityType.CurrentHarmonic)[0].PQMeasurements[0].AsArray;
                 Assert.Equal(0.2, harmonics[3] / harmonics[1], 2);
+                // Its phases follow in the positive sequence, unequally loaded: little unbalance.
+                Func<QuantityType, double> unbalance = type => records[1].PQRecord.PQScalars.Single(v => v.QuantityInfo.QuantityType == type).Value;
+                Assert.InRange(unbalance(QuantityType.VoltageUnsymmetryNegative), 0, 1);
+                Assert.InRange(unbalance(QuantityType.CurrentUnsymmetryNegative), 5, 15);
             }
             finally
             {
