@@ -265,13 +265,19 @@ namespace LcdSimulator
         /// <summary>
         /// The test sequence is read from flash memory in blocks of 16384 bytes, the block number
         /// given as four ASCII digits in the extended words (echoed): no length, the block, its
-        /// CRC. Past the end of the memory the instrument stays silent until stopped.
+        /// CRC. Block 0 is the whole memory, ended by "AA" in place of a CRC. Past the end of the
+        /// memory the instrument stays silent until stopped.
         /// </summary>
         private void SendTestSequenceBlock(byte[] echo)
         {
             int block = int.Parse(Encoding.ASCII.GetString(echo, 2, 4));
             byte[] image = _memory.GetFlashImage();
-            if (block < 1 || block * BlockSize > image.Length)
+            if (block == 0)
+            {
+                Send(echo, image, Encoding.ASCII.GetBytes("AA"));
+                return;
+            }
+            if (block * BlockSize > image.Length)
             {
                 return;
             }
