@@ -80,6 +80,9 @@ namespace PowerView.Tests.Analyzer
                 var download = (Button)form.Controls.Find("btnDownload", false).Single();
                 foreach (var bar in bars)
                 {
+                    // The list scrolls to each record.
+                    panel.ScrollControlIntoView(bar);
+                    Assert.InRange(bar.Bottom, bar.Height, panel.ClientSize.Height);
                     bar.Selected = true;
                 }
                 Assert.True(download.Enabled);

@@ -106,6 +106,33 @@ namespace PowerView.Tests.Analyzer
             }
         }
 
+        /// <summary>
+        /// The Debug button (shown when the settings allow it) opens the debug box beside the
+        /// window's buttons and closes it again; the buttons stay inside the window.
+        /// </summary>
+        [Fact]
+        public void TheDebugBoxOpensBesideTheButtons()
+        {
+            using (var form = new PQRemoteConfigForm())
+            {
+                form.Show();
+                var debug = Find(form, "debugTextBox");
+                var toggle = (Button)Find(form, "btnToggleDebug");
+                Func<Control, bool> inside = c => c.Right <= form.ClientSize.Width && c.Bottom <= form.ClientSize.Height;
+                Assert.False(debug.Visible);
+                Assert.True(inside(toggle) && inside(Find(form, "btnRead")));
+
+                toggle.Visible = true;
+                toggle.PerformClick();
+                Assert.True(debug.Visible && inside(debug) && debug.Left > toggle.Right && debug.Height > 10 * debug.Font.Height);
+                Assert.True(inside(toggle));
+
+                toggle.PerformClick();
+                Assert.False(debug.Visible);
+                Assert.True(inside(toggle));
+            }
+        }
+
         [Fact]
         public void ReadFillsTheFormAndWriteSendsTheEditBack()
         {
