@@ -136,14 +136,17 @@ namespace PowerView.Tests.Instrument
         /// <summary>
         /// The memory dump and test sequence dump windows' job: the whole flash memory arrives in
         /// one flash data event, the records where the instrument keeps them (the first record's
-        /// REC_START at address 0, the rest erased).
+        /// REC_START at address 0, the rest erased). The memory dump comes in blocks, the test
+        /// sequence whole, as the settings' default (single-block download) asks for it.
         /// </summary>
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
         public void MemoryDumpGetsTheWholeFlash(bool testSequence)
         {
-            var provider = new InstrumentDataProvider(Parameters());
+            CommunicationParameters parameters = Parameters();
+            parameters.ForceSingleBlockDownload = testSequence;
+            var provider = new InstrumentDataProvider(parameters);
             try
             {
                 object result = null;
