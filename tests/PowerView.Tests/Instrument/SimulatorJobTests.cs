@@ -122,6 +122,10 @@ namespace PowerView.Tests.Instrument
                 Assert.Equal(RecordMainType.WaveformSnapshot, records[1].PQRecordProperties.MainType);
                 var harmonics = records[1].PQRecord.GetChannels(QuantityType.CurrentHarmonic)[0].PQMeasurements[0].AsArray;
                 Assert.Equal(0.2, harmonics[3] / harmonics[1], 2);
+                // Its phases follow in the positive sequence, unequally loaded: little unbalance.
+                Func<QuantityType, double> unbalance = type => records[1].PQRecord.PQScalars.Single(v => v.QuantityInfo.QuantityType == type).Value;
+                Assert.InRange(unbalance(QuantityType.VoltageUnsymmetryNegative), 0, 1);
+                Assert.InRange(unbalance(QuantityType.CurrentUnsymmetryNegative), 5, 15);
             }
             finally
             {
@@ -130,14 +134,19 @@ namespace PowerView.Tests.Instrument
         }
 
         /// <summary>
-        /// The memory dump window's job: the PQ110 family's parser refuses flash downloads, and the
-        /// refusal reaches the window as a parser error instead of a wait (after the parser's
-        /// retries, which may meet the refused block's leftovers and end in another error).
+        /// The memory dump and test sequence dump windows' job: the whole flash memory arrives in
+        /// one flash data event, the records where the instrument keeps them (the first record's
+        /// REC_START at address 0, the rest erased). The memory dump comes in blocks, the test
+        /// sequence whole, as the settings' default (single-block download) asks for it.
         /// </summary>
-        [Fact]
-        public void MemoryDumpEndsInTheParsersRefusal()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void MemoryDumpGetsTheWholeFlash(bool testSequence)
         {
-            var provider = new InstrumentDataProvider(Parameters());
+            CommunicationParameters parameters = Parameters();
+            parameters.ForceSingleBlockDownload = testSequence;
+            var provider = new InstrumentDataProvider(parameters);
             try
             {
                 object result = null;
@@ -148,9 +157,17 @@ namespace PowerView.Tests.Instrument
                 provider.ParserError += (s, e) => { result = e; done.Set(); };
                 Assert.IsType<InstrumentDetectedEventArgs>(Detect(provider, done, () => result));
 
-                provider.StartFlashDownload();
-                Assert.True(done.WaitOne(30000), "no end of the flash download");
-                Assert.IsType<ParsingErrorEventArgs>(result);
+                if (testSequence)
+                    provider.StartTestSequenceDownload();
+                else
+                    provider.StartFlashDownload();
+                Assert.True(done.WaitOne(120000), "no end of the flash download");
+                var error = result as ParsingErrorEventArgs;
+                Assert.True(error == null, error == null ? "" : error.ActualErrorType + " " + error.AdditionalInfo + " " + error.ActualParserState);
+                byte[] image = Assert.IsType<FlashDataEventArgs>(result).RawData;
+                Assert.Equal(InstrumentMemory.FlashSize, image.Length);
+                Assert.Equal(new byte[] { 0xD0, 0xDA }, image.Take(2));
+                Assert.Equal(0xFF, image[image.Length - 1]);
             }
             finally
             {

@@ -86,6 +86,53 @@ namespace PowerView.Tests.Analyzer
             WaitUntil(() => !((PQRemoteConfigForm)form).Working && !((PQRemoteConfigForm)form).LostSyncWithDevice);
         }
 
+        /// <summary>
+        /// Before any Read the window shows the values its data holds, also where they equal the
+        /// controls' own (the views are bound before their controls have handles).
+        /// </summary>
+        [Fact]
+        public void TheWindowShowsItsDataBeforeAnyRead()
+        {
+            using (var form = new PQRemoteConfigForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+                object view = typeof(PQRemoteConfigForm).GetField("remoteSetupView", Private).GetValue(form);
+                Func<string, decimal> shown = name => ((NumericUpDown)view.GetType().GetField(name, Private).GetValue(view)).Value;
+                Assert.Equal(230m, shown("tbNominalVoltage"));
+                Assert.Equal(form.CurrentData.Settings.Signaling.Freq1, (float)shown("tbFreq1"));
+                Assert.False(form.FormDirty);
+            }
+        }
+
+        /// <summary>
+        /// The Debug button (shown when the settings allow it) opens the debug box beside the
+        /// window's buttons and closes it again; the buttons stay inside the window.
+        /// </summary>
+        [Fact]
+        public void TheDebugBoxOpensBesideTheButtons()
+        {
+            using (var form = new PQRemoteConfigForm())
+            {
+                form.Show();
+                var debug = Find(form, "debugTextBox");
+                var toggle = (Button)Find(form, "btnToggleDebug");
+                Func<Control, bool> inside = c => c.Right <= form.ClientSize.Width && c.Bottom <= form.ClientSize.Height;
+                Assert.False(debug.Visible);
+                Assert.True(inside(toggle) && inside(Find(form, "btnRead")));
+
+                toggle.Visible = true;
+                toggle.PerformClick();
+                Assert.True(debug.Visible && inside(debug) && debug.Left > toggle.Right && debug.Height > 10 * debug.Font.Height);
+                Assert.True(inside(toggle));
+
+                toggle.PerformClick();
+                Assert.False(debug.Visible);
+                Assert.True(inside(toggle));
+            }
+        }
+
         [Fact]
         public void ReadFillsTheFormAndWriteSendsTheEditBack()
         {
