@@ -1,23 +1,27 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using ChartFX.WinForms;
 using ChartFX.WinForms.Annotation;
 using Elsalix.PowerView.Analyzer;
+using Elsalix.PowerView.Analyzer.Reports;
 using Elsalix.PowerView.Analyzer.Views;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Controls;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Presentation;
 using PowerView.Tests.PQ;
+using ReportPrinting;
 using Xunit;
 
 namespace PowerView.Tests.Analyzer
 {
     /// <summary>
-    /// A one-record file opened in a document window, as the user works its data tree and chart.
+    /// A one-record file opened in a document window, as the user works its data tree (its node menu
+    /// and keys) and chart (its report and print parts).
     /// </summary>
     public class DataTreeAndChartTests : IDisposable
     {
@@ -45,6 +49,22 @@ namespace PowerView.Tests.Analyzer
             // Disposed with its document open, the main window leaves the analyzer's interval
             // filter in the display options.
             _options.Display.ShouldEnableFilteringForIntervalType = ViewOptions.DisplayViewOptions.NoIntervalTypeFiltering;
+        }
+
+        private ChartTrendView ChartTheVoltages()
+        {
+            RecordAnalyzer analyzer = _doc.GetActiveAnalyzer();
+            foreach (DataNode channel in analyzer.RecordDataNode.GetAllChildren().Where(n => n.Text.StartsWith("U")))
+                channel.CheckState = ChkState.Checked;
+            DocumentParentTests.Wait();
+            return Assert.IsType<ChartTrendView>(analyzer.ActiveView);
+        }
+
+        private TreeViewAdv SelectRecord()
+        {
+            TreeViewAdv tree = _doc.DataExplorer.TreeView;
+            tree.SelectedNode = tree.FindTreeNodeByDataNode(_doc.GetActiveAnalyzer().RecordDataNode);
+            return tree;
         }
 
         [Fact]
@@ -76,11 +96,7 @@ namespace PowerView.Tests.Analyzer
         [Fact]
         public void AddedChartAnnotationStaysDrawnWhenTheChartIsFilledAgain()
         {
-            RecordAnalyzer analyzer = _doc.GetActiveAnalyzer();
-            foreach (DataNode channel in analyzer.RecordDataNode.GetAllChildren().Where(n => n.Text.StartsWith("U")))
-                channel.CheckState = ChkState.Checked;
-            DocumentParentTests.Wait();
-            ChartData chartData = Assert.IsType<ChartTrendView>(analyzer.ActiveView).ChartData;
+            ChartData chartData = ChartTheVoltages().ChartData;
             Chart chart = chartData.Chart;
 
             // The chart's context menu adds a rectangle where it was clicked.
@@ -95,6 +111,57 @@ namespace PowerView.Tests.Analyzer
             chartData.DisplayGatheredData();
             chart.Refresh();
             Assert.Single(chart.Extensions.Single().List.OfType<AnnotationRectangle>());
+        }
+
+        [Fact]
+        public void NodeMenuOffersExportForTheSelectedRecord()
+        {
+            SelectRecord();
+            var menu = new ToolStrip();
+
+            _doc.DataExplorer.AppendMenuItems(MenuGroupType.Edit, menu.Items, null);
+
+            string export = new ExportMenuItem(_doc.DataExplorer).MenuItemText;
+            Assert.True(menu.Items.Cast<ToolStripItem>().Single(i => i.Text == export).Enabled);
+        }
+
+        [Fact]
+        public void F4InTheDataTreeOpensThePropertiesWindow()
+        {
+            TreeViewAdv tree = SelectRecord();
+            DataExplorer explorer = _doc.DataExplorer;
+            Assert.Null(explorer.DockPanel.ActiveAutoHideContent);
+
+            typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree, new object[] { new KeyEventArgs(Keys.F4) });
+
+            Assert.Same(explorer.PropertiesForm, explorer.DockPanel.ActiveAutoHideContent);
+        }
+
+        [Fact]
+        public void ReportFromTheViewsTakesMoreThanOneChart()
+        {
+            using (var form = new Form())
+            {
+                var box = new RichTextBox { Dock = DockStyle.Fill };
+                form.Controls.Add(box);
+                form.Show();
+
+                ChartTrendView trend = ChartTheVoltages();
+                new RichReportGenerator(box).Generate(new[] { trend.RichReportComponent, trend.RichReportComponent });
+
+                Assert.Contains("Figure 2", box.Text);
+            }
+        }
+
+        [Fact]
+        public void PrintReportTakesTheChartPicture()
+        {
+            // The chart is written to a temporary file and read back as the report's picture.
+            var parts = ChartTheVoltages().SimpleReportComponents.ToList();
+            Assert.NotEmpty(parts);
+            var document = new PrintReportDocument();
+            foreach (ISimpleReportComponent part in parts)
+                part.AppendComponent(new PrintReportBuilder(document));
         }
     }
 }
