@@ -155,7 +155,11 @@ namespace Elsalix.PowerView.Analyzer
             {
                 return;
             }
-            OpenNewWindow(new PresentationModel(pqDataFile.PQData));
+            PresentationModel model = new PresentationModel(pqDataFile.PQData);
+            // Building the model regroups each record's events as the file holds them; the document
+            // opens as the file is, with nothing to save.
+            model.FileShouldBeSaved = false;
+            OpenNewWindow(model);
             AddRecentFile(fileName);
         }
 

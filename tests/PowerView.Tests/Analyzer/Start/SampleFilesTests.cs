@@ -68,6 +68,7 @@ namespace PowerView.Tests.Analyzer
                 IGuiController controller = main;
                 controller.OpenFile(Sample(file));
                 DocumentParentTests.Wait();
+                Assert.False(controller.GetActiveDocument().FileChanged, file + " opens marked changed");
                 RecordAnalyzer analyzer = controller.GetActiveDocument().GetActiveAnalyzer();
                 // The single harmonics stay unchecked, as a user leaves them; the charts show them
                 // through their own views.
