@@ -323,12 +323,17 @@ namespace Elsalix.PowerView.Analyzer
         /// <summary>
         /// The window an auto-hidden tool window slides out in: its pane fills it, beside the
         /// splitter on the side away from the panel's edge (the default window lays out neither).
+        /// The other panes keep their size out of sight, and the pane keeps its size while the
+        /// window slides back to nothing: Mono unmaps a window sized to nothing, and a size that
+        /// the X server reports back late then leaves it unmapped (the Harmonic analysis chart
+        /// stayed blank).
         /// The window slides back once the mouse leaves it unless its pane is activated, which the
-        /// panel's focus hooks mark and Mono lacks; so the pane is marked activated while the
-        /// window holds the focus (as when Properties is shown with F4) and the panel looks again
-        /// once the focus leaves it. Mono raises no Leave for this window either, so while it is
-        /// activated a mouse press on another control of its form (another pane, the document)
-        /// slides it back.
+        /// panel's focus hooks mark and Mono lacks; so the pane is marked activated once it is out,
+        /// and it stays out while the mouse is on the document (the Harmonic analysis pane shows
+        /// the interval hovered there), and while the window holds the focus (as when Properties
+        /// is shown with F4); the panel looks again once the focus leaves it. Mono raises no Leave
+        /// for this window either, so while it is out a mouse press on another control of its
+        /// form (another pane, the document) slides it back.
         /// </summary>
         private class AutoHideWindow : DockPanel.AutoHideWindowControl, IMessageFilter
         {
@@ -344,9 +349,18 @@ namespace Elsalix.PowerView.Analyzer
                 if (ActivePane != null)
                 {
                     SetIsActivated.Invoke(ActivePane, new object[] { true });
-                    Application.RemoveMessageFilter(this);
+                }
+            }
+
+            protected override void OnActiveContentChanged(EventArgs e)
+            {
+                Application.RemoveMessageFilter(this);
+                if (ActivePane != null)
+                {
+                    SetIsActivated.Invoke(ActivePane, new object[] { true });
                     Application.AddMessageFilter(this);
                 }
+                base.OnActiveContentChanged(e);
             }
 
             public bool PreFilterMessage(ref Message m)
@@ -400,12 +414,17 @@ namespace Elsalix.PowerView.Analyzer
                         m_splitter.Dock = DockStyle.Top;
                         break;
                 }
+                Rectangle displaying = DisplayingRectangle;
                 foreach (Control control in Controls)
                 {
                     DockPane pane = control as DockPane;
-                    if (pane != null)
+                    if (pane != null && pane != ActivePane)
                     {
-                        pane.Bounds = pane == ActivePane ? DisplayingRectangle : Rectangle.Empty;
+                        pane.Location = new Point(-pane.Width, displaying.Y);
+                    }
+                    else if (pane != null && displaying.Width > 0 && displaying.Height > 0)
+                    {
+                        pane.Bounds = displaying;
                     }
                 }
                 base.OnLayout(levent);

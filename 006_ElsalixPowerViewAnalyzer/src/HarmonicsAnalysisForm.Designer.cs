@@ -126,6 +126,8 @@ namespace Elsalix.PowerView.Analyzer
 			this.Font = System.Drawing.SystemFonts.MessageBoxFont;
 			AutoScaleMode = AutoScaleMode.None;
 			InitializeComponent();
+			// The label is laid out for a smaller font; Mono draws no line that its height cuts.
+			_label.Height = _label.PreferredHeight;
 			this.ForeColor = System.Drawing.Color.Black;
 			SetStyle( ControlStyles.ResizeRedraw, true );
 			_chartData = new TooltipChartData( new DummyViewSnapshotSource( "ChartTooltip" ), _chart );

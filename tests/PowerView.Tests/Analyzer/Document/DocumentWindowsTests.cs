@@ -1,5 +1,8 @@
 using System;
+using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Elsalix.PowerView.Analyzer;
@@ -246,6 +249,83 @@ namespace PowerView.Tests.Analyzer
                 window.PreFilterMessage(ref click);
 
                 Assert.Null(explorer.DockPanel.ActiveAutoHideContent);
+            }
+        }
+
+        /// <summary>
+        /// What the screen shows of a control.
+        /// </summary>
+        private static int[] OnScreen(Control control)
+        {
+            Rectangle bounds = control.RectangleToScreen(control.ClientRectangle);
+            using (var picture = new Bitmap(bounds.Width, bounds.Height))
+            {
+                using (Graphics graphics = Graphics.FromImage(picture))
+                    graphics.CopyFromScreen(bounds.Location, Point.Empty, bounds.Size);
+                return Enumerable.Range(0, bounds.Width * bounds.Height).Select(i => picture.GetPixel(i % bounds.Width, i / bounds.Width).ToArgb()).ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Hovers the first point of the chart found down the column at x.
+        /// </summary>
+        private static void Hover(ChartFX.WinForms.Chart chart, int x)
+        {
+            bool point = false;
+            ChartFX.WinForms.HitTestEventHandler hit = (sender, e) => point = e.HitType == ChartFX.WinForms.HitType.Point;
+            chart.MouseMove += hit;
+            MethodInfo move = typeof(Control).GetMethod("OnMouseMove", BindingFlags.Instance | BindingFlags.NonPublic);
+            for (int y = 0; y < chart.Height && !point; y++)
+                move.Invoke(chart, new object[] { new MouseEventArgs(MouseButtons.None, 0, x, y, 0) });
+            chart.MouseMove -= hit;
+            Assert.True(point, "no point at x = " + x);
+            Wait();
+        }
+
+        /// <summary>
+        /// The Harmonic analysis pane, slid out once before and out again with its tab clicked,
+        /// shows the spectrum of each interval hovered on the trend, under its text.
+        /// </summary>
+        [Fact]
+        public void HarmonicAnalysisPaneShowsTheSpectrumOfEachHoveredInterval()
+        {
+            using (var main = new MDIParentForm())
+            {
+                main.Show();
+                IGuiController controller = main;
+                controller.OpenFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Samples", "SampleData2.pwv"));
+                Wait();
+                DocumentParent document = controller.GetActiveDocument();
+                RecordAnalyzer analyzer = document.GetActiveAnalyzer();
+                analyzer.RecordDataNode.GetAllChildren().First(n => n.DataNodeType == DataNodeType.LoggingData && n.ActualData is PQChannel
+                    && ((PQChannel)n.ActualData).QuantityInfo.QuantityType == QuantityType.VoltageHarmonic && ((PQChannel)n.ActualData).QuantityInfo.HarmonicNumber == 3).CheckState = ChkState.Checked;
+                Wait();
+                ChartFX.WinForms.Chart trend = DocumentParentTests.Find<ChartFX.WinForms.Chart>(analyzer).Single(c => c.Visible);
+                BaseToolbar pane = document.ToolWindows.Single(w => w is IChartTooltip);
+                ChartFX.WinForms.Chart spectrum = DocumentParentTests.Find<ChartFX.WinForms.Chart>(pane).Single();
+
+                pane.DockPanel.ActiveAutoHideContent = pane;
+                Wait();
+                pane.DockPanel.ActiveAutoHideContent = null;
+                Wait();
+
+                // Its tab clicked, the pane stays out once the mouse has left for the document.
+                AutoHideStripBase strip = DocumentParentTests.Find<AutoHideStripBase>(document).Single();
+                MethodInfo hitTest = strip.GetType().GetMethod("HitTest", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(Point) }, null);
+                Point tab = Enumerable.Range(0, strip.Height).Select(y => new Point(10, y)).First(p => hitTest.Invoke(strip, new object[] { p }) == pane);
+                Cursor.Position = strip.PointToScreen(tab);
+                Wait();
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(strip, new object[] { new MouseEventArgs(MouseButtons.Left, 1, tab.X, tab.Y, 0) });
+                Cursor.Position = main.PointToScreen(new Point(main.ClientSize.Width / 2, main.ClientSize.Height - 5));
+                for (int i = 0; i < 3; i++)
+                    Wait();
+
+                Hover(trend, trend.Width / 4);
+                Assert.Same(pane, pane.DockPanel.ActiveAutoHideContent);
+                int[] first = OnScreen(spectrum);
+                Hover(trend, trend.Width * 3 / 4);
+                Assert.NotEqual(first, OnScreen(spectrum));
+                Assert.True(OnScreen(DocumentParentTests.Find<Label>(pane).Single()).Distinct().Count() > 1, "the pane's text is not drawn");
             }
         }
 
