@@ -429,9 +429,20 @@ namespace Elsalix.PowerView.Analyzer
             SettingsHelper<ViewOptions>.Current.Environment.RecentFiles.Clear();
         }
 
+        /// <summary>
+        /// Once the main window has closed (its documents agreed), the windows it leaves, such as
+        /// the remote connection's (shown or in the notification area), close as at the program's
+        /// exit, not as a user closes them: the remote connection then closes its socket and
+        /// removes its tray icon instead of hiding, or of being disposed unclosed as the program
+        /// ends.
+        /// </summary>
         private void exitMenuItem_Click(object sender, EventArgs e)
         {
             Close();
+            if (IsDisposed)
+            {
+                Application.Exit();
+            }
         }
 
         /// <summary>

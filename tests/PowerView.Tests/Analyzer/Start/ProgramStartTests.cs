@@ -1,11 +1,15 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Elsalix.PowerView.Analyzer;
 using Elsalix.PowerView.Analyzer.Views;
 using Elsalix.PowerView.Common;
+using Elsalix.PowerView.Connections;
 using Elsalix.PowerView.Presentation;
+using Elsalix.PowerView.RemoteConnection;
+using PowerView.Tests.RemoteConnection;
 using Xunit;
 
 namespace PowerView.Tests.Analyzer
@@ -85,6 +89,47 @@ namespace PowerView.Tests.Analyzer
                 var menu = new ToolStripMenuItem();
                 form.PrepareMainMenuItems(MenuGroupType.Edit, menu.DropDownItems);
                 Assert.False(menu.DropDownItems[0].Enabled);
+            }
+        }
+
+        /// <summary>
+        /// File > Exit closes the remote connection window that holds the socket open, as the
+        /// program's exit does: the socket closes with it.
+        /// </summary>
+        [Fact]
+        public void ExitClosesTheRemoteConnectionWindowAndItsSocket()
+        {
+            ViewOptions.ConnectionOptions connection = SettingsHelper<ViewOptions>.Current.Connection;
+            string serverUrl = connection.ServerUrl;
+            ConnectionType type = connection.ConnectionType;
+            try
+            {
+                connection.ServerUrl = "http://127.0.0.1:" + RemoteInstrumentTests.FreePort() + "/PQ/";
+                connection.ConnectionType = ConnectionType.TcpIp;
+                using (var form = new MDIParentForm())
+                {
+                    form.Show();
+                    Func<string, ToolStripMenuItem> menu = text => form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+                    menu("&Tools").DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "Remote co&nnection...").PerformClick();
+                    RemoteConnectionForm remote = Application.OpenForms.OfType<RemoteConnectionForm>().Single();
+                    ((Button)remote.Controls.Find("btnConnect", true)[0]).PerformClick();
+                    for (int i = 0; i < 100 && connection.TcpManager.State != TcpManagerState.Listening; i++)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(50);
+                    }
+                    Assert.Equal(TcpManagerState.Listening, connection.TcpManager.State);
+
+                    menu("&File").DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "E&xit").PerformClick();
+
+                    Assert.True(remote.IsDisposed);
+                    Assert.Equal(TcpManagerState.Idle, connection.TcpManager.State);
+                }
+            }
+            finally
+            {
+                connection.ServerUrl = serverUrl;
+                connection.ConnectionType = type;
             }
         }
 
