@@ -21,6 +21,7 @@ namespace Elsalix.PowerView.Analyzer
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            Application.ThreadException += ShowThreadException;
 
             // The instance name includes the product version, so a different version is not
             // treated as the same instance.
@@ -42,6 +43,18 @@ namespace Elsalix.PowerView.Analyzer
                     Log.WriteException("Main", e);
                 }
             }
+        }
+
+        /// <summary>
+        /// An exception from a window's event is logged and shown, and the program goes on (under
+        /// Mono, without this handler, it ends the program).
+        /// </summary>
+        internal static void ShowThreadException(object sender, ThreadExceptionEventArgs e)
+        {
+            Log.WriteException("Main", e.Exception);
+            MessageBox.Show(Localization.GetString("UnhandledExceptionSubtitle") + Environment.NewLine + Environment.NewLine
+                + Localization.GetString("UnhandledExceptionMessage") + Environment.NewLine + e.Exception.Message,
+                Localization.GetString("UnhandledExceptionTitle"), MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         /// <summary>

@@ -78,7 +78,7 @@ namespace Elsalix.PowerView.Presentation
             _displayAsFractions = pqTime.ParentRecord.IsRecordWaveformSnapshot
                                   || pqTime.ParentRecord.IsRecordTriggered;
             _nativeRepresentation = pqTime.Representation;
-            if (_initialArray != null && _initialArray.Length > 0)
+            if (_initialArray != null && _initialArray.Length > 0 && _nativeRepresentation == Representation.ActualValues)
             {
                 _startTime = _initialArray[0];
             }
@@ -429,6 +429,7 @@ namespace Elsalix.PowerView.Presentation
         {
             switch (_nativeRepresentation)
             {
+                case Representation.Undefined:
                 case Representation.EquallySpacedArray:
                     // Fractions must exist before the times below are derived from them, and this
                     // also fills the fraction cache.

@@ -162,6 +162,7 @@ namespace Elsalix.PowerView.RemoteConfiguration.Forms
             remoteData.Settings.Connection.PropertyChanged += RangeSource_PropertyChanged;
             remoteData.Settings.Clamps.PropertyChanged += RangeSource_PropertyChanged;
             remoteData.Settings.ClampsN.PropertyChanged += RangeSource_PropertyChanged;
+            remoteData.Settings.Signaling.PropertyChanged += Signaling_PropertyChanged;
         }
 
         protected override void DetachHandlers(RemoteData remoteData)
@@ -169,6 +170,7 @@ namespace Elsalix.PowerView.RemoteConfiguration.Forms
             remoteData.Settings.Connection.PropertyChanged -= RangeSource_PropertyChanged;
             remoteData.Settings.Clamps.PropertyChanged -= RangeSource_PropertyChanged;
             remoteData.Settings.ClampsN.PropertyChanged -= RangeSource_PropertyChanged;
+            remoteData.Settings.Signaling.PropertyChanged -= Signaling_PropertyChanged;
 
             base.DetachHandlers(remoteData);
         }
@@ -191,6 +193,30 @@ namespace Elsalix.PowerView.RemoteConfiguration.Forms
             }
 
             LoadRangeItems();
+        }
+
+        /// <summary>
+        /// A frequency reads 0 while its signaling is off, and its change is raised before its
+        /// signaling is turned on, so its box reads it again once the flag has changed.
+        /// </summary>
+        private void Signaling_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName != "Freq1Enabled" && e.PropertyName != "Freq2Enabled")
+            {
+                return;
+            }
+
+            if (InvokeRequired)
+            {
+                BeginInvoke(new PropertyChangedEventHandler(Signaling_PropertyChanged), sender, e);
+                return;
+            }
+
+            Binding frequency = (e.PropertyName == "Freq1Enabled" ? tbFreq1 : tbFreq2).DataBindings["Value"];
+            if (frequency != null)
+            {
+                frequency.ReadValue();
+            }
         }
 
         private void LoadRangeItems()

@@ -120,6 +120,8 @@ namespace PowerView.Tests.Instrument
                 Assert.InRange(channels[0].FindMeasurement(IntervalType.RmsAvg).AsArray[0], 220f, 240f);
                 Assert.InRange(channels[1].FindMeasurement(IntervalType.RmsAvg).AsArray[0], 30f, 70f);
                 Assert.Equal(RecordMainType.WaveformSnapshot, records[1].PQRecordProperties.MainType);
+                // Its time axis holds no times: the views' times start at the snapshot's start.
+                Assert.Equal(records[1].PQRecordProperties.ActualStartTime, new Elsalix.PowerView.Presentation.TimeMeasurement(records[1].PQTimeAxis).ActualDateTime[0]);
                 var harmonics = records[1].PQRecord.GetChannels(QuantityType.CurrentHarmonic)[0].PQMeasurements[0].AsArray;
                 Assert.Equal(0.2, harmonics[3] / harmonics[1], 2);
                 // Its phases follow in the positive sequence, unequally loaded: little unbalance.

@@ -1,10 +1,14 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Elsalix.PowerView.Analyzer;
 using Elsalix.PowerView.Analyzer.Reports;
 using Elsalix.PowerView.Common;
+using Elsalix.PowerView.Controls;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Presentation;
 using PowerView.Tests.PQ;
@@ -271,6 +275,91 @@ namespace PowerView.Tests.Analyzer
             finally
             {
                 _options.Display.ShowAnnotationExplorer = annotations;
+            }
+        }
+
+        /// <summary>
+        /// A click in the middle of the area, posted to the control's window as the mouse's is
+        /// (Mono's message queue), so the control's window procedure takes it.
+        /// </summary>
+        private static void Click(Control control, System.Drawing.Rectangle area)
+        {
+            Type xplatUI = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
+            Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
+            MethodInfo post = xplatUI.GetMethod("PostMessage", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
+            var at = (IntPtr)(((area.Top + area.Height / 2) << 16) | (area.Left + area.Width / 2));
+            foreach (int message in new[] { 0x201, 0x202 })
+                post.Invoke(null, new[] { control.Handle, Enum.ToObject(msg, message), (IntPtr)(message == 0x201 ? 1 : 0), at });
+        }
+
+        /// <summary>
+        /// "abc" typed into a cell of the record's voltage quality criteria and left for another
+        /// cell: the program's exception handler (as Main joins it) logs the error and shows it,
+        /// and the criteria window stays open.
+        /// </summary>
+        [Fact]
+        public void CriteriaCellMistakeLeavesTheWindowOpenAndTheErrorInTheLog()
+        {
+            var log = new StringWriter();
+            var listener = new TextWriterTraceListener(log);
+            Trace.Listeners.Add(listener);
+            Application.ThreadException += Program.ShowThreadException;
+            try
+            {
+                using (var main = new MDIParentForm())
+                {
+                    main.Show();
+                    DocumentParent document = Open("Criteria.pwv");
+                    TreeViewAdv tree = document.DataExplorer.TreeView;
+                    tree.SelectedNode = tree.FindTreeNodeByDataNode(document.Model.GetAllRecordNodes().Single());
+                    var menu = new ToolStrip();
+                    document.DataExplorer.AppendMenuItems(MenuGroupType.Action, menu.Items, null);
+                    ToolStripItem criteria = menu.Items.Cast<ToolStripItem>().Single(i => i.Text == Localization.GetString("ContextMenuEditEn50160Criteria"));
+
+                    string shown = null;
+                    bool openAfterwards = false;
+                    int ticks = 0;
+                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                    timer.Tick += delegate
+                    {
+                        VoltageQualityCriteriaForm form = Application.OpenForms.OfType<VoltageQualityCriteriaForm>().SingleOrDefault();
+                        if (form == null) return;
+                        Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f != form);
+                        DataGridView grid = DocumentParentTests.Find<DataGridView>(form).First(g => g.Visible);
+                        if (box != null)
+                        {
+                            shown = box.Text;
+                            box.Close();
+                        }
+                        else if (shown == null && !grid.IsCurrentCellInEditMode)
+                        {
+                            grid.CurrentCell = grid[1, 0];
+                            grid.BeginEdit(true);
+                            grid.EditingControl.Text = "abc";
+                            grid.NotifyCurrentCellDirty(true);
+                            Click(grid, grid.GetCellDisplayRectangle(1, 1, false));
+                        }
+                        else if (shown != null || ++ticks > 100)
+                        {
+                            timer.Stop();
+                            openAfterwards = form.Visible;
+                            grid.CancelEdit();
+                            form.Close();
+                        }
+                    };
+                    timer.Start();
+                    criteria.PerformClick();
+                    timer.Dispose();
+
+                    Assert.Equal(Localization.GetString("UnhandledExceptionTitle"), shown);
+                    Assert.True(openAfterwards);
+                    Assert.Contains("] Main: ", log.ToString());
+                }
+            }
+            finally
+            {
+                Application.ThreadException -= Program.ShowThreadException;
+                Trace.Listeners.Remove(listener);
             }
         }
     }

@@ -65,9 +65,9 @@ namespace PowerView.Tests.Analyzer
         /// Shows the window on the in-memory instrument, in place of the port the connection
         /// settings give, and clicks Read.
         /// </summary>
-        private static PQRemoteConfigForm ReadFrom(FakeInstrumentPort instrument)
+        private static PQRemoteConfigForm ReadFrom(FakeInstrumentPort instrument, PQRemoteConfigForm form = null)
         {
-            var form = new PQRemoteConfigForm();
+            form = form ?? new PQRemoteConfigForm();
             form.Show();
             typeof(BaseRemoteConfigForm<RemoteData>).GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance)
                 .SetValue(form, instrument);
@@ -153,6 +153,27 @@ namespace PowerView.Tests.Analyzer
                 Click(form, "btnWrite");
 
                 Assert.Contains(instrument.Commands, c => Encoding.ASCII.GetString(c).StartsWith("VE24000,"));
+            }
+        }
+
+        /// <summary>
+        /// Read turns Signaling 1 on at the instrument's 316.7 Hz and its box shows the frequency,
+        /// also where the window catches up with its queued work between the frequency's change
+        /// and the flag's, as it may while the read goes on.
+        /// </summary>
+        [Fact]
+        public void ReadShowsTheSignalingFrequency()
+        {
+            var form = new PQRemoteConfigForm();
+            form.CurrentData.Settings.Signaling.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == "Freq1") form.Invoke(new MethodInvoker(() => { }));
+            };
+            using (ReadFrom(new FakeInstrumentPort { Answer = Answer }, form))
+            {
+                Assert.True(form.CurrentData.Settings.Signaling.Freq1Enabled);
+                object view = typeof(PQRemoteConfigForm).GetField("remoteSetupView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                Assert.Equal(316.7m, ((NumericUpDown)view.GetType().GetField("tbFreq1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).Value);
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using ChartFX.WinForms;
@@ -104,6 +105,34 @@ namespace PowerView.Tests.Analyzer
                     Assert.True(shown.ContainsKey(text), text + " not among " + string.Join(", ", shown.Keys));
                     Assert.True(shown[text] > 0, text + " shows nothing");
                 }
+            }
+        }
+
+        /// <summary>
+        /// Resting the mouse on the charted curve of the waveform snapshot sample (whose time axis
+        /// holds no times) shows the point's time and its offset from the snapshot's start.
+        /// </summary>
+        [Fact]
+        public void SnapshotChartTipShowsTheTimeAndOffset()
+        {
+            using (var main = new MDIParentForm())
+            {
+                main.Show();
+                IGuiController controller = main;
+                controller.OpenFile(Sample("SampleData3.pwv"));
+                DocumentParentTests.Wait();
+                RecordAnalyzer analyzer = controller.GetActiveDocument().GetActiveAnalyzer();
+                analyzer.RecordDataNode.GetAllChildren().First(n => n.Text == "U1").CheckState = ChkState.Checked;
+                DocumentParentTests.Wait();
+                Chart chart = Assert.IsType<ChartWaveformView>(analyzer.ActiveView).ChartData.Chart;
+                // The chart asks for the tip of the point under the mouse.
+                var tip = new GetTipEventArgs(HitType.SeriesPoint, 0, 100, "");
+                ((GetTipEventHandler)typeof(Chart).GetField("GetTip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(chart))(chart, tip);
+
+                var record = (PQDataSingleRecord)analyzer.RecordDataNode.ActualData;
+                double offset = tip.Point * record.PQTimeAxis.SnapshotLengthMs / record.PQTimeAxis.NumberOfSamples;
+                Assert.Contains(Localization.GetLongDateTimeWithMs(record.PQRecordProperties.ActualStartTime.AddMilliseconds(offset)), tip.Text);
+                Assert.Contains(offset + " " + Localization.GetUnit(Unit.Seconds, UnitPrefix.Milli), tip.Text);
             }
         }
 
