@@ -18,6 +18,10 @@ namespace Elsalix.PowerView.Common
         {
             _notifier = dataSource;
             _dataMember = dataMember;
+            // ProjectedBinding asks for formatting, which Mono's Binding constructor drops: a value
+            // the control cannot take back (the recorder combo's index -1 for a recorder not in its
+            // list) then throws out of the push instead of ending in BindingComplete.
+            FormattingEnabled = true;
             // The binding does not push changes by itself; notifier_PropertyChanged does it on
             // the control's thread.
             ControlUpdateMode = ControlUpdateMode.Never;

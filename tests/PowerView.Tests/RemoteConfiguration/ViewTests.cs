@@ -1,5 +1,9 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Elsalix.PowerView.Analyzer.RemoteConfiguration;
 using Elsalix.PowerView.RemoteConfiguration.Data;
 using Elsalix.PowerView.RemoteConfiguration.Forms;
 using Xunit;
@@ -35,6 +39,38 @@ namespace PowerView.Tests.RemoteConfiguration
 
                 days.Value = 5;
                 Assert.Equal(5, data.Recorders.General.DurationDays);
+            }
+        }
+
+        /// <summary>
+        /// File > Save as... and File > Open... of the remote configuration window: the file saved
+        /// with the window's data opens back into it, and File > New still works after it.
+        /// </summary>
+        [Fact]
+        public void TheRemoteConfigurationOpensTheFileItSaved()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "ViewTests.pqcfg");
+            Func<string, Type[], MethodInfo> method = (name, args) => typeof(BaseRemoteConfigForm<RemoteData>)
+                .GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance, null, args, null);
+            using (var form = new PQRemoteConfigForm())
+            {
+                form.Show();
+                form.CurrentData.Settings.Events.NominalVoltage = 240;
+                Assert.True((bool)method("Save", new[] { typeof(string) }).Invoke(form, new object[] { file }));
+
+                // Closes the error box a failed open waits in.
+                bool errorShown = false;
+                using (var timer = new Timer { Interval = 200, Enabled = true })
+                {
+                    timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()
+                        .ForEach(f => { errorShown = true; f.Close(); });
+                    method("Open", new[] { typeof(string) }).Invoke(form, new object[] { file });
+                }
+                Assert.False(errorShown);
+                Assert.Equal(240f, form.CurrentData.Settings.Events.NominalVoltage);
+
+                method("New", Type.EmptyTypes).Invoke(form, null);
+                Assert.Equal(230f, form.CurrentData.Settings.Events.NominalVoltage);
             }
         }
     }
