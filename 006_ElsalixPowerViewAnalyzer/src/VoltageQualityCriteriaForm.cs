@@ -115,11 +115,33 @@ namespace Elsalix.PowerView.Analyzer
         private static DataGridView AddGridPage(TabControl tabs, string text)
         {
             TabPage page = new TabPage(text);
-            DataGridView grid = new DataGridView();
+            DataGridView grid = new CriteriaGridView();
             grid.Dock = DockStyle.Fill;
             page.Controls.Add(grid);
             tabs.TabPages.Add(page);
             return grid;
+        }
+
+        /// <summary>
+        /// A table whose Enter or Tab, leaving a cell with a value the cell cannot take, hands the
+        /// table's exception to the program's exception handler, as the .NET Framework's message
+        /// loop does with a key's exception. Mono's loop lets it end this window's loop, leaving the
+        /// main window disabled.
+        /// </summary>
+        private class CriteriaGridView : DataGridView
+        {
+            protected override bool ProcessDialogKey(Keys keyData)
+            {
+                try
+                {
+                    return base.ProcessDialogKey(keyData);
+                }
+                catch (Exception e)
+                {
+                    Application.OnThreadException(e);
+                    return true;
+                }
+            }
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Windows.Forms;
 using ChartFX.WinForms;
 using Elsalix.PowerView.Analyzer;
@@ -55,6 +56,12 @@ namespace PowerView.Tests.Analyzer
 
         public void Dispose()
         {
+            // A right press opens the chart's menu, which under Mono holds the keyboard until a
+            // click elsewhere dismisses it: dismissed here as by that click, so that later tests'
+            // keys reach their windows.
+            object menu = typeof(Application).GetField("keyboard_capture", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            if (menu != null)
+                typeof(ToolStrip).GetMethod("Dismiss", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(menu, null);
             _chartData.Dispose();
             _chart.Dispose();
             _main.Dispose();

@@ -357,26 +357,36 @@ namespace PowerView.Tests.Analyzer
         }
 
         /// <summary>
-        /// A click in the middle of the area, posted to the control's window as the mouse's is
-        /// (Mono's message queue), so the control's window procedure takes it.
+        /// Posts the message to the control's window as the mouse's and the keyboard's are (Mono's
+        /// message queue), so the program's message loop takes it.
         /// </summary>
-        private static void Click(Control control, System.Drawing.Rectangle area)
+        private static void Post(Control control, int message, int wParam, int lParam)
         {
             Type xplatUI = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI");
             Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
             MethodInfo post = xplatUI.GetMethod("PostMessage", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
-            var at = (IntPtr)(((area.Top + area.Height / 2) << 16) | (area.Left + area.Width / 2));
-            foreach (int message in new[] { 0x201, 0x202 })
-                post.Invoke(null, new[] { control.Handle, Enum.ToObject(msg, message), (IntPtr)(message == 0x201 ? 1 : 0), at });
+            post.Invoke(null, new object[] { control.Handle, Enum.ToObject(msg, message), (IntPtr)wParam, (IntPtr)lParam });
+        }
+
+        /// <summary>
+        /// A click in the middle of the area, posted as the mouse's is.
+        /// </summary>
+        private static void Click(Control control, System.Drawing.Rectangle area)
+        {
+            int at = ((area.Top + area.Height / 2) << 16) | (area.Left + area.Width / 2);
+            Post(control, 0x201, 1, at);
+            Post(control, 0x202, 0, at);
         }
 
         /// <summary>
         /// "abc" typed into a cell of the record's voltage quality criteria and left for another
-        /// cell: the program's exception handler (as Main joins it) logs the error and shows it,
-        /// and the criteria window stays open.
+        /// cell, by a click or by Enter: the program's exception handler (as Main joins it) logs
+        /// the error and shows it, and the criteria window stays open.
         /// </summary>
-        [Fact]
-        public void CriteriaCellMistakeLeavesTheWindowOpenAndTheErrorInTheLog()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void CriteriaCellMistakeLeavesTheWindowOpenAndTheErrorInTheLog(bool enter)
         {
             var log = new StringWriter();
             var listener = new TextWriterTraceListener(log);
@@ -415,7 +425,10 @@ namespace PowerView.Tests.Analyzer
                             grid.BeginEdit(true);
                             grid.EditingControl.Text = "abc";
                             grid.NotifyCurrentCellDirty(true);
-                            Click(grid, grid.GetCellDisplayRectangle(1, 1, false));
+                            if (enter)
+                                Post(grid.EditingControl, 0x100, (int)Keys.Enter, 0);
+                            else
+                                Click(grid, grid.GetCellDisplayRectangle(1, 1, false));
                         }
                         else if (shown != null || ++ticks > 100)
                         {
