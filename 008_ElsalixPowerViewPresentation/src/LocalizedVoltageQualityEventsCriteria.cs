@@ -6,7 +6,8 @@ namespace Elsalix.PowerView.Presentation
 {
     /// <summary>
     /// Wraps a PQCriteria so a grid can edit it. The event type is shown and entered by its
-    /// localized name. Only Sag, Swell, Transient and Interruption are offered.
+    /// localized name. Dip, Swell, Transient, Interruption and the short and long interruptions
+    /// (the types the default criteria and the voltage quality calculator use) are offered.
     /// </summary>
     public class LocalizedVoltageQualityEventsCriteria : ISupportDataGridInfo
     {
@@ -19,7 +20,7 @@ namespace Elsalix.PowerView.Presentation
         /// One of the EN50160 supported event type, used for DataGridInfo ComboBox
         /// for selecting event type
         /// </summary>
-        private static List<EventType> supportedEventTypes = new List<EventType>(new[] { Elsalix.PowerView.PQ.EventType.Dip, Elsalix.PowerView.PQ.EventType.Swell, Elsalix.PowerView.PQ.EventType.Transient, Elsalix.PowerView.PQ.EventType.Interruption });
+        private static List<EventType> supportedEventTypes = new List<EventType>(new[] { Elsalix.PowerView.PQ.EventType.Dip, Elsalix.PowerView.PQ.EventType.Swell, Elsalix.PowerView.PQ.EventType.Transient, Elsalix.PowerView.PQ.EventType.Interruption, Elsalix.PowerView.PQ.EventType.ShortInterruption, Elsalix.PowerView.PQ.EventType.LongInterruption });
 
         public DataGridInfo DataGridInfo
         {
@@ -174,8 +175,8 @@ namespace Elsalix.PowerView.Presentation
         {
             _criteria = criteria;
 
-            // An unsupported event type is replaced on the given criteria with the first supported
-            // type, Sag.
+            // An event type that is not offered is replaced on the given criteria with the first
+            // offered type, Dip; the types the defaults and the calculator use are kept.
             if (!supportedEventTypes.Contains(_criteria.EventType))
             {
                 _criteria.EventType = supportedEventTypes[0];

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -12,6 +13,7 @@ using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Controls;
 using Elsalix.PowerView.PQ;
 using Elsalix.PowerView.Presentation;
+using Elsalix.PowerView.Reporting;
 using PowerView.Tests.PQ;
 using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
@@ -379,6 +381,18 @@ namespace PowerView.Tests.Analyzer
         }
 
         /// <summary>
+        /// The data tree's menu item that opens the voltage quality criteria of the document's record.
+        /// </summary>
+        private static ToolStripItem CriteriaMenuItem(DocumentParent document)
+        {
+            TreeViewAdv tree = document.DataExplorer.TreeView;
+            tree.SelectedNode = tree.FindTreeNodeByDataNode(document.Model.GetAllRecordNodes().Single());
+            var menu = new ToolStrip();
+            document.DataExplorer.AppendMenuItems(MenuGroupType.Action, menu.Items, null);
+            return menu.Items.Cast<ToolStripItem>().Single(i => i.Text == Localization.GetString("ContextMenuEditEn50160Criteria"));
+        }
+
+        /// <summary>
         /// "abc" typed into a cell of the record's voltage quality criteria and left for another
         /// cell, by a click or by Enter: the program's exception handler (as Main joins it) logs
         /// the error and shows it, and the criteria window stays open.
@@ -397,12 +411,7 @@ namespace PowerView.Tests.Analyzer
                 using (var main = new MDIParentForm())
                 {
                     main.Show();
-                    DocumentParent document = Open("Criteria.pwv");
-                    TreeViewAdv tree = document.DataExplorer.TreeView;
-                    tree.SelectedNode = tree.FindTreeNodeByDataNode(document.Model.GetAllRecordNodes().Single());
-                    var menu = new ToolStrip();
-                    document.DataExplorer.AppendMenuItems(MenuGroupType.Action, menu.Items, null);
-                    ToolStripItem criteria = menu.Items.Cast<ToolStripItem>().Single(i => i.Text == Localization.GetString("ContextMenuEditEn50160Criteria"));
+                    ToolStripItem criteria = CriteriaMenuItem(Open("Criteria.pwv"));
 
                     string shown = null;
                     bool openAfterwards = false;
@@ -451,6 +460,45 @@ namespace PowerView.Tests.Analyzer
             {
                 Application.ThreadException -= Program.ShowThreadException;
                 Trace.Listeners.Remove(listener);
+            }
+        }
+
+        /// <summary>
+        /// OK in the criteria window of the EN 50160 sample, nothing changed: the record keeps its
+        /// criteria, and its EN 50160 report still judges the short and the long interruptions.
+        /// </summary>
+        [Fact]
+        public void CriteriaWindowOkWithNothingChangedKeepsTheRecordsCriteria()
+        {
+            using (var main = new MDIParentForm())
+            {
+                main.Show();
+                IGuiController controller = main;
+                controller.OpenFile(SampleFilesTests.Sample("SampleData.pwv"));
+                Wait();
+                DocumentParent document = controller.GetActiveDocument();
+                var record = (PQDataSingleRecord)document.Model.GetAllRecordNodes().Single().ActualData;
+                var before = record.PQRecord.PQVoltageQualityData.CriteriaList.Select(c => c.GetUniqueDeepCopy()).ToList();
+
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += delegate
+                {
+                    VoltageQualityCriteriaForm form = Application.OpenForms.OfType<VoltageQualityCriteriaForm>().SingleOrDefault();
+                    if (form == null) return;
+                    timer.Stop();
+                    ((Button)form.AcceptButton).PerformClick();
+                };
+                timer.Start();
+                CriteriaMenuItem(document).PerformClick();
+                timer.Dispose();
+
+                var after = record.PQRecord.PQVoltageQualityData.CriteriaList;
+                Assert.Equal(before.Count, after.Count);
+                Assert.All(before, c => Assert.Contains(c, after));
+                var summary = ((IEnumerable)ReportGeneratorFactory.GetReportGenerator(PQStandard.EN_50160).CreateReportFor(record, null)
+                    .DataStore["SummaryRow"]).Cast<EN50160HarmonicRow>().ToList();
+                Assert.Contains(summary, r => r.HarmNo.StartsWith(Localization.GetEventType(EventType.ShortInterruption) + " ("));
+                Assert.Contains(summary, r => r.HarmNo.StartsWith(Localization.GetEventType(EventType.LongInterruption) + " ("));
             }
         }
     }

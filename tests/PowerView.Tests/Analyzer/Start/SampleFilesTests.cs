@@ -39,7 +39,7 @@ namespace PowerView.Tests.Analyzer
             _options.Display.ShouldEnableFilteringForIntervalType = ViewOptions.DisplayViewOptions.NoIntervalTypeFiltering;
         }
 
-        private static string Sample(string name)
+        internal static string Sample(string name)
         {
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Samples", name);
         }
