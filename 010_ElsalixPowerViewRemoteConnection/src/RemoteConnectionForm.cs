@@ -450,6 +450,7 @@ namespace Elsalix.PowerView.RemoteConnection
                 {
                     _manager.Manager.Close();
                 }
+                _plinkManager.TryKillPlink();
 
                 DetachHandlers();
 

@@ -55,6 +55,32 @@ namespace PowerView.Tests.RemoteConnection
             Directory.Delete(dir, true);
         }
 
+        /// <summary>
+        /// Once the reconnector has given up (three tries), the manager's connect timeout does not
+        /// start plink again.
+        /// </summary>
+        [Fact]
+        public void ReconnectorThatGaveUpStartsPlinkNoMore()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "plinktest" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var runsFile = Path.Combine(dir, "runs");
+            var plink = Path.Combine(dir, "plink");
+            // Stands in for plink with the gateway down: notes each run and fails as plink does.
+            File.WriteAllText(plink, "#!/bin/sh\necho run >> " + runsFile + "\necho 'FATAL ERROR: Connection refused' >&2\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + plink).WaitForExit();
+
+            var gaveUp = new ManualResetEventSlim();
+            var reconnector = new PlinkReconnector(new PlinkManager(plink, 1000, (s, m) => { }, Options()), 3);
+            reconnector.DisconnectedEvent += (s, e) => gaveUp.Set();
+            reconnector.Start();
+
+            Assert.True(gaveUp.Wait(5000));
+            Thread.Sleep(2000);
+            Assert.Equal(3, File.ReadAllLines(runsFile).Length);
+            Directory.Delete(dir, true);
+        }
+
         [Fact]
         public void MissingPlinkOrARefusedForwardDisconnects()
         {

@@ -127,6 +127,42 @@ namespace PowerView.Tests.RemoteConnection
             }
         }
 
+        /// <summary>
+        /// The window's real close, as at the program's exit (File > Exit), ends the SSH gateway's
+        /// plink as Disconnect does.
+        /// </summary>
+        [Fact]
+        public void ExitEndsTheSshGatewayTunnel()
+        {
+            var config = new NetworkNodeTests.Config { SocketPort = 0, ServerUrl = "http://127.0.0.1:" + RemoteInstrumentTests.FreePort() + "/PQ/", ConnectionType = ConnectionType.SSHGateway };
+            config.SelectedInstrument = new KnownInstrument("11500042", "", "", DateTime.MinValue, DateTime.MinValue, "", "");
+            var options = new PlinkOptions { Server = "gateway.test", LocalForwardListenPort = 8001, RemoteForwardListenPort = 8002, RemoteForwardDestinationPort = RemoteInstrumentTests.FreePort() };
+            var dir = Path.Combine(Path.GetTempPath(), "plinktest" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(dir, "bin"));
+            var plinkPath = Path.Combine(dir, "plink");
+            // Stands in for plink as in the test above, noting its process id.
+            File.Copy("/bin/sleep", Path.Combine(dir, "bin", "plink"));
+            File.WriteAllText(plinkPath, "#!/bin/sh\necho $$ > " + Path.Combine(dir, "pid") + "\necho 'Local port 8001 forwarding to gateway.test:80'\necho 'Remote port forwarding from 8002 enabled'\nexec " + Path.Combine(dir, "bin", "plink") + " 10\n");
+            Process.Start("chmod", "+x " + plinkPath).WaitForExit();
+
+            var manager = new TcpConnectionManager(config);
+            var plink = new PlinkManager(plinkPath, 5000, (s, m) => { }, options);
+            using (var form = new RemoteConnectionForm(manager, () => new RelayServerNotifier(config), config, plink))
+            {
+                form.Show();
+                Pump(() => form.Controls.Find("lblInstSerial", true)[0].Text.EndsWith("11500042"));
+                ((Button)form.Controls.Find("btnConnect", true)[0]).PerformClick();
+                Pump(() => manager.State == TcpManagerState.Listening);
+                int pid = int.Parse(File.ReadAllText(Path.Combine(dir, "pid")));
+
+                Application.Exit();
+
+                Assert.True(form.IsDisposed);
+                Pump(() => Process.GetProcessesByName("plink").All(p => p.Id != pid));
+            }
+            Directory.Delete(dir, true);
+        }
+
         private static void Pump(Func<bool> condition)
         {
             var watch = Stopwatch.StartNew();
