@@ -251,10 +251,20 @@ namespace ReportPrinting
 
             PageTableInfo info = _calculator.GetTableArrangement(g, rect);
             _started = true;
+            // The page moves on by the height drawn (the calculator's RequiredSize counts every
+            // row at the default text height, without header-styled rows and their gaps), and by
+            // the header row's height that RequiredSize leaves below the rows.
+            float drawnHeight = 0;
             foreach (CellInfo cell in _calculator.GetHeaderCells(rect))
+            {
                 _renderer.DrawHeaderCell(g, cell.Text, cell.HeaderLevel, cell.Column, cell.Bounds);
+                drawnHeight = Math.Max(drawnHeight, cell.Bounds.Bottom - rect.Top);
+            }
             foreach (CellInfo cell in _calculator.GetDataCells(rect))
+            {
                 _renderer.DrawDataCell(g, cell.Text, cell.Row, cell.Column, cell.Bounds);
+                drawnHeight = Math.Max(drawnHeight, cell.Bounds.Bottom - rect.Top);
+            }
 
             if (ShowArrowsWhenTableSpansOverMultiplePages)
             {
@@ -266,7 +276,7 @@ namespace ReportPrinting
                 if (arrows.Count > 0)
                     _renderer.DrawContinueArrows(g, new RectangleF(rect.Location, info.RequiredSize), arrows);
             }
-            float used = info.RequiredSize.Height + (bounds.Height - rect.Height);
+            float used = drawnHeight + _renderer.MeasureHeaderCell(g, "Anything").Height + (bounds.Height - rect.Height);
             return new SectionPrintResult(used, info.TableWillContinueOnNextPage);
         }
     }

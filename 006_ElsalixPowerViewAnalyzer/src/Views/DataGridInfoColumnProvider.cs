@@ -52,7 +52,9 @@ namespace Elsalix.PowerView.Analyzer.Views
 				column = new DataGridViewTextBoxColumn();
 			}
 
-			column.Name = info.PropertyName;
+			// Named by its header text: a printed table (DataGridViewHierarchicalTable) heads each
+			// column with its Name.
+			column.Name = info.ColumnName;
 			column.DataPropertyName = info.PropertyName;
 			column.ReadOnly = (info.Options & ColumnInfoOptions.Editable) == 0;
 			column.DefaultCellStyle.Alignment = GetAlignment(info.TextAlignment);

@@ -87,7 +87,7 @@ namespace PowerView.Tests.Analyzer
                     display.ShowNativeEventsInRecordAnalyzer = true;
                     view.Update(node.DataNodeView);
                     Assert.Equal(2, grid.Rows.Count);
-                    Assert.True(grid.Columns.Contains("AlarmType"));
+                    Assert.Contains(grid.Columns.Cast<DataGridViewColumn>(), c => c.DataPropertyName == "AlarmType");
 
                     display.ShowNativeEventsInRecordAnalyzer = false;
                     view.Update(node.DataNodeView);
@@ -99,6 +99,29 @@ namespace PowerView.Tests.Analyzer
             finally
             {
                 display.ShowNativeEventsInRecordAnalyzer = saved;
+            }
+        }
+
+        [Fact]
+        public void AlarmsView_PrintedTableHeadsTheColumnsAsShown()
+        {
+            var record = new PQDataSingleRecord();
+            record.PQRecordProperties.ActualInstrumentUsed = new PQInstrument();
+            record.PQRecord.PQAlarms.Add(new PQAlarm { QuantityInfo = new QuantityInfo(QuantityType.Voltage, PhaseType.Phase, 1), UnitInfo = new UnitInfo(QuantityType.Voltage) });
+
+            using (var form = new Form { ClientSize = new Size(400, 300) })
+            using (var view = new AlarmsView())
+            {
+                var grid = (DataGridView)view.GetDefaultGuiControl();
+                form.Controls.Add(grid);
+                form.Show();
+                view.Init(DummyViewContainer.Instance);
+                view.Update(Record(DataNodeType.RecordAlarmTable, record).DataNodeView);
+
+                // The table the view's print part lays out over its grid.
+                IHierarchicalTable table = new DataGridViewHierarchicalTable(grid);
+                Assert.Equal(grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText),
+                    Enumerable.Range(0, table.NumberOfDataColumns).Select(i => table.GetColumnHeaderText(0, i)));
             }
         }
 
@@ -137,7 +160,7 @@ namespace PowerView.Tests.Analyzer
                     Assert.Equal(new[] { early.StartTime, system.StartTime, late.StartTime }, Rows<LocalizedPQEvent>(grid).Select(r => r.StartTime).ToArray());
 
                     // The event type column's header menu: "all", then each type shown.
-                    var header = (DataGridInfoColumnProvider.FilterColumnHeaderCell)grid.Columns["EventType"].HeaderCell;
+                    var header = (DataGridInfoColumnProvider.FilterColumnHeaderCell)grid.Columns.Cast<DataGridViewColumn>().Single(c => c.DataPropertyName == "EventType").HeaderCell;
                     ToolStripItemCollection items = header.CreateFilterMenu().Items;
                     Assert.Equal(4, items.Count);
                     items[3].PerformClick();
