@@ -31,6 +31,9 @@ namespace Elsalix.PowerView.Common
         public IBindingController RemoveBinding()
         {
             _component.DataBindings.Remove(_binding);
+            // Mono's Remove leaves the binding on its control's change event, so without this a
+            // removed binding goes on writing the control's value into the data it was made for.
+            _binding.DataSourceUpdateMode = DataSourceUpdateMode.Never;
             return this;
         }
     }

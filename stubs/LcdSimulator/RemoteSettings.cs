@@ -30,7 +30,7 @@ namespace LcdSimulator
 
         /// <summary>
         /// Commands that start or stop a recorder or trigger it, with the recorder code they leave
-        /// running.
+        /// running (the trigger's depends on the recorder, see Execute).
         /// </summary>
         private readonly Dictionary<string, string> _actions = new Dictionary<string, string>
         {
@@ -90,7 +90,9 @@ namespace LcdSimulator
 
             if (_actions.ContainsKey(command))
             {
-                _recorder = _actions[command] ?? _recorder;
+                // The trigger ends the run of a waveform, inrush or transient recorder (no capture
+                // is kept here); the general recorder keeps recording.
+                _recorder = _actions[command] ?? (_recorder == "01" ? _recorder : "00");
                 return command;
             }
             if (prefix == "II")

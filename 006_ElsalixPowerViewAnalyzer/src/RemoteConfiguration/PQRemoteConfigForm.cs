@@ -706,6 +706,9 @@ namespace Elsalix.PowerView.Analyzer.RemoteConfiguration
                 if (cmbRecorder.Items.Count > 0)
                 {
                     cmbRecorder.SelectedIndex = 0;
+                    // Mono's binding carries the selection to the data only once the combo has
+                    // its handle (its tab shown), so the data is given the selected recorder here.
+                    CurrentData.Recorders.CurrentRecorder = RecorderTypeFromIndex(cmbRecorder.SelectedIndex);
                 }
 
                 UpdateViews(CurrentData);

@@ -63,7 +63,7 @@ namespace Elsalix.PowerView.RemoteConfiguration.Rules.PQ110
         {
             _recTypeMapping = BindingMap<string, Data.RecorderType>
                 .From("01", "02", "04", "08")
-                .To(Data.RecorderType.None, Data.RecorderType.Inrush, Data.RecorderType.Waveform, Data.RecorderType.Transient);
+                .To(Data.RecorderType.General, Data.RecorderType.Inrush, Data.RecorderType.Waveform, Data.RecorderType.Transient);
         }
 
         /// <summary>

@@ -125,6 +125,14 @@ namespace PowerView.Tests.RemoteConfiguration
         }
 
         [Fact]
+        public void TheRunningGeneralRecorderReadsAsGeneral()
+        {
+            Answer("RecordStatusQuery", "RS01,0002");
+            Assert.Equal(RecorderType.General, _data.Recorders.CurrentRecorder);
+            Assert.Equal(RecorderStatus.Recording, _data.Recorders.RecorderStatus);
+        }
+
+        [Fact]
         public void UpdateProtocolsFormatTheSettingsAsCommands()
         {
             SettingsData s = _data.Settings;

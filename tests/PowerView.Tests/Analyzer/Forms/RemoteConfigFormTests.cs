@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -7,6 +8,7 @@ using System.Windows.Forms;
 using Elsalix.PowerView.Analyzer.RemoteConfiguration;
 using Elsalix.PowerView.Connections;
 using Elsalix.PowerView.Instrument;
+using Elsalix.PowerView.Presentation;
 using Elsalix.PowerView.RemoteConfiguration.Data;
 using PowerView.Tests.Instrument;
 using Xunit;
@@ -84,6 +86,11 @@ namespace PowerView.Tests.Analyzer
         {
             ((Button)Find(form, button)).PerformClick();
             WaitUntil(() => !((PQRemoteConfigForm)form).Working && !((PQRemoteConfigForm)form).LostSyncWithDevice);
+        }
+
+        private static void NewFile(Form form)
+        {
+            form.MainMenuStrip.Items.Cast<ToolStripMenuItem>().Single().DropDownItems["newToolStripMenuItem"].PerformClick();
         }
 
         /// <summary>
@@ -174,6 +181,74 @@ namespace PowerView.Tests.Analyzer
                 Assert.True(form.CurrentData.Settings.Signaling.Freq1Enabled);
                 object view = typeof(PQRemoteConfigForm).GetField("remoteSetupView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
                 Assert.Equal(316.7m, ((NumericUpDown)view.GetType().GetField("tbFreq1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).Value);
+            }
+        }
+
+        /// <summary>
+        /// File > New, then Read: Signaling 1 stays on at the instrument's 316.7 Hz, and Write sends
+        /// it back unchanged (the bindings of the data that New replaced no longer write into it).
+        /// </summary>
+        [Fact]
+        public void ReadAfterFileNewKeepsTheSignalingFrequency()
+        {
+            var instrument = new FakeInstrumentPort { Answer = Answer };
+            var form = new PQRemoteConfigForm();
+            form.Show();
+            NewFile(form);
+            using (ReadFrom(instrument, form))
+            {
+                Assert.Equal(316.7f, form.CurrentData.Settings.Signaling.Freq1);
+                // Another edit, so that Click waits for the Write to bring the window in sync.
+                form.CurrentData.Settings.Events.NominalVoltage = 240;
+                Click(form, "btnWrite");
+                lock (instrument.Commands)
+                    Assert.Contains(instrument.Commands, c => Encoding.ASCII.GetString(c) == "SI03167,00000");
+            }
+        }
+
+        /// <summary>
+        /// File > New before the recorder tab was shown: the data holds the recorder that the
+        /// combo shows, the one Start starts.
+        /// </summary>
+        [Fact]
+        public void FileNewGivesTheDataTheRecorderTheComboShows()
+        {
+            using (var form = new PQRemoteConfigForm())
+            {
+                form.Show();
+                NewFile(form);
+                Assert.Equal(RecorderType.General, form.CurrentData.Recorders.CurrentRecorder);
+                Assert.Equal(Localization.GetString("RecorderGeneral"), Find(form, "cmbRecorder").Text);
+            }
+        }
+
+        /// <summary>
+        /// The recorder status box shows its text in the program's text rendering (Main turns the
+        /// compatible rendering off), not only its colour.
+        /// </summary>
+        [Fact]
+        public void TheRecorderStatusBoxShowsItsText()
+        {
+            Application.SetCompatibleTextRenderingDefault(false);
+            try
+            {
+                using (var form = new PQRemoteConfigForm())
+                {
+                    form.Show();
+                    Control status = Find(form, "lblRecStatus");
+                    Assert.Equal(Localization.GetString("RecorderStatusWaiting"), status.Text);
+                    using (var shown = new Bitmap(status.Width, status.Height))
+                    {
+                        status.DrawToBitmap(shown, new Rectangle(Point.Empty, status.Size));
+                        // Dark pixels of the text inside the border.
+                        Assert.Contains(Enumerable.Range(2, status.Width - 4), x => Enumerable.Range(2, status.Height - 4)
+                            .Any(y => shown.GetPixel(x, y).GetBrightness() < 0.4));
+                    }
+                }
+            }
+            finally
+            {
+                Application.SetCompatibleTextRenderingDefault(true);
             }
         }
 
