@@ -38,7 +38,7 @@ namespace Elsalix.PowerView.RemoteConfiguration.Forms.PQData
         {
             foreach (Range<NumericUpDown> pair in _pairs)
             {
-                if (pair.From == sender && pair.From.Value > pair.To.Value)
+                if (pair.From == sender && pair.From.Value > Shown(pair.To))
                 {
                     pair.To.Value = Math.Min(pair.From.Value, pair.To.Maximum);
                 }
@@ -49,11 +49,26 @@ namespace Elsalix.PowerView.RemoteConfiguration.Forms.PQData
         {
             foreach (Range<NumericUpDown> pair in _pairs)
             {
-                if (pair.To == sender && pair.To.Value < pair.From.Value)
+                if (pair.To == sender && pair.To.Value < Shown(pair.From))
                 {
                     pair.From.Value = Math.Max(pair.To.Value, pair.From.Minimum);
                 }
             }
+        }
+
+        /// <summary>
+        /// The other field of the pair first reads its bound value, whose change may still wait on
+        /// the UI thread: a Read's new From and To are then not taken for an edit that moves the
+        /// other end (which would write the old value over the one the Read brought).
+        /// </summary>
+        private static decimal Shown(NumericUpDown field)
+        {
+            Binding binding = field.DataBindings["Value"];
+            if (binding != null)
+            {
+                binding.ReadValue();
+            }
+            return field.Value;
         }
     }
 }

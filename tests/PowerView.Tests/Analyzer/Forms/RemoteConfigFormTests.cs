@@ -207,6 +207,26 @@ namespace PowerView.Tests.Analyzer
         }
 
         /// <summary>
+        /// Read with the general recorder showing, then Write: the interharmonic ranges go back as
+        /// read (the view's From/To limiter leaves the bound range data alone).
+        /// </summary>
+        [Fact]
+        public void WriteSendsTheInterharmonicRangesAsRead()
+        {
+            var instrument = new FakeInstrumentPort { Answer = Answer };
+            var form = new PQRemoteConfigForm();
+            form.Show();
+            ((TabControl)Find(form, "tabsContainer")).SelectedIndex = 1;
+            using (ReadFrom(instrument, form))
+            {
+                form.CurrentData.Settings.Events.NominalVoltage = 240;
+                Click(form, "btnWrite");
+                lock (instrument.Commands)
+                    Assert.Contains(",A0150,O0225,", instrument.Commands.Select(Encoding.ASCII.GetString).Last(c => c.StartsWith("RE")));
+            }
+        }
+
+        /// <summary>
         /// File > New before the recorder tab was shown: the data holds the recorder that the
         /// combo shows, the one Start starts.
         /// </summary>
