@@ -438,6 +438,17 @@ namespace Elsalix.PowerView.Analyzer
         /// </summary>
         private void exitMenuItem_Click(object sender, EventArgs e)
         {
+            // Mono closes the windows this one owns (a remote configuration with unsaved changes)
+            // only at the program's exit, where it can show no question, so they are closed first;
+            // one that stays open keeps the program open.
+            foreach (Form owned in OwnedForms)
+            {
+                owned.Close();
+                if (owned.Visible)
+                {
+                    return;
+                }
+            }
             Close();
             if (IsDisposed)
             {

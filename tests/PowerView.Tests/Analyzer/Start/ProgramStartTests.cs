@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Elsalix.PowerView.Analyzer;
+using Elsalix.PowerView.Analyzer.RemoteConfiguration;
 using Elsalix.PowerView.Analyzer.Views;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Connections;
@@ -130,6 +131,37 @@ namespace PowerView.Tests.Analyzer
             {
                 connection.ServerUrl = serverUrl;
                 connection.ConnectionType = type;
+            }
+        }
+
+        /// <summary>
+        /// File > Exit with a remote configuration holding unsaved changes asks about them while
+        /// the windows are still there; No closes the configuration and the program.
+        /// </summary>
+        [Fact]
+        public void ExitAsksAboutTheRemoteConfigurationsUnsavedChanges()
+        {
+            using (var form = new MDIParentForm())
+            {
+                form.Show();
+                Func<string, ToolStripMenuItem> menu = text => form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+                menu("&Tools").DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "Remote &configuration...").PerformClick();
+                PQRemoteConfigForm config = Application.OpenForms.OfType<PQRemoteConfigForm>().Single();
+                config.FormDirty = true;
+
+                // Under the program's message loop the main window's close ends a question asked
+                // after it, so the question comes while the main window is still open.
+                bool askedWithTheMainWindowOpen = false;
+                using (var timer = new System.Windows.Forms.Timer { Interval = 200, Enabled = true })
+                {
+                    timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()
+                        .ForEach(f => { askedWithTheMainWindowOpen = !form.IsDisposed; f.DialogResult = DialogResult.No; });
+                    menu("&File").DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "E&xit").PerformClick();
+                }
+
+                Assert.True(askedWithTheMainWindowOpen);
+                Assert.True(config.IsDisposed);
+                Assert.True(form.IsDisposed);
             }
         }
 
