@@ -229,9 +229,12 @@ namespace Elsalix.PowerView.Analyzer.Views
 				}
 			}
 
-			protected override void OnMouseClick(DataGridViewCellMouseEventArgs e)
+			/// <summary>
+			/// A click on the header, from the grid's ColumnHeaderMouseClick: Mono does not pass a
+			/// header click on to the header cell's OnMouseClick.
+			/// </summary>
+			internal void OnHeaderMouseClick(DataGridViewCellMouseEventArgs e)
 			{
-				base.OnMouseClick(e);
 				if (e.Button != MouseButtons.Left || this.DataGridView == null)
 				{
 					return;

@@ -200,6 +200,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 			{
 				this._dataGridView.CellFormatting += this.dataGridView_CellFormatting;
 				this._dataGridView.MouseDown += this.dataGridView_MouseDown;
+				this._dataGridView.ColumnHeaderMouseClick += this.dataGridView_ColumnHeaderMouseClick;
                 this._dataGridView.DataError += _dataGridView_DataError;
             }
         }
@@ -218,7 +219,17 @@ namespace Elsalix.PowerView.Analyzer.Views
 			{
 				this._dataGridView.CellFormatting -= this.dataGridView_CellFormatting;
 				this._dataGridView.MouseDown -= this.dataGridView_MouseDown;
+				this._dataGridView.ColumnHeaderMouseClick -= this.dataGridView_ColumnHeaderMouseClick;
 				this._dataGridView.DataError -= _dataGridView_DataError;
+			}
+		}
+
+		private void dataGridView_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
+		{
+			var header = this._dataGridView.Columns[e.ColumnIndex].HeaderCell as DataGridInfoColumnProvider.FilterColumnHeaderCell;
+			if (header != null)
+			{
+				header.OnHeaderMouseClick(e);
 			}
 		}
 
