@@ -168,44 +168,22 @@ namespace PowerView.Tests.Analyzer
                     Assert.Equal(new[] { late.StartTime }, Rows<LocalizedPQEvent>(grid).Select(r => r.StartTime).ToArray());
                     header.CreateFilterMenu().Items[0].PerformClick();
                     Assert.Equal(3, grid.Rows.Count);
+
+                    // A left click on the button at the right end of the header, as the grid gets
+                    // it, opens that menu.
+                    Rectangle bounds = grid.GetCellDisplayRectangle(header.ColumnIndex, -1, false);
+                    typeof(DataGridView).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid,
+                        new object[] { new MouseEventArgs(MouseButtons.Left, 1, bounds.Right - 10, bounds.Top + bounds.Height / 2, 0) });
+                    var menu = (ToolStrip)typeof(Application).GetField("keyboard_capture", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                    Assert.NotNull(menu);
+                    menu.Items[3].PerformClick();
+                    typeof(ToolStrip).GetMethod("Dismiss", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(menu, null);
+                    Assert.Equal(new[] { late.StartTime }, Rows<LocalizedPQEvent>(grid).Select(r => r.StartTime).ToArray());
                 }
             }
             finally
             {
                 display.ShowNativeEventsInRecordAnalyzer = saved;
-            }
-        }
-
-        [Fact]
-        public void EventsView_AClickOnTheFilterButtonOfAHeaderOpensItsMenu_WhoseValueFiltersTheRows()
-        {
-            var record = new PQDataSingleRecord();
-            record.PQRecordProperties.ActualInstrumentUsed = new PQInstrument();
-            record.PQRecord.PQEventGroups.Add(new PQEvent(EventType.Dip) { StartTime = new DateTime(2020, 1, 1, 8, 0, 0) });
-            record.PQRecord.PQEventGroups.Add(new PQEvent(EventType.Swell) { StartTime = new DateTime(2020, 1, 1, 9, 0, 0) });
-            DataNode node = Record(DataNodeType.RecordEventTable, record);
-
-            using (var form = new Form { ClientSize = new Size(600, 400) })
-            using (var view = new EventsView())
-            {
-                Control viewer = view.GetDefaultGuiControl();
-                form.Controls.Add(viewer);
-                form.Show();
-                view.Init(DummyViewContainer.Instance);
-                var grid = ((EventViewer)viewer).DataGridView;
-                view.Update(node.DataNodeView);
-
-                // A left click on the button at the right end of the event type header, as the grid gets it.
-                int column = grid.Columns.Cast<DataGridViewColumn>().Single(c => c.DataPropertyName == "EventType").Index;
-                Rectangle header = grid.GetCellDisplayRectangle(column, -1, false);
-                typeof(DataGridView).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid,
-                    new object[] { new MouseEventArgs(MouseButtons.Left, 1, header.Right - 10, header.Top + header.Height / 2, 0) });
-
-                var menu = (ToolStrip)typeof(Application).GetField("keyboard_capture", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                Assert.NotNull(menu);
-                menu.Items[2].PerformClick();
-                typeof(ToolStrip).GetMethod("Dismiss", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(menu, null);
-                Assert.Equal(new[] { new DateTime(2020, 1, 1, 9, 0, 0) }, Rows<LocalizedPQEvent>(grid).Select(r => r.StartTime).ToArray());
             }
         }
 
