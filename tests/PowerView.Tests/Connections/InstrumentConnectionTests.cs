@@ -53,7 +53,8 @@ namespace PowerView.Tests.Connections
 
                 Assert.Equal(new byte[] { 0x49, 0x44, 0, 0, 0, 0 }, commandSeen);
                 Assert.Equal(answer, received.ToArray());
-                Assert.True(connection.ForwardingData);
+                // The answer is handed on before the state turns to forwarding.
+                Assert.True(SpinWait.SpinUntil(() => connection.ForwardingData, 5000));
 
                 connection.Dispose();
                 port.Close();

@@ -262,6 +262,12 @@ namespace PowerView.Tests.Analyzer
         private static int[] OnScreen(Control control)
         {
             Rectangle bounds = control.RectangleToScreen(control.ClientRectangle);
+            // A sliding pane may still reach past the screen's edge, where nothing can be read.
+            for (int i = 0; i < 50 && !Screen.PrimaryScreen.Bounds.Contains(bounds); i++)
+            {
+                Wait();
+                bounds = control.RectangleToScreen(control.ClientRectangle);
+            }
             using (var picture = new Bitmap(bounds.Width, bounds.Height))
             {
                 using (Graphics graphics = Graphics.FromImage(picture))
