@@ -156,6 +156,8 @@ namespace PowerView.Tests.RemoteConnection
                 int pid = int.Parse(File.ReadAllText(Path.Combine(dir, "pid")));
 
                 Application.Exit();
+                // Exit's quit message arrives here, not in the next test's dialog, which it would end.
+                PowerView.Tests.Analyzer.DocumentParentTests.Wait();
 
                 Assert.True(form.IsDisposed);
                 Pump(() => Process.GetProcessesByName("plink").All(p => p.Id != pid));

@@ -99,7 +99,8 @@ namespace PowerView.Tests.RemoteConnection
                 manager.OpenAsync();
                 WaitFor(() => notifier.State.Type == ResultType.UnableToConnectToServer);
                 Assert.Equal(NetworkStatus.Error, status.Server.Status);
-                Assert.True(status.Server.AutoRetrying);
+                // The reconnector hears of the failure after the notifier has it.
+                WaitFor(() => status.Server.AutoRetrying);
             }
         }
 

@@ -122,6 +122,8 @@ namespace PowerView.Tests.Analyzer
                     Assert.Equal(TcpManagerState.Listening, connection.TcpManager.State);
 
                     menu("&File").DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "E&xit").PerformClick();
+                    // Exit's quit message arrives here, not in the next test's dialog, which it would end.
+                    DocumentParentTests.Wait();
 
                     Assert.True(remote.IsDisposed);
                     Assert.Equal(TcpManagerState.Idle, connection.TcpManager.State);
@@ -158,6 +160,7 @@ namespace PowerView.Tests.Analyzer
                         .ForEach(f => { askedWithTheMainWindowOpen = !form.IsDisposed; f.DialogResult = DialogResult.No; });
                     menu("&File").DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == "E&xit").PerformClick();
                 }
+                DocumentParentTests.Wait();
 
                 Assert.True(askedWithTheMainWindowOpen);
                 Assert.True(config.IsDisposed);
