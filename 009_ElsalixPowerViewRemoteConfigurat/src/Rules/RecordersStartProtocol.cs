@@ -226,10 +226,10 @@ namespace Elsalix.PowerView.RemoteConfiguration.Rules.PQ110
 
         public override string GetCommand()
         {
-            // Drops the last five characters, the comma and four-digit MaxBufferLength, so the
-            // read-only maximum is not sent.
+            // Drops the last comma and the MaxBufferLength after it, whatever its number of digits,
+            // so the read-only maximum is not sent.
             var command = Rule.Serialize(Instance);
-            return command.Substring(0, command.Length - 5);
+            return command.Substring(0, command.LastIndexOf(','));
         }
     }
 
@@ -371,8 +371,9 @@ namespace Elsalix.PowerView.RemoteConfiguration.Rules.PQ110
         public override string GetCommand()
         {
             var command = Rule.Serialize(Instance);
-            // Removes the comma and four-digit MaxBufferLength so only settable fields are sent.
-            return command.Substring(0, command.Length - 5);
+            // Removes the last comma and the MaxBufferLength after it, whatever its number of
+            // digits, so only settable fields are sent.
+            return command.Substring(0, command.LastIndexOf(','));
         }
     }
 

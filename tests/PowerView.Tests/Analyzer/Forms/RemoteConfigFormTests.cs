@@ -65,15 +65,15 @@ namespace PowerView.Tests.Analyzer
 
         /// <summary>
         /// Shows the window on the in-memory instrument, in place of the port the connection
-        /// settings give, and clicks Read.
+        /// settings give, and clicks the button (Read, unless another is given).
         /// </summary>
-        private static PQRemoteConfigForm ReadFrom(FakeInstrumentPort instrument, PQRemoteConfigForm form = null)
+        private static PQRemoteConfigForm ReadFrom(FakeInstrumentPort instrument, PQRemoteConfigForm form = null, string button = "btnRead")
         {
             form = form ?? new PQRemoteConfigForm();
             form.Show();
             typeof(BaseRemoteConfigForm<RemoteData>).GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance)
                 .SetValue(form, instrument);
-            Click(form, "btnRead");
+            Click(form, button);
             return form;
         }
 
@@ -223,6 +223,24 @@ namespace PowerView.Tests.Analyzer
                 Click(form, "btnWrite");
                 lock (instrument.Commands)
                     Assert.Contains(",A0150,O0225,", instrument.Commands.Select(Encoding.ASCII.GetString).Last(c => c.StartsWith("RE")));
+            }
+        }
+
+        /// <summary>
+        /// File > New, then Write: the waveform recorder's line goes without the read-only
+        /// MaxBufferLength, whose default has five hex digits, and without a comma at its end.
+        /// </summary>
+        [Fact]
+        public void WriteAfterFileNewSendsTheWaveformRecorderWithoutItsMaximum()
+        {
+            var instrument = new FakeInstrumentPort { Answer = Answer };
+            var form = new PQRemoteConfigForm();
+            form.Show();
+            NewFile(form);
+            using (ReadFrom(instrument, form, "btnWrite"))
+            {
+                lock (instrument.Commands)
+                    Assert.Equal("WF07,0,0,000A,0002", instrument.Commands.Select(Encoding.ASCII.GetString).Single(c => c.StartsWith("WF")));
             }
         }
 
