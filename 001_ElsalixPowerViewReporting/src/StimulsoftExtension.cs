@@ -76,7 +76,11 @@ namespace Elsalix.PowerView.Reporting
 				return new Range<float>(0, 1);
 
 			if (min < max)
+			{
+				var tmp = min;
 				min = max;
+				max = tmp;
+			}
 
 			var step = (min - max) / 5;
 
