@@ -185,12 +185,12 @@ namespace Elsalix.PowerView.Controls
                         boundRectangle.X += parent.Columns[i].Width;
                     }
 
-                    for (int i = firstRowIndex; i <= lastRowIndex ; i++)
+                    for (int i = firstRowIndex; i <= lastRowIndex && i < parent.Rows.Count; i++)
                     {
                         boundRectangle.Height += parent.Rows[i].Height;
                     }
 
-                    for (int i = firstColumnIndex; i <= lastColumnIndex; i++)
+                    for (int i = firstColumnIndex; i <= lastColumnIndex && i < parent.Columns.Count; i++)
                     {
                         boundRectangle.Width += parent.Columns[i].Width;
                     }
