@@ -152,6 +152,7 @@ namespace Elsalix.PowerView.Controls
 
                 PrecalculateValues(bounds);
                 DrawChartAxes(g);
+                _eventMap = null;
 
                 // The axes are still painted for an empty range, but nothing is placed, since
                 // every time-to-pixel division would be by zero.
@@ -165,7 +166,7 @@ namespace Elsalix.PowerView.Controls
                     events = new List<IEventInfo>();
                     foreach (IEventInfo e in eventInfoList)
                     {
-                        if (e.Stop < _startTime) continue;
+                        if (e.Stop < _startTime && e.Stop != DateTime.MinValue && e.Stop != UnixTime.MinUnixDateTime) continue;
                         if (e.Start > _stopTime) continue;
                         events.Add(e);
                     }
@@ -281,12 +282,13 @@ namespace Elsalix.PowerView.Controls
                     DateTime eventStopTime = e.Stop;
 
                     if (eventStartTime > _stopTime) continue;
-                    if (eventStopTime < _startTime) continue;
 
                     // Open-ended stops, marked by extreme values or the Unix epoch minimum, are
                     // drawn up to the right edge.
                     if (eventStopTime > _stopTime || eventStopTime == DateTime.MinValue || eventStopTime == DateTime.MaxValue || eventStopTime == UnixTime.MinUnixDateTime)
                         eventStopTime = _stopTime;
+
+                    if (eventStopTime < _startTime) continue;
 
                     if (eventStartTime < _startTime) eventStartTime = _startTime;
                     
@@ -310,6 +312,7 @@ namespace Elsalix.PowerView.Controls
 
             public IEventInfo GetEventAt(Point point)
             {
+                if (_eventMap == null) return null;
                 foreach (IEventInfo e in EventMap.GetChartEvents())
                 {
                     // Hit testing always uses the per-phase offset without the signal level,
