@@ -48,13 +48,20 @@ namespace Elsalix.PowerView.Controls {
 					if (phaseEvents[j].Start < current.Stop) {
 						var binest = clip.Start;
 						var active = clip.Stop;
-						translations.Add(new EventInfoTranslation(current, binest, phaseEvents[j].Start));
+						// A next event that starts inside an earlier nested one is drawn from that one's end.
+						var from = phaseEvents[j].Start < binest ? binest : phaseEvents[j].Start;
+						if (phaseEvents[j].Start >= binest)
+							translations.Add(new EventInfoTranslation(current, binest, phaseEvents[j].Start));
 						// The next event lies wholly inside the current one: it is drawn whole,
 						// and the rest of the current event after it becomes the new clip. For
 						// example, current 0 to 10 and next 3 to 5 give pieces 0 to 3 and 5 to 10.
 						if (active > phaseEvents[j].Stop) {
-							result.AddToDictionary(phaseEvents[j]);
-							clip = new EventInfoTranslation(current, phaseEvents[j].Stop, active);
+							if (from == phaseEvents[j].Start)
+								result.AddToDictionary(phaseEvents[j]);
+							else if (phaseEvents[j].Stop > from)
+								result.AddToDictionary(phaseEvents[j], new List<IEventInfo> { new EventInfoTranslation(phaseEvents[j], from, phaseEvents[j].Stop) });
+							if (phaseEvents[j].Stop >= binest)
+								clip = new EventInfoTranslation(current, phaseEvents[j].Stop, active);
 						}
 						else {
 							// The next event reaches past the current one's end, so the current
@@ -62,7 +69,7 @@ namespace Elsalix.PowerView.Controls {
 							// current.
 							result.AddToDictionary(current, translations);
 							current = phaseEvents[j];
-							clip = current;
+							clip = from == current.Start ? current : (IEventInfo)new EventInfoTranslation(current, from, current.Stop);
 							translations = new List<IEventInfo>();
 						}
 					}

@@ -52,5 +52,22 @@ namespace PowerView.Tests.Controls
             Assert.Equal(T0.AddSeconds(6), pieces[0].Stop);
             Assert.Same(second, map.MapToChart(second)[0]);
         }
+
+        [Fact]
+        public void EventStartingInsideANestedOneIsDrawnFromItsEnd()
+        {
+            EventInfo outer = Event("dip", 0, 10, 0);
+            EventInfo first = Event("interruption", 2, 5, -1);
+            EventInfo second = Event("swell", 4, 7, 1);
+
+            EventMap map = EventMap.CreateFrom(new List<IEventInfo> { outer, first, second });
+
+            Assert.All(map.GetChartEvents(), e => Assert.True(e.Stop >= e.Start));
+            List<IEventInfo> pieces = map.MapToChart(second);
+            Assert.Single(pieces);
+            Assert.Equal(T0.AddSeconds(5), pieces[0].Start);
+            Assert.Equal(T0.AddSeconds(7), pieces[0].Stop);
+            Assert.Same(second, map.MapToActual(pieces[0]));
+        }
     }
 }
