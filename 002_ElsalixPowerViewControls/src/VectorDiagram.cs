@@ -340,6 +340,7 @@ namespace Elsalix.PowerView.Controls
             {
                 // A replaced item gets a fresh ScaledVector, so its label position starts again
                 // from the default.
+                UpdateAxisMax(item.Abs);
                 _scaledVectorsList[index] = new ScaledVector(item);
                 base.SetItem(index, item);
             }
