@@ -46,8 +46,7 @@ namespace Elsalix.PowerView.Instrument
 
                 if ((Iclamp & (1 << 7)) > 0)
                 {
-                    // Bit 7 drops the gain to 1, and the integer division gain / 10 then makes
-                    // intK zero.
+                    // Bit 7 drops the gain to 1, so intK is divided by 10 instead of multiplied.
                     gain = 1;
                 }
 
@@ -64,8 +63,9 @@ namespace Elsalix.PowerView.Instrument
                 {
                     scale.intK *= 10;
                 }
-                // gain / 10 is integer arithmetic, so a gain of 100 multiplies by 10.
-                scale.intK *= (gain / 10);
+                // Applying gain before the division by 10, so a gain of 100 multiplies by 10.
+                scale.intK *= gain;
+                scale.intK /= 10;
 
                 // currentRange / 10 is truncated to an integer before the multiply, so ranges
                 // below 10 zero outrangeI.

@@ -233,6 +233,22 @@ namespace PowerView.Tests.Instrument
             Assert.Equal(new[] { 120, 180, 240 }.Select(sec => reference.AddSeconds(sec)), downloaded.PQTimeAxis.ActualDateTime);
         }
 
+        /// <summary>
+        /// A CT clamp (bit 9) set to mA (bit 7) has the gain 1 instead of 100, so its ratio is a
+        /// hundredth of the same clamp's ratio in A.
+        /// </summary>
+        [Fact]
+        public void CtClampInMilliampsHasAHundredthOfTheRatio()
+        {
+            var calculator = new BaseClampDataCalculator();
+
+            double amperes = calculator.GetSingleClampData(0x0200, 500, 10, 100).ClampRatio;
+            double milliamperes = calculator.GetSingleClampData(0x0280, 500, 10, 100).ClampRatio;
+
+            Assert.Equal(3.75, amperes, 6);
+            Assert.Equal(amperes / 100, milliamperes, 6);
+        }
+
         [Fact]
         public void RecordWithAWrongCookieFailsAfterTheRetries()
         {
