@@ -206,8 +206,9 @@ namespace Elsalix.PowerView.Instrument
         {
             var h1Type = PQConversion.GetHarmonicFromInterharmonic(typesInfo.HarmType);
 
-            var h1ChannelExists = harmonicChannels
+            var h1ChannelExists = pqRecord.PQChannels
                 .FirstOrDefault(c => c.QuantityInfo.QuantityType == h1Type
+                            && c.QuantityInfo.PhaseNumber == phaseNo
                             && c.QuantityInfo.HarmonicNumber == 1);
 
             PQMeasurement h1Measurement = null;
@@ -246,13 +247,13 @@ namespace Elsalix.PowerView.Instrument
                     var thdArray = thdMeas.AsArray;
                     var h1Array = new float[rmsArray.Length];
                     for (int i = 0; i < rmsArray.Length; i++)
-                        h1Array[i] = rmsArray[i] - thdArray[i];
+                        h1Array[i] = rmsArray[i] / (float)Math.Sqrt(1.0 + (thdArray[i] / 100.0) * (thdArray[i] / 100.0));
 
                     h1Measurement = new PQMeasurement(absIntervalType, rmsMeas.UnitInfo, h1Array);
                     if (h1ChannelExists == null)
                     {
                         // A new channel is always created as Neutral, whatever the wiring.
-                        h1ChannelExists = new PQChannel(new QuantityInfo(typesInfo.HarmType,
+                        h1ChannelExists = new PQChannel(new QuantityInfo(h1Type,
                             PhaseType.Phase, phaseNo, IntervalType.Undefined, 1));
                         pqRecord.AddChannel(h1ChannelExists);
                     }

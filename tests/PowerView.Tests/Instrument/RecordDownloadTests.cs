@@ -249,6 +249,31 @@ namespace PowerView.Tests.Instrument
             Assert.Equal(amperes / 100, milliamperes, 6);
         }
 
+        /// <summary>
+        /// Without an H1 channel the fundamental comes from RMS and THD: 250 V with a THD of 75 %
+        /// has a fundamental of 250 / 1.25 = 200 V. Harmonics and interharmonics share one H1.
+        /// </summary>
+        [Fact]
+        public void HarmonicsWithoutH1TakeTheFundamentalFromRmsAndThd()
+        {
+            var record = PQ.PQRecordFactory.CreateRecord(new DateTime(2024, 3, 1), 1, QuantityType.Voltage, Unit.Volts, (phase, i) => 250);
+            var thd = new PQChannel(new QuantityInfo(QuantityType.VoltageTHD, PhaseType.Phase, 1));
+            thd.AddMeasurement(new PQMeasurement(IntervalType.THDpercAvg, Unit.Percent, new[] { 75f }));
+            var harmonic = new PQChannel(new QuantityInfo(QuantityType.VoltageHarmonic, PhaseType.Phase, 1, IntervalType.Undefined, 3));
+            harmonic.AddMeasurement(new PQMeasurement(IntervalType.HarmAvgPerc, Unit.Percent, new[] { 10f }));
+            var interharmonic = new PQChannel(new QuantityInfo(QuantityType.VoltageInterHarmonic, PhaseType.Phase, 1, IntervalType.Undefined, 3));
+            interharmonic.AddMeasurement(new PQMeasurement(IntervalType.HarmAvgPerc, Unit.Percent, new[] { 10f }));
+            record.PQRecord.PQChannels.Add(thd);
+            record.PQRecord.PQChannels.Add(harmonic);
+            record.PQRecord.PQChannels.Add(interharmonic);
+
+            new BaseHarmonicTrendChannels().Process(record);
+
+            Assert.Equal(new[] { 20f }, harmonic.FindMeasurement(IntervalType.HarmAvgOn).AsArray);
+            Assert.Equal(new[] { 20f }, interharmonic.FindMeasurement(IntervalType.HarmAvgOn).AsArray);
+            Assert.Single(record.PQRecord.PQChannels, c => c.QuantityInfo.HarmonicNumber == 1);
+        }
+
         [Fact]
         public void RecordWithAWrongCookieFailsAfterTheRetries()
         {
