@@ -61,12 +61,12 @@ namespace Elsalix.PowerView.Instrument
 			PQChannel harmonicChannel = new PQChannel(measurement.QuantityInfo.SetIsHarmonicListSnapshot(measurement.QuantityInfo.QuantityType.GetHarmonicType()));
 			harmonicChannel.PQMeasurements.Add(harmonicMeasurement);
 			float[] interHarmonicValues = new float[sampleCount / 2 / 10];
-			// Interharmonic k sums lines 10k+2 through 10k+7, between harmonics k and k+1; the
+			// Interharmonic k sums lines 10k+2 through 10k+8, between harmonics k and k+1; the
 			// final array entry can remain zero.
 			for (int interHarmonic = 0; interHarmonic < (sampleCount - 1) / 2 / 10; interHarmonic++)
 			{
 				int firstLine = interHarmonic * 10 + 2;
-				int endLine = interHarmonic * 10 + 8;
+				int endLine = interHarmonic * 10 + 9;
 				float sum = 0.0f;
 				for (int line = firstLine; line < endLine; line++)
 					sum += harmonicComponents[line].GetModulusSquared();
