@@ -419,7 +419,7 @@ namespace Elsalix.PowerView.Instrument
         protected virtual double GetRmsValueInCounts(short[] inputValue, ScalingData scalingData)
         {
             int j = 0;
-			uint suma = 0, t1 = 0;
+			ulong suma = 0, t1 = 0;
 			byte k, m;
 			for (k = 0; k < 20; k++)
 			{

@@ -274,6 +274,28 @@ namespace PowerView.Tests.Instrument
             Assert.Single(record.PQRecord.PQChannels, c => c.QuantityInfo.HarmonicNumber == 1);
         }
 
+        private class RmsScaling : BaseScaling
+        {
+            public double RmsInCounts(short amplitude)
+            {
+                var samples = new short[1024];
+                for (int i = 0; i < samples.Length; i++)
+                    samples[i] = (short)(i % 2 == 0 ? amplitude : -amplitude);
+                return GetRmsValueInCounts(samples, null);
+            }
+        }
+
+        /// <summary>
+        /// The RMS in counts grows with the amplitude, also near the top of the range.
+        /// </summary>
+        [Fact]
+        public void WaveformRmsNearFullScaleIsTenTimesTheTenthAmplitude()
+        {
+            var scaling = new RmsScaling();
+
+            Assert.Equal(10 * scaling.RmsInCounts(3000), scaling.RmsInCounts(30000), 6);
+        }
+
         [Fact]
         public void RecordWithAWrongCookieFailsAfterTheRetries()
         {
