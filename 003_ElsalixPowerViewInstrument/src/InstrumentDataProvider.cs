@@ -74,6 +74,7 @@ namespace Elsalix.PowerView.Instrument
 			Log.InitSuccess(this, initSuccess);
 			if (!initSuccess)
 			{
+				portWrapper.Close();
 				throw new InstrumentConnectException("Instrument connection did not initialize successfully");
 			}
 		}
