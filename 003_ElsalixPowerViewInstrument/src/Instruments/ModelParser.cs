@@ -466,9 +466,11 @@ namespace Elsalix.PowerView.Instrument.Instruments
         {
             // Each attempt clears the buffer so that bytes from an earlier reply cannot mix into
             // the new one. If the request cannot be sent, the parser disposes itself, which sets
-            // the state to Idle and detaches handlers, instead of raising an error.
+            // the state to Idle and detaches handlers; the connection has already raised the error.
             _numberOfRetries++;
             _receiveBuffer.Clear();
+            _parserStructs = new PQ92Structs();
+            State = ParserState.InstrumentModelRequestStarted;
             if (_instrumentConnection.TrySendInstrumentInfoRequest())
             {
                 _watchdogTimer.Enabled = true;
