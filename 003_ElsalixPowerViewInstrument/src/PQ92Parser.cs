@@ -235,9 +235,17 @@ namespace Elsalix.PowerView.Instrument
                     stateData.calculatedCRC = 0;
                 }
 
-                // The array is always rebuilt at the current expected count, so intermediate data
-                // from earlier list passes is not carried into it.
-                pqIntermediateDataList = new IntermediateData[stateData.expectedNumberOfItems];
+                // A full list request rebuilds the array at the current expected count. A single
+                // entry request keeps the entries parsed by earlier list passes, growing the array
+                // when the requested entry lies beyond it.
+                if (State == ParserState.RecordListRequestStarted || pqIntermediateDataList == null)
+                {
+                    pqIntermediateDataList = new IntermediateData[stateData.expectedNumberOfItems];
+                }
+                else if (pqIntermediateDataList.Length < stateData.expectedNumberOfItems)
+                {
+                    Array.Resize(ref pqIntermediateDataList, stateData.expectedNumberOfItems);
+                }
                 State = ParserState.RecordListRequestLengthInfoReceived;
             }
         }
