@@ -30,6 +30,9 @@ namespace Elsalix.PowerView.Instrument
         {
             try
             {
+                _signal.Reset();
+                _success = false;
+                _error = null;
                 _running = true;
                 // The handlers are attached before the upload starts, so an event that fires at
                 // once is not missed.
@@ -46,6 +49,7 @@ namespace Elsalix.PowerView.Instrument
                 // Detaching in finally stops a later call from receiving events meant for this
                 // one.
                 DetachHandlers();
+                _running = false;
             }
         }
 
