@@ -148,6 +148,7 @@ namespace Elsalix.PowerView.Instrument {
 		#region Methods
 
 		public void StartRecordListDownload() {
+			_stateData.Settings = null;
 			State = ParserState.RecListRequestSent;
 			_port.Write(new byte[] { (byte)'R' });
 			Start();
@@ -159,6 +160,8 @@ namespace Elsalix.PowerView.Instrument {
 		/// that download has to run first.
 		/// </summary>
 		public void StartRecordDownload(IRecordEntryInfo recordEntry) {
+			_samples.Clear();
+			_events.Clear();
 
 			if (_stateData.Settings.Mode == VSMode.Events)
 				State = ParserState.EventsRecordRequestSent;
@@ -714,7 +717,8 @@ namespace Elsalix.PowerView.Instrument {
 				ushort highFr = (ushort)Math.Truncate((1 / es.HighFr) * 1000000);
 				ushort lowFr = (ushort)Math.Truncate((1 / es.LowFr) * 1000000);
 
-				SendAndWaitEcho(new[] { swellP, dipP, transP, swellN, transN, highFr, lowFr });
+				if (!SendAndWaitEcho(new[] { swellP, dipP, transP, swellN, transN, highFr, lowFr }))
+					return;
 			}
 			else { // periodics
 				VoltScannerPeriodicsSettings ps = _uploadSettings.Periodics;

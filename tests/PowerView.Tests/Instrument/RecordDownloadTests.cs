@@ -234,6 +234,44 @@ namespace PowerView.Tests.Instrument
         }
 
         /// <summary>
+        /// A second list and record download on the same parser reads the header again and holds
+        /// only the new record's samples.
+        /// </summary>
+        [Fact]
+        public void VoltScannerParserDownloadsTheRecordAgain()
+        {
+            var consts = new CalibConsts { PN23 = 1, PN12 = 1, NG1 = 1 };
+            var model = new VoltScannerInstrumentProperties(new VoltScannerCalibConstants(consts, consts), 0x10);
+            var header = new byte[] { 20, 20, 9, 13, 12, 0, 0, 0, 0, 60, 1, 0, 60, 0, 20, 0 };
+            header[15] = (byte)(0x10 + 0x52 + header.Take(15).Sum(b => b));
+            var record = Records.Join(
+                new byte[] { 0, 0, 120, 1, 25, 0, 10, 1, 26, 0xFF },
+                new byte[] { 0, 0, 180, 1, 26, 0, 12, 1, 27, 0xFF });
+            var port = new FakeInstrumentPort();
+            port.Answer = command => command[0] == 'R' ? Records.Join(command, header) : command[0] == 'D' ? record : null;
+            var parser = model.GetParser(port);
+            object result = null;
+            var done = new ManualResetEventSlim();
+            parser.ParsingError += (s, e) => { result = e; done.Set(); };
+            parser.RecordListDownloaded += (s, e) => { result = e; done.Set(); };
+            parser.RecordDownloaded += (s, e) => { result = e; done.Set(); };
+
+            for (int download = 0; download < 2; download++)
+            {
+                done.Reset();
+                parser.StartRecordListDownload();
+                Assert.True(done.Wait(10000), "no record list");
+                Assert.IsType<RecordListDownloadedEventArgs>(result);
+                done.Reset();
+                parser.StartRecordDownload(new RecordEntryInfo(0));
+                Assert.True(done.Wait(10000), "no record");
+                var downloaded = Assert.IsType<PQDataEventArgs>(result).PQData.PQDataRecords.Single();
+                Assert.Equal(new[] { 230f, 231f }, Assert.Single(downloaded.PQRecord.PQChannels).FindMeasurement(IntervalType.RmsAvg).AsArray);
+            }
+            parser.Dispose();
+        }
+
+        /// <summary>
         /// A CT clamp (bit 9) set to mA (bit 7) has the gain 1 instead of 100, so its ratio is a
         /// hundredth of the same clamp's ratio in A.
         /// </summary>
