@@ -104,7 +104,7 @@ namespace Elsalix.PowerView.Common
             createCursor ();
         }
 
-        public AnimatedCursor (Cursor cursor) : this (cursor.Handle)
+        public AnimatedCursor (Cursor cursor) : this (CopyImage (cursor.Handle, IMAGE_CURSOR, 0, 0, 0))
         {                                                                                          
         }
 
