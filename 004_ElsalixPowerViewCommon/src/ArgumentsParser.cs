@@ -37,7 +37,9 @@ namespace Elsalix.PowerView.Common
             {
                 // Look for new parameters (-,/ or --) and a
                 // possible enclosed value (=,:)
-                Parts = Spliter.Split(Txt, 3);
+                Parts = (Txt.StartsWith("-") || Txt.StartsWith("/"))
+                    ? Spliter.Split(Txt, 3)
+                    : new string[] { Txt };
 
                 // Split with a limit of 3 keeps any further = or : inside the value. A leading
                 // prefix yields an empty first part: "-a" gives ["", "a"], "/a:b:c" gives ["",

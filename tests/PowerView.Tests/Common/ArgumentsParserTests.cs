@@ -26,5 +26,11 @@ namespace PowerView.Tests.Common
             Assert.Equal("true", new ArgumentsParser(new[] { "/a:b:c", "-silent" })["silent"]);
             Assert.Equal("b:c", new ArgumentsParser(new[] { "/a:b:c" })["a"]);
         }
+
+        [Fact]
+        public void DrivePathAfterSwitchIsItsValue()
+        {
+            Assert.Equal(@"C:\records\rec.pqd", new ArgumentsParser(new[] { "-file", @"C:\records\rec.pqd" })["file"]);
+        }
     }
 }
