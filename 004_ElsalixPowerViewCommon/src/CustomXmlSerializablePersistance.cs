@@ -135,7 +135,7 @@ namespace Elsalix.PowerView.Common
                 else if (t == typeof(Int32))
                     o = XmlConvert.ToInt32(val);
                 else
-                    o = Convert.ChangeType(val, t);
+                    o = Convert.ChangeType(val, t, CultureInfo.InvariantCulture);
                 field.Finfo.SetValue(this, o);
             }
         }
@@ -169,10 +169,12 @@ namespace Elsalix.PowerView.Common
                         field.Finfo.SetValue(this, o);
                         return;
                     }
-                    else if (type.IsClass)
+                    else if (type.IsClass && type != typeof(String))
                     {
                         XmlSerializer xsr = XmlSerializerCache.GetInstance(type);
+                        reader.ReadStartElement();
                         object o = xsr.Deserialize(reader);
+                        reader.ReadEndElement();
                         field.Finfo.SetValue(this, o);
                         return;
                     }
@@ -193,8 +195,9 @@ namespace Elsalix.PowerView.Common
             // sibling.
             if (!reader.IsEmptyElement)
             {
+                int depth = reader.Depth;
                 reader.ReadStartElement();
-                while (reader.NodeType != XmlNodeType.EndElement)
+                while (reader.NodeType != XmlNodeType.EndElement || reader.Depth > depth)
                     reader.Read();
             }
 
