@@ -79,7 +79,7 @@ namespace Elsalix.PowerView.Common
         {
             using (FileStream fsIn = new FileStream(fileIn, FileMode.Open, FileAccess.Read))
             {
-                using (FileStream fsOut = new FileStream(fileOut, FileMode.OpenOrCreate, FileAccess.Write))
+                using (FileStream fsOut = new FileStream(fileOut, FileMode.Create, FileAccess.Write))
                 {
                     PasswordDeriveBytes pdb = GetPasswordDeriveBytes(Password);
                     Rijndael alg = Rijndael.Create();
@@ -165,7 +165,7 @@ namespace Elsalix.PowerView.Common
         {
             using (FileStream fsIn = new FileStream(fileIn, FileMode.Open, FileAccess.Read))
             {
-                using (FileStream fsOut = new FileStream(fileOut, FileMode.OpenOrCreate, FileAccess.Write))
+                using (FileStream fsOut = new FileStream(fileOut, FileMode.Create, FileAccess.Write))
                 {
                     PasswordDeriveBytes pdb = GetPasswordDeriveBytes(Password);
                     Rijndael alg = Rijndael.Create();
