@@ -88,7 +88,7 @@ namespace Elsalix.PowerView.Common
             }
             else
             {
-                for (int j = startCol; j <= endCol; j += _table.GetColumnHeaderColumnSpan(level, j))
+                for (int j = startCol; j <= endCol; j++)
                 {
                     // Relies on _columnsWidth already holding each column's widest measured cell
                     // from Initialize.
@@ -374,8 +374,9 @@ namespace Elsalix.PowerView.Common
             // Row count assumes every row is the default text height, so header-styled rows and
             // gaps can push the real height past the page.
             int dataRowsCountThataFit = (int)Math.Floor((pageBounds.Height - _columnHeadersHeight) / _defaultTextHeight);
-            // This allows one more row than dataRowsCountThataFit, because _endRow is inclusive.
-            _endRow = _startRow + dataRowsCountThataFit;
+            // _endRow is inclusive, so one is taken off; at least one row is always placed.
+            dataRowsCountThataFit = Math.Max(dataRowsCountThataFit, 1);
+            _endRow = _startRow + dataRowsCountThataFit - 1;
             // if exceed the maximum rows count
             if (_endRow >= _table.NumberOfRows)
             {
@@ -462,9 +463,9 @@ namespace Elsalix.PowerView.Common
                             RectangleF cellBounds = new RectangleF(hLeft, hTop, cWidth, cHeight);
                             // Create Column Header Cell
                             _headerCells.Add(new CellInfo(thisColumnHeaderText, cellBounds, j, currentDataColumn, j));
+                            rowSpanCounters[currentDataColumn] = rowSpanCounters[currentDataColumn] + nextRowSpan;
                         }
                         hLeft += cWidth;            // always incerement this to increment size of the remainder of the table to render after the current cell
-                        rowSpanCounters[currentDataColumn] = rowSpanCounters[currentDataColumn] + nextRowSpan;
                         currentDataColumn += _table.GetColumnHeaderColumnSpan(j, currentDataColumn);
 
                         // After the last frozen column, jumps to the start of the band and adds

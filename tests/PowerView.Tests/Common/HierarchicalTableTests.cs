@@ -61,6 +61,24 @@ namespace PowerView.Tests.Common
         }
 
         [Fact]
+        public void CalculatorPlacesOnlyTheRowsThatFitBelowTheHeader()
+        {
+            var renderer = new SimpleHierarchicalTableRenderer();
+            using (var bitmap = new Bitmap(1, 1))
+            using (var g = Graphics.FromImage(bitmap))
+            {
+                float header = renderer.MeasureHeaderCell(g, "H0").Height;
+                float row = renderer.MeasureDataCell(g, "r0c0").Height;
+                // Room for six and a half rows below the header.
+                var page = new RectangleF(0, 0, 10000, header + 6.5f * row);
+                var calculator = new HierarchicalTableCalculator(new GridTable(2, 40), renderer);
+                calculator.Initialize(g);
+                PageTableInfo info = calculator.GetTableArrangement(g, page);
+                Assert.Equal(5, info.EndRow);
+            }
+        }
+
+        [Fact]
         public void CalculatorMovesToNextColumnBandWhenPageIsNarrow()
         {
             var pages = Arrange(new GridTable(6, 2), new RectangleF(0, 0, 60, 10000));
