@@ -31,7 +31,7 @@ namespace Elsalix.PowerView.Common
                 {
                     // When the range starts inside the header columns, only the header columns it
                     // skipped are added, and data columns map without an offset.
-                    _numberColumns += _table.NumberOfLeftmostColumnsToUseAsRowHeaders - _range.StartCol;
+                    _numberColumns += _range.StartCol;
                     _colOffset = 0;
                 }
             }
