@@ -221,12 +221,10 @@ namespace Elsalix.PowerView.Common
         /// <param name="cevent"></param>
         protected override void OnParse(ConvertEventArgs cevent)
         {
-            // Logging dereferences cevent.Value, so a null value from the control throws here
-            // before any conversion.
             Log.WriteLine(this, ".DataSource = ", DataSource.ToString());
             Log.WriteLine(this, "   component = ", _componentName);
             Log.WriteLine(this, "   propertyName = ", PropertyName.ToString());
-            Log.WriteLine(this, "   cevent.Value = ", cevent.Value.ToString());
+            Log.WriteLine(this, "   cevent.Value = ", Convert.ToString(cevent.Value));
             Log.WriteLine(this, "   cevent.DesiredType = ", cevent.DesiredType.ToString());
             Log.WriteLine(this, "   converter = ", _controlToData != null ? _controlToData.Method.Name : "default");
 
@@ -257,7 +255,7 @@ namespace Elsalix.PowerView.Common
             }
             
             var convertedValue = _controlToData((TControlProp)cevent.Value);
-            Log.WriteLine(this, "   convertedValue = ", convertedValue.ToString());
+            Log.WriteLine(this, "   convertedValue = ", Convert.ToString(convertedValue));
             Log.WriteLine(this);
 
             cevent.Value = convertedValue;
@@ -271,7 +269,7 @@ namespace Elsalix.PowerView.Common
             Log.WriteLine(this, ".DataSource = ", DataSource.ToString());
             Log.WriteLine(this, "   component = ", _componentName);
             Log.WriteLine(this, "   propertyName = ", PropertyName.ToString());
-            Log.WriteLine(this, "   cevent.Value = ", cevent.Value.ToString());
+            Log.WriteLine(this, "   cevent.Value = ", Convert.ToString(cevent.Value));
             Log.WriteLine(this, "   cevent.DesiredType = ", cevent.DesiredType.ToString());
             Log.WriteLine(this, "   converter = ", _dataToControl != null ? _dataToControl.Method.Name : "default");
             // As with Parse, Format subscribers can cancel before the projection runs.
@@ -296,7 +294,7 @@ namespace Elsalix.PowerView.Common
             }
 
             var convertedValue = _dataToControl((TDataProp)cevent.Value);
-            Log.WriteLine(this, "   convertedValue = ", convertedValue.ToString());
+            Log.WriteLine(this, "   convertedValue = ", Convert.ToString(convertedValue));
             Log.WriteLine(this);
 
             cevent.Value = convertedValue;
