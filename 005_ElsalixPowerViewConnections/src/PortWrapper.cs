@@ -110,12 +110,12 @@ namespace Elsalix.PowerView.Connections
         Thread watchdogThread;
         void WatchdogThread()
         {
-            // Clearing watchdogThread ends the loop; the null check after the sleep keeps a
+            // Clearing or replacing watchdogThread ends the loop; the check after the sleep keeps a
             // stopped watchdog from firing after waking.
-            while (watchdogThread != null)
+            while (watchdogThread == Thread.CurrentThread)
             {
                 Thread.Sleep(WatchdogTime);
-                if (watchdogThread != null)
+                if (watchdogThread == Thread.CurrentThread)
                 {
                     Log.WriteLine(this, "Timeout");
                     InstrumentCommErrorEventArgs comError =
@@ -134,6 +134,14 @@ namespace Elsalix.PowerView.Connections
         public void TimeOutWatchdog()
         {
             watchdogThread = null;
+        }
+
+        private void StartWatchdog()
+        {
+            Thread watchdog = new Thread(WatchdogThread);
+            watchdog.IsBackground = true;
+            watchdogThread = watchdog;
+            watchdog.Start();
         }
 
         public abstract int WatchdogTime { get; }
@@ -198,7 +206,7 @@ namespace Elsalix.PowerView.Connections
             {
                 TxRxLog(buffer, "Output: ");
                 if (timeOutWatchdog)
-                    TimeOutWatchdog();
+                    StartWatchdog();
                 // The lock keeps writes from different threads from interleaving on the wire.
                 lock (writeLock)
                     return WriteToPort(buffer);
@@ -262,7 +270,14 @@ namespace Elsalix.PowerView.Connections
             CommunicationParameters = commParameters;
             // Any previous receiver is stopped before the device is reopened.
             ShutdownAsyncReceiver();
-            return OpenDevice(commParameters);
+            bool opened = OpenDevice(commParameters);
+            if (opened)
+            {
+                asyncReceiver = new Thread(ReceiverThread);
+                asyncReceiver.IsBackground = true;
+                asyncReceiver.Start();
+            }
+            return opened;
         }
 
         public void ResetConnection()
