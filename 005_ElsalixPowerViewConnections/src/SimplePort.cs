@@ -31,6 +31,11 @@ namespace Elsalix.PowerView.Connections
         /// </summary>
         private BinaryQueue _receiveBuffer = new BinaryQueue(8192);
         private long _lastWaitingTimeMs = 0;
+        /// <summary>
+        /// Set by the port's event thread when a communication error is reported; read by the
+        /// waiting methods on the caller's thread.
+        /// </summary>
+        private volatile bool _communicationError;
 
         public SimplePort(PortWrapper port, ICommListener listener)
         {
@@ -63,7 +68,7 @@ namespace Elsalix.PowerView.Connections
         /// </summary>
         private void _port_CommunicationError(object sender, InstrumentCommErrorEventArgs e)
         {
-            throw new SimplePortException(Result.CommunicationError);
+            _communicationError = true;
         }
 
         private void _port_Timeout(object sender, EventArgs e)
@@ -132,20 +137,27 @@ namespace Elsalix.PowerView.Connections
         }
 
         /// <summary>
-        /// Polls every 2 ms until count bytes are queued or the time runs out; true only if enough
-        /// bytes arrived.
+        /// Polls every 2 ms until count bytes are queued, the time runs out or a communication error
+        /// is reported; true only if enough bytes arrived.
         /// </summary>
         private bool WaitDataOrTimeout(int count, int milliseconds)
         {
             var sw = new Stopwatch();
             sw.Start();
-            while (sw.ElapsedMilliseconds < milliseconds && _receiveBuffer.Length < count)
+            while (sw.ElapsedMilliseconds < milliseconds && _receiveBuffer.Length < count && !_communicationError)
             {
                 Thread.Sleep(2);
             }
             _lastWaitingTimeMs = sw.ElapsedMilliseconds;
 
             Log.DebugWriteLine(this, "Elapsed time: ", _lastWaitingTimeMs.ToString(), " ms");
+            if (_communicationError)
+            {
+                _communicationError = false;
+                if (ThrowIfNotSuccess)
+                    throw new SimplePortException(Result.CommunicationError);
+                return false;
+            }
             return _receiveBuffer.Length >= count;
         }
 
