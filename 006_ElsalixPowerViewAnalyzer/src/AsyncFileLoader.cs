@@ -39,7 +39,7 @@ namespace Elsalix.PowerView.Analyzer
             EventHandler<DeserializedArgs<T>> finished = Finished;
             if (finished != null)
                 finished(this, e);
-            else
+            else if (e != null)
                 e.Data.DoCleanup();
             Stop();
         }
@@ -77,6 +77,7 @@ namespace Elsalix.PowerView.Analyzer
             Log.DebugWriteLine(this, "Open start");
             _fileName = fileName;
             _closing = false;
+            _eventFired = false;
             _validationFailed = false;
             if (_pqSerializer != null)
                 _pqSerializer.Dispose();
