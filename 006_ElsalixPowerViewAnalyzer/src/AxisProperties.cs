@@ -34,12 +34,12 @@ namespace Elsalix.PowerView.Analyzer
         internal void UpdateMinMax(AxisProperties properties)
         {
             if (!double.IsNaN(properties.MinimumSeriesValue) &&
-                properties.MinimumSeriesValue < _min)
+                (double.IsNaN(_min) || properties.MinimumSeriesValue < _min))
             {
                 _min = properties.MinimumSeriesValue;
             }
             if (!double.IsNaN(properties.MaximumSeriesValue) && 
-                properties.MaximumSeriesValue > _max)
+                (double.IsNaN(_max) || properties.MaximumSeriesValue > _max))
             {
                 _max = properties.MaximumSeriesValue;
             }
