@@ -143,12 +143,13 @@ namespace Elsalix.PowerView.Analyzer.ChartAnnotations
                 return;
             }
 
-            // With nothing to show, the flag is cleared without touching the chart, so any
-            // existing extensions are left in place.
+            // With nothing to show, the flag is cleared and the chart is emptied of any
+            // existing annotation objects and extensions.
             if (Snapshot.Annotations.Count == 0 && _hiddenAnnotations.Count == 0)
             {
                 Log.WriteLine(this, "Dirty but nothing to show");
                 _dirty = false;
+                ClearChart();
                 return;
             }
 

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using ChartFX.WinForms;
 using ChartFX.WinForms.Annotation;
 using Elsalix.PowerView.Analyzer;
+using Elsalix.PowerView.Analyzer.ChartAnnotations;
 using Elsalix.PowerView.Analyzer.Reports;
 using Elsalix.PowerView.Analyzer.Views;
 using Elsalix.PowerView.Common;
@@ -111,6 +112,26 @@ namespace PowerView.Tests.Analyzer
             chartData.DisplayGatheredData();
             chart.Refresh();
             Assert.Single(chart.Extensions.Single().List.OfType<AnnotationRectangle>());
+        }
+
+        [Fact]
+        public void ChartAnnotationIsNoLongerDrawnInASnapshotWithoutAnnotations()
+        {
+            ChartTrendView trend = ChartTheVoltages();
+            Chart chart = trend.ChartData.Chart;
+            var click = new HitTestEventArgs(new MouseEventArgs(MouseButtons.Right, 1, chart.Width / 2, chart.Height / 2, 0), HitType.Between, -1, -1);
+            var menu = new ContextMenuStrip();
+            new ChartActionMenuProvider(trend.ChartData, click).AppendMenuItems(menu.Items);
+            ((ToolStripMenuItem)menu.Items[0]).DropDownItems.Cast<ToolStripItem>().Last().PerformClick();
+            chart.Refresh();
+            Assert.NotEmpty(chart.Extensions.Single().List);
+
+            // The same channels, without the annotation, become the active snapshot.
+            RecordAnalyzer analyzer = _doc.GetActiveAnalyzer();
+            analyzer.GetViewProperty<AnnotationSnapshot>(trend.Name, "ChartAnnotations").Annotations.Clear();
+            analyzer.ActiveSnapshot = analyzer.ActiveSnapshot;
+            chart.Refresh();
+            Assert.Empty(chart.Extensions);
         }
 
         [Fact]
