@@ -587,8 +587,8 @@ namespace Elsalix.PowerView.Analyzer
             try
             {
                 // When only the data is being refreshed, the chart keeps its data settings and the
-                // series styles are left untouched. The flag is never reset here, so it stays in
-                // effect for every later display.
+                // series styles are left untouched. The flag is reset once this display is done,
+                // so it applies to this display only.
                 if (!updateDataOnly)
                 {
                     _chart.Data.Clear();
@@ -723,6 +723,7 @@ namespace Elsalix.PowerView.Analyzer
             }
             finally
             {
+                updateDataOnly = false;
                 _chart.ResumeLayout();
             }
         }
@@ -794,8 +795,8 @@ namespace Elsalix.PowerView.Analyzer
             if (firstObject is double || firstObject is DateTime)
             {
                 _xAxisChartFormat = AxisFormat.DateTime;
-                DateTime from = _xAxisSeriesData.Time.AsSafeArray[0];
-                DateTime to = _xAxisSeriesData.Time.AsSafeArray.LastOrDefault();
+                DateTime from = _xAxisSeriesData != null ? _xAxisSeriesData.Time.AsSafeArray[0] : ToDateTime(firstObject);
+                DateTime to = _xAxisSeriesData != null ? _xAxisSeriesData.Time.AsSafeArray.LastOrDefault() : ToDateTime(_xAxisActualData[_xAxisActualData.Count - 1]);
                 // The date is shown in labels only when the data spans more than one calendar day.
                 if (from.Date != to.Date)
                 {
@@ -822,6 +823,13 @@ namespace Elsalix.PowerView.Analyzer
             _xAxisChartFormat = AxisFormat.None;
             _xAxisChartCustomFormat = null;
             setup.Fields.Add(new FieldMap("Field1", FieldUsage.Label));
+        }
+
+        private static DateTime ToDateTime(object value)
+        {
+            if (value is DateTime)
+                return (DateTime)value;
+            return DateTime.FromOADate((double)value);
         }
 
         protected virtual Range<double> GetTimeRange(TimeMeasurement timeMeasurement)
