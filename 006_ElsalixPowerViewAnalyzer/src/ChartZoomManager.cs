@@ -147,6 +147,11 @@ namespace Elsalix.PowerView.Analyzer
                     Log.DebugWriteLine(this, "TRYING TO GET Y AXIS");
 
                     yAxisSelected = GetYAxisAtMouseLocation(e.X, e.Y);
+                    if (yAxisSelected == null)
+                    {
+                        // With no axis under the mouse, the first Y axis is used.
+                        yAxisSelected = panesManager.GetYAxisByNumber(0);
+                    }
 
                     Log.DebugWriteLine(this, "FOUND YAXIS: ", yAxisSelected.Title.Text);
 
