@@ -875,15 +875,15 @@ namespace Elsalix.PowerView.Analyzer
     }
 
     /// <summary>
-    /// Only the first tool window with a matching name is toggled. The event reports IsHidden after
-    /// the toggle, so a window that has just been shown is reported with isNowOpen false.
+    /// Only the first tool window with a matching name is toggled. The event reports visibility after
+    /// the toggle, so a window that has just been shown is reported with isNowOpen true.
     /// </summary>
     internal void ToggleVisibility( String toolWindowName )
     {
       foreach( BaseToolbar toolWindow in this.ToolWindows ) {
         if( toolWindow.Name == toolWindowName ) {
           toolWindow.IsHidden = !toolWindow.IsHidden;
-          OnToolWindowVisibilityChanged( toolWindow, toolWindow.IsHidden, new FormClosingEventArgs( CloseReason.None, false ) );
+          OnToolWindowVisibilityChanged( toolWindow, !toolWindow.IsHidden, new FormClosingEventArgs( CloseReason.None, false ) );
           if( !toolWindow.IsHidden )
             toolWindow.Show();
           break;
