@@ -39,7 +39,7 @@ namespace Elsalix.PowerView.Analyzer
 			}
 		}
 
-		private IDemSettings _settings = new IDemSettings( true, 0 );
+		private IDemSettings _settings = new IDemSettings( false, 0 );
 		private System.ComponentModel.IContainer components;
 
 		private Label _lblDescription;
