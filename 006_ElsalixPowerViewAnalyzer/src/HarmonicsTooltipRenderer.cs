@@ -61,10 +61,6 @@ namespace Elsalix.PowerView.Analyzer
             // Extract whole list of harmonic intervals for later usage
             var unfilteredHarmonicIntervals = GetMultipleIntervals(allHarmNodes);
 
-            // These numbers come from every phase, without duplicates and in node order. They form
-            // the X axis and the X values of the spectrum.
-            List<int> allHarmNumbers = GetHarmonicNumbers(unfilteredHarmonicIntervals);
-
             try {
                 // Get only the harmonics relevant to us
                 var filteredHarmonicIntervals = FilterByPhase(unfilteredHarmonicIntervals, phaseNumber);
@@ -72,7 +68,7 @@ namespace Elsalix.PowerView.Analyzer
                     return false;
 
                 _toolTip.ChartData.PrepareForNewData();
-                _toolTip.ChartData.AddToXAxis(new HarmonicAxis(allHarmNumbers));
+                _toolTip.ChartData.AddToXAxis(new HarmonicAxis(GetHarmonicNumbers(filteredHarmonicIntervals).OrderBy(n => n)));
 
                 // Translate multiple intervals to a "master" multi-multiple intervals
                 // where each value in the interval buffer represents one hamronic
@@ -128,7 +124,7 @@ namespace Elsalix.PowerView.Analyzer
                 // For example, harmonics 1, 3 and 5 with values 230, 4.1 and 2.7 become one
                 // measurement with Y {230, 4.1, 2.7} and X {1, 3, 5}.
                 if (harmValues.Count > 0)
-                    frameData.Add(new ValueMeasurement(harmValues.ConvertAll(d => (float) d).ToArray(), allHarmNumbers.ConvertAll(i => (float) i).ToArray(), conInfo));
+                    frameData.Add(new ValueMeasurement(harmValues.ConvertAll(d => (float) d).ToArray(), filteredHarmonicIntervals.ConvertAll(m => (float) m.QuantityInfo.HarmonicNumber).ToArray(), conInfo));
 
                 var filtWithAllIntTypes = new MultipleIntervals(fullInfo, frameData, intervalType);
                 foreach (var sameAxisIntervals in SameAxisMultipleIntervals.GetListOfSameAxisMultipleIntervals(filtWithAllIntTypes))
