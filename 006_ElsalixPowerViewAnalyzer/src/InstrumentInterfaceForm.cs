@@ -913,14 +913,15 @@ namespace Elsalix.PowerView.Analyzer
 			{
 				// while multithreaded, get any available data
 				PQData recentlyDownloaded = myInstrumentDataProvider.GetPartialData();
+				InstrumentDataProvider provider = myInstrumentDataProvider;
+				myInstrumentDataProvider = null;
 				if (recentlyDownloaded != null)
 				{
 					// OnRecordsDownloaded calls Close again from inside FormClosing.
 					OnRecordsDownloaded(this, new PQDataEventArgs(recentlyDownloaded));
 				}
 
-				myInstrumentDataProvider.Dispose();
-				myInstrumentDataProvider = null;
+				provider.Dispose();
 			}
 		}
 
