@@ -342,6 +342,7 @@ namespace Elsalix.PowerView.Analyzer
 					if (viewOptions.Environment.Culture != selectedCultureName)
 					{
 						viewOptions.Environment.Culture = selectedCultureName;
+						SettingsHelper<ViewOptions>.Save();
 						MessageBox.Show(Localization.GetAndFormat("LanguageChangeRestartNeeded", selectedCulture.FullName, VendorInfo.AppNameShort),
 									Localization.GetString("LanguageChangeRestartNeededTitle"),
 									MessageBoxButtons.OK, MessageBoxIcon.Information);
