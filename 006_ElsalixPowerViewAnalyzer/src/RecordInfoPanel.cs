@@ -95,7 +95,7 @@ namespace Elsalix.PowerView.Analyzer
                 g.FillRectangle(brush, bk);
             }
            
-            Rectangle client = new Rectangle(10, 10, r.Width, r.Height);
+            Rectangle client = new Rectangle(10, 10, tbWidth, r.Height);
             titleRectangle.Y = client.Y;
             titleRectangle.X = client.X;
 
@@ -165,14 +165,15 @@ namespace Elsalix.PowerView.Analyzer
 
                     //move text behind image
                     textRect.X += img.Width + 4;
+                    textRect.Width -= img.Width + 4;
                 }
                 else
                 {
                     descFont = new Font(SystemFonts.MessageBoxFont.FontFamily, 11);
                 }
-                // Measures the height of the wrapped text at tbWidth so the groups start below its
+                // Measures the height of the wrapped text at its drawn width so the groups start below its
                 // last line.
-                SizeF sz = TextRenderer.MeasureText(g, desc, descFont, new Size(tbWidth, 15), TextFormatFlags.ExpandTabs | TextFormatFlags.WordBreak | TextFormatFlags.PreserveGraphicsTranslateTransform | TextFormatFlags.NoPadding);
+                SizeF sz = TextRenderer.MeasureText(g, desc, descFont, new Size(textRect.Width, 15), TextFormatFlags.ExpandTabs | TextFormatFlags.WordBreak | TextFormatFlags.PreserveGraphicsTranslateTransform | TextFormatFlags.NoPadding);
                 TextRenderer.DrawText(g, desc, descFont, textRect, color, TextFormatFlags.ExpandTabs | TextFormatFlags.WordBreak | TextFormatFlags.PreserveGraphicsTranslateTransform | TextFormatFlags.NoPadding);
                 descFont.Dispose();
                 client.Offset(0, (int)sz.Height + 10);
@@ -274,6 +275,7 @@ namespace Elsalix.PowerView.Analyzer
             }
 
             var mousePos = PointToClient(Control.MousePosition);
+            mousePos.Offset(-AutoScrollPosition.X, -AutoScrollPosition.Y);
 
             //opening new title/desription edit
             if (descRectangle.Contains(mousePos))
@@ -383,15 +385,20 @@ namespace Elsalix.PowerView.Analyzer
         private void RecordInfoPanel_MouseMove(object sender, MouseEventArgs e)
         {
             var mousePos = PointToClient(Control.MousePosition);
+            mousePos.Offset(-AutoScrollPosition.X, -AutoScrollPosition.Y);
             bool titleHovered = titleRectangle.Contains(mousePos),  descHovered=descRectangle.Contains(mousePos);
             // Only the area whose hover state changed is repainted, to switch its color.
             if (titleHovered != _titleRectHovered)
             {
-                Invalidate(titleRectangle);
+                Rectangle invTitle = titleRectangle;
+                invTitle.Offset(AutoScrollPosition);
+                Invalidate(invTitle);
             }
             if (descHovered != _descRectHovered)
             {
-                Invalidate(descRectangle);
+                Rectangle invDesc = descRectangle;
+                invDesc.Offset(AutoScrollPosition);
+                Invalidate(invDesc);
             }
             _titleRectHovered = titleHovered;
             _descRectHovered = descHovered;
