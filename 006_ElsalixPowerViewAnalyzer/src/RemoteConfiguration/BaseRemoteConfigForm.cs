@@ -383,7 +383,8 @@ namespace Elsalix.PowerView.Analyzer.RemoteConfiguration
 		{
 			if (ShouldCancelRewrite())
 				return;
-			// Sets new data without changing CurrentFilename.
+			// Sets new data and clears CurrentFilename, so the next save asks for a file name.
+			CurrentFilename = "";
 			CurrentData = new T();
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -257,6 +258,34 @@ namespace PowerView.Tests.Analyzer
                 NewFile(form);
                 Assert.Equal(RecorderType.General, form.CurrentData.Recorders.CurrentRecorder);
                 Assert.Equal(Localization.GetString("RecorderGeneral"), Find(form, "cmbRecorder").Text);
+            }
+        }
+
+        /// <summary>
+        /// File > New after a file was opened: the window no longer names that file, so Save asks
+        /// for a name instead of writing the new data over the opened file.
+        /// </summary>
+        [Fact]
+        public void FileNewAfterOpenLeavesTheWindowWithoutAFileName()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                using (var form = new PQRemoteConfigForm())
+                {
+                    form.Show();
+                    XmlHelper<RemoteData>.Serialize(form.CurrentData, file);
+                    typeof(BaseRemoteConfigForm<RemoteData>).GetMethod("Open", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string) }, null)
+                        .Invoke(form, new object[] { file });
+                    Assert.Contains(Path.GetFileName(file), form.Text);
+
+                    NewFile(form);
+                    Assert.Contains(Localization.GetString("RemConfUnsavedFilename"), form.Text);
+                }
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
 
