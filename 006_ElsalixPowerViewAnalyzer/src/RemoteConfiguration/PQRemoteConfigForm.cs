@@ -38,6 +38,7 @@ namespace Elsalix.PowerView.Analyzer.RemoteConfiguration
 
         private IProtocolPackage _currentPackage;
         private int _currentFwVersion;
+        private bool _memoryCleared;
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.TabControl tabsContainer;
@@ -131,11 +132,15 @@ namespace Elsalix.PowerView.Analyzer.RemoteConfiguration
             }
 
             // The clear runs off the UI thread. The cleared message is queued to the UI thread
-            // once the sequence returns.
+            // once the sequence returns and the clear succeeded.
             Async.Do(() => 
             {
+                _memoryCleared = false;
                 Sequence(ClearMemory, SequenceFinished); 
-                NotifyMemoryCleared();
+                if (_memoryCleared)
+                {
+                    NotifyMemoryCleared();
+                }
             });
         }
 
@@ -695,6 +700,7 @@ namespace Elsalix.PowerView.Analyzer.RemoteConfiguration
 
                 RemoveExistingBindings();
                 SwapCurrentDataDirectly(newInstance);
+                _currentPackage = null;
 
                 LoadSupportedRecorderTypes();
 
@@ -892,7 +898,7 @@ namespace Elsalix.PowerView.Analyzer.RemoteConfiguration
                     protocolsToExecute = package.GetClearMemoryProtocols();
                 }
 
-                HandleAllProtocols(sp, package, protocolsToExecute);
+                _memoryCleared = HandleAllProtocols(sp, package, protocolsToExecute);
             }
         }
 
@@ -1116,9 +1122,9 @@ namespace Elsalix.PowerView.Analyzer.RemoteConfiguration
             finally
             {
                 Busy(false);
+                Working = false;
+                whenDone();
             }
-            Working = false;
-            whenDone();
         }
 
         private void SequenceFinished()

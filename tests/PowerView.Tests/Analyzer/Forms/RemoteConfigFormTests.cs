@@ -319,6 +319,40 @@ namespace PowerView.Tests.Analyzer
             }
         }
 
+        private class PortThatWillNotOpen : FakeInstrumentPort
+        {
+            public bool Refuse;
+            public int RefusedOpens;
+
+            protected override bool OpenDevice(CommunicationParameters commParameters)
+            {
+                if (Refuse)
+                {
+                    RefusedOpens++;
+                    throw new System.IO.IOException("The port is in use.");
+                }
+                return base.OpenDevice(commParameters);
+            }
+        }
+
+        /// <summary>
+        /// A port that cannot be opened ends the read: the window is no longer working.
+        /// </summary>
+        [Fact]
+        public void AReadOnAPortThatWillNotOpenEnds()
+        {
+            var port = new PortThatWillNotOpen { Refuse = true };
+            using (var form = new PQRemoteConfigForm())
+            {
+                form.Show();
+                typeof(BaseRemoteConfigForm<RemoteData>).GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(form, port);
+                ((Button)Find(form, "btnRead")).PerformClick();
+
+                WaitUntil(() => port.RefusedOpens > 0 && !form.Working);
+            }
+        }
+
         /// <summary>
         /// A busy reply is not an answer: the command is sent again and the read goes on.
         /// </summary>
