@@ -70,7 +70,9 @@ namespace Elsalix.PowerView.Analyzer
                     {
                         // The resize is deferred through BeginInvoke and the message is not passed
                         // to the base window procedure.
-                        this.m_owner.BeginInvoke(new ResizeChildDelegate(this.ResizeChild), new object[] { m.LParam });
+                        IntPtr copy = Marshal.AllocHGlobal(sizeof(WINDOWPOS));
+                        *((WINDOWPOS*)((void*)copy)) = *lParam;
+                        this.m_owner.BeginInvoke(new ResizeChildDelegate(this.ResizeChild), new object[] { copy });
                         return;
                     }
                 }
@@ -92,6 +94,7 @@ namespace Elsalix.PowerView.Analyzer
 
                 this.m_owner.Invalidate(true);
             }
+            Marshal.FreeHGlobal((IntPtr)((void*)wpos));
         }
 
         private unsafe delegate void ResizeChildDelegate(WINDOWPOS* wpos);
