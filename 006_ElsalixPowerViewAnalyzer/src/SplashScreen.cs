@@ -76,6 +76,8 @@ namespace Elsalix.PowerView.Analyzer
 		/// </summary>
 		private void StartClosing()
 		{
+			if (closing)
+				return;
 			// set closing flag and start the animation
 			closing = true;
 			// Fade-out ticks at half the fade-in interval: 25 ms from the designer's 50, so about
