@@ -84,7 +84,10 @@ namespace Elsalix.PowerView.Analyzer
 
         private void DisplayText(object sender, EventArgs e)
         {
-            FlushToTextBox(allData, allDataLen, "Received before timeout:");
+            lock (allData)
+            {
+                FlushToTextBox(allData, allDataLen, "Received before timeout:");
+            }
         }
 
         /// <summary>
@@ -115,12 +118,16 @@ namespace Elsalix.PowerView.Analyzer
         /// </summary>
         private void serialPort1_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            length = serialPort1.BytesToRead;
-            //cannot update GUI from here (?)
-            serialPort1.Read(buffer, 0, length);
-            Array.Copy(buffer, 0, allData, allDataLen, length);
-            allDataLen += length;
-            lastReceivedTime = DateTime.Now;
+            lock (allData)
+            {
+                length = Math.Min(serialPort1.BytesToRead, buffer.Length);
+                //cannot update GUI from here (?)
+                length = serialPort1.Read(buffer, 0, length);
+                length = Math.Min(length, allData.Length - allDataLen);
+                Array.Copy(buffer, 0, allData, allDataLen, length);
+                allDataLen += length;
+                lastReceivedTime = DateTime.Now;
+            }
         }
 
 
@@ -253,7 +260,10 @@ namespace Elsalix.PowerView.Analyzer
             c <<= 8;
             // Little-endian example: commTxt "AB" and txt2 "3" put 41 42 00 03 00 00 on the wire.
             SendCommand(BitConverter.ToUInt16(b,0), c, 0);
-            allDataLen = 0;
+            lock (allData)
+            {
+                allDataLen = 0;
+            }
             // The timer decides when the reply is complete, see myTimer_Elapsed.
             myTimer.Enabled = true;
         }
