@@ -135,7 +135,10 @@ namespace Elsalix.PowerView.Analyzer
       {
         Common.Log.WriteException(this, ex);
         //If exception occurs than reset GUI to previous state
+        newStartTime = previousStartTime;
+        newStopTime = previousStopTime;
         InitStartStopTimeInputs();
+        EnableOrDisableApplyBtn();
       }
       finally
       {

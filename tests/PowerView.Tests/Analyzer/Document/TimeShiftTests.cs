@@ -92,6 +92,33 @@ namespace PowerView.Tests.Analyzer
             }
         }
 
+        [Fact]
+        public void OkAfterAnOffsetPastTheLastDateKeepsTheTimesTheDialogShows()
+        {
+            var properties = new PQRecordProperties { ActualStartTime = Start, ActualStopTime = Stop };
+            using (var timeShift = new TimeShift(properties))
+            {
+                timeShift.Show();
+                var stop = Find<MaskedTextBox>(timeShift, "tbStopTimeInput");
+                string before = stop.Text;
+                stop.Text = stop.Text.Replace("12:00", "14:00");
+
+                // 9000 years on is past the last date, so the next timer tick puts the times back.
+                Find<ComboBox>(timeShift, "comboTimeBase").Text = Localization.GetString("TimeOffsetUnitYears");
+                Find<NumericUpDown>(timeShift, "tbTimeOffsetInput").Value = 9000;
+                for (int i = 0; i < 200 && stop.Text != before; i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(10);
+                }
+                Find<Button>(timeShift, "btnOk").PerformClick();
+
+                Assert.Equal(before, stop.Text);
+                Assert.Equal(Start, properties.ActualStartTime);
+                Assert.Equal(Stop, properties.ActualStopTime);
+            }
+        }
+
         // Weeks are seven days; months are calendar months, so January 31 goes to February 28.
         [Theory]
         [InlineData("Weeks", 2, "2021-02-14", "2021-03-04")]
