@@ -289,9 +289,8 @@ namespace Elsalix.PowerView.Analyzer.Views
 
             public VoltageQualityChartWithDataGrid.ColumnRange GetTableIndex(int chartIndex)
             {
-                // Chart point index is used directly as the table column range, with no offset
-                // applied.
-                return (VoltageQualityChartWithDataGrid.ColumnRange)(chartIndex);
+                // Chart point index is offset by one to skip the phase column at table column 0.
+                return (VoltageQualityChartWithDataGrid.ColumnRange)(chartIndex + 1);
             }
 
             public PQCriteriaResult GetEn50160Result(int column, int row)

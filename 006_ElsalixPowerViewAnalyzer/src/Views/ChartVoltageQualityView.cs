@@ -151,8 +151,7 @@ namespace Elsalix.PowerView.Analyzer.Views
             if (e.Point < 0 || e.Series < 0)
                 return;
             // Only harmonics bars raise HarmonicsClicked. Other bars ignore the click.
-            int tableIndex = chartBarsManager.GetTableIndex(e.Point).From;
-            PQCriteriaResult en50160Result = chartBarsManager.GetEn50160Result(tableIndex, e.Series);
+            PQCriteriaResult en50160Result = chartBarsManager.GetEn50160Result(e.Point, e.Series);
             if (en50160Result == null)
                 return;
             if (en50160Result.QuantityInfo.QuantityType == QuantityType.MultipleHarmonicsAnalysis)
@@ -1168,9 +1167,9 @@ namespace Elsalix.PowerView.Analyzer.Views
             {
                 for (int i = 0, chartBarCounter = 0; i < _sortedListOfBars.Count; i++, chartBarCounter++)
                 {
-                    // Every chart bar maps to exactly one table column with the same index,
-                    // because merged entries already form a single bar.
-                    _chartToTableRangeDict.Add(chartBarCounter, (VoltageQualityChartWithDataGrid.ColumnRange)i);
+                    // Every chart bar maps to exactly one table column, because merged entries
+                    // already form a single bar. Table column 0 holds the labels, hence the +1.
+                    _chartToTableRangeDict.Add(chartBarCounter, (VoltageQualityChartWithDataGrid.ColumnRange)(i + 1));
                     PQCriteriaResult analysis = _sortedListOfBars[i][0];
                     if (analysis.QuantityInfo.QuantityType != QuantityType.Events)
                     {
@@ -1217,12 +1216,11 @@ namespace Elsalix.PowerView.Analyzer.Views
             {
                 if (_sortedListOfBars == null)
                     return null;
-                // The point index is mapped to a table column. Out-of-range columns or series give
-                // no tooltip instead of throwing.
-                int tableIndex = GetTableIndex(point).From;
-                if (_sortedListOfBars.Count > tableIndex && _sortedListOfBars[tableIndex].Count > series)
+                // The point index is the bar index. Out-of-range bars or series give no tooltip
+                // instead of throwing.
+                if (_sortedListOfBars.Count > point && _sortedListOfBars[point].Count > series)
                 {
-                    PQCriteriaResult result = _sortedListOfBars[tableIndex][series];
+                    PQCriteriaResult result = _sortedListOfBars[point][series];
                     if (result != null)
                     {
                         return Localization.GetEn50160Tooltip(result);
