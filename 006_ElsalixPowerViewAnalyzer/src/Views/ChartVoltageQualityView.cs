@@ -180,6 +180,7 @@ namespace Elsalix.PowerView.Analyzer.Views
         private IPQAnalysisResults _en50160Results;
 
         private volatile bool _working;
+        private volatile bool _updatePending;
 
         public override bool IsDataSupported(DataNodeType dataNodeType)
         {
@@ -203,8 +204,11 @@ namespace Elsalix.PowerView.Analyzer.Views
 
         private void UpdateAsync()
         {
+            // An update that comes while a fetch runs is fetched again once that fetch ends.
+            _updatePending = true;
             if (_working)
                 return;
+            _working = true;
             Async.Do(GetVoltageQuality);
         }
 
@@ -216,6 +220,7 @@ namespace Elsalix.PowerView.Analyzer.Views
             try
             {
                 Log.WriteLine(this, "GetVoltageQuality");
+                _updatePending = false;
                 var node = _dataNode;
                 if (node == null)
                     return;
@@ -241,6 +246,8 @@ namespace Elsalix.PowerView.Analyzer.Views
             finally
             {
                 _working = false;
+                if (_updatePending && !disposed)
+                    UpdateAsync();
             }
         }
 
