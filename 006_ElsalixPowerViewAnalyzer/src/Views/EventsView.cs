@@ -86,6 +86,11 @@ namespace Elsalix.PowerView.Analyzer.Views
                 }
             }
 
+            if (record == null)
+            {
+                return;
+            }
+
             // event chart shows events for the whole record
             Range<DateTime> range = list.FindMinMax(
                 e => e.StartTime, e=>e.EndTime > UnixTime.MinUnixDateTime ? e.EndTime : DateTime.MaxValue);
