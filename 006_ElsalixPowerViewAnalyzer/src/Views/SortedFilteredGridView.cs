@@ -311,8 +311,8 @@ namespace Elsalix.PowerView.Analyzer.Views
 		}
 
 		/// <summary>
-		/// Takes one snapshot of all rows in list order for each column. It ignores the grid's
-		/// current sort and filter. The layout comes from the first row, so an empty list gives
+		/// Takes one snapshot of all rows in list order for each column. By default it ignores the
+		/// grid's current sort and filter. The layout comes from the first row, so an empty list gives
 		/// zero columns.
 		/// </summary>
 		public class SortedFilteredGridViewExportData<Texp> : IExportTable where Texp : ISupportDataGridInfo, new()
@@ -321,6 +321,11 @@ namespace Elsalix.PowerView.Analyzer.Views
 			private readonly List<IExportColumn> _columns;
 
 			public SortedFilteredGridViewExportData(SortedFilteredGridView<Texp> parent)
+				: this(parent, false)
+			{
+			}
+
+			public SortedFilteredGridViewExportData(SortedFilteredGridView<Texp> parent, bool useDisplayedRows)
 			{
 				this._name = parent.Text;
 				this._columns = new List<IExportColumn>();
@@ -331,7 +336,8 @@ namespace Elsalix.PowerView.Analyzer.Views
 				}
 
 				var columnInfos = parent._listOfRows[0].DataGridInfo;
-				var actualRowCount = parent._listOfRows.Count;
+				IList<Texp> rows = useDisplayedRows ? GetDisplayedRows(parent) : parent._listOfRows;
+				var actualRowCount = rows.Count;
 
 				for (int colIndex = 0; colIndex < columnInfos.Count; colIndex++)
 				{
@@ -342,11 +348,26 @@ namespace Elsalix.PowerView.Analyzer.Views
 					{
 						// Values are read by property name, so a DataGridInfo column must name a
 						// real property of the row type.
-						dataRows[rowIndex] = PropertyAccessorCache.GetValue(parent._listOfRows[rowIndex], propertyName);
+						dataRows[rowIndex] = PropertyAccessorCache.GetValue(rows[rowIndex], propertyName);
 					}
 
 					this._columns.Add(new ExportColumn(columnInfos[colIndex], dataRows));
 				}
+			}
+
+			private static IList<Texp> GetDisplayedRows(SortedFilteredGridView<Texp> parent)
+			{
+				var rows = new List<Texp>();
+				foreach (DataGridViewRow row in parent._dataGridView.Rows)
+				{
+					// The grid is bound to a BindingListView, whose rows wrap the list items.
+					var item = row.DataBoundItem as ObjectView<Texp>;
+					if (item != null)
+					{
+						rows.Add(item.Object);
+					}
+				}
+				return rows;
 			}
 
 			public string Name
@@ -371,6 +392,11 @@ namespace Elsalix.PowerView.Analyzer.Views
 
 			protected abstract bool CanCopyIndividualCells { get; }
 			protected abstract IExportTable GetExportTable();
+
+			protected virtual IExportTable GetDisplayedExportTable()
+			{
+				return this.GetExportTable();
+			}
 
 			protected SortedFilteredGridView<T2> ParentView
 			{
@@ -420,9 +446,9 @@ namespace Elsalix.PowerView.Analyzer.Views
 					return;
 				}
 
-				// The selection range is applied to the full export table, so it cuts out rows and
+				// The selection range is applied to the export table in displayed order, so it cuts out rows and
 				// columns by grid position.
-				var exportTable = new PartialExportTable(this.GetExportTable(), new DataGridViewSelectionRange(dgv));
+				var exportTable = new PartialExportTable(this.GetDisplayedExportTable(), new DataGridViewSelectionRange(dgv));
 
 				var exporter = new TabDelimitedExport();
 				using (var tw = new System.IO.StringWriter())
@@ -453,6 +479,11 @@ namespace Elsalix.PowerView.Analyzer.Views
 			protected override IExportTable GetExportTable()
 			{
 				return new SortedFilteredGridViewExportData<T1>(this.ParentView);
+			}
+
+			protected override IExportTable GetDisplayedExportTable()
+			{
+				return new SortedFilteredGridViewExportData<T1>(this.ParentView, true);
 			}
 
 			protected override bool CanCopyIndividualCells

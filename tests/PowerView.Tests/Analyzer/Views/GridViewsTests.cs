@@ -187,6 +187,38 @@ namespace PowerView.Tests.Analyzer
             }
         }
 
+        [Fact]
+        public void EventsView_CopyCellCopiesTheSelectedRowAsSorted()
+        {
+            var record = new PQDataSingleRecord();
+            record.PQRecordProperties.ActualInstrumentUsed = new PQInstrument();
+            record.PQRecord.PQEventGroups.Add(new PQEvent(EventType.Dip) { StartTime = new DateTime(2020, 1, 1, 12, 0, 0) });
+            record.PQRecord.PQEventGroups.Add(new PQEvent(EventType.Swell) { StartTime = new DateTime(2020, 1, 1, 8, 0, 0) });
+
+            using (var form = new Form { ClientSize = new Size(600, 400) })
+            using (var view = new EventsView())
+            {
+                Control viewer = view.GetDefaultGuiControl();
+                form.Controls.Add(viewer);
+                form.Show();
+                view.Init(DummyViewContainer.Instance);
+                view.Update(Record(DataNodeType.RecordEventTable, record).DataNodeView);
+                var grid = ((EventViewer)viewer).DataGridView;
+                int type = grid.Columns.Cast<DataGridViewColumn>().Single(c => c.DataPropertyName == "EventType").Index;
+
+                // Sorted by start time, the swell (second in the record) is the first row.
+                grid.ClearSelection();
+                grid.Rows[0].Cells[type].Selected = true;
+                var menu = new ContextMenuStrip();
+                view.ClipboardMenuProvider.AppendMenuItems(menu.Items);
+                menu.Items[0].PerformClick();
+
+                string copied = Clipboard.GetText();
+                Assert.Contains(grid.Rows[0].Cells[type].FormattedValue.ToString(), copied);
+                Assert.DoesNotContain(grid.Rows[1].Cells[type].FormattedValue.ToString(), copied);
+            }
+        }
+
         /// <summary>
         /// The harmonics table as the criteria form shows it, with the menu the right click opens.
         /// </summary>
