@@ -22,7 +22,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 			_commandManager = commandManager;
 			_textBox = textBox;
 
-			// Visibility is recorded once here and never updated afterwards.
+			// Visibility is recorded here and updated whenever it changes.
 			_visible = textBox.Control.Visible;
 
 			AttachHandlers(textBox.Control);
@@ -30,20 +30,25 @@ namespace Elsalix.PowerView.Analyzer.Views
 
 		private void AttachHandlers(Control textBox)
 		{
-			// The first visibility change also detaches both handlers, the same as disposal.
-			textBox.VisibleChanged += textBox_Disposed;
+			// Visibility changes update the stored flag; disposal detaches both handlers.
+			textBox.VisibleChanged += textBox_VisibleChanged;
 			textBox.Disposed += textBox_Disposed;
 		}
 
 		private void DetachHandlers(Control textBox)
 		{
-			textBox.VisibleChanged -= textBox_Disposed;
+			textBox.VisibleChanged -= textBox_VisibleChanged;
 			textBox.Disposed -= textBox_Disposed;
 		}
 
 		private void textBox_Disposed(Object sender, EventArgs e)
 		{
 			DetachHandlers(_textBox.Control);
+		}
+
+		private void textBox_VisibleChanged(Object sender, EventArgs e)
+		{
+			_visible = _textBox.Control.Visible;
 		}
 
 		protected override ClipboardCommandType ItemsToEnable
@@ -53,7 +58,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 
 		protected override void MenuClicked(ClipboardCommandType typeOfClickedItem)
 		{
-			// A text box that was hidden at construction or has since been disposed ignores every
+			// A text box that is hidden or has been disposed ignores every
 			// command, and neither event is raised.
 			if (!_visible || _textBox.Control.IsDisposed)
 				return;
