@@ -46,6 +46,7 @@ namespace Elsalix.PowerView.Analyzer
 
         #region MemberObjects
         private ResultInfo _resultInfo;
+        private ToolTip _tip;
 
         /// <summary>
         /// Text for the count line; this can be replaced through SetCustomInfoText, and passing
@@ -101,8 +102,12 @@ namespace Elsalix.PowerView.Analyzer
                 statusText = LocalizationPV.GetEn50160PassedOrFailed(_resultInfo.Passed);
                 descText = _getTextNumberOfQuantitiesOutsideLimits(_resultInfo.NumberOfQuanititiesOutsideRange);
 
-                // A new ToolTip is created on each call that has a result.
-                ToolTip tip = new ToolTip();
+                // One ToolTip is created on the first call that has a result and reused afterwards.
+                if (_tip == null)
+                {
+                    _tip = new ToolTip();
+                }
+                ToolTip tip = _tip;
                 tip.ToolTipTitle = statusText;
                 tip.SetToolTip(this, descText);
             }
@@ -115,6 +120,16 @@ namespace Elsalix.PowerView.Analyzer
             Refresh();
         }
         #endregion
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _tip != null)
+            {
+                _tip.Dispose();
+                _tip = null;
+            }
+            base.Dispose(disposing);
+        }
 
         protected override void OnPaint(PaintEventArgs e)
         {
