@@ -24,7 +24,7 @@ namespace Elsalix.PowerView.PQ
             // one of its phase.
             eventSpanList[(int)e.PhaseNo] = new EventSpan(e);
             //Check if any other event has ended and set it to null
-            for (int i = 1; i < 3; i++)
+            for (int i = 1; i < 4; i++)
             {
                 // Spans that ended before the new event starts are cleared, so only overlapping
                 // spans remain.
@@ -37,7 +37,7 @@ namespace Elsalix.PowerView.PQ
 
         public bool IsEventActiveOnAllPhases(EventType eventType)
         {
-            for (int i = 1; i < 3; i++)
+            for (int i = 1; i < 4; i++)
             {
                 if (eventSpanList[i] == null || eventSpanList[i].EventType != eventType)
                 {
@@ -53,7 +53,7 @@ namespace Elsalix.PowerView.PQ
             {
                 // Stays TimeSpan.MaxValue when no span is held.
                 TimeSpan result = TimeSpan.MaxValue;
-                for (int i = 1; i < 3; i++)
+                for (int i = 1; i < 4; i++)
                 {
                     if (eventSpanList[i] != null)
                     {
