@@ -89,7 +89,8 @@ namespace Elsalix.PowerView.PQ
                         fromIndex = 0;
 
                     Int32 toIndex = searchTime.GetFirstHigherIndex(pqEvent.EndTime);
-                    if (toIndex < 0) continue;
+                    if (toIndex < 0)
+                        toIndex = time.Length - 1;
                     if (toIndex >= time.Length)
                         toIndex = time.Length - 1;
 
