@@ -183,7 +183,7 @@ namespace Elsalix.PowerView.PQ
 
                     if (ChannelDefinitions != null)
                     {
-                        if (ChannelDefinitions.Length != temp.ChannelDefinitions.Length)
+                        if (temp.ChannelDefinitions == null || ChannelDefinitions.Length != temp.ChannelDefinitions.Length)
                             return false;
 
                         int num5 = ChannelDefinitions.Length;
@@ -255,6 +255,8 @@ namespace Elsalix.PowerView.PQ
             if (Freq10EventFlags != null)
                 foreach (int i in Freq10EventFlags)
                     idata.Freq10EventFlags.Add(i);
+
+            idata.flickerFlags.AddRange(flickerFlags);
 
             if (Properties != null)
                 idata.Properties = Properties.GetUniqueDeepCopy();
@@ -427,7 +429,7 @@ namespace Elsalix.PowerView.PQ
 
                     if (ChannelDefinitions != null)
                     {
-                        if (ChannelDefinitions.Length != temp.ChannelDefinitions.Length)
+                        if (temp.ChannelDefinitions == null || ChannelDefinitions.Length != temp.ChannelDefinitions.Length)
                             return false;
 
                         int num5 = ChannelDefinitions.Length;
