@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.PQ;
@@ -47,6 +48,19 @@ namespace PowerView.Tests.PQ
             Assert.Equal(3, channel.QuantityInfo.PhaseNumber);
             Assert.Equal(233.5f, channel.PQMeasurements[0].AsArray[5], 3);
             Assert.Equal("J. Doe", read.PQDataRecords[0].PQRecordProperties.AdvancedProperties["Operator"]);
+        }
+
+        [Fact]
+        public void UserAlarmOfACopiedRecordIsReadBackAsAUserAlarm()
+        {
+            var record = CreateData().PQDataRecords[0];
+            record.PQRecord.PQAlarms.Add(new PQAlarm { Name = "Current", ThresholdValue = 100 });
+            var serializer = new PQSerializer();
+
+            serializer.XmlSerialize(_file, PQRecordFactory.CreateData(record.GetUniqueDeepCopy()));
+            var read = serializer.XmlDeserialize(_file);
+
+            Assert.False(read.PQDataRecords[0].PQRecord.PQAlarms.Single().IsSystemAlarm);
         }
 
         [Fact]
