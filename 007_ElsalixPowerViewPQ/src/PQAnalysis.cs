@@ -190,6 +190,8 @@ namespace Elsalix.PowerView.PQ
             copy.MaxNegativeError = this.MaxNegativeError;
             copy.MaxRelativeError = this.MaxRelativeError;
             copy.Passed = this.Passed;
+            copy.NumberOfIntervalsOutsideLimits = this.NumberOfIntervalsOutsideLimits;
+            copy.NumberOfIntervalsConsidered = this.NumberOfIntervalsConsidered;
 
             return copy;
         }
