@@ -148,7 +148,13 @@ namespace Elsalix.PowerView.PQ {
 		#endregion
 
 		public override int GetHashCode() {
-			return base.GetHashCode();
+			unchecked {
+				int hash = 17;
+				hash = hash * 31 + this.phaseNumber;
+				hash = hash * 31 + (this.range == 0 ? 0 : this.range.GetHashCode());
+				hash = hash * 31 + (this.ratio == 0 ? 0 : this.ratio.GetHashCode());
+				return hash;
+			}
 		}
 
 		#region ITypeInfo Members
