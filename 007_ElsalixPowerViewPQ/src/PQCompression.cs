@@ -35,7 +35,11 @@ namespace Elsalix.PowerView.PQ
 					return new TarOutputStream(outputStream);
 
 				case Compression.Zip:
-					return new ZipOutputStream(outputStream);
+				{
+					ZipOutputStream zipOut = new ZipOutputStream(outputStream);
+					zipOut.PutNextEntry(new ZipEntry("data"));
+					return zipOut;
+				}
 
 				// For None the output stream itself is returned, so closing the "compressor" also
 				// closes the target stream.
@@ -59,10 +63,18 @@ namespace Elsalix.PowerView.PQ
 					return new GZipInputStream(outputStream);
 
 				case Compression.Tar:
-					return new TarInputStream(outputStream);
+				{
+					TarInputStream tarIn = new TarInputStream(outputStream);
+					tarIn.GetNextEntry();
+					return tarIn;
+				}
 
 				case Compression.Zip:
-					return new ZipInputStream(outputStream);
+				{
+					ZipInputStream zipIn = new ZipInputStream(outputStream);
+					zipIn.GetNextEntry();
+					return zipIn;
+				}
 
 				case Compression.None:
 					return outputStream;
@@ -80,7 +92,18 @@ namespace Elsalix.PowerView.PQ
 			{
 				using (Stream st = GetCompressor(ret))
 				{
+					TarOutputStream tar = st as TarOutputStream;
+					if (tar != null)
+					{
+						TarEntry entry = TarEntry.CreateTarEntry("data");
+						entry.Size = input.Length;
+						tar.PutNextEntry(entry);
+					}
 					st.Write(input, 0, input.Length);
+					if (tar != null)
+					{
+						tar.CloseEntry();
+					}
 					// The compressor must be closed before the bytes are read so that its final
 					// block and trailer reach the memory stream.
 					st.Close();
