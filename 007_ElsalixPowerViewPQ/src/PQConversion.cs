@@ -258,11 +258,14 @@ namespace Elsalix.PowerView.PQ
         {
             // This check has to run before the sign switch. Without it, VoltageSymmetryPositive or
             // VoltagePositiveDeviationPerc would be reported as Motor. It works on the base type,
-            // so every signed variant of these families is caught.
+            // and the positive unsymmetry variants, which keep their own type there, are listed
+            // directly, so every signed variant of these families is caught.
             switch (GetQuantityTypeWithoutQualifierAndSign(quantityType))
             {
                 case QuantityType.VoltageUnsymmetry:
                 case QuantityType.CurrentUnsymmetry:
+                case QuantityType.VoltageUnsymmetryPositive:
+                case QuantityType.CurrentUnsymmetryPositive:
                 case QuantityType.VoltageSymmetry:
                 case QuantityType.CurrentSymmetry:
                 case QuantityType.VoltageDeviationPerc:
