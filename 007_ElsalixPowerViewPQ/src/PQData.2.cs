@@ -622,6 +622,9 @@ namespace Elsalix.PowerView.PQ
             protected override void InsertItem(int index, PQDataSingleRecord item)
             {
                 //remove from collection in which it currently is, do not require PQData reassign
+                int oldIndex = IndexOf(item);
+                if (item.ParentPQData == this.parentPQData && oldIndex >= 0 && oldIndex < index)
+                   index--;
                 if(item.ParentPQData != null)
                    item.ParentPQData.PQDataRecords.Remove(item);
                 item.ParentPQData = this.parentPQData;
