@@ -242,6 +242,8 @@ public class BinaryData : object, System.ComponentModel.INotifyPropertyChanged {
                 return new double[length];
             case TypeCode.DateTime:
                 return new long[length];
+            case TypeCode.Char:
+                return new char[length];
             default:
                 throw new NotImplementedException("Method not implemented for this data type.");
         }
@@ -378,7 +380,7 @@ partial class ConversionConstants
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return this.Gain.GetHashCode() ^ (this.Offset.GetHashCode() * 31) ^ (this.NoiseCorrection.GetHashCode() * 17);
     }
 
     #endregion
