@@ -194,7 +194,9 @@ namespace Elsalix.PowerView.PQ
             properties.Name = Name;
             properties.Version = Version;
             properties.DateCreated = DateCreated;
+            properties.DateCreatedSpecified = DateCreatedSpecified;
             properties.DateChanged = DateChanged;
+            properties.DateChangedSpecified = DateChangedSpecified;
             properties.Author = Author;
             properties.Title = Title;
             properties.Description = Description;

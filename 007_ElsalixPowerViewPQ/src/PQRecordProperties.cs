@@ -1261,22 +1261,35 @@ namespace Elsalix.PowerView.PQ {
             newObject.SubType                        = this.SubType;
             newObject.RecordComplexity               = this.RecordComplexity;
             newObject.StopCause                      = this.StopCause;
+            newObject.StopCauseSpecified = this.StopCauseSpecified;
             newObject.ProgramStartTime               = this.ProgramStartTime;
+            newObject.ProgramStartTimeSpecified = this.ProgramStartTimeSpecified;
             newObject.ProgramStopTime                = this.ProgramStopTime;
+            newObject.ProgramStopTimeSpecified = this.ProgramStopTimeSpecified;
             newObject.ActualStartTime                = this.ActualStartTime;
+            newObject.ActualStartTimeSpecified = this.ActualStartTimeSpecified;
             newObject.ActualStopTime                 = this.ActualStopTime;
+            newObject.ActualStopTimeSpecified = this.ActualStopTimeSpecified;
             newObject.DownloadedStartTime            = this.DownloadedStartTime;
+            newObject.DownloadedStartTimeSpecified = this.DownloadedStartTimeSpecified;
             newObject.DownloadedStopTime             = this.DownloadedStopTime;
+            newObject.DownloadedStopTimeSpecified = this.DownloadedStopTimeSpecified;
             newObject.SelectedChannelGroups          = this.SelectedChannelGroups;
+            newObject.SelectedChannelGroupsSpecified = this.SelectedChannelGroupsSpecified;
             newObject.CircularRecordFirstIpNumber    = this.CircularRecordFirstIpNumber;
+            newObject.CircularRecordFirstIpNumberSpecified = this.CircularRecordFirstIpNumberSpecified;
             newObject.ActualSettingsUsed             = this.ActualSettingsUsed;
             newObject.ActualInstrumentUsed           = this.ActualInstrumentUsed;
             newObject.ActualSiteUsed                 = this.ActualSiteUsed;
             newObject.ActualSubSiteUsed              = this.ActualSubSiteUsed;
             newObject.DateCreated                    = this.DateCreated;
+            newObject.DateCreatedSpecified = this.DateCreatedSpecified;
             newObject.DateDownloaded                 = this.DateDownloaded;
+            newObject.DateDownloadedSpecified = this.DateDownloadedSpecified;
             newObject.DownloadedAsEntryNo            = this.DownloadedAsEntryNo;
+            newObject.DownloadedAsEntryNoSpecified = this.DownloadedAsEntryNoSpecified;
             newObject.EntryNumber                    = this.EntryNumber;
+            newObject.EntryNumberSpecified = this.EntryNumberSpecified;
             newObject.RecordedBy                     = this.RecordedBy;
             newObject.DownloadedBy                   = this.DownloadedBy;
             newObject.DownloadedWith                 = this.DownloadedWith;
@@ -1286,16 +1299,22 @@ namespace Elsalix.PowerView.PQ {
             newObject.NumberOfIntervals              = this.NumberOfIntervals;
             newObject.NumberOfChannels               = this.NumberOfChannels;
             newObject.NumberOfConsecutiveWf          = this.NumberOfConsecutiveWf;
+            newObject.NumberOfConsecutiveWfSpecified = this.NumberOfConsecutiveWfSpecified;
             newObject.EventTablePointerToFirstEvent  = this.EventTablePointerToFirstEvent;
             newObject.InrushTriggerTime              = this.InrushTriggerTime;
+            newObject.InrushTriggerTimeSpecified = this.InrushTriggerTimeSpecified;
             newObject.SnapshotFrequencyHz            = this.SnapshotFrequencyHz;
+            newObject.SnapshotFrequencyHzSpecified = this.SnapshotFrequencyHzSpecified;
             newObject.EventsAlarmsIncludedFlags      = this.EventsAlarmsIncludedFlags;
+            newObject.EventsAlarmsIncludedFlagsSpecified = this.EventsAlarmsIncludedFlagsSpecified;
             newObject.CustomScalingFactor            = this.CustomScalingFactor;
+            newObject.CustomScalingFactorSpecified = this.CustomScalingFactorSpecified;
             if (null != this.AdvancedProperties)
             {
                 newObject.AdvancedProperties         = this.AdvancedProperties.GetUniqueDeepCopy();
             }
             newObject.IsRecordSystem                 = this.IsRecordSystem;
+            newObject.IsRecordSystemSpecified = this.IsRecordSystemSpecified;
 
             return newObject;
         }
