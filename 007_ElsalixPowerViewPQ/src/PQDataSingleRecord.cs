@@ -668,7 +668,7 @@ namespace Elsalix.PowerView.PQ
             /// <param name="item">Item to be inserted</param>
             protected override void InsertItem(int index, ViewSnapshot item)
             {
-                item.RecordId = _parentRec.ID;
+                if (_parentRec != null) item.RecordId = _parentRec.ID;
                 base.InsertItem(index, item);
                 OnShapshotInserted(item);
             }
