@@ -855,6 +855,10 @@ namespace Elsalix.PowerView.PQ
                 {
                     if (this.ID != other.ID)
                         return false;
+                    if (this.NumberOfTransients != other.NumberOfTransients)
+                        return false;
+                    if (this.TransientAngle != other.TransientAngle)
+                        return false;
                     if (this.Name != other.Name)
                         return false;
                     if (this.Type != other.Type)
@@ -948,6 +952,10 @@ namespace Elsalix.PowerView.PQ
             copy.LastEventIndex = this.LastEventIndex;
             copy.En50160Ignore = this.En50160Ignore;
             copy.FirstEventIndex = this.FirstEventIndex;
+            copy.NumberOfTransients = this.NumberOfTransients;
+            copy.NumberOfTransientsSpecified = this.NumberOfTransientsSpecified;
+            copy.TransientAngle = this.TransientAngle;
+            copy.TransientAngleSpecified = this.TransientAngleSpecified;
             copy.GroupNumber = this.GroupNumber;
             copy.QuantityType = this.QuantityType;
             copy.Unit = this.Unit;
@@ -971,6 +979,10 @@ namespace Elsalix.PowerView.PQ
                 PQEvent other = obj;
                 if (other != null)
                 {
+                    if (this.NumberOfTransients != other.NumberOfTransients)
+                        return false;
+                    if (this.TransientAngle != other.TransientAngle)
+                        return false;
                     if (this.Name != other.Name)
                         return false;
                     if (this.Type != other.Type)
