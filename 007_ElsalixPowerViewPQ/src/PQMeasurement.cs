@@ -457,7 +457,7 @@ namespace Elsalix.PowerView.PQ
                     #region Primitive Value Type Checks
                     if (this.AsArray != null)
                     {
-                        if (this.AsArray.Length != otherPQMeasurement.AsArray.Length)
+                        if (otherPQMeasurement.AsArray == null || this.AsArray.Length != otherPQMeasurement.AsArray.Length)
                         {
                             return false;
                         }
@@ -564,7 +564,7 @@ namespace Elsalix.PowerView.PQ
                     #region Primitive Value Type Checks
                     if (this.AsArray != null)
                     {
-                        if (this.AsArray.Length != otherPQMeasurement.AsArray.Length)
+                        if (otherPQMeasurement.AsArray == null || this.AsArray.Length != otherPQMeasurement.AsArray.Length)
                         {
                             return false;
                         }
