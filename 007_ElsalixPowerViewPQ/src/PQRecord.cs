@@ -217,8 +217,11 @@ namespace Elsalix.PowerView.PQ
 
 				foreach (PQEvent subEvent in group.SubEvents)
 				{
-
-					result.Add(new PQEventUnitPrefixRecaler(subEvent));
+					var recaler = new PQEventUnitPrefixRecaler(subEvent);
+					if (quantityInfoMatch(recaler.QuantityInfo))
+					{
+						result.Add(recaler);
+					}
 
 
 				}
