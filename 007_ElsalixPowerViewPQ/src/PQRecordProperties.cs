@@ -448,6 +448,7 @@ namespace Elsalix.PowerView.PQ {
             set
             {
                 onlyVoltageHarmonicsIncludedInRecordingField = value;
+                OnlyVoltageHarmonicsIncludedInRecordingSpecified = true; // CUSTOM
             }
         }
 
@@ -1315,6 +1316,11 @@ namespace Elsalix.PowerView.PQ {
             }
             newObject.IsRecordSystem                 = this.IsRecordSystem;
             newObject.IsRecordSystemSpecified = this.IsRecordSystemSpecified;
+            newObject.TDDAverageCurrent              = this.TDDAverageCurrent;
+            newObject.TDDAverageCurrentCurrentSpecified = this.TDDAverageCurrentCurrentSpecified;
+            newObject.UserSpecifiedTDDCurrent        = this.UserSpecifiedTDDCurrent;
+            newObject.OnlyVoltageHarmonicsIncludedInRecording = this.OnlyVoltageHarmonicsIncludedInRecording;
+            newObject.OnlyVoltageHarmonicsIncludedInRecordingSpecified = this.OnlyVoltageHarmonicsIncludedInRecordingSpecified;
 
             return newObject;
         }
