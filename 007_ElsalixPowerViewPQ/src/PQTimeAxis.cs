@@ -298,7 +298,7 @@ namespace Elsalix.PowerView.PQ {
         }
 
         public void AddItem(int index, System.DateTime item) {
-            if (index >= actualDateTime.Length) {
+            if (actualDateTime == null || index >= actualDateTime.Length) {
                 AllocateBuffer(index+1);
                 Common.Log.WriteLine(this, "Had to resize buffer - index: ", index.ToString());
             }
@@ -306,7 +306,7 @@ namespace Elsalix.PowerView.PQ {
         }
 
         public void AppendRange(System.DateTime[] dateTime) {
-            int dst_idx = actualDateTime.Length;
+            int dst_idx = (actualDateTime == null) ? 0 : actualDateTime.Length;
             AllocateBuffer(dst_idx + dateTime.Length);
             Array.Copy(dateTime, 0, actualDateTime, dst_idx, dateTime.Length);
         }
