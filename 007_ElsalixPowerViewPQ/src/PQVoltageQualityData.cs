@@ -64,6 +64,15 @@ namespace Elsalix.PowerView.PQ
         }
 
         /// <summary>
+        /// Written files keep the shared list under CriteriaList only, so that reading them back
+        /// adds each criterion once. En50160CriteriaList is still read from files that have it.
+        /// </summary>
+        public bool ShouldSerializeEn50160CriteriaList()
+        {
+            return false;
+        }
+
+        /// <summary>
         /// This property is NOT serialized.
         /// </summary>
         [XmlIgnore]
@@ -244,6 +253,7 @@ namespace Elsalix.PowerView.PQ
         {
             PQVoltageQualityData other = new PQVoltageQualityData();
             other.ID = Guid.NewGuid().ToString();
+            other.PQStandard = this.PQStandard;
 
             if (this.En50160CriteriaList != null)
             {

@@ -64,6 +64,20 @@ namespace PowerView.Tests.PQ
         }
 
         [Fact]
+        public void CriteriaWrittenAndReadBackAreNotDoubled()
+        {
+            var data = CreateData();
+            var criteria = data.PQDataRecords[0].PQRecord.PQVoltageQualityData.CriteriaList;
+            criteria.AddRange(CriteriaProviderFactory.CreateDefaultCriteriaProvider(PQStandard.EN_50160).List);
+            var serializer = new PQSerializer();
+
+            serializer.XmlSerialize(_file, data);
+            var read = serializer.XmlDeserialize(_file);
+
+            Assert.Equal(criteria.Count, read.PQDataRecords[0].PQRecord.PQVoltageQualityData.CriteriaList.Count);
+        }
+
+        [Fact]
         public void FileBreakingTheSchemaIsNotRead()
         {
             var serializer = new PQSerializer();
