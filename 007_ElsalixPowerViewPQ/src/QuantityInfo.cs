@@ -323,8 +323,8 @@ namespace Elsalix.PowerView.PQ
         ///</summary>
         public QuantityInfo SetIsInterHarmonicListSnapshot(bool newValue)
         {
-            // Passing true clears the snapshot flag, the same as SetIsSingleHarmonic(true).
-            return SetIsHarmonicListSnapshot(!newValue);
+            // Passing true sets the snapshot flag, the same as SetIsHarmonicListSnapshot(true).
+            return SetIsHarmonicListSnapshot(newValue);
         }
         ///<summary>
         /// Convenience method that creates a new QuantityInfo object with this object's properties and new IntervalType value.
