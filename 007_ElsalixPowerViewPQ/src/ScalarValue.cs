@@ -33,6 +33,7 @@ namespace Elsalix.PowerView.PQ
             set
             {
                 this.unitInfoField = value;
+                this.RaisePropertyChanged("UnitInfo");
             }
         }
 
@@ -42,7 +43,11 @@ namespace Elsalix.PowerView.PQ
         public double Value
         {
             get { return this.valueField; }
-            set { this.valueField = value; }
+            set
+            {
+                this.valueField = value;
+                this.RaisePropertyChanged("Value");
+            }
         }
 
         /// <summary>
@@ -248,7 +253,7 @@ namespace Elsalix.PowerView.PQ
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.Value == 0 ? 0 : this.Value.GetHashCode();
         }
         #region IUniqueDeepCopy<ScalarValue> Members
 
