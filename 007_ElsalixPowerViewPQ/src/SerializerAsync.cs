@@ -28,10 +28,15 @@ namespace Elsalix.PowerView.PQ
         /// </summary>
         protected void OnFileOpened(T data)
         {
+            OnFileOpened(data, _fileName);
+        }
+
+        private void OnFileOpened(T data, string fileName)
+        {
             var handler = FileOpened;
             if (handler != null)
             {
-                handler(this, new DeserializedArgs<T>(_fileName, data));
+                handler(this, new DeserializedArgs<T>(fileName, data));
             }
         }
 
@@ -130,19 +135,19 @@ namespace Elsalix.PowerView.PQ
         public void TryOpenAsync(string fileName)
         {
             _fileName = fileName;
-            Async.Do(TryOpen);
+            Async.Do(() => TryOpen(fileName));
         }
 
-        private void TryOpen()
+        private void TryOpen(string fileName)
         {
             EndPreviousThread();
-            _backgroundThread = new Thread(TryOpenLoop);
+            _backgroundThread = new Thread(() => TryOpenLoop(fileName));
             _backgroundThread.IsBackground = true;
             _backgroundThread.Start();
         }
 
 
-        private void TryOpenLoop()
+        private void TryOpenLoop(string fileName)
         {
             // Started on the worker so the watchdog covers only the deserialization, not thread
             // start-up.
@@ -151,7 +156,7 @@ namespace Elsalix.PowerView.PQ
 
             try
             {
-                data = _pqSerializer.XmlDeserialize(_fileName);
+                data = _pqSerializer.XmlDeserialize(fileName);
             }
             catch (Exception ex)
             {
@@ -174,7 +179,7 @@ namespace Elsalix.PowerView.PQ
                 OnOpeningFailed();
                 return;
             }
-            OnFileOpened(data);
+            OnFileOpened(data, fileName);
         }
 
         void _watchdogTimer_TimeExpired(object sender, EventArgs e)
