@@ -204,9 +204,10 @@ namespace Elsalix.PowerView.PQ
 
             result.MaxPositiveError = GetMaxPosValueInPercentOfIntervals(intValuesToCompare, weighingFactor);
             result.MaxNegativeError = GetMaxNegValueInPercentOfIntervals(intValuesToCompare, weighingFactor);
-            // Outside-limit count compares weighted deviations against MaxThreshold for both
+            // Outside-limit count compares weighted deviations against the upper limit for both
             // signs.
-            result.NumberOfIntervalsOutsideLimits = intValuesToCompare.Count(d => System.Math.Abs(d) > criteria.MaxThreshold);
+            double maxLimit = criteria.ReferenceValue == 0.0 ? criteria.MaxThreshold : criteria.ReferenceValue * criteria.MaxThreshold / 100.0;
+            result.NumberOfIntervalsOutsideLimits = intValuesToCompare.Count(d => System.Math.Abs(d) > maxLimit);
             result.NumberOfIntervalsConsidered = intValuesToCompare.Length;
 
             double worstLimit;

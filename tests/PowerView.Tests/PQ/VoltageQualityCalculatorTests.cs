@@ -45,5 +45,16 @@ namespace PowerView.Tests.PQ
             Assert.All(judged, r => Assert.False(r.Passed));
             Assert.False(results.Passed);
         }
+
+        [Fact]
+        public void IntervalsWithinPercentLimitsAreNotCountedOutside()
+        {
+            // 245 V lies 15 V above 230 V, within the 10 % (23 V) limits.
+            var results = Judge(PQStandard.EN_50160, QuantityType.Voltage, Unit.Volts, 245f);
+
+            var judged = results.Results.Where(r => r.QuantityInfo.QuantityType == QuantityType.Voltage).ToList();
+            Assert.NotEmpty(judged);
+            Assert.All(judged, r => Assert.Equal(0, r.NumberOfIntervalsOutsideLimits));
+        }
     }
 }
