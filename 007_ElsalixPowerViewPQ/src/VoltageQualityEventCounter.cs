@@ -116,8 +116,8 @@ namespace Elsalix.PowerView.PQ
         private class RangesOverlapComparer : IComparer<Range<double>>
         {
             /// <summary>
-            /// Returns 0 when x lies inside y, with y's lower bound inclusive and its upper bound
-            /// exclusive. A value equal to y.To sorts above y.
+            /// Returns 0 when y lies inside x, with x's lower bound inclusive and its upper bound
+            /// exclusive. A value equal to x.To sorts above x.
             /// </summary>
             public int Compare(Range<double> x, Range<double> y)
             {
@@ -131,12 +131,12 @@ namespace Elsalix.PowerView.PQ
                 // 1 if the range to search is lower than array range
                 // -1 if it's higher
                 // and 0 if it's inside array range
-                if (x.To < y.From)
+                if (x.To <= y.From)
                 {
                     return -1;
                 }
 
-                if (x.From >= y.To)
+                if (x.From > y.To)
                 {
                     return 1;
                 }

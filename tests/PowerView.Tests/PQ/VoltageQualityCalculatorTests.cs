@@ -56,5 +56,19 @@ namespace PowerView.Tests.PQ
             Assert.NotEmpty(judged);
             Assert.All(judged, r => Assert.Equal(0, r.NumberOfIntervalsOutsideLimits));
         }
+
+        [Fact]
+        public void InterruptionDownToZeroVoltsIsCounted()
+        {
+            var counter = new VoltageQualityEventCounter(230,
+                EN50160DefaultCriteriaProvider.GetEventDurationClassesInMs(EventType.Interruption),
+                EN50160DefaultCriteriaProvider.GetEventResidualVoltageClassesInPercent(EventType.Interruption));
+            var start = new DateTime(2021, 1, 1);
+            var interruption = new PQEvent(EventType.Interruption) { StartTime = start, EndTime = start.AddSeconds(1), RecordedValue = 0, Unit = Unit.Volts };
+
+            int[,] counts = counter.GetEventCounts(new[] { interruption });
+
+            Assert.Equal(1, counts[0, 0]);
+        }
     }
 }
