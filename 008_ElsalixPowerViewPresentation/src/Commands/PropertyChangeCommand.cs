@@ -13,6 +13,7 @@ namespace Elsalix.PowerView.Presentation.Commands
         protected readonly object _newValue;
         protected readonly object _oldValue;
         private readonly bool _setNewValueInExecute;
+        private object _redoValue;
 
         /// <summary>
         /// For a change that was already applied: Execute sets nothing, and _newValue stays null.
@@ -60,12 +61,14 @@ namespace Elsalix.PowerView.Presentation.Commands
 
         public void Undo()
         {
+            if (!_setNewValueInExecute)
+                _redoValue = Common.PropertyAccessorCache.GetValue(_instance, _propertyName);
             Common.PropertyAccessorCache.SetValue(_instance, _propertyName, _oldValue);
         }
 
         public void Redo()
         {
-            Common.PropertyAccessorCache.SetValue(_instance, _propertyName, _newValue);
+            Common.PropertyAccessorCache.SetValue(_instance, _propertyName, _setNewValueInExecute ? _newValue : _redoValue);
         }
 
         public bool CanUndo
