@@ -77,9 +77,9 @@ namespace Elsalix.PowerView.Presentation
 
         public void Redo()
         {
-            // The result of Execute is ignored, so a failed redo still rolls back its earlier
-            // commands.
-            Execute();
+            // Redoes each command in order of execution.
+            foreach (ICommand command in _commands)
+                command.Redo();
         }
 
         public bool CanUndo
