@@ -51,12 +51,12 @@ namespace Elsalix.PowerView.Presentation.ModelCommands
                 }
                 else if (node.DataNodeType == DataNodeType.VoltageEventsGroup)
                 {
-                    _events.AddRange(_parentRec.PQEventGroups);
+                    _events.AddRange(_parentRec.PQEventGroups.Except(_events));
                 }
                 else if (node.DataNodeType == DataNodeType.VoltageEvent)
                 {
                     PQEvent evnt = node.ActualData as PQEvent;
-                    if (evnt != null)
+                    if (evnt != null && !_events.Contains(evnt))
                     {
                         _events.Add(evnt);
                     }
@@ -64,15 +64,15 @@ namespace Elsalix.PowerView.Presentation.ModelCommands
                 else // All other parameters and instantaneous
                 {
                     PQChannel channel = node.ActualData as PQChannel;
-                    if (channel != null)
+                    if (channel != null && !_channels.Contains(channel))
                         _channels.Add(channel);
 
                     // Children are collected too, so deleting a group removes every channel
-                    // beneath it; a channel listed both directly and as a child is added twice.
+                    // beneath it; a channel listed both directly and as a child is added once.
                     foreach (DataNode child in node.GetAllChildren())
                     {
                         channel = child.ActualData as PQChannel;
-                        if (channel != null)
+                        if (channel != null && !_channels.Contains(channel))
                             _channels.Add(channel);
                     }
                 }

@@ -99,6 +99,20 @@ namespace PowerView.Tests.Presentation
         }
 
         [Fact]
+        public void GroupDeletedWithOneOfItsChannelsIsRestoredOnce()
+        {
+            _model.Group(GroupCriteria.Phase);
+            DataNode group = RecordNode.DataNodes[0];
+            DataNode channel = group.GetAllChildren().First(n => n.ActualData is PQChannel);
+            int channels = _record.PQRecord.PQChannels.Count;
+
+            _commands.Execute(new NodeDeleteCommand(new List<DataNode> { group, channel }));
+            Assert.Equal(channels - 1, _record.PQRecord.PQChannels.Count);
+            _commands.Undo();
+            Assert.Equal(channels, _record.PQRecord.PQChannels.Count);
+        }
+
+        [Fact]
         public void CopyAndMoveToAnotherSiteAreDoneUndoneAndRedone()
         {
             PQSite other = _model.PQDataManager.AddSite("Depot");
