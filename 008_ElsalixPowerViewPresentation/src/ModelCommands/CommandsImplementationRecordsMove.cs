@@ -76,8 +76,8 @@ namespace Elsalix.PowerView.Presentation.ModelCommands
                     foreach (DataNode node in sourceNodes)
                     {
                         PQDataSingleRecord phantomRec = node.ActualData as PQDataSingleRecord;
-                        int phantomRecIndex = phantomRec.ParentPQData.PQDataRecords.IndexOf(phantomRec);
-                        if ((destinationPosition != null) && (phantomRecIndex < destinationPosition))
+                        int phantomRecIndex = sourcePQData.PQDataRecords.IndexOf(phantomRec);
+                        if ((destinationPosition != null) && (sourcePQData == rec.ParentPQData) && (phantomRecIndex < destinationPosition))
                         {   // Selected previous to destination
                             selectedNodesInFrontOfDestination++;
                         }
@@ -128,7 +128,7 @@ namespace Elsalix.PowerView.Presentation.ModelCommands
                     // selection order is preserved; a null position stays null for all.
                     temp.Destination.Position = destinationPosition;
                     // Source index is recorded to let Undo reinsert at the original slot.
-                    temp.Source.Position = rec.ParentPQData.PQDataRecords.IndexOf( rec );
+                    temp.Source.Position = sourcePQData.PQDataRecords.IndexOf( rec );
                     temp.Destination.Site = destinationSite;
                     temp.Destination.SubSite = destinationSubSite;
                     temp.Destination.PQData = destinationPQData;
