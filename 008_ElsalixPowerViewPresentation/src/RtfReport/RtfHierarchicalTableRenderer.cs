@@ -92,10 +92,8 @@ namespace Elsalix.PowerView.Presentation.RtfReport
                         int absRow = tr.Row + partialTable.NumberOfColumnHeaderLevels;
                         int column = 0;
 
-                        // The merge uses tr.Row, while formatting uses absRow; the two are the
-                        // same only when there are no column header levels, as with
-                        // RecordInfoTable.
-                        table.Merge(tr.Row, 0, 1, partialTable.NumberOfDataColumns);
+                        // The merge and the formatting both use absRow.
+                        table.Merge(absRow, 0, 1, partialTable.NumberOfDataColumns);
 
                         RtfTableCell cell = table.Cell(absRow, column);
                         cell.Alignment = Align.Center;
@@ -104,7 +102,7 @@ namespace Elsalix.PowerView.Presentation.RtfReport
                         cell.DefaultCharFormat.FontStyle.addStyle(FontStyleFlag.Bold);
 
                         RtfParagraph paragraph = cell.AddParagraph();
-                        paragraph.Text = partialTable.GetTableValue(column, absRow);
+                        paragraph.Text = partialTable.GetTableValue(column, tr.Row);
                         paragraph.Alignment = Align.Center;
                         paragraph.LeftIndent = 2.0f;
                         paragraph.LineSpacing = mainFontSize;
@@ -115,9 +113,9 @@ namespace Elsalix.PowerView.Presentation.RtfReport
                 //draw cell values
                 for (int row = 0; row < partialTable.NumberOfRows; row++)
                 {
-                    // titleRowList holds absolute rows but is compared with the data row index,
-                    // which again lines up only with zero header levels.
-                    if (!titleRowList.Contains(row))
+                    // titleRowList holds absolute rows, so the data row index is offset by the
+                    // header levels before comparing.
+                    if (!titleRowList.Contains(row + partialTable.NumberOfColumnHeaderLevels))
                     {
                         int absRow = row + partialTable.NumberOfColumnHeaderLevels;
                         for (int col = 0; col < partialTable.NumberOfDataColumns; col++)
