@@ -527,9 +527,9 @@ namespace Elsalix.PowerView.Presentation
         {
             get
             {
-                // Reads the cache without rebuilding it, so Data or ActualDateTime must have been
-                // read first.
-                return _dateTimeActualValues.Length;
+                // Rebuilds the cache when needed, so it can be read before Data or ActualDateTime.
+                DateTime[] values = ActualDateTime;
+                return values == null ? 0 : values.Length;
             }
         }
 
