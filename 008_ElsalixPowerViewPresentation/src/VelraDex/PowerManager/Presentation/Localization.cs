@@ -2626,11 +2626,11 @@ namespace Elsalix.PowerView.Presentation
                     desc = GetString(resourceDescription);
                     troub = GetString(resourceTroubleshooting);
 
-                    if (desc == null)
+                    if (string.IsNullOrEmpty(desc))
                     {
                         desc = Resources.ParsingErrorUnknownDescription;
                     }
-                    if (troub == null)
+                    if (string.IsNullOrEmpty(troub))
                     {
                         troub = Resources.ParsingErrorUnknownTroubleshooting;
                     }
