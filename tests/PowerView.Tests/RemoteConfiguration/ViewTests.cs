@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Elsalix.PowerView.Analyzer.RemoteConfiguration;
 using Elsalix.PowerView.RemoteConfiguration.Data;
 using Elsalix.PowerView.RemoteConfiguration.Forms;
+using Elsalix.PowerView.RemoteConfiguration.Rules;
 using Xunit;
 
 namespace PowerView.Tests.RemoteConfiguration
@@ -39,6 +40,28 @@ namespace PowerView.Tests.RemoteConfiguration
 
                 days.Value = 5;
                 Assert.Equal(5, data.Recorders.General.DurationDays);
+            }
+        }
+
+        /// <summary>
+        /// A Read fills the data that the views are bound to, so they show what it read.
+        /// </summary>
+        [Fact]
+        public void ChannelsReadFromTheInstrumentAreShown()
+        {
+            var data = new RemoteData();
+            var waveform = new WaveformRecorderView();
+            using (var form = new Form())
+            {
+                form.Controls.Add(waveform);
+                form.Show();
+                waveform.RemoteData = data;
+
+                ProtocolPackageFactory.CreateFor(data).GetQueryProtocols().Single(p => p.Name == "WaveformRecorderQuery").SetResponse("WF90,1,0,0400,0100,2000");
+
+                var boxes = (CheckBox[])typeof(WaveformRecorderView).GetField("cbRecorded", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(waveform);
+                Assert.True(boxes[7].Checked);
+                Assert.False(boxes[0].Checked);
             }
         }
 

@@ -10,7 +10,7 @@ namespace Elsalix.PowerView.RemoteConfiguration.Data.Recorders
     /// raises PropertyChanged whenever a channel, the channel count or a voltage/current summary
     /// changes.
     /// </summary>
-    public class ChannelSelection
+    public class ChannelSelection : INotifyPropertyChanged
     {
         /// <summary>
         /// Packs the channels into one byte, voltages in the low nibble and currents in the high
