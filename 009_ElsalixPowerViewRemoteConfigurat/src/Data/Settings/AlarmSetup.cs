@@ -20,9 +20,8 @@ namespace Elsalix.PowerView.RemoteConfiguration.Data.Settings
         {
             get 
             {
-                // Reading gives only 0 or 1. After code 2 is written, reading gives 0, because
-                // GlobalEnable is then false.
-                return !GlobalEnable ? 0 : 1;
+                // Reading gives 2 when CanBeEnabled is off, otherwise 0 or 1 from GlobalEnable.
+                return !CanBeEnabled ? 2 : (!GlobalEnable ? 0 : 1);
             }
             set
             {
