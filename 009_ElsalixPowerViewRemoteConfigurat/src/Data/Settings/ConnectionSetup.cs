@@ -88,6 +88,12 @@ namespace Elsalix.PowerView.RemoteConfiguration.Data.Settings
                     // The available ranges depend on the wiring, so listeners re-read them after a
                     // wiring change.
                     OnPropertyChanged("SupportedVoltageRanges");
+                    string[] ranges = SupportedVoltageRanges;
+                    if (ranges.Length > 0 && (_voltageRange < 0 || _voltageRange >= ranges.Length))
+                    {
+                        VoltageRange = Math.Max(0, Math.Min(_voltageRange, ranges.Length - 1));
+                    }
+                    OnPropertyChanged("SelectedVoltageRange");
                 }
             }
         }
