@@ -98,7 +98,7 @@ namespace Elsalix.PowerView.RemoteConfiguration.Parser
 		/// </summary>
 		protected virtual string PropToString(object property)
 		{
-		    return GetConverterFromProperty(property.GetType()).ToString(property);
+		    return property == null ? "" : GetConverterFromProperty(property.GetType()).ToString(property);
 		}
 		
 		protected virtual object StringToProp(object obj, string str)
