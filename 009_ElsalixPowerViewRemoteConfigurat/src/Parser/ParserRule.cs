@@ -186,12 +186,13 @@ namespace Elsalix.PowerView.RemoteConfiguration.Parser
                     : (T) Activator.CreateInstance(typeof(T)));
             }
         
+            object boxed = result;
             foreach (TokenInfo token in _tokens)
             {
                 string sub = GetSubstring(input, token);
                 try
                 {
-                    token.Map.SetProperty(result, sub);
+                    token.Map.SetProperty(boxed, sub);
                 }
                 catch(Exception ex)
                 {
@@ -218,7 +219,7 @@ namespace Elsalix.PowerView.RemoteConfiguration.Parser
                 }
             }
             
-            return result;
+            return (T) boxed;
         }
         
         /// <summary>
