@@ -5,7 +5,7 @@ Elsalix.PowerView.RemoteConfiguration.Data.Settings
   /// VT is kept within 1 to 4000, starting at 1.
   /// </summary>
   public class
-VoltageSetup
+VoltageSetup : System.ComponentModel.INotifyPropertyChanged
   {
     private int _vt=1;
     public int
