@@ -265,7 +265,8 @@ namespace Elsalix.PowerView.RemoteConnection.Plink
 
             if (data.Contains("Store key in cache?"))
             {
-                SendInput();
+                _logMethod(this, new[] { "Host key is not in the cache; connection aborted." });
+                OnConnectionClosed();
             }
 
 
