@@ -132,7 +132,7 @@ namespace Elsalix.PowerView.RemoteConnection
 
         /// <summary>
         /// Hand-draws the router and server legs from the plink state alone; bindings are cleared
-        /// first so a bound status cannot overwrite these colours a moment later.
+        /// first and rebound afterwards, and server and router are rebound only once the tunnel is up.
         /// </summary>
         private void SetLines()
         {
@@ -176,6 +176,8 @@ namespace Elsalix.PowerView.RemoteConnection
                 routerStatusLabel.Text = Localization.GetString("RemoteStatusConnected");
                 serverStatusLabel.Text = Localization.GetString("RemoteStatusConnected");
             }            
+
+            BindControls();
         }
 
         void _plinkManager_DisconnectedEvent(object sender, EventArgs e)
