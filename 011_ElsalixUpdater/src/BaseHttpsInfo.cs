@@ -22,7 +22,7 @@ namespace Elsalix.Updater
 
         public virtual string GetLoginSubmitParams(string username, string password)
         {
-            return string.Format("username={0}&password={1}&submit=Submit", username, password);
+            return string.Format("username={0}&password={1}&submit=Submit", System.Uri.EscapeDataString(username), System.Uri.EscapeDataString(password));
         }
     }
 }
