@@ -24,47 +24,48 @@ namespace Elsalix.Updater
         public override DownloadResult SaveReleaseToLocalFolder()
         {
             LogU.WriteLine(this, "SaveReleaseToLocalFolder start");
-            string destination = GetLocalFolder();
-            Filesystem[] files = GetFileSystemsForLastRelease();
-            int lastReleaseID = GetLastReleaseID();
-
-            // search if there is a compatible one
-            Filesystem fileToDownload = files[0];
-            foreach (Filesystem fileInfo in files)
-            {
-                IVersionInfo version = PackageInfo.ParseFileVersion(fileInfo.file_name);
-                LogU.WriteLine(this, "  - file: ", fileInfo.file_name, ", parsed as \"", version.ToString(), "\"");
-
-                if (!version.IsCompatibleWith(CurrentVersion))
-                {
-                    LogU.WriteLine(this, "     - not compatible with ", CurrentVersion.ToString());
-                }
-                else
-                {
-                    fileToDownload = fileInfo;
-                    break;
-                }
-            }
-
-
-            string loginUrl = _httpsInfo.GetLoginSubmitUrl();
-            string loginParams = _httpsInfo.GetLoginSubmitParams(PackageInfo.UserName, PackageInfo.Pwd);
-            string fileUrl = _httpsInfo.GetDownloadUrl(lastReleaseID, fileToDownload.filesystem_id, fileToDownload.file_name);
-            string localFilePath = destination + GetValidatedName(fileToDownload.file_name);
-            // The size reported by the service; the downloader compares it with the bytes received
-            // to detect a short or long download.
-            long totalBytesExpected = fileToDownload.file_size;
-
-            _downloader = new HttpsDownloader();
-            // Handlers are attached before the download starts so its progress and status reach
-            // this manager's listeners; the finally block detaches them.
-            AttachHandlers();
-
-            if (ShouldStop) return DownloadResult.UserInterrupt;
-
             DownloadResult result = new DownloadResult(DownloadResultType.Undefined);
+            string localFilePath;
             try
             {
+                string destination = GetLocalFolder();
+                Filesystem[] files = GetFileSystemsForLastRelease();
+                int lastReleaseID = GetLastReleaseID();
+
+                // search if there is a compatible one
+                Filesystem fileToDownload = files[0];
+                foreach (Filesystem fileInfo in files)
+                {
+                    IVersionInfo version = PackageInfo.ParseFileVersion(fileInfo.file_name);
+                    LogU.WriteLine(this, "  - file: ", fileInfo.file_name, ", parsed as \"", version.ToString(), "\"");
+
+                    if (!version.IsCompatibleWith(CurrentVersion))
+                    {
+                        LogU.WriteLine(this, "     - not compatible with ", CurrentVersion.ToString());
+                    }
+                    else
+                    {
+                        fileToDownload = fileInfo;
+                        break;
+                    }
+                }
+
+
+                string loginUrl = _httpsInfo.GetLoginSubmitUrl();
+                string loginParams = _httpsInfo.GetLoginSubmitParams(PackageInfo.UserName, PackageInfo.Pwd);
+                string fileUrl = _httpsInfo.GetDownloadUrl(lastReleaseID, fileToDownload.filesystem_id, fileToDownload.file_name);
+                localFilePath = destination + GetValidatedName(fileToDownload.file_name);
+                // The size reported by the service; the downloader compares it with the bytes received
+                // to detect a short or long download.
+                long totalBytesExpected = fileToDownload.file_size;
+
+                _downloader = new HttpsDownloader();
+                // Handlers are attached before the download starts so its progress and status reach
+                // this manager's listeners; the finally block detaches them.
+                AttachHandlers();
+
+                if (ShouldStop) return DownloadResult.UserInterrupt;
+
                 LogU.WriteLine(this, "  Https Downloading files. ", "tic");
                 OnProgressChanged(0, fileToDownload.file_size);
 
