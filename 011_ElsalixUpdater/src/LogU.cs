@@ -305,6 +305,9 @@ namespace Elsalix.Updater
         /// </summary>
         private static void TraceWithoutDateTime(string message)
         {
+            if (!tracingEnabled)
+                return;
+
             lock (_queuedItemLock)
             {
                 _queuedItems.Enqueue(new StringItem(message));
@@ -394,7 +397,11 @@ namespace Elsalix.Updater
                 }
                 catch (Exception e)
                 {
-                    LogU.textWriter.Write("Exception in LogWriterLoop: " + e.Message + "\n" + e.StackTrace);
+                    try
+                    {
+                        LogU.textWriter.Write("Exception in LogWriterLoop: " + e.Message + "\n" + e.StackTrace);
+                    }
+                    catch { }
                 }
             } // while '_ending'
         }
