@@ -233,6 +233,107 @@ namespace PowerView.Tests.Instrument
             Assert.Equal(new[] { 120, 180, 240 }.Select(sec => reference.AddSeconds(sec)), downloaded.PQTimeAxis.ActualDateTime);
         }
 
+        /// <summary>
+        /// A second list and record download on the same parser reads the header again and holds
+        /// only the new record's samples.
+        /// </summary>
+        [Fact]
+        public void VoltScannerParserDownloadsTheRecordAgain()
+        {
+            var consts = new CalibConsts { PN23 = 1, PN12 = 1, NG1 = 1 };
+            var model = new VoltScannerInstrumentProperties(new VoltScannerCalibConstants(consts, consts), 0x10);
+            var header = new byte[] { 20, 20, 9, 13, 12, 0, 0, 0, 0, 60, 1, 0, 60, 0, 20, 0 };
+            header[15] = (byte)(0x10 + 0x52 + header.Take(15).Sum(b => b));
+            var record = Records.Join(
+                new byte[] { 0, 0, 120, 1, 25, 0, 10, 1, 26, 0xFF },
+                new byte[] { 0, 0, 180, 1, 26, 0, 12, 1, 27, 0xFF });
+            var port = new FakeInstrumentPort();
+            port.Answer = command => command[0] == 'R' ? Records.Join(command, header) : command[0] == 'D' ? record : null;
+            var parser = model.GetParser(port);
+            object result = null;
+            var done = new ManualResetEventSlim();
+            parser.ParsingError += (s, e) => { result = e; done.Set(); };
+            parser.RecordListDownloaded += (s, e) => { result = e; done.Set(); };
+            parser.RecordDownloaded += (s, e) => { result = e; done.Set(); };
+
+            for (int download = 0; download < 2; download++)
+            {
+                done.Reset();
+                parser.StartRecordListDownload();
+                Assert.True(done.Wait(10000), "no record list");
+                Assert.IsType<RecordListDownloadedEventArgs>(result);
+                done.Reset();
+                parser.StartRecordDownload(new RecordEntryInfo(0));
+                Assert.True(done.Wait(10000), "no record");
+                var downloaded = Assert.IsType<PQDataEventArgs>(result).PQData.PQDataRecords.Single();
+                Assert.Equal(new[] { 230f, 231f }, Assert.Single(downloaded.PQRecord.PQChannels).FindMeasurement(IntervalType.RmsAvg).AsArray);
+            }
+            parser.Dispose();
+        }
+
+        /// <summary>
+        /// A CT clamp (bit 9) set to mA (bit 7) has the gain 1 instead of 100, so its ratio is a
+        /// hundredth of the same clamp's ratio in A.
+        /// </summary>
+        [Fact]
+        public void CtClampInMilliampsHasAHundredthOfTheRatio()
+        {
+            var calculator = new BaseClampDataCalculator();
+
+            double amperes = calculator.GetSingleClampData(0x0200, 500, 10, 100).ClampRatio;
+            double milliamperes = calculator.GetSingleClampData(0x0280, 500, 10, 100).ClampRatio;
+
+            Assert.Equal(3.75, amperes, 6);
+            Assert.Equal(amperes / 100, milliamperes, 6);
+        }
+
+        /// <summary>
+        /// Without an H1 channel the fundamental comes from RMS and THD: 250 V with a THD of 75 %
+        /// has a fundamental of 250 / 1.25 = 200 V. Harmonics and interharmonics share one H1.
+        /// </summary>
+        [Fact]
+        public void HarmonicsWithoutH1TakeTheFundamentalFromRmsAndThd()
+        {
+            var record = PQ.PQRecordFactory.CreateRecord(new DateTime(2024, 3, 1), 1, QuantityType.Voltage, Unit.Volts, (phase, i) => 250);
+            var thd = new PQChannel(new QuantityInfo(QuantityType.VoltageTHD, PhaseType.Phase, 1));
+            thd.AddMeasurement(new PQMeasurement(IntervalType.THDpercAvg, Unit.Percent, new[] { 75f }));
+            var harmonic = new PQChannel(new QuantityInfo(QuantityType.VoltageHarmonic, PhaseType.Phase, 1, IntervalType.Undefined, 3));
+            harmonic.AddMeasurement(new PQMeasurement(IntervalType.HarmAvgPerc, Unit.Percent, new[] { 10f }));
+            var interharmonic = new PQChannel(new QuantityInfo(QuantityType.VoltageInterHarmonic, PhaseType.Phase, 1, IntervalType.Undefined, 3));
+            interharmonic.AddMeasurement(new PQMeasurement(IntervalType.HarmAvgPerc, Unit.Percent, new[] { 10f }));
+            record.PQRecord.PQChannels.Add(thd);
+            record.PQRecord.PQChannels.Add(harmonic);
+            record.PQRecord.PQChannels.Add(interharmonic);
+
+            new BaseHarmonicTrendChannels().Process(record);
+
+            Assert.Equal(new[] { 20f }, harmonic.FindMeasurement(IntervalType.HarmAvgOn).AsArray);
+            Assert.Equal(new[] { 20f }, interharmonic.FindMeasurement(IntervalType.HarmAvgOn).AsArray);
+            Assert.Single(record.PQRecord.PQChannels, c => c.QuantityInfo.HarmonicNumber == 1);
+        }
+
+        private class RmsScaling : BaseScaling
+        {
+            public double RmsInCounts(short amplitude)
+            {
+                var samples = new short[1024];
+                for (int i = 0; i < samples.Length; i++)
+                    samples[i] = (short)(i % 2 == 0 ? amplitude : -amplitude);
+                return GetRmsValueInCounts(samples, null);
+            }
+        }
+
+        /// <summary>
+        /// The RMS in counts grows with the amplitude, also near the top of the range.
+        /// </summary>
+        [Fact]
+        public void WaveformRmsNearFullScaleIsTenTimesTheTenthAmplitude()
+        {
+            var scaling = new RmsScaling();
+
+            Assert.Equal(10 * scaling.RmsInCounts(3000), scaling.RmsInCounts(30000), 6);
+        }
+
         [Fact]
         public void RecordWithAWrongCookieFailsAfterTheRetries()
         {

@@ -45,5 +45,30 @@ namespace PowerView.Tests.PQ
             Assert.All(judged, r => Assert.False(r.Passed));
             Assert.False(results.Passed);
         }
+
+        [Fact]
+        public void IntervalsWithinPercentLimitsAreNotCountedOutside()
+        {
+            // 245 V lies 15 V above 230 V, within the 10 % (23 V) limits.
+            var results = Judge(PQStandard.EN_50160, QuantityType.Voltage, Unit.Volts, 245f);
+
+            var judged = results.Results.Where(r => r.QuantityInfo.QuantityType == QuantityType.Voltage).ToList();
+            Assert.NotEmpty(judged);
+            Assert.All(judged, r => Assert.Equal(0, r.NumberOfIntervalsOutsideLimits));
+        }
+
+        [Fact]
+        public void InterruptionDownToZeroVoltsIsCounted()
+        {
+            var counter = new VoltageQualityEventCounter(230,
+                EN50160DefaultCriteriaProvider.GetEventDurationClassesInMs(EventType.Interruption),
+                EN50160DefaultCriteriaProvider.GetEventResidualVoltageClassesInPercent(EventType.Interruption));
+            var start = new DateTime(2021, 1, 1);
+            var interruption = new PQEvent(EventType.Interruption) { StartTime = start, EndTime = start.AddSeconds(1), RecordedValue = 0, Unit = Unit.Volts };
+
+            int[,] counts = counter.GetEventCounts(new[] { interruption });
+
+            Assert.Equal(1, counts[0, 0]);
+        }
     }
 }

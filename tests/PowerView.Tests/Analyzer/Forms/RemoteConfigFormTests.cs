@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -261,6 +262,34 @@ namespace PowerView.Tests.Analyzer
         }
 
         /// <summary>
+        /// File > New after a file was opened: the window no longer names that file, so Save asks
+        /// for a name instead of writing the new data over the opened file.
+        /// </summary>
+        [Fact]
+        public void FileNewAfterOpenLeavesTheWindowWithoutAFileName()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                using (var form = new PQRemoteConfigForm())
+                {
+                    form.Show();
+                    XmlHelper<RemoteData>.Serialize(form.CurrentData, file);
+                    typeof(BaseRemoteConfigForm<RemoteData>).GetMethod("Open", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(string) }, null)
+                        .Invoke(form, new object[] { file });
+                    Assert.Contains(Path.GetFileName(file), form.Text);
+
+                    NewFile(form);
+                    Assert.Contains(Localization.GetString("RemConfUnsavedFilename"), form.Text);
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        /// <summary>
         /// The recorder status box shows its text in the program's text rendering (Main turns the
         /// compatible rendering off), not only its colour.
         /// </summary>
@@ -287,6 +316,40 @@ namespace PowerView.Tests.Analyzer
             finally
             {
                 Application.SetCompatibleTextRenderingDefault(true);
+            }
+        }
+
+        private class PortThatWillNotOpen : FakeInstrumentPort
+        {
+            public bool Refuse;
+            public int RefusedOpens;
+
+            protected override bool OpenDevice(CommunicationParameters commParameters)
+            {
+                if (Refuse)
+                {
+                    RefusedOpens++;
+                    throw new System.IO.IOException("The port is in use.");
+                }
+                return base.OpenDevice(commParameters);
+            }
+        }
+
+        /// <summary>
+        /// A port that cannot be opened ends the read: the window is no longer working.
+        /// </summary>
+        [Fact]
+        public void AReadOnAPortThatWillNotOpenEnds()
+        {
+            var port = new PortThatWillNotOpen { Refuse = true };
+            using (var form = new PQRemoteConfigForm())
+            {
+                form.Show();
+                typeof(BaseRemoteConfigForm<RemoteData>).GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(form, port);
+                ((Button)Find(form, "btnRead")).PerformClick();
+
+                WaitUntil(() => port.RefusedOpens > 0 && !form.Working);
             }
         }
 
