@@ -46,22 +46,22 @@ namespace Elsalix.PowerView.Controls {
 					// Overlap: the next event starts before the current one ends. The current
 					// event is cut at that start, and the part before it becomes one chart piece.
 					if (phaseEvents[j].Start < current.Stop) {
-						var binest = clip.Start;
-						var active = clip.Stop;
+						var clipStart = clip.Start;
+						var clipStop = clip.Stop;
 						// A next event that starts inside an earlier nested one is drawn from that one's end.
-						var from = phaseEvents[j].Start < binest ? binest : phaseEvents[j].Start;
-						if (phaseEvents[j].Start >= binest)
-							translations.Add(new EventInfoTranslation(current, binest, phaseEvents[j].Start));
+						var from = phaseEvents[j].Start < clipStart ? clipStart : phaseEvents[j].Start;
+						if (phaseEvents[j].Start >= clipStart)
+							translations.Add(new EventInfoTranslation(current, clipStart, phaseEvents[j].Start));
 						// The next event lies wholly inside the current one: it is drawn whole,
 						// and the rest of the current event after it becomes the new clip. For
 						// example, current 0 to 10 and next 3 to 5 give pieces 0 to 3 and 5 to 10.
-						if (active > phaseEvents[j].Stop) {
+						if (clipStop > phaseEvents[j].Stop) {
 							if (from == phaseEvents[j].Start)
 								result.AddToDictionary(phaseEvents[j]);
 							else if (phaseEvents[j].Stop > from)
 								result.AddToDictionary(phaseEvents[j], new List<IEventInfo> { new EventInfoTranslation(phaseEvents[j], from, phaseEvents[j].Stop) });
-							if (phaseEvents[j].Stop >= binest)
-								clip = new EventInfoTranslation(current, phaseEvents[j].Stop, active);
+							if (phaseEvents[j].Stop >= clipStart)
+								clip = new EventInfoTranslation(current, phaseEvents[j].Stop, clipStop);
 						}
 						else {
 							// The next event reaches past the current one's end, so the current
