@@ -220,10 +220,10 @@ namespace Elsalix.PowerView.Controls
 
             private void DrawEventGroups(Graphics g, List<IEventInfo> eventInfoList)
             {
-                using (Brush bluish = new SolidBrush(Color.FromArgb(32, Color.Red)))
+                using (Brush reddish = new SolidBrush(Color.FromArgb(32, Color.Red)))
                 {
                     foreach (var range in GetEventGroups(_eventGroupStartTime, _eventGroupStopTime, eventInfoList))
-                        g.FillRectangle(bluish, range.From, _precalc.axesBounds.Top + 1, range.Length, _precalc.axesBounds.Height - 1);
+                        g.FillRectangle(reddish, range.From, _precalc.axesBounds.Top + 1, range.Length, _precalc.axesBounds.Height - 1);
                 }
             }
 
