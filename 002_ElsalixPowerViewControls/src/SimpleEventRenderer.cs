@@ -21,7 +21,7 @@ namespace Elsalix.PowerView.Controls {
 			Brush fill = null;
 			Pen dark = null;
 			EventChartColorScheme danger = null;
-			EventChartColorScheme termin = null;
+			EventChartColorScheme nominal = null;
 			if (highlight) {
 				// The highlight variant uses the same colours at alpha 64 so it can sit over
 				// normal blocks.
@@ -32,7 +32,7 @@ namespace Elsalix.PowerView.Controls {
 					fill,
 					dark,
 					new Pen(Color.FromArgb(alpha, Color.LightSalmon)));
-				termin =new EventChartColorScheme(
+				nominal =new EventChartColorScheme(
 						 new SolidBrush(Color.FromArgb(alpha, Color.Green)),
 						 new Pen(Color.FromArgb(alpha, Color.DarkGreen)),
 						 new Pen(Color.FromArgb(alpha, 32, 164, 32)));
@@ -44,14 +44,14 @@ namespace Elsalix.PowerView.Controls {
 					fill,
 					dark,
 					Pens.LightSalmon);
-				termin = new EventChartColorScheme(
+				nominal = new EventChartColorScheme(
 						 Brushes.Green,
 						 Pens.DarkGreen,
 						 new Pen(Color.FromArgb(32, 164, 32)));
 			}
 
 			var result = new EventChartColorScheme[] {
-				   danger, danger, termin, danger
+				   danger, danger, nominal, danger
 			   };
 			return result;
 		}
