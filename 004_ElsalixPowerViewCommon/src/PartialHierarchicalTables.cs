@@ -123,12 +123,12 @@ namespace Elsalix.PowerView.Common
         {
             int transformedCol = TransformColumnNumber(dataColumnNumber);
 
-            int spann = _table.GetColumnHeaderColumnSpan(level, transformedCol);
+            int span = _table.GetColumnHeaderColumnSpan(level, transformedCol);
             // Spans that would run past the page's last column are cut short; for example column 4
             // with span 3 on a 6-column page returns 2.
-            if (dataColumnNumber + spann >= this.NumberOfDataColumns)
+            if (dataColumnNumber + span >= this.NumberOfDataColumns)
                 return NumberOfDataColumns - dataColumnNumber;
-            return spann;
+            return span;
         }
 
         public int GetColumnHeaderRowSpan(int level, int dataColumnNumber)
