@@ -24,7 +24,7 @@ namespace Elsalix.PowerView.Connections
 		private FileStream fileStream;
 		private BinaryWriter binaryWriter;
 		private object commandQueueLock = new object();
-		private readonly object bwlock = new object();
+		private readonly object binaryWriterLock = new object();
 		/// <summary>
 		/// Filled by Write on the caller's thread and drained one buffer per pass by MainLoopBody,
 		/// so every access goes through commandQueueLock.
@@ -245,7 +245,7 @@ namespace Elsalix.PowerView.Connections
 		/// <param name="dir"></param>
 		protected void LogBinaryData(byte[] data, WriteDirection dir)
 		{
-			lock (bwlock)
+			lock (binaryWriterLock)
 			{
 				if (binaryWriter != null)
 				{
@@ -366,7 +366,7 @@ namespace Elsalix.PowerView.Connections
 				// CreateNew throws if the file already exists, so each Open needs a fresh path
 				// from GetTemporaryBinFilePath.
 				fileStream = new FileStream(fileName, FileMode.CreateNew);
-				lock (bwlock)
+				lock (binaryWriterLock)
 					binaryWriter = new BinaryWriter(fileStream);
 				Log.WriteLine(this, "InstrumentConnection raw data will be serialized as BINARY to '", fileName, "'");
 				Log.DebugWriteLine(this, "NOTE: Temporary files are removed after ", 14.ToString(), " days");
