@@ -678,13 +678,13 @@ namespace Elsalix.PowerView.Connections
                 return true;
             }
 
-            bool rez = sender.SendNow();
+            bool sent = sender.SendNow();
             if (State == ConnectionState.WaitingForPortOpen)
             {
                 _commandSender = sender;
             }
 
-            return rez;
+            return sent;
         }
 
 #region Event Handlers for Async. COM Port
