@@ -373,17 +373,17 @@ namespace Elsalix.PowerView.Common
             float heightOfCurrentRows = _columnHeadersHeight;
             // Row count assumes every row is the default text height, so header-styled rows and
             // gaps can push the real height past the page.
-            int dataRowsCountThataFit = (int)Math.Floor((pageBounds.Height - _columnHeadersHeight) / _defaultTextHeight);
+            int dataRowsCountThatFit = (int)Math.Floor((pageBounds.Height - _columnHeadersHeight) / _defaultTextHeight);
             // _endRow is inclusive, so one is taken off; at least one row is always placed.
-            dataRowsCountThataFit = Math.Max(dataRowsCountThataFit, 1);
-            _endRow = _startRow + dataRowsCountThataFit - 1;
+            dataRowsCountThatFit = Math.Max(dataRowsCountThatFit, 1);
+            _endRow = _startRow + dataRowsCountThatFit - 1;
             // if exceed the maximum rows count
             if (_endRow >= _table.NumberOfRows)
             {
                 _endRow = _table.NumberOfRows - 1;
-                dataRowsCountThataFit = _endRow - _startRow + 1; // we add 1 to include last index
+                dataRowsCountThatFit = _endRow - _startRow + 1; // we add 1 to include last index
             }
-            heightOfCurrentRows += dataRowsCountThataFit * _defaultTextHeight;
+            heightOfCurrentRows += dataRowsCountThatFit * _defaultTextHeight;
 
             heightOfCurrentRows += _defaultHeaderHeight;
             // Tells the caller whether another page is needed, either below this band or to its
