@@ -14,13 +14,13 @@ namespace Elsalix.PowerView.Common
     /// <typeparam name="TControlProp">The type of the property of the control that is bound</typeparam>
     public class BindingInfo<TDataProp, TControlProp> : IBindingInfo
     {
-        String _propertName;
+        String _propertyName;
         String _dataMember;
         Func<TDataProp, TControlProp> _dataToControl;
         Func<TControlProp, TDataProp> _controlToData;
         DataSourceUpdateMode _updateMode;
 
-        public String PropertyName { get { return _propertName;} }
+        public String PropertyName { get { return _propertyName;} }
         public String DataMember { get { return _dataMember; } }
         public Func<TDataProp, TControlProp> DataToControlProjection { get { return _dataToControl; } }
         public Func<TControlProp, TDataProp> ControlToDataProjection { get { return _controlToData; } }
@@ -33,7 +33,7 @@ namespace Elsalix.PowerView.Common
         public BindingInfo(string dataMember, string propertyName, Func<TDataProp, TControlProp> dataToControl, Func<TControlProp, TDataProp> controlToData, DataSourceUpdateMode updateMode)
         {
             _updateMode = updateMode;
-            _propertName = propertyName;
+            _propertyName = propertyName;
             _dataMember = dataMember;
             _dataToControl = dataToControl ?? ProjectedBinding<TDataProp, TControlProp>.DefaultDataToControlConversion;
             _controlToData = controlToData;
