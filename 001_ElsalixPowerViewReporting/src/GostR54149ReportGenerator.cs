@@ -465,8 +465,7 @@ namespace Elsalix.PowerView.Reporting {
       if (result == null) return null;
       int actual = result.NumberOfIntervalsOutsideLimits;
       int num = result.NumberOfIntervalsConsidered;
-      double t = 100d * actual / num;
-      return t;
+      return 100d * actual / num;
     }
 
     private static double? GetVoltageTotalT2(PQCriteriaResult voltagePosResult, PQCriteriaResult voltageNegResult) {

@@ -50,10 +50,9 @@ namespace Elsalix.PowerView.Controls {
 						 new Pen(Color.FromArgb(32, 164, 32)));
 			}
 
-			var result = new EventChartColorScheme[] {
+			return new EventChartColorScheme[] {
 				   danger, danger, nominal, danger
 			   };
-			return result;
 		}
 
 		public void Render(Graphics graphics, Rectangle bounds, IEventInfo eventInfo, int x, int y, int width, int height) {
