@@ -3,115 +3,115 @@ namespace Elsalix.Updater.ElsalixServer {
     
     public partial class GForgeAPI : System.Web.Services.Protocols.SoapHttpClientProtocol {
         
-        private getAssociationsCompletedEventHandler aa;
+        private getAssociationsCompletedEventHandler getAssociationsCompletedEvent;
         
-        private addAssociationCompletedEventHandler ab;
+        private addAssociationCompletedEventHandler addAssociationCompletedEvent;
         
-        private deleteAssociationCompletedEventHandler ac;
+        private deleteAssociationCompletedEventHandler deleteAssociationCompletedEvent;
         
-        private getTimezonesCompletedEventHandler ad;
+        private getTimezonesCompletedEventHandler getTimezonesCompletedEvent;
         
-        private getSOAPVersionCompletedEventHandler ae;
+        private getSOAPVersionCompletedEventHandler getSOAPVersionCompletedEvent;
         
-        private getServerTimeCompletedEventHandler af;
+        private getServerTimeCompletedEventHandler getServerTimeCompletedEvent;
         
-        private loginCompletedEventHandler ag;
+        private loginCompletedEventHandler loginCompletedEvent;
         
-        private logoutCompletedEventHandler ah;
+        private logoutCompletedEventHandler logoutCompletedEvent;
         
-        private getThemesCompletedEventHandler ai;
+        private getThemesCompletedEventHandler getThemesCompletedEvent;
         
-        private getThemeArrayCompletedEventHandler aj;
+        private getThemeArrayCompletedEventHandler getThemeArrayCompletedEvent;
         
-        private getThemeCompletedEventHandler ak;
+        private getThemeCompletedEventHandler getThemeCompletedEvent;
         
-        private getLanguagesCompletedEventHandler al;
+        private getLanguagesCompletedEventHandler getLanguagesCompletedEvent;
         
-        private getLanguageArrayCompletedEventHandler am;
+        private getLanguageArrayCompletedEventHandler getLanguageArrayCompletedEvent;
         
-        private getLanguageCompletedEventHandler an;
+        private getLanguageCompletedEventHandler getLanguageCompletedEvent;
         
-        private getCountryCodesCompletedEventHandler ao;
+        private getCountryCodesCompletedEventHandler getCountryCodesCompletedEvent;
         
-        private getCountryCodeArrayCompletedEventHandler ap;
+        private getCountryCodeArrayCompletedEventHandler getCountryCodeArrayCompletedEvent;
         
-        private getCountryCodeCompletedEventHandler aq;
+        private getCountryCodeCompletedEventHandler getCountryCodeCompletedEvent;
         
-        private getDiskUsagesCompletedEventHandler ar;
+        private getDiskUsagesCompletedEventHandler getDiskUsagesCompletedEvent;
         
-        private getUserArrayCompletedEventHandler at;
+        private getUserArrayCompletedEventHandler getUserArrayCompletedEvent;
         
-        private getUserCompletedEventHandler au;
+        private getUserCompletedEventHandler getUserCompletedEvent;
         
-        private getUserArrayByUnixNameCompletedEventHandler av;
+        private getUserArrayByUnixNameCompletedEventHandler getUserArrayByUnixNameCompletedEvent;
         
-        private getUserByUnixNameCompletedEventHandler aw;
+        private getUserByUnixNameCompletedEventHandler getUserByUnixNameCompletedEvent;
         
-        private deleteUserCompletedEventHandler ax;
+        private deleteUserCompletedEventHandler deleteUserCompletedEvent;
         
-        private addUserCompletedEventHandler ay;
+        private addUserCompletedEventHandler addUserCompletedEvent;
         
-        private getUserProjectsCompletedEventHandler az;
+        private getUserProjectsCompletedEventHandler getUserProjectsCompletedEvent;
         
-        private getProjectTemplatesCompletedEventHandler ba;
+        private getProjectTemplatesCompletedEventHandler getProjectTemplatesCompletedEvent;
         
-        private getProjectsCompletedEventHandler bb;
+        private getProjectsCompletedEventHandler getProjectsCompletedEvent;
         
-        private getProjectArrayCompletedEventHandler bc;
+        private getProjectArrayCompletedEventHandler getProjectArrayCompletedEvent;
         
-        private getProjectArrayByUnixNameCompletedEventHandler bd;
+        private getProjectArrayByUnixNameCompletedEventHandler getProjectArrayByUnixNameCompletedEvent;
         
-        private addFrsReleaseCompletedEventHandler cg;
+        private addFrsReleaseCompletedEventHandler addFrsReleaseCompletedEvent;
         
-        private getFrsReleaseStatusesCompletedEventHandler ch;
+        private getFrsReleaseStatusesCompletedEventHandler getFrsReleaseStatusesCompletedEvent;
         
-        private getDocmanFilesCompletedEventHandler ci;
+        private getDocmanFilesCompletedEventHandler getDocmanFilesCompletedEvent;
         
-        private getDocmanFileArrayCompletedEventHandler cj;
+        private getDocmanFileArrayCompletedEventHandler getDocmanFileArrayCompletedEvent;
         
-        private getDocmanFileCompletedEventHandler ck;
+        private getDocmanFileCompletedEventHandler getDocmanFileCompletedEvent;
         
-        private deleteDocmanFileCompletedEventHandler cl;
+        private deleteDocmanFileCompletedEventHandler deleteDocmanFileCompletedEvent;
         
-        private updateDocmanFileCompletedEventHandler cm;
+        private updateDocmanFileCompletedEventHandler updateDocmanFileCompletedEvent;
         
-        private addDocmanFileCompletedEventHandler cn;
+        private addDocmanFileCompletedEventHandler addDocmanFileCompletedEvent;
         
-        private getDocmanFileVersionsCompletedEventHandler co;
+        private getDocmanFileVersionsCompletedEventHandler getDocmanFileVersionsCompletedEvent;
         
-        private getDocmanFileVersionArrayCompletedEventHandler cp;
+        private getDocmanFileVersionArrayCompletedEventHandler getDocmanFileVersionArrayCompletedEvent;
         
-        private getDocmanFileVersionCompletedEventHandler cq;
+        private getDocmanFileVersionCompletedEventHandler getDocmanFileVersionCompletedEvent;
         
-        private deleteDocmanFileVersionCompletedEventHandler cr;
+        private deleteDocmanFileVersionCompletedEventHandler deleteDocmanFileVersionCompletedEvent;
         
-        private addDocmanFileVersionCompletedEventHandler cs;
+        private addDocmanFileVersionCompletedEventHandler addDocmanFileVersionCompletedEvent;
         
-        private getDocmanFoldersCompletedEventHandler ct;
+        private getDocmanFoldersCompletedEventHandler getDocmanFoldersCompletedEvent;
         
-        private getDocmanFolderArrayCompletedEventHandler cu;
+        private getDocmanFolderArrayCompletedEventHandler getDocmanFolderArrayCompletedEvent;
         
-        private getDocmanFolderCompletedEventHandler cv;
+        private getDocmanFolderCompletedEventHandler getDocmanFolderCompletedEvent;
         
-        private deleteDocmanFolderCompletedEventHandler cw;
+        private deleteDocmanFolderCompletedEventHandler deleteDocmanFolderCompletedEvent;
         
-        private updateDocmanFolderCompletedEventHandler cx;
+        private updateDocmanFolderCompletedEventHandler updateDocmanFolderCompletedEvent;
         
-        private addDocmanFolderCompletedEventHandler cy;
+        private addDocmanFolderCompletedEventHandler addDocmanFolderCompletedEvent;
         
-        private getTrackerExtraFieldsCompletedEventHandler cz;
+        private getTrackerExtraFieldsCompletedEventHandler getTrackerExtraFieldsCompletedEvent;
         
-        private getTrackerExtraFieldArrayCompletedEventHandler da;
+        private getTrackerExtraFieldArrayCompletedEventHandler getTrackerExtraFieldArrayCompletedEvent;
         
-        private getTrackerExtraFieldCompletedEventHandler db;
+        private getTrackerExtraFieldCompletedEventHandler getTrackerExtraFieldCompletedEvent;
         
-        private deleteTrackerExtraFieldCompletedEventHandler dc;
+        private deleteTrackerExtraFieldCompletedEventHandler deleteTrackerExtraFieldCompletedEvent;
         
-        private updateTrackerExtraFieldCompletedEventHandler dd;
+        private updateTrackerExtraFieldCompletedEventHandler updateTrackerExtraFieldCompletedEvent;
         
-        private addTrackerExtraFieldCompletedEventHandler de;
+        private addTrackerExtraFieldCompletedEventHandler addTrackerExtraFieldCompletedEvent;
         
-        private getTrackerExtraFieldElementsCompletedEventHandler df;
+        private getTrackerExtraFieldElementsCompletedEventHandler getTrackerExtraFieldElementsCompletedEvent;
         
         /// <remarks/>
         public GForgeAPI() {

@@ -46,158 +46,158 @@ namespace Elsalix.Updater.ElsalixServer {
         
         /// <remarks/>
         public event addFrsReleaseCompletedEventHandler addFrsReleaseCompleted {
-            add { CombineEventHandler(ref cg, value); }
-            remove { RemoveEventHandler(ref cg, value); }
+            add { CombineEventHandler(ref addFrsReleaseCompletedEvent, value); }
+            remove { RemoveEventHandler(ref addFrsReleaseCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event getFrsReleaseStatusesCompletedEventHandler getFrsReleaseStatusesCompleted {
-            add { CombineEventHandler(ref ch, value); }
-            remove { RemoveEventHandler(ref ch, value); }
+            add { CombineEventHandler(ref getFrsReleaseStatusesCompletedEvent, value); }
+            remove { RemoveEventHandler(ref getFrsReleaseStatusesCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event getDocmanFilesCompletedEventHandler getDocmanFilesCompleted {
-            add { CombineEventHandler(ref ci, value); }
-            remove { RemoveEventHandler(ref ci, value); }
+            add { CombineEventHandler(ref getDocmanFilesCompletedEvent, value); }
+            remove { RemoveEventHandler(ref getDocmanFilesCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event getDocmanFileArrayCompletedEventHandler getDocmanFileArrayCompleted {
-            add { CombineEventHandler(ref cj, value); }
-            remove { RemoveEventHandler(ref cj, value); }
+            add { CombineEventHandler(ref getDocmanFileArrayCompletedEvent, value); }
+            remove { RemoveEventHandler(ref getDocmanFileArrayCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event getDocmanFileCompletedEventHandler getDocmanFileCompleted {
-            add { CombineEventHandler(ref ck, value); }
-            remove { RemoveEventHandler(ref ck, value); }
+            add { CombineEventHandler(ref getDocmanFileCompletedEvent, value); }
+            remove { RemoveEventHandler(ref getDocmanFileCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event deleteDocmanFileCompletedEventHandler deleteDocmanFileCompleted {
-            add { CombineEventHandler(ref cl, value); }
-            remove { RemoveEventHandler(ref cl, value); }
+            add { CombineEventHandler(ref deleteDocmanFileCompletedEvent, value); }
+            remove { RemoveEventHandler(ref deleteDocmanFileCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event updateDocmanFileCompletedEventHandler updateDocmanFileCompleted {
-            add { CombineEventHandler(ref cm, value); }
-            remove { RemoveEventHandler(ref cm, value); }
+            add { CombineEventHandler(ref updateDocmanFileCompletedEvent, value); }
+            remove { RemoveEventHandler(ref updateDocmanFileCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event addDocmanFileCompletedEventHandler addDocmanFileCompleted {
-            add { CombineEventHandler(ref cn, value); }
-            remove { RemoveEventHandler(ref cn, value); }
+            add { CombineEventHandler(ref addDocmanFileCompletedEvent, value); }
+            remove { RemoveEventHandler(ref addDocmanFileCompletedEvent, value); }
         }
 
         /// <remarks/>
         public event getDocmanFileVersionsCompletedEventHandler getDocmanFileVersionsCompleted {
-            add { CombineEventHandler(ref co, value); }
-            remove { RemoveEventHandler(ref co, value); }
+            add { CombineEventHandler(ref getDocmanFileVersionsCompletedEvent, value); }
+            remove { RemoveEventHandler(ref getDocmanFileVersionsCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event getDocmanFileVersionArrayCompletedEventHandler getDocmanFileVersionArrayCompleted {
-            add { CombineEventHandler(ref cp, value); }
-            remove { RemoveEventHandler(ref cp, value); }
+            add { CombineEventHandler(ref getDocmanFileVersionArrayCompletedEvent, value); }
+            remove { RemoveEventHandler(ref getDocmanFileVersionArrayCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event getDocmanFileVersionCompletedEventHandler getDocmanFileVersionCompleted {
-            add { CombineEventHandler(ref cq, value); }
-            remove { RemoveEventHandler(ref cq, value); }
+            add { CombineEventHandler(ref getDocmanFileVersionCompletedEvent, value); }
+            remove { RemoveEventHandler(ref getDocmanFileVersionCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event deleteDocmanFileVersionCompletedEventHandler deleteDocmanFileVersionCompleted {
-            add { CombineEventHandler(ref cr, value); }
-            remove { RemoveEventHandler(ref cr, value); }
+            add { CombineEventHandler(ref deleteDocmanFileVersionCompletedEvent, value); }
+            remove { RemoveEventHandler(ref deleteDocmanFileVersionCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event addDocmanFileVersionCompletedEventHandler addDocmanFileVersionCompleted {
-            add { CombineEventHandler(ref cs, value); }
-            remove { RemoveEventHandler(ref cs, value); }
+            add { CombineEventHandler(ref addDocmanFileVersionCompletedEvent, value); }
+            remove { RemoveEventHandler(ref addDocmanFileVersionCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event getDocmanFoldersCompletedEventHandler getDocmanFoldersCompleted {
-            add { CombineEventHandler(ref ct, value); }
-            remove { RemoveEventHandler(ref ct, value); }
+            add { CombineEventHandler(ref getDocmanFoldersCompletedEvent, value); }
+            remove { RemoveEventHandler(ref getDocmanFoldersCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event getDocmanFolderArrayCompletedEventHandler getDocmanFolderArrayCompleted {
-            add { CombineEventHandler(ref cu, value); }
-            remove { RemoveEventHandler(ref cu, value); }
+            add { CombineEventHandler(ref getDocmanFolderArrayCompletedEvent, value); }
+            remove { RemoveEventHandler(ref getDocmanFolderArrayCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event getDocmanFolderCompletedEventHandler getDocmanFolderCompleted {
-            add { CombineEventHandler(ref cv, value); }
-            remove { RemoveEventHandler(ref cv, value); }
+            add { CombineEventHandler(ref getDocmanFolderCompletedEvent, value); }
+            remove { RemoveEventHandler(ref getDocmanFolderCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event deleteDocmanFolderCompletedEventHandler deleteDocmanFolderCompleted {
-            add { CombineEventHandler(ref cw, value); }
-            remove { RemoveEventHandler(ref cw, value); }
+            add { CombineEventHandler(ref deleteDocmanFolderCompletedEvent, value); }
+            remove { RemoveEventHandler(ref deleteDocmanFolderCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event updateDocmanFolderCompletedEventHandler updateDocmanFolderCompleted {
-            add { CombineEventHandler(ref cx, value); }
-            remove { RemoveEventHandler(ref cx, value); }
+            add { CombineEventHandler(ref updateDocmanFolderCompletedEvent, value); }
+            remove { RemoveEventHandler(ref updateDocmanFolderCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event addDocmanFolderCompletedEventHandler addDocmanFolderCompleted {
-            add { CombineEventHandler(ref cy, value); }
-            remove { RemoveEventHandler(ref cy, value); }
+            add { CombineEventHandler(ref addDocmanFolderCompletedEvent, value); }
+            remove { RemoveEventHandler(ref addDocmanFolderCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event getTrackerExtraFieldsCompletedEventHandler getTrackerExtraFieldsCompleted {
-            add { CombineEventHandler(ref cz, value); }
-            remove { RemoveEventHandler(ref cz, value); }
+            add { CombineEventHandler(ref getTrackerExtraFieldsCompletedEvent, value); }
+            remove { RemoveEventHandler(ref getTrackerExtraFieldsCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event getTrackerExtraFieldArrayCompletedEventHandler getTrackerExtraFieldArrayCompleted {
-            add { CombineEventHandler(ref da, value); }
-            remove { RemoveEventHandler(ref da, value); }
+            add { CombineEventHandler(ref getTrackerExtraFieldArrayCompletedEvent, value); }
+            remove { RemoveEventHandler(ref getTrackerExtraFieldArrayCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event getTrackerExtraFieldCompletedEventHandler getTrackerExtraFieldCompleted {
-            add { CombineEventHandler(ref db, value); }
-            remove { RemoveEventHandler(ref db, value); }
+            add { CombineEventHandler(ref getTrackerExtraFieldCompletedEvent, value); }
+            remove { RemoveEventHandler(ref getTrackerExtraFieldCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event deleteTrackerExtraFieldCompletedEventHandler deleteTrackerExtraFieldCompleted {
-            add { CombineEventHandler(ref dc, value); }
-            remove { RemoveEventHandler(ref dc, value); }
+            add { CombineEventHandler(ref deleteTrackerExtraFieldCompletedEvent, value); }
+            remove { RemoveEventHandler(ref deleteTrackerExtraFieldCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event updateTrackerExtraFieldCompletedEventHandler updateTrackerExtraFieldCompleted {
-            add { CombineEventHandler(ref dd, value); }
-            remove { RemoveEventHandler(ref dd, value); }
+            add { CombineEventHandler(ref updateTrackerExtraFieldCompletedEvent, value); }
+            remove { RemoveEventHandler(ref updateTrackerExtraFieldCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event addTrackerExtraFieldCompletedEventHandler addTrackerExtraFieldCompleted {
-            add { CombineEventHandler(ref de, value); }
-            remove { RemoveEventHandler(ref de, value); }
+            add { CombineEventHandler(ref addTrackerExtraFieldCompletedEvent, value); }
+            remove { RemoveEventHandler(ref addTrackerExtraFieldCompletedEvent, value); }
         }
         
         /// <remarks/>
         public event getTrackerExtraFieldElementsCompletedEventHandler getTrackerExtraFieldElementsCompleted {
-            add { CombineEventHandler(ref df, value); }
-            remove { RemoveEventHandler(ref df, value); }
+            add { CombineEventHandler(ref getTrackerExtraFieldElementsCompletedEvent, value); }
+            remove { RemoveEventHandler(ref getTrackerExtraFieldElementsCompletedEvent, value); }
         }
     }
 }

@@ -12,188 +12,188 @@ namespace Elsalix.Updater.ElsalixServer {
         public event getAssociationsCompletedEventHandler getAssociationsCompleted {
             // Each handler added here is called once per add, so subscribing the same handler
             // twice makes it run twice when the request completes.
-            add { aa += value; }
+            add { getAssociationsCompletedEvent += value; }
             // Removing a handler that was never added leaves the list unchanged and raises no
             // error; if it was added twice, only its last occurrence is taken off.
-            remove { aa -= value; }
+            remove { getAssociationsCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event addAssociationCompletedEventHandler addAssociationCompleted {
-            add { ab += value; }
-            remove { ab -= value; }
+            add { addAssociationCompletedEvent += value; }
+            remove { addAssociationCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event deleteAssociationCompletedEventHandler deleteAssociationCompleted {
-            add { ac += value; }
-            remove { ac -= value; }
+            add { deleteAssociationCompletedEvent += value; }
+            remove { deleteAssociationCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getTimezonesCompletedEventHandler getTimezonesCompleted {
-            add { ad += value; }
-            remove { ad -= value; }
+            add { getTimezonesCompletedEvent += value; }
+            remove { getTimezonesCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getSOAPVersionCompletedEventHandler getSOAPVersionCompleted {
-            add { ae += value; }
-            remove { ae -= value; }
+            add { getSOAPVersionCompletedEvent += value; }
+            remove { getSOAPVersionCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getServerTimeCompletedEventHandler getServerTimeCompleted {
-            add { af += value; }
-            remove { af -= value; }
+            add { getServerTimeCompletedEvent += value; }
+            remove { getServerTimeCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event loginCompletedEventHandler loginCompleted {
             // Completion handlers for login run when the asynchronous call finishes, so a handler
             // that should not fire again for later calls has to be removed through this event.
-            add { ag += value; }
+            add { loginCompletedEvent += value; }
             // Only the exact handler instance added is matched on removal; a new lambda with the
             // same body does not detach an earlier one.
-            remove { ag -= value; }
+            remove { loginCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event logoutCompletedEventHandler logoutCompleted {
-            add { ah += value; }
-            remove { ah -= value; }
+            add { logoutCompletedEvent += value; }
+            remove { logoutCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getThemesCompletedEventHandler getThemesCompleted {
-            add { ai += value; }
-            remove { ai -= value; }
+            add { getThemesCompletedEvent += value; }
+            remove { getThemesCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getThemeArrayCompletedEventHandler getThemeArrayCompleted {
-            add { aj += value; }
-            remove { aj -= value; }
+            add { getThemeArrayCompletedEvent += value; }
+            remove { getThemeArrayCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getThemeCompletedEventHandler getThemeCompleted {
-            add { ak += value; }
-            remove { ak -= value; }
+            add { getThemeCompletedEvent += value; }
+            remove { getThemeCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getLanguagesCompletedEventHandler getLanguagesCompleted {
-            add { al += value; }
-            remove { al -= value; }
+            add { getLanguagesCompletedEvent += value; }
+            remove { getLanguagesCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getLanguageArrayCompletedEventHandler getLanguageArrayCompleted {
-            add { am += value; }
-            remove { am -= value; }
+            add { getLanguageArrayCompletedEvent += value; }
+            remove { getLanguageArrayCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getLanguageCompletedEventHandler getLanguageCompleted {
-            add { an += value; }
-            remove { an -= value; }
+            add { getLanguageCompletedEvent += value; }
+            remove { getLanguageCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getCountryCodesCompletedEventHandler getCountryCodesCompleted {
-            add { ao += value; }
-            remove { ao -= value; }
+            add { getCountryCodesCompletedEvent += value; }
+            remove { getCountryCodesCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getCountryCodeArrayCompletedEventHandler getCountryCodeArrayCompleted {
-            add { ap += value; }
-            remove { ap -= value; }
+            add { getCountryCodeArrayCompletedEvent += value; }
+            remove { getCountryCodeArrayCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getCountryCodeCompletedEventHandler getCountryCodeCompleted {
-            add { aq += value; }
-            remove { aq -= value; }
+            add { getCountryCodeCompletedEvent += value; }
+            remove { getCountryCodeCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getDiskUsagesCompletedEventHandler getDiskUsagesCompleted {
-            add { ar += value; }
-            remove { ar -= value; }
+            add { getDiskUsagesCompletedEvent += value; }
+            remove { getDiskUsagesCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getUserArrayCompletedEventHandler getUserArrayCompleted {
             // Every event in this client keeps its own handler list, so subscribing here never
             // makes a handler run for getUser or getUserArrayByUnixName completions.
-            add { at += value; }
-            remove { at -= value; }
+            add { getUserArrayCompletedEvent += value; }
+            remove { getUserArrayCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getUserCompletedEventHandler getUserCompleted {
-            add { au += value; }
-            remove { au -= value; }
+            add { getUserCompletedEvent += value; }
+            remove { getUserCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getUserArrayByUnixNameCompletedEventHandler getUserArrayByUnixNameCompleted {
-            add { av += value; }
-            remove { av -= value; }
+            add { getUserArrayByUnixNameCompletedEvent += value; }
+            remove { getUserArrayByUnixNameCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getUserByUnixNameCompletedEventHandler getUserByUnixNameCompleted {
-            add { aw += value; }
-            remove { aw -= value; }
+            add { getUserByUnixNameCompletedEvent += value; }
+            remove { getUserByUnixNameCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event deleteUserCompletedEventHandler deleteUserCompleted {
-            add { ax += value; }
-            remove { ax -= value; }
+            add { deleteUserCompletedEvent += value; }
+            remove { deleteUserCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event addUserCompletedEventHandler addUserCompleted {
-            add { ay += value; }
-            remove { ay -= value; }
+            add { addUserCompletedEvent += value; }
+            remove { addUserCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getUserProjectsCompletedEventHandler getUserProjectsCompleted {
-            add { az += value; }
-            remove { az -= value; }
+            add { getUserProjectsCompletedEvent += value; }
+            remove { getUserProjectsCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getProjectTemplatesCompletedEventHandler getProjectTemplatesCompleted {
             // Adding and removing rebuild the stored handler list rather than change it in place,
             // so a completion already being raised still calls the handlers present when it began.
-            add { ba += value; }
-            remove { ba -= value; }
+            add { getProjectTemplatesCompletedEvent += value; }
+            remove { getProjectTemplatesCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getProjectsCompletedEventHandler getProjectsCompleted {
-            add { bb += value; }
-            remove { bb -= value; }
+            add { getProjectsCompletedEvent += value; }
+            remove { getProjectsCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getProjectArrayCompletedEventHandler getProjectArrayCompleted {
-            add { bc += value; }
-            remove { bc -= value; }
+            add { getProjectArrayCompletedEvent += value; }
+            remove { getProjectArrayCompletedEvent -= value; }
         }
         
         /// <remarks/>
         public event getProjectArrayByUnixNameCompletedEventHandler getProjectArrayByUnixNameCompleted {
             // The last event in this group follows the same pattern, so a handler added here stays
             // subscribed until it is removed or the client object is discarded.
-            add { bd += value; }
-            remove { bd -= value; }
+            add { getProjectArrayByUnixNameCompletedEvent += value; }
+            remove { getProjectArrayByUnixNameCompletedEvent -= value; }
         }
     }
 }
