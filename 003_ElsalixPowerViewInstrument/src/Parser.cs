@@ -609,7 +609,6 @@ namespace Elsalix.PowerView.Instrument
 
                 // Reset before sending, so data that arrives before ReadyToSendData is dropped.
                 lengthInfoReceived = false;
-                // FB14497
                 this.stateData.circularMiddleRecEndParsed = false;
                 bool requestSent = instrumentConnection.TrySendRecordRequest(stateData.currentRecordNo, pqIntermediateDataList[stateData.currentRecordNo].TotalRecordSize);
                 if (requestSent)
@@ -717,7 +716,6 @@ namespace Elsalix.PowerView.Instrument
                 ResetProgress();
                 receiveBuffer.Clear();
                 stateData.totalExpectedData = 0;
-                //FB14497
                 stateData.circularMiddleRecEndParsed = false;
                 lengthInfoReceived = false;
                 bool requestSent = instrumentConnection.TrySendRecordListRequest();
@@ -747,7 +745,6 @@ namespace Elsalix.PowerView.Instrument
                 ResetProgress();
                 receiveBuffer.Clear();
                 stateData.totalExpectedData = 0;
-                //FB14497
                 stateData.circularMiddleRecEndParsed = false;
                 lengthInfoReceived = false;
                 bool requestSent = instrumentConnection.TrySendRecordListRequest(recordNumber);
@@ -908,14 +905,12 @@ namespace Elsalix.PowerView.Instrument
                 {
                     pq = PQSite.CreateUsingID(this.currentRecordEntryInfo.Destination);
                     e.PQData.PQDataRecords[0].PQRecordProperties.ActualSiteUsed = pq;
-                    // FB21299
                 }
                 else
-                {   // FB20450
+                {
                     PQSubSite subSite = PQSubSite.CreateUsingID(this.currentRecordEntryInfo.Destination);
                     pq = new PQSite();
                     pq.PQSubSites.Add(subSite);
-                    // FB20450
 
                     e.PQData.PQDataRecords[0].PQRecordProperties.ActualSubSiteUsed = subSite;
                 }
