@@ -1,4 +1,0 @@
-namespace Elsalix.PowerView.Analyzer
-{
-
-}
