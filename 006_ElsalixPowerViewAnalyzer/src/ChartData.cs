@@ -561,9 +561,9 @@ namespace Elsalix.PowerView.Analyzer
             // A line with the same value, text and axis as an existing one is ignored, so repeated
             // adds do not draw duplicates. Axis 0 marks horizontal lines and -1 marks vertical
             // ones.
-            foreach (SingleLine foo in _listOfConstantLines)
+            foreach (SingleLine existing in _listOfConstantLines)
             {
-                if (foo.Value == value && foo.Text == text && foo.AxisID == axisID)
+                if (existing.Value == value && existing.Text == text && existing.AxisID == axisID)
                 {
                     return;
                 }
@@ -621,51 +621,51 @@ namespace Elsalix.PowerView.Analyzer
                 // colours cycle through phase colours 1, 2 and 3.
                 if (_customDataList.Count > 0)
                 {
-                    int tmp_phase = 1;
+                    int phase = 1;
                     foreach (IDataToDisplay data in _customDataList)
                     {
                         setup.Fields.Add(new FieldMap("Field" + series, FieldUsage.Value));
-                        setup.Series.Add(new SeriesConfiguration("", Gallery.Bar, SettingsHelper<ViewOptions>.Current.Display.TextColorScheme.GetPhaseColor(tmp_phase)));
+                        setup.Series.Add(new SeriesConfiguration("", Gallery.Bar, SettingsHelper<ViewOptions>.Current.Display.TextColorScheme.GetPhaseColor(phase)));
                         AddToChartSeries(data.DataToDisplay);
                         series++;
-                        tmp_phase++;
-                        if (tmp_phase == 4)
-                            tmp_phase = 1;
+                        phase++;
+                        if (phase == 4)
+                            phase = 1;
                     }
                 }
                 else
                 {
                     Log.DebugWriteLine(this, "now adding all data to collection");
-                    foreach (ChannelAxis foo in _channelAxisList)
+                    foreach (ChannelAxis channelAxis in _channelAxisList)
                     {
-                        Log.DebugWriteLine(this, "Processing AxisInfo: ", foo.ToString());
-                        _axisChannelGroupingManager.FindBestAxisAndUpdateAxisInfo(foo);
+                        Log.DebugWriteLine(this, "Processing AxisInfo: ", channelAxis.ToString());
+                        _axisChannelGroupingManager.FindBestAxisAndUpdateAxisInfo(channelAxis);
                         Log.DebugWriteLine(this, "AxisInfo range data");
                         Log.DebugWriteLine(this, "-- Range/Other");
-                        foreach (Elsalix.PowerView.Presentation.ValueMeasurement interval in foo.Intervals.OtherIntervals)
+                        foreach (Elsalix.PowerView.Presentation.ValueMeasurement interval in channelAxis.Intervals.OtherIntervals)
                         {
-                            UpdateAxisDataAndStyle(series++, currentSeriesNo++, foo, interval, setup);
+                            UpdateAxisDataAndStyle(series++, currentSeriesNo++, channelAxis, interval, setup);
                         }
                         // A min/max channel adds either one band (min then max) or two separate
                         // series. The band's max shares its series number with the min, so it does
                         // not advance currentSeriesNo.
-                        if (foo.IsMinMaxRange)
+                        if (channelAxis.IsMinMaxRange)
                         {
                             if (SettingsHelper<ViewOptions>.Current.Display.ChartFillMinMaxArea)
                             {
                                 Log.DebugWriteLine(this, "-- Range/Area/Min");
-                                SetAsBandMin(series++, currentSeriesNo++, foo, foo.Intervals.MinInterval, setup);
+                                SetAsBandMin(series++, currentSeriesNo++, channelAxis, channelAxis.Intervals.MinInterval, setup);
                                 Log.DebugWriteLine(this, "-- Range/Area/Max");
                                 // The max of a band is added to the data list but not to the
                                 // measurement and channel lists. From this point on, series-number
                                 // lookups can no longer be indexed one-to-one against data fields.
-                                SetAsBandMax(series++, currentSeriesNo, foo, foo.Intervals.MaxInterval, setup);
+                                SetAsBandMax(series++, currentSeriesNo, channelAxis, channelAxis.Intervals.MaxInterval, setup);
                             }
                             else
                             {
                                 Log.DebugWriteLine(this, "-- Range/No Area/MinMax");
-                                UpdateAxisDataAndStyle(series++, currentSeriesNo++, foo, foo.Intervals.MinInterval, setup);
-                                UpdateAxisDataAndStyle(series++, currentSeriesNo++, foo, foo.Intervals.MaxInterval, setup);
+                                UpdateAxisDataAndStyle(series++, currentSeriesNo++, channelAxis, channelAxis.Intervals.MinInterval, setup);
+                                UpdateAxisDataAndStyle(series++, currentSeriesNo++, channelAxis, channelAxis.Intervals.MaxInterval, setup);
                             }
                         }
                     }
@@ -688,16 +688,16 @@ namespace Elsalix.PowerView.Analyzer
 
                 //Y - axes formatting
                 Log.DebugWriteLine(this, "FORMATTING AXES ---");
-                foreach (ChannelAxis foo in _axisChannelGroupingManager.ChannelAxisList)
+                foreach (ChannelAxis channelAxis in _axisChannelGroupingManager.ChannelAxisList)
                 {
-                    Axis axis = GetYAxisByNumber(foo.Properties.ActualAxisID);
+                    Axis axis = GetYAxisByNumber(channelAxis.Properties.ActualAxisID);
                     axis.Visible = true;
                     axis.Position = ChartFX.WinForms.AxisPosition.Near;
 
 
                     // The number format and decimal places are chosen from the axis's own value
                     // range, so labels scale with the size of the data.
-                    RangeBasedFloatingPoint formatter = new RangeBasedFloatingPoint(foo.Properties.MinimumSeriesValue, foo.Properties.MaximumSeriesValue);
+                    RangeBasedFloatingPoint formatter = new RangeBasedFloatingPoint(channelAxis.Properties.MinimumSeriesValue, channelAxis.Properties.MaximumSeriesValue);
                     axis.DataFormat.Format = AxisFormat.Number;
                     axis.DataFormat.CustomFormat = formatter.Format;
                     axis.DataFormat.Decimals = formatter.Decimals;
@@ -706,12 +706,12 @@ namespace Elsalix.PowerView.Analyzer
                     axis.LabelsFormat.CustomFormat = formatter.Format;
                     axis.LabelsFormat.Decimals = formatter.Decimals;
 
-                    axis.Title.Text = _axisChannelGroupingManager.GetLocalizedAxisName(foo);
+                    axis.Title.Text = _axisChannelGroupingManager.GetLocalizedAxisName(channelAxis);
                     axis.AutoScale = true;
                     axis.Grids.Major.Visible = true;
                     axis.Grids.Major.Color = Color.FromArgb(230, 230, 230);
                     axis.ForceZero = false;
-                    Log.DebugWriteLine(this, "axis", foo.Properties.ActualAxisID.ToString(), "text", axis.Title.Text);
+                    Log.DebugWriteLine(this, "axis", channelAxis.Properties.ActualAxisID.ToString(), "text", axis.Title.Text);
                 }
 
                 //Fill chart with data.
@@ -1073,13 +1073,13 @@ namespace Elsalix.PowerView.Analyzer
 
                     if (!skip)
                     {
-                        AxisSection tmp = new AxisSection();
-                        tmp.From = region.Min;
-                        tmp.To = region.Max;
+                        AxisSection newSection = new AxisSection();
+                        newSection.From = region.Min;
+                        newSection.To = region.Max;
                         // Each extra section on an axis is 15 steps darker than the previous one,
                         // starting from the base green, at alpha 128.
-                        tmp.BackColor = Utility.GetLighterColor(ColorTranslator.FromHtml("#CFF3BE"), -15 * countAxisRegions[idOfChartAxis], 128);
-                        chartAxis.Sections.Add(tmp);
+                        newSection.BackColor = Utility.GetLighterColor(ColorTranslator.FromHtml("#CFF3BE"), -15 * countAxisRegions[idOfChartAxis], 128);
+                        chartAxis.Sections.Add(newSection);
 
                         // The axis is stretched so that 20% of the region's height stays visible
                         // beyond each edge. For example, a region 207 to 253 (height 46) forces
@@ -1242,10 +1242,10 @@ namespace Elsalix.PowerView.Analyzer
                 return 0;
             for (int i = 0; i < NumberOfPanes; i++)
             {
-                Axis foo = GetYAxisByNumber(i);
+                Axis axis = GetYAxisByNumber(i);
                 double min, max;
-                foo.GetScrollView(out min, out max);
-                double value = foo.PixelToValue(pixel);
+                axis.GetScrollView(out min, out max);
+                double value = axis.PixelToValue(pixel);
                 if ((value >= min) && (value <= max))
                 {
                     return i;
