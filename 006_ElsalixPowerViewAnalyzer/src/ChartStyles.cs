@@ -94,8 +94,8 @@ namespace Elsalix.PowerView.Analyzer
             {
                 sc.LineStyle = DashStyle.Dot;
             }
-            else if ((int)interval.IntervalType == (int)IntervalType.RmsMax
-                   || (int)interval.IntervalType == (int)IntervalType._30sMaximum)
+            else if (interval.IntervalType == IntervalType.RmsMax
+                   || interval.IntervalType == IntervalType._30sMaximum)
             {
                 sc.LineStyle = DashStyle.Dash;
             }
@@ -162,7 +162,7 @@ namespace Elsalix.PowerView.Analyzer
         /// </summary>
         System.Drawing.Color GetTransparentColor(System.Drawing.Color color)
         {
-            return System.Drawing.Color.FromArgb((int)(128), GetLighterColor(color));
+            return System.Drawing.Color.FromArgb(128, GetLighterColor(color));
         }
 
         /// <summary>

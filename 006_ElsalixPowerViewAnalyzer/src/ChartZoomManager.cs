@@ -235,7 +235,7 @@ namespace Elsalix.PowerView.Analyzer
                         // Dragging left gives a positive count and scrolls forward. For example,
                         // at ratio 4, a move from 100 to 90 gives 2.5, which rounds away from zero
                         // to 3.
-                        int pixelMove = (int)Math.Round(((double)(xPrev - xNow) / xPixelToScrollRatio), MidpointRounding.AwayFromZero);
+                        int pixelMove = (int)Math.Round(((xPrev - xNow) / xPixelToScrollRatio), MidpointRounding.AwayFromZero);
 
                         int position = chart.AxisX.ScrollPosition;
 
@@ -291,7 +291,7 @@ namespace Elsalix.PowerView.Analyzer
                             // The Y sign is the reverse of X, so dragging down gives a positive
                             // count. At ratio 5, a move from 40 to 52 gives 2.4, which rounds to
                             // 2.
-                            int pixelMove = (int)Math.Round(((double)(yNow - yPrev) / yPixelToScrollRatio), MidpointRounding.AwayFromZero);
+                            int pixelMove = (int)Math.Round(((yNow - yPrev) / yPixelToScrollRatio), MidpointRounding.AwayFromZero);
 
                             int position = axis.ScrollPosition;
 

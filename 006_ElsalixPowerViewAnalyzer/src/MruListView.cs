@@ -74,8 +74,7 @@ namespace Elsalix.PowerView.Analyzer
 		/// </summary>
 		private int GetItemHeight()
 		{
-			float textHeight = Font.Size;
-			return (int)(textHeight + 11);
+			return (int)(Font.Size + 11);
 		}
 
 		protected override IEnumerable<IListItem> GetItems()
