@@ -16,14 +16,14 @@ namespace Elsalix.PowerView.Analyzer
 
         protected override IChartZoomManager CreateZoomManager()
         {
-            return new DummyZM();
+            return new DummyZoomManager();
         }
 
         /// <summary>
         /// Zoom always reads false and ignores writes; the ZoomChanged event is never raised, and
         /// clicks are never reported as too short.
         /// </summary>
-        protected class DummyZM : IChartZoomManager
+        protected class DummyZoomManager : IChartZoomManager
         {
             #region IChartZoomManager Members
 
