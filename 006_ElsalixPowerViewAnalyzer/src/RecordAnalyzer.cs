@@ -108,7 +108,7 @@ namespace Elsalix.PowerView.Analyzer
                 _parent.UpdatingViews += _parent_UpdatingViews;
             }
 
-            private SerializableSelectedChannelsSnapshot Shapshot
+            private SerializableSelectedChannelsSnapshot Snapshot
             {
                 get { return _parent.GetViewProperty<SerializableSelectedChannelsSnapshot>( "DataExplorer", "SelectedChannels"); }
             }
@@ -116,7 +116,7 @@ namespace Elsalix.PowerView.Analyzer
             private void _parent_ActiveSnapshotChanged(object sender, EventArgs e)
             {
                 var rec = _parent._recordDataNode;
-                var selectedChannels = Shapshot;
+                var selectedChannels = Snapshot;
                 // Checkbox events are suspended during the bulk change so that each node change
                 // does not trigger its own reaction. They must be resumed afterwards.
                 rec.Model.SuspendNodeCheckboxEvents();
@@ -137,7 +137,7 @@ namespace Elsalix.PowerView.Analyzer
             private void _parent_UpdatingViews(object sender, EventArgs e)
             {
                 var rec = _parent._recordDataNode;
-                var selectedChannels = Shapshot;
+                var selectedChannels = Snapshot;
                 // The list is rebuilt from scratch on every UpdatingViews, so the snapshot always
                 // mirrors exactly the checked channels and records at the moment the views
                 // refresh.
