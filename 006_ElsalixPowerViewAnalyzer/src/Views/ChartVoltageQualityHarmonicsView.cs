@@ -293,10 +293,10 @@ namespace Elsalix.PowerView.Analyzer.Views
                 return (VoltageQualityChartWithDataGrid.ColumnRange)(chartIndex + 1);
             }
 
-            public PQCriteriaResult GetEn50160Result(int column, int row)
+            public PQCriteriaResult GetEn50160Result(int bar, int row)
             {
-                // Indexes Results by column and then by position inside that harmonic's list.
-                return Results[column][row];
+                // Indexes Results by bar and then by position inside that harmonic's list.
+                return Results[bar][row];
             }
 
             #endregion

@@ -1253,11 +1253,11 @@ namespace Elsalix.PowerView.Analyzer.Views
                 }
             }
 
-            public PQCriteriaResult GetEn50160Result(int column, int row)
+            public PQCriteriaResult GetEn50160Result(int bar, int row)
             {
-                // Column is a bar index and row is 0 for 95% or 1 for 100%. Neither is
+                // Bar is a bar index and row is 0 for 95% or 1 for 100%. Neither is
                 // range-checked here.
-                return SortedListOfBars[column][row];
+                return SortedListOfBars[bar][row];
             }
         }
 
@@ -1281,7 +1281,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 
             DataGridViewHierarchicalTableManager.ICellFormatter CellFormatter { get; }
 
-            PQCriteriaResult GetEn50160Result(int column, int row);
+            PQCriteriaResult GetEn50160Result(int bar, int row);
         }
     }
 }
