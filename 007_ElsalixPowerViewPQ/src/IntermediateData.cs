@@ -64,8 +64,8 @@ namespace Elsalix.PowerView.PQ
                         if (ListOfVEvents.Count != temp.ListOfVEvents.Count)
                             return false;
 
-                        int num5 = ListOfVEvents.Count;
-                        for (int i = 0; i < num5; i++)
+                        int count = ListOfVEvents.Count;
+                        for (int i = 0; i < count; i++)
                         {
                             if (ReferenceEquals(ListOfVEvents[i], temp.ListOfVEvents[i]))
                                 continue;
@@ -80,8 +80,8 @@ namespace Elsalix.PowerView.PQ
                         if (ListOfAlarms.Count != temp.ListOfAlarms.Count)
                             return false;
 
-                        int num5 = ListOfAlarms.Count;
-                        for (int i = 0; i < num5; i++)
+                        int count = ListOfAlarms.Count;
+                        for (int i = 0; i < count; i++)
                         {
                             if (ReferenceEquals(ListOfAlarms[i], temp.ListOfAlarms[i]))
                                 continue;
@@ -96,8 +96,8 @@ namespace Elsalix.PowerView.PQ
                         if (ListOfScalarValues.Count != temp.ListOfScalarValues.Count)
                             return false;
 
-                        int num5 = ListOfScalarValues.Count;
-                        for (int i = 0; i < num5; i++)
+                        int count = ListOfScalarValues.Count;
+                        for (int i = 0; i < count; i++)
                         {
                             if (ReferenceEquals(ListOfScalarValues[i], temp.ListOfScalarValues[i]))
                                 continue;
@@ -112,8 +112,8 @@ namespace Elsalix.PowerView.PQ
                         if (Frequency10sBuffer.Count != temp.Frequency10sBuffer.Count)
                             return false;
 
-                        int num5 = Frequency10sBuffer.Count;
-                        for (int i = 0; i < num5; i++)
+                        int count = Frequency10sBuffer.Count;
+                        for (int i = 0; i < count; i++)
                         {
                             if (Frequency10sBuffer[i] != temp.Frequency10sBuffer[i])
                                 return false;
@@ -125,8 +125,8 @@ namespace Elsalix.PowerView.PQ
                         if (IpFlags.Count != temp.IpFlags.Count)
                             return false;
 
-                        int num5 = IpFlags.Count;
-                        for (int i = 0; i < num5; i++)
+                        int count = IpFlags.Count;
+                        for (int i = 0; i < count; i++)
                         {
                             if (IpFlags[i] != temp.IpFlags[i])
                                 return false;
@@ -138,8 +138,8 @@ namespace Elsalix.PowerView.PQ
                         if (Freq10EventFlags.Count != temp.Freq10EventFlags.Count)
                             return false;
 
-                        int num5 = Freq10EventFlags.Count;
-                        for (int i = 0; i < num5; i++)
+                        int count = Freq10EventFlags.Count;
+                        for (int i = 0; i < count; i++)
                         {
                             if (Freq10EventFlags[i] != temp.Freq10EventFlags[i])
                                 return false;
@@ -186,8 +186,8 @@ namespace Elsalix.PowerView.PQ
                         if (temp.ChannelDefinitions == null || ChannelDefinitions.Length != temp.ChannelDefinitions.Length)
                             return false;
 
-                        int num5 = ChannelDefinitions.Length;
-                        for (int i = 0; i < num5; i++)
+                        int count = ChannelDefinitions.Length;
+                        for (int i = 0; i < count; i++)
                         {
                             if (ReferenceEquals(ChannelDefinitions[i], temp.ChannelDefinitions[i]))
                                 continue;
@@ -312,8 +312,8 @@ namespace Elsalix.PowerView.PQ
                         if (ListOfVEvents.Count != temp.ListOfVEvents.Count)
                             return false;
 
-                        int num5 = ListOfVEvents.Count;
-                        for (int i = 0; i < num5; i++)
+                        int count = ListOfVEvents.Count;
+                        for (int i = 0; i < count; i++)
                         {
                             if (ReferenceEquals(ListOfVEvents[i], temp.ListOfVEvents[i]))
                                 continue;
@@ -328,8 +328,8 @@ namespace Elsalix.PowerView.PQ
                         if (ListOfAlarms.Count != temp.ListOfAlarms.Count)
                             return false;
 
-                        int num5 = ListOfAlarms.Count;
-                        for (int i = 0; i < num5; i++)
+                        int count = ListOfAlarms.Count;
+                        for (int i = 0; i < count; i++)
                         {
                             if (ReferenceEquals(ListOfAlarms[i], temp.ListOfAlarms[i]))
                                 continue;
@@ -344,8 +344,8 @@ namespace Elsalix.PowerView.PQ
                         if (ListOfScalarValues.Count != temp.ListOfScalarValues.Count)
                             return false;
 
-                        int num5 = ListOfScalarValues.Count;
-                        for (int i = 0; i < num5; i++)
+                        int count = ListOfScalarValues.Count;
+                        for (int i = 0; i < count; i++)
                         {
                             if (ReferenceEquals(ListOfScalarValues[i], temp.ListOfScalarValues[i]))
                                 continue;
@@ -360,8 +360,8 @@ namespace Elsalix.PowerView.PQ
                         if (Frequency10sBuffer.Count != temp.Frequency10sBuffer.Count)
                             return false;
 
-                        int num5 = Frequency10sBuffer.Count;
-                        for (int i = 0; i < num5; i++)
+                        int count = Frequency10sBuffer.Count;
+                        for (int i = 0; i < count; i++)
                         {
                             if (Frequency10sBuffer[i] != temp.Frequency10sBuffer[i])
                                 return false;
@@ -373,8 +373,8 @@ namespace Elsalix.PowerView.PQ
                         if (IpFlags.Count != temp.IpFlags.Count)
                             return false;
 
-                        int num5 = IpFlags.Count;
-                        for (int i = 0; i < num5; i++)
+                        int count = IpFlags.Count;
+                        for (int i = 0; i < count; i++)
                         {
                             if (IpFlags[i] != temp.IpFlags[i])
                                 return false;
@@ -386,8 +386,8 @@ namespace Elsalix.PowerView.PQ
                         if (Freq10EventFlags.Count != temp.Freq10EventFlags.Count)
                             return false;
 
-                        int num5 = Freq10EventFlags.Count;
-                        for (int i = 0; i < num5; i++)
+                        int count = Freq10EventFlags.Count;
+                        for (int i = 0; i < count; i++)
                         {
                             if (Freq10EventFlags[i] != temp.Freq10EventFlags[i])
                                 return false;
@@ -432,8 +432,8 @@ namespace Elsalix.PowerView.PQ
                         if (temp.ChannelDefinitions == null || ChannelDefinitions.Length != temp.ChannelDefinitions.Length)
                             return false;
 
-                        int num5 = ChannelDefinitions.Length;
-                        for (int i = 0; i < num5; i++)
+                        int count = ChannelDefinitions.Length;
+                        for (int i = 0; i < count; i++)
                         {
                             if (ReferenceEquals(ChannelDefinitions[i], temp.ChannelDefinitions[i]))
                                 continue;
