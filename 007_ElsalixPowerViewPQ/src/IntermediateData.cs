@@ -244,8 +244,7 @@ namespace Elsalix.PowerView.PQ
             if (Frequency10sBuffer != null)
                 foreach (float f in Frequency10sBuffer)
                 {
-                    float temp = f;
-                    idata.Frequency10sBuffer.Add(temp);
+                    idata.Frequency10sBuffer.Add(f);
                 }
 
             if (IpFlags != null)
