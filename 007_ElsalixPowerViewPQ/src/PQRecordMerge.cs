@@ -50,10 +50,10 @@ namespace Elsalix.PowerView.PQ
                 PQDataSingleRecord mergedRecord = new PQDataSingleRecord();
                 // The record's own PQRecord is filled in place, so the channels and events added
                 // below become part of the merged record.
-                PQRecord mergedPqRecord = (PQRecord)mergedRecord.PQRecord;
+                PQRecord mergedPqRecord = mergedRecord.PQRecord;
 
                 // merge the properties
-                PQRecordProperties mergedProperties = (PQRecordProperties)records[0].PQRecordProperties.GetShallowCopy();
+                PQRecordProperties mergedProperties = records[0].PQRecordProperties.GetShallowCopy();
                 mergedRecord.PQRecordProperties = mergedProperties;
                 // This placeholder name is replaced by "(Merged)" once the merge completes.
                 mergedRecord.Name = "(started merging)";
@@ -65,20 +65,20 @@ namespace Elsalix.PowerView.PQ
                 // merge the Power on/off events 
                 foreach (PQEvent item in records[0].PQRecord.PQEventGroups)
                 {
-                    PQEvent evt = (PQEvent)item.GetUniqueDeepCopy();
+                    PQEvent evt = item.GetUniqueDeepCopy();
                     mergedPqRecord.PQEventGroups.Add(evt);
                 }
 
                 // merge the Energy calculation settings
                 if (records[0].PQRecord.PQRecordEnergy != null)
                 {
-                    mergedPqRecord.PQRecordEnergy = (PQRecordEnergy)records[0].PQRecord.PQRecordEnergy.GetShallowCopy();
+                    mergedPqRecord.PQRecordEnergy = records[0].PQRecord.PQRecordEnergy.GetShallowCopy();
                 }
                 // merge the Channel settings
                 for (int i = 0; i < records[0].PQRecord.PQChannels.Count; i++)
                 {
                     //merge settings
-                    PQChannel mergedPQCh = (PQChannel)records[0].PQRecord.PQChannels[i].GetUniqueDeepCopy();
+                    PQChannel mergedPQCh = records[0].PQRecord.PQChannels[i].GetUniqueDeepCopy();
                     mergedPqRecord.PQChannels.Add(mergedPQCh);
                 }
 
@@ -88,7 +88,6 @@ namespace Elsalix.PowerView.PQ
                 {
                     DateTime[] dts;
                     dts = records[j].PQTimeAxis.ActualDateTime;
-                    DateTime[] tmp1 = mergedRecord.PQTimeAxis.ActualDateTime;
                     mergedRecord.PQTimeAxis.AppendRange(dts);
 
                     // Channels and measurements are matched by index, which relies on the check
@@ -108,7 +107,7 @@ namespace Elsalix.PowerView.PQ
                     foreach (PQEvent item in records[j].PQRecord.PQEventGroups)
                     {
 
-                        PQEvent evt = (PQEvent)item.GetUniqueDeepCopy();
+                        PQEvent evt = item.GetUniqueDeepCopy();
                         mergedPqRecord.PQEventGroups.Add(evt);
                     }
                 }
