@@ -489,21 +489,21 @@ namespace Elsalix.PowerView.PQ
                 pqCopy.PQDataProperties = PQDataProperties.GetUniqueDeepCopy();
 
             if (PQSites != null)
-                foreach (PQSite pqSiteCopy in PQSites)
-                    pqCopy.PQSites.Add(pqSiteCopy.GetUniqueDeepCopy());
+                foreach (PQSite site in PQSites)
+                    pqCopy.PQSites.Add(site.GetUniqueDeepCopy());
 
             if (PQInstruments != null)
-                foreach (PQInstrument instrumentCopy in PQInstruments)
-                    pqCopy.PQInstruments.Add(instrumentCopy.GetUniqueDeepCopy());
+                foreach (PQInstrument instrument in PQInstruments)
+                    pqCopy.PQInstruments.Add(instrument.GetUniqueDeepCopy());
 
             if (PQRecordSettings != null)
-                foreach (PQRecordSetting recordSettingCopy in PQRecordSettings)
-                    pqCopy.PQRecordSettings.Add(recordSettingCopy.GetUniqueDeepCopy());
+                foreach (PQRecordSetting recordSetting in PQRecordSettings)
+                    pqCopy.PQRecordSettings.Add(recordSetting.GetUniqueDeepCopy());
 
 
             if (PQDataRecords != null)
-                foreach (PQDataSingleRecord pqdrCopy in PQDataRecords)
-                    pqCopy.PQDataRecords.Add(pqdrCopy.GetUniqueDeepCopy());
+                foreach (PQDataSingleRecord record in PQDataRecords)
+                    pqCopy.PQDataRecords.Add(record.GetUniqueDeepCopy());
             #endregion
 
             return pqCopy;
