@@ -150,14 +150,12 @@ namespace Elsalix.PowerView.PQ
 
 		public static byte[] Compress(byte[] input, Compression compression)
 		{
-			PQCompression t = new PQCompression(compression);
-			return t.Compress(input);
+			return new PQCompression(compression).Compress(input);
 		}
 
 		public static byte[] Decompress(byte[] input, Compression compression)
 		{
-			PQCompression t = new PQCompression(compression);
-			return t.Decompress(input);
+			return new PQCompression(compression).Decompress(input);
 		}
 	}
 }
