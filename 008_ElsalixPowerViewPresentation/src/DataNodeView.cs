@@ -168,8 +168,8 @@ namespace Elsalix.PowerView.Presentation
 			// Each long-waveform RMS point covers one 1024-sample section; a trailing partial
 			// section is dropped by the integer division. Example: 10,500 samples give 10
 			// sections, the last 260 samples unused.
-			int dtov8Sections = 1024;
-			int waveformCycles =signalWf.Length / dtov8Sections;
+			int sectionLength = 1024;
+			int waveformCycles =signalWf.Length / sectionLength;
 			
 			// One slot more than there are sections, so the RMS series has as many points as the
 			// time axis built in GenerateLongWaveformTime, which also holds one extra end point.
@@ -178,13 +178,13 @@ namespace Elsalix.PowerView.Presentation
 
 			for (int i = 0; i < waveformCycles; i++)
 			{
-				int start = i * dtov8Sections;
-				if (start+dtov8Sections > signalWf.Length)
+				int start = i * sectionLength;
+				if (start+sectionLength > signalWf.Length)
 				{
-					throw new InvalidOperationException("Waveform length not multiple of "+dtov8Sections);
+					throw new InvalidOperationException("Waveform length not multiple of "+sectionLength);
 				}
-				float[] sectionWf = new float[dtov8Sections];
-				Array.Copy(signalWf, start, sectionWf, 0, dtov8Sections);
+				float[] sectionWf = new float[sectionLength];
+				Array.Copy(signalWf, start, sectionWf, 0, sectionLength);
 				rmsList[i] = (float)proc.GetRms(sectionWf, pqMeas.ConversionConstants.NoiseCorrection);
 			}
 			// The extra last point repeats the final section's value so the series ends flat at
@@ -230,16 +230,16 @@ namespace Elsalix.PowerView.Presentation
 										  (tmDates.FirstOrDefault())).TotalMilliseconds /
 
 										 RecordProperties.NumberOfConsecutiveWf;
-				int dtov8Sections = 1024;
+				int sectionLength = 1024;
 				// Must divide the same way as GenerateLongWaveformSignals so the times and the RMS
 				// values stay index-aligned.
-				int waveformCycles = tmDates.Length/dtov8Sections;
+				int waveformCycles = tmDates.Length/sectionLength;
 
 				DateTime[] signalTime = new DateTime[waveformCycles + 1];
 
 				for (int i = 0; i < waveformCycles; i++)
 				{
-					int index = i*dtov8Sections;
+					int index = i*sectionLength;
 					// Each section is stamped with the time of its first sample.
 					signalTime[i] = tmDates[index];
 				}
@@ -293,16 +293,16 @@ namespace Elsalix.PowerView.Presentation
 			PQMeasurement pqMeas = pqChannel.FindMeasurement(IntervalType.WfCycle);  
 			float[] waveform = pqMeas.AsArray;
 
-			int dtov8Sections = 1024;
-			float[] wfSection = new float[dtov8Sections];
+			int sectionLength = 1024;
+			float[] wfSection = new float[sectionLength];
 			// Window n covers samples n*1024 up to n*1024+1023; a negative number or one past the
 			// last full section throws.
-			int start = windowNo * dtov8Sections;
-			if (start + dtov8Sections > waveform.Length)
+			int start = windowNo * sectionLength;
+			if (start + sectionLength > waveform.Length)
 			{
 				throw new InvalidOperationException("Window number out of range");
 			}
-			Array.Copy(waveform, start, wfSection, 0, dtov8Sections);
+			Array.Copy(waveform, start, wfSection, 0, sectionLength);
 			PQMeasurement measurement = new PQMeasurement(IntervalType.WfCycle, pqMeas.UnitInfo, wfSection);
 			ValueMeasurement vm = new ValueMeasurement(measurement, _singleWindowTime.ActualDateTime,
                 new ValueMeasurement.PQMeasurementInfo(pqMeas));
@@ -324,13 +324,13 @@ namespace Elsalix.PowerView.Presentation
 				TimeMeasurement tm = this.TimeData;
 				DateTime[] tmDates = tm.ActualDateTime;
 				
-				int dtov8Sections = 1024;
-				DateTime[] times = new DateTime[dtov8Sections];
-				int start = windowNo * dtov8Sections;
+				int sectionLength = 1024;
+				DateTime[] times = new DateTime[sectionLength];
+				int start = windowNo * sectionLength;
 
 				// Taken from the same sample indices as the waveform window so each sample keeps
 				// its own time stamp; tmDates[0] is passed as the record's start.
-				Array.Copy(tmDates, start, times, 0, dtov8Sections);						
+				Array.Copy(tmDates, start, times, 0, sectionLength);						
 				return new TimeMeasurement(times, tmDates[0], true);
 			}
 			else
