@@ -38,12 +38,12 @@ namespace Elsalix.PowerView.Presentation
             {
                 if (table.Columns.Count > 0)
                 {
-                    string outputFile2 = String.Format("{0}{1}.{2}{3}", dir,
+                    string tableFile = String.Format("{0}{1}.{2}{3}", dir,
                         Path.GetFileNameWithoutExtension(outputFile),
                         table.Name.Replace(" ", ""),
                         Path.GetExtension(outputFile));
 
-                    using (TextWriter writer = new StreamWriter(outputFile2))
+                    using (TextWriter writer = new StreamWriter(tableFile))
                     {
                         TransformSingleTable(table, writer);
                     }

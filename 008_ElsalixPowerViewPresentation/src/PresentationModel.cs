@@ -188,8 +188,7 @@ namespace Elsalix.PowerView.Presentation
             // still forwarded.
             if (e.PropertyName == "PQTimeAxis")
             {
-                TimeMeasurement tdv = node.DataNodeView.TimeData;
-                tdv.InvalidateCache();
+                node.DataNodeView.TimeData.InvalidateCache();
             }else if(e.PropertyName == "ChannelsData")
             {
                 node.DataNodeView.InvalidateCache();

@@ -201,26 +201,26 @@ namespace Elsalix.PowerView.Presentation
                     var wfGroupTitle = (rec.PQRecordProperties.SubType == RecordSubType.Triggered) ? "Triggered" : "Transient";
                     InfoGroup wfTriggers = CreateGroup(wfGroupTitle);
 
-                    PQCustomProperties apprecs = rec.PQRecordProperties.AdvancedProperties;
+                    PQCustomProperties advancedProperties = rec.PQRecordProperties.AdvancedProperties;
                     // When no trigger quantity is recorded, the threshold, condition and value
                     // rows all show NotAvailable and no unit is derived.
-                    var triggerQuantityIsAvailable = apprecs.TriggerQuantity.QuantityType != QuantityType.None;
-                    var triggerConditionUnit = triggerQuantityIsAvailable ? PQConversion.GetDefaultUnit(apprecs.TriggerQuantity.QuantityType) : Unit.None;
+                    var triggerQuantityIsAvailable = advancedProperties.TriggerQuantity.QuantityType != QuantityType.None;
+                    var triggerConditionUnit = triggerQuantityIsAvailable ? PQConversion.GetDefaultUnit(advancedProperties.TriggerQuantity.QuantityType) : Unit.None;
 
-                    wfTriggers.Add(CreateItem("WfTriggerSource", apprecs.TriggerSource != TriggerSource.None ? Localization.GetTriggerSource(apprecs.TriggerSource) : Localization.NotAvailable));
-                    if (apprecs.TriggerSource == TriggerSource.ThresholdExceeded)
+                    wfTriggers.Add(CreateItem("WfTriggerSource", advancedProperties.TriggerSource != TriggerSource.None ? Localization.GetTriggerSource(advancedProperties.TriggerSource) : Localization.NotAvailable));
+                    if (advancedProperties.TriggerSource == TriggerSource.ThresholdExceeded)
                     {
-                        wfTriggers.Add(CreateItem("WfTriggerThreshold", triggerQuantityIsAvailable ? Localization.GetValueWithUnit(apprecs.TriggerThresholdValue, triggerConditionUnit) : Localization.NotAvailable));
+                        wfTriggers.Add(CreateItem("WfTriggerThreshold", triggerQuantityIsAvailable ? Localization.GetValueWithUnit(advancedProperties.TriggerThresholdValue, triggerConditionUnit) : Localization.NotAvailable));
                     }
-                    wfTriggers.Add(CreateItem("WfTriggerCondition", triggerQuantityIsAvailable ? Localization.GetSymbolPhase(apprecs.TriggerQuantity, DisplayFormatting.PlainText) : Localization.NotAvailable));
+                    wfTriggers.Add(CreateItem("WfTriggerCondition", triggerQuantityIsAvailable ? Localization.GetSymbolPhase(advancedProperties.TriggerQuantity, DisplayFormatting.PlainText) : Localization.NotAvailable));
                     
                     // Built by hand instead of through CreateItem so the trigger-source suffix can
                     // be appended to the localized name.
                     var triggerValueName = Localization.GetString("InfoItemWfTriggerValue");
-                    if (apprecs.TriggerSource == TriggerSource.ThresholdExceeded)
+                    if (advancedProperties.TriggerSource == TriggerSource.ThresholdExceeded)
                         triggerValueName = triggerValueName + " (" + Localization.GetTriggerSource(TriggerSource.ThresholdExceeded) + ")";
 
-                    wfTriggers.Add(new InfoItem(triggerValueName, triggerQuantityIsAvailable ? Localization.GetValueWithUnit(apprecs.TriggerValue, triggerConditionUnit) : Localization.NotAvailable));
+                    wfTriggers.Add(new InfoItem(triggerValueName, triggerQuantityIsAvailable ? Localization.GetValueWithUnit(advancedProperties.TriggerValue, triggerConditionUnit) : Localization.NotAvailable));
                     recordInfo.Add(wfTriggers);
                 }
             }
