@@ -261,18 +261,30 @@ namespace PowerView.Tests.Analyzer
         /// </summary>
         private static int[] OnScreen(Control control)
         {
-            Rectangle bounds = control.RectangleToScreen(control.ClientRectangle);
-            // A sliding pane may still reach past the screen's edge, where nothing can be read.
-            for (int i = 0; i < 50 && !Screen.PrimaryScreen.Bounds.Contains(bounds); i++)
+            // A sliding pane may still reach past the screen's edge, or still be on its way, where
+            // XGetImage reads nothing; it is read again once it has come to rest.
+            for (int tries = 0; ; tries++)
             {
-                Wait();
-                bounds = control.RectangleToScreen(control.ClientRectangle);
-            }
-            using (var picture = new Bitmap(bounds.Width, bounds.Height))
-            {
-                using (Graphics graphics = Graphics.FromImage(picture))
-                    graphics.CopyFromScreen(bounds.Location, Point.Empty, bounds.Size);
-                return Enumerable.Range(0, bounds.Width * bounds.Height).Select(i => picture.GetPixel(i % bounds.Width, i / bounds.Width).ToArgb()).ToArray();
+                Rectangle bounds = control.RectangleToScreen(control.ClientRectangle);
+                if (tries < 50 && !Screen.PrimaryScreen.Bounds.Contains(bounds))
+                {
+                    Wait();
+                    continue;
+                }
+                using (var picture = new Bitmap(bounds.Width, bounds.Height))
+                {
+                    try
+                    {
+                        using (Graphics graphics = Graphics.FromImage(picture))
+                            graphics.CopyFromScreen(bounds.Location, Point.Empty, bounds.Size);
+                    }
+                    catch (InvalidOperationException) when (tries < 50)
+                    {
+                        Wait();
+                        continue;
+                    }
+                    return Enumerable.Range(0, bounds.Width * bounds.Height).Select(i => picture.GetPixel(i % bounds.Width, i / bounds.Width).ToArgb()).ToArray();
+                }
             }
         }
 
