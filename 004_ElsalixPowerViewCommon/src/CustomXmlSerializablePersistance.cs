@@ -248,7 +248,7 @@ namespace Elsalix.PowerView.Common
         /// <param name="writer"></param>
         public void WriteXml(XmlWriter writer)
         {
-            foreach (ImmutableField immField in ImmutableFieldParser.GetImmutableReadonlyFields(GetType()).Fields)
+            foreach (ImmutableField immField in ImmutableFieldParser.GetImmutableReadonlyFields(GetType()).Fields.OrderBy(f => f.SerializeAs == XmlTypeCode.Element))
             {
                 string content = null;
                 object val = immField.Finfo.GetValue(this);
@@ -411,7 +411,7 @@ namespace Elsalix.PowerView.Common
                             sa = XmlTypeCode.Element;
 
                         // Fields keep the order reflection returns them in, which sets the write
-                        // order.
+                        // order among the attributes and among the elements.
                         fieldsList.Add(new ImmutableField(sia.ElementName, sa, f, optional, defaultValue, schemaProvider));
                     }
                 }
