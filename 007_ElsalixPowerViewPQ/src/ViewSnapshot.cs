@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Xml.Serialization;
 
 using Elsalix.PowerView.Common;
@@ -66,8 +67,10 @@ namespace Elsalix.PowerView.PQ
                     for (int i = 0; i < Views.Count; i++)
                     {
                         // Views are matched by position, so the same views in another order do not
-                        // match.
-                        if (!Views[i].Equals(obj.Views[i]))
+                        // match. A copied view has its own ID and copied properties, so views match
+                        // by name and by their properties' names.
+                        if (Views[i].Name != obj.Views[i].Name ||
+                            !Views[i].Properties.Select(p => p.Name).SequenceEqual(obj.Views[i].Properties.Select(p => p.Name)))
                         {
                             return false;
                         }
