@@ -26,26 +26,26 @@ namespace Elsalix.Updater
                     spi.ActivateOtherInstance();
                     return;
                 }
+
+                // load default settigns for the application
+                try
+                {
+                    // Load failures are only logged, and the form still starts with whatever settings
+                    // were loaded.
+                    Settings.Load();
+
+                    ProxySettings.Load();
+                }
+                catch (Exception e)
+                {
+                    LogU.WriteException("Main", e);
+                }
+
+
+                Application.EnableVisualStyles();
+                Application.SetCompatibleTextRenderingDefault(false);
+                Application.Run(new UpdateForm());
             }
-
-            // load default settigns for the application
-            try
-            {
-                // Load failures are only logged, and the form still starts with whatever settings
-                // were loaded.
-                Settings.Load();
-
-                ProxySettings.Load();
-            }
-            catch (Exception e)
-            {
-                LogU.WriteException("Main", e);
-            }
-
-
-			Application.EnableVisualStyles();
-			Application.SetCompatibleTextRenderingDefault(false);
-			Application.Run(new UpdateForm());
 		}
 	}
 }
