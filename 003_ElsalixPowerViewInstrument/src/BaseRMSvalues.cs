@@ -561,7 +561,7 @@ namespace Elsalix.PowerView.Instrument
                 else
                 {
                     // Calculate total as if in 3Phase
-                    returnScalarValues = _parent.GetPower3WCalculator().GetRmsValues(measurementData, allScalarValues);
+                    return _parent.GetPower3WCalculator().GetRmsValues(measurementData, allScalarValues);
                 }
 
                 returnScalarValues.AddRange(_parent.GetTotalsFactorsCalculator().GetRmsValuesFromTotalPowers

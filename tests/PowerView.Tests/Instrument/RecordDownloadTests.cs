@@ -334,6 +334,34 @@ namespace PowerView.Tests.Instrument
             Assert.Equal(10 * scaling.RmsInCounts(3000), scaling.RmsInCounts(30000), 6);
         }
 
+        /// <summary>
+        /// The scalars of a four-wire snapshot of the L1 channels given, ten periods of a sine of
+        /// peak 10 each, so U1 and I1 together give P1 = 50.
+        /// </summary>
+        private static SmartQUList<ScalarValue> SnapshotScalars(ScalarValue[] existing, params QuantityType[] quantities)
+        {
+            var samples = Enumerable.Range(0, 1024).Select(i => (float)(10 * Math.Sin(2 * Math.PI * 10 * i / 1024))).ToArray();
+            var measurements = quantities.Select(q =>
+            {
+                var channel = new PQChannel(new QuantityInfo(q, PhaseType.Phase, 1));
+                channel.AddMeasurement(new PQMeasurement(IntervalType.Undefined, q.GetDefaultUnit(), samples));
+                return (ISingleMeasurement)new SingleMeasurement(channel.PQMeasurements[0], new ConversionConstants());
+            }).ToList();
+            var settings = new PQRecordSetting { WiringConfiguration = WiringConfiguration.FourWire };
+            return new BaseRmsValues(new BaseScaling()).CalculateScalars(new MeasurementData(measurements, settings), existing);
+        }
+
+        /// <summary>
+        /// Voltages alone give no power, so no total and no total power factor.
+        /// </summary>
+        [Fact]
+        public void VoltageOnlySnapshotHasNoTotals()
+        {
+            var scalars = SnapshotScalars(new ScalarValue[0], QuantityType.Voltage);
+
+            Assert.DoesNotContain(scalars, s => s.QuantityInfo.PhaseType == PhaseType.Totals);
+        }
+
         [Fact]
         public void RecordWithAWrongCookieFailsAfterTheRetries()
         {
