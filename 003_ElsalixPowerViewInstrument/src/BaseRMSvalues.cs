@@ -526,13 +526,17 @@ namespace Elsalix.PowerView.Instrument
                 double totalsApparentPower;
                 double totalsReactivePower = 0;
 
-                allScalarValues.FilterByQuantity(QuantityType.ActivePower).ExecuteForAll(rms =>
+                // Each phase counts once, with its first value (the one the final Distinct keeps,
+                // as existing scalars come first); totals already held are not summed again.
+                allScalarValues.FilterByQuantityPhaseType(QuantityType.ActivePower, PhaseType.Phase)
+                    .Distinct((a, b) => a.QuantityInfo == b.QuantityInfo).ExecuteForAll(rms =>
                                                                               {
                                                                                   totalsActivePower += rms.Value;
                                                                                   foundPhasePowers = true;
                                                                               });
 
-                allScalarValues.FilterByQuantity(QuantityType.ReactivePower).
+                allScalarValues.FilterByQuantityPhaseType(QuantityType.ReactivePower, PhaseType.Phase)
+                    .Distinct((a, b) => a.QuantityInfo == b.QuantityInfo).
                     ExecuteForAll(rms =>
                                       {
                                           totalsReactivePower += rms.Value;

@@ -362,6 +362,20 @@ namespace PowerView.Tests.Instrument
             Assert.DoesNotContain(scalars, s => s.QuantityInfo.PhaseType == PhaseType.Totals);
         }
 
+        /// <summary>
+        /// An L1 power that the record already holds is counted once in the total, not again
+        /// with the one computed from the waveforms.
+        /// </summary>
+        [Fact]
+        public void PhasePowerTheRecordHoldsCountsOnceInTheTotal()
+        {
+            var held = new ScalarValue(new QuantityInfo(QuantityType.ActivePower, PhaseType.Phase, 1), 50);
+
+            var scalars = SnapshotScalars(new[] { held }, QuantityType.Voltage, QuantityType.Current);
+
+            Assert.Equal(50, scalars.FindByQuantityPhaseType(QuantityType.ActivePower, PhaseType.Totals).Value, 3);
+        }
+
         [Fact]
         public void RecordWithAWrongCookieFailsAfterTheRetries()
         {
