@@ -130,8 +130,9 @@ namespace Elsalix.PowerView.Instrument
         protected override void MainLoopBody()
         {
             // Length is sampled before the transition, so the comparison below sees whether the
-            // buffer was consumed or refilled during this pass.
-            int bytesInQueue = receiveBuffer.Length;
+            // buffer was consumed or refilled during this pass. After Dispose the buffer is null
+            // and counts as empty.
+            int bytesInQueue = receiveBuffer == null ? 0 : receiveBuffer.Length;
 
             // A state transition runs only when data is queued. With an empty buffer, the pass
             // only adjusts the loop delay.

@@ -388,6 +388,21 @@ namespace PowerView.Tests.Instrument
             Assert.Equal(1 + Parser.MaxNumberOfRetries, port.Commands.Count);
         }
 
+        /// <summary>
+        /// A pass of the processing loop that runs after the parser was disposed finds the
+        /// receive buffer gone and ends quietly.
+        /// </summary>
+        [Fact]
+        public void LoopPassAfterDisposeDoesNotThrow()
+        {
+            var parser = (Parser)Model(92).GetParser(new FakeInstrumentPort());
+            parser.Dispose();
+
+            Assert.Null(Record.Exception(() => typeof(Parser)
+                .GetMethod("MainLoopBody", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(parser, null)));
+        }
+
         [Fact]
         public void RecordStartWithAWrongCookieThrowsOnlyWhenCookiesMustBeThere()
         {
