@@ -1020,7 +1020,16 @@ namespace Elsalix.PowerView.Instrument
                                 this.TryRecordEntryDownload((ushort)stateData.requestedRecordNo);
                                 return;
                             case ParserState.FlashDownloadStarted:
-                                this.TryFlashDownload();
+                                // Test sequence downloads share this state; they ask for record 1,
+                                // the full memory for record 65534.
+                                if (stateData.requestedRecordNo == 65534)
+                                {
+                                    this.TryFlashDownload();
+                                }
+                                else
+                                {
+                                    this.TryTestSequenceDownload();
+                                }
                                 return;
                             case ParserState.RecordRequestStarted:
                                 ResetProgress();

@@ -389,6 +389,27 @@ namespace PowerView.Tests.Instrument
         }
 
         /// <summary>
+        /// A test sequence download that the instrument refuses is asked for again as a test
+        /// sequence ('DX'), not as the whole flash memory ('DL').
+        /// </summary>
+        [Fact]
+        public void RefusedTestSequenceIsAskedForAgainAsATestSequence()
+        {
+            var port = new FakeInstrumentPort();
+            port.Answer = command => Records.Join(new[] { command[0], command[1] }, System.Text.Encoding.ASCII.GetBytes("ERR!"));
+            var parser = (Parser)Model(100).GetParser(port);
+            var done = new ManualResetEventSlim();
+            parser.ParsingError += (s, e) => done.Set();
+
+            parser.StartTestSequenceDownload();
+
+            Assert.True(done.Wait(10000), "no error reported");
+            parser.Dispose();
+            Assert.True(port.Commands.Count > 1, "no retry");
+            Assert.All(port.Commands, command => Assert.Equal("DX", System.Text.Encoding.ASCII.GetString(command, 0, 2)));
+        }
+
+        /// <summary>
         /// A pass of the processing loop that runs after the parser was disposed finds the
         /// receive buffer gone and ends quietly.
         /// </summary>
