@@ -301,7 +301,8 @@ namespace Elsalix.PowerView.Instrument
 			State = ProviderState.Undefined;
 			AsyncMethodCaller mc = new AsyncMethodCaller(this.RequestParserStart);
 			// BeginInvoke without EndInvoke: an exception thrown by RequestParserStart on that
-			// thread does not reach the caller.
+			// thread does not reach the caller, so a parser that is not ready is reported through
+			// ParserError.
 			var ar = mc.BeginInvoke(null, null);
 			this.OnProgressChanged(this, new ProgressUpdatedEventArgs(0, 0, 0));
 		}
@@ -316,7 +317,8 @@ namespace Elsalix.PowerView.Instrument
 				myParser.StartRecordDownload(recordsToDownload[recordIndexBeingDownloaded]);
 			}
 			else
-				throw new InvalidOperationException("Parser thread can not restart");
+				// Reported, not thrown: on this background call an exception would reach no one.
+				OnParserError(this, new ParsingErrorEventArgs(ParsingErrorEventArgs.ErrorType.Unknown, "Undefined", "Parser thread can not restart"));
 		}
 
 		/// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Elsalix.PowerView.Connections;
 using Elsalix.PowerView.Instrument;
@@ -47,6 +48,27 @@ namespace PowerView.Tests.Instrument
             Assert.Equal(new[] { 230f, 231f, 229f },
                 record.PQRecord.PQChannels[0].FindMeasurement(IntervalType.RmsAvg).AsArray);
             Assert.Equal("PQ-Test", data.PQInstruments.Single().Model);
+            provider.Dispose();
+        }
+
+        /// <summary>
+        /// A parser that is not ready within the second the provider waits for it is reported
+        /// through ParserError, not lost on the background call that starts the record download.
+        /// </summary>
+        [Fact]
+        public void ParserThatIsNotReadyForTheRecordDownloadIsReported()
+        {
+            InstrumentDataProvider provider = null;
+            FakeInstrumentPort.OpenOneAtATime(() => provider = new InstrumentDataProvider(new TcpCommunicationParameters(new MemoryLink())));
+            // The PowerPA parser never becomes ready.
+            typeof(InstrumentDataProvider).GetField("myParser", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(provider, new Elsalix.PowerView.Instrument.Instruments.PowerPA.PAParser());
+            var done = new ManualResetEventSlim();
+            provider.ParserError += (s, e) => done.Set();
+
+            provider.StartRecordsDownload(new IRecordEntryInfo[] { new RecordEntryInfo(0) }, false);
+
+            Assert.True(done.Wait(5000), "no error reported");
             provider.Dispose();
         }
 
