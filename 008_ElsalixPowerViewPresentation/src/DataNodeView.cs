@@ -230,7 +230,7 @@ namespace Elsalix.PowerView.Presentation
 										  (tmDates.FirstOrDefault())).TotalMilliseconds /
 
 										 RecordProperties.NumberOfConsecutiveWf;
-				int sectionLength = 1024;
+				int sectionLength = Math.Min(1024, tmDates.Length);
 				// Must divide the same way as GenerateLongWaveformSignals so the times and the RMS
 				// values stay index-aligned.
 				int waveformCycles = tmDates.Length/sectionLength;
@@ -324,7 +324,7 @@ namespace Elsalix.PowerView.Presentation
 				TimeMeasurement tm = this.TimeData;
 				DateTime[] tmDates = tm.ActualDateTime;
 				
-				int sectionLength = 1024;
+				int sectionLength = Math.Min(1024, tmDates.Length);
 				DateTime[] times = new DateTime[sectionLength];
 				int start = windowNo * sectionLength;
 

@@ -66,7 +66,7 @@ namespace Elsalix.PowerView.Presentation
                     // The window size of 1024 must stay equal to the one in
                     // WaveformWindowDataNodeView.Init, so that the time and value arrays line up.
                     // Window 3 covers samples 3072 to 4095.
-                    int numSamples = 1024;
+                    int numSamples = Math.Min(1024, longValues.Length);
                     DateTime[] resultData = new DateTime[numSamples];
                     int startIndex = _selectedWindow * numSamples;
                     // Array.Copy throws ArgumentException when the window runs past the end of the

@@ -210,6 +210,29 @@ namespace PowerView.Tests.Presentation
             Assert.Contains(Localization.GetLongDateTimeWithMs(_record.PQRecordProperties.ActualStartTime), rtf);
         }
 
+        /// <summary>A fast waveform record of 800 samples, less than one 1024-sample section.</summary>
+        private static DataNode ShortTriggeredRecordNode()
+        {
+            PQDataSingleRecord record = PQRecordFactory.CreateRecord(new DateTime(2024, 3, 1), 800, QuantityType.Voltage, Unit.Volts, (phase, i) => i % 2 == 0 ? 230 : -230);
+            record.PQRecordProperties.MainType = RecordMainType.WaveformSnapshot;
+            record.PQRecordProperties.SubType = RecordSubType.Triggered;
+            record.PQRecordProperties.ActualInstrumentUsed = new PQInstrument { FirmwareVersionSimple = 115 };
+            foreach (PQChannel channel in record.PQRecord.PQChannels)
+                channel.AddMeasurement(new PQMeasurement(IntervalType.WfCycle, Unit.Volts, channel.PQMeasurements[0].AsArray));
+            return new PresentationModel(PQRecordFactory.CreateData(record)).GetAllRecordNodes().First();
+        }
+
+        [Fact]
+        public void ShortTriggeredRecordHasALongWaveformTimeAxis()
+        {
+            DataNode record = ShortTriggeredRecordNode();
+
+            DateTime[] times = record.DataNodeView.LongWaveformRmsTimeMeasurement.ActualDateTime;
+
+            Assert.Equal(new DateTime(2024, 3, 1), times[0]);
+            Assert.Equal(2, times.Length);
+        }
+
         [Fact]
         public void ValuesAreShownWithUnitPrefixes()
         {
