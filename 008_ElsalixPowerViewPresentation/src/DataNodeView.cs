@@ -167,8 +167,9 @@ namespace Elsalix.PowerView.Presentation
 
 			// Each long-waveform RMS point covers one 1024-sample section; a trailing partial
 			// section is dropped by the integer division. Example: 10,500 samples give 10
-			// sections, the last 260 samples unused.
-			int sectionLength = 1024;
+			// sections, the last 260 samples unused. A waveform shorter than 1024 samples is one
+			// section of its own length.
+			int sectionLength = Math.Min(1024, signalWf.Length);
 			int waveformCycles =signalWf.Length / sectionLength;
 			
 			// One slot more than there are sections, so the RMS series has as many points as the
@@ -188,8 +189,7 @@ namespace Elsalix.PowerView.Presentation
 				rmsList[i] = (float)proc.GetRms(sectionWf, pqMeas.ConversionConstants.NoiseCorrection);
 			}
 			// The extra last point repeats the final section's value so the series ends flat at
-			// the closing time stamp. With fewer than 1024 samples waveformCycles is 0, the array
-			// has length 1 and index -1 throws here.
+			// the closing time stamp.
 			rmsList[rmsList.Length - 1] = rmsList[rmsList.Length - 2];
 
 			PQMeasurement measurement = new PQMeasurement(IntervalType.AggregatedOther, pqMeas.UnitInfo, rmsList);
@@ -293,7 +293,7 @@ namespace Elsalix.PowerView.Presentation
 			PQMeasurement pqMeas = pqChannel.FindMeasurement(IntervalType.WfCycle);  
 			float[] waveform = pqMeas.AsArray;
 
-			int sectionLength = 1024;
+			int sectionLength = Math.Min(1024, waveform.Length);
 			float[] wfSection = new float[sectionLength];
 			// Window n covers samples n*1024 up to n*1024+1023; a negative number or one past the
 			// last full section throws.

@@ -39,7 +39,7 @@ namespace Elsalix.PowerView.Presentation
             Elsalix.PowerView.PQ.PQInstrument instrument = channel.ParentRecord.ParentPQDataSingleRecord.PQRecordProperties.ActualInstrumentUsed;
             _processing = Elsalix.PowerView.Instrument.SimpleProcessing.From(instrument);
             float[] longValues = longMeasurement.AsArray;
-            int numSamples = 1024;
+            int numSamples = Math.Min(1024, longValues.Length);
             float[] resultData = new float[numSamples];
             int startIndex = _windowNo * numSamples;
             // This check gives a clear error instead of the ArgumentException from Array.Copy when

@@ -234,6 +234,15 @@ namespace PowerView.Tests.Presentation
         }
 
         [Fact]
+        public void ShortTriggeredRecordHasLongWaveformRmsAndAWindow()
+        {
+            DataNodeView channel = ShortTriggeredRecordNode().GetAllChildren().First(n => n.ActualData is PQChannel).DataNodeView;
+
+            Assert.NotNull(channel.LongWaveformRms);
+            Assert.NotNull(channel.GetSingleLongWaveformWindow(0));
+        }
+
+        [Fact]
         public void ValuesAreShownWithUnitPrefixes()
         {
             Assert.Equal(string.Format("{0:#,##0.00} V", 230.0), Localization.GetValueWithUnit(230, Unit.Volts));
