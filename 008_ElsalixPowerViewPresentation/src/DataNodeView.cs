@@ -61,7 +61,7 @@ namespace Elsalix.PowerView.Presentation
 			get
 			{
 				DataNode parentRecord = dataNode.GetParentRecordNode();
-				return parentRecord.ActualData as PQDataSingleRecord;
+				return parentRecord != null ? parentRecord.ActualData as PQDataSingleRecord : null;
 			}
 		}
 
@@ -425,7 +425,7 @@ namespace Elsalix.PowerView.Presentation
 				return _eventList;
 
 			_lastEventFilter = _eventTypesToFilter;
-			bool isVoltageScanner = ParentRecord.PQRecordProperties.ActualInstrumentUsed.Family == Family.VoltScanner;
+			bool isVoltageScanner = ParentRecord != null && ParentRecord.PQRecordProperties.ActualInstrumentUsed.Family == Family.VoltScanner;
 			if (dataNode.ActualData is PQEvent) // it is PQ330_SubEvent
 			{
 				_eventList = new BindingList<LocalizedPQEvent>();

@@ -210,6 +210,12 @@ namespace PowerView.Tests.Presentation
             Assert.Contains(Localization.GetLongDateTimeWithMs(_record.PQRecordProperties.ActualStartTime), rtf);
         }
 
+        [Fact]
+        public void EventListOfANodeOutsideAnyRecordIsNull()
+        {
+            Assert.Null(_model.GetSiteNodes().First().DataNodeView.GetEventList());
+        }
+
         /// <summary>A fast waveform record of 800 samples, less than one 1024-sample section.</summary>
         private static DataNode ShortTriggeredRecordNode()
         {
