@@ -499,15 +499,15 @@ namespace Elsalix.PowerView.Presentation
 				return _alarmList;
 			
 			_lastAlarmFilter = _alarmTypesToFilter;
-			// A fresh list is created before the branches, so a record without PQRecord still
-			// returns null rather than an empty list.
-			_alarmList = new BindingList<LocalizedPQAlarm>();
+			// Only a record caches its own list; other nodes return their parent record's list
+			// each time, and a record without PQRecord returns null.
 			if (NodeType.IsNodeTypeRecord(dataNode.DataNodeType)) // it is a PQDataSingleRecord
 			{
 				
 				PQDataSingleRecord actualRecord = (PQDataSingleRecord) dataNode.ActualData;
 				if (actualRecord.PQRecord != null)
 				{
+					_alarmList = new BindingList<LocalizedPQAlarm>();
                     foreach (PQAlarm alarm in actualRecord.PQRecord.PQAlarms)
 					{
 						if ((_alarmTypesToFilter & alarm.Type) == 0)

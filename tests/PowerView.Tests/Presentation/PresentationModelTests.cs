@@ -216,6 +216,16 @@ namespace PowerView.Tests.Presentation
             Assert.Null(_model.GetSiteNodes().First().DataNodeView.GetEventList());
         }
 
+        [Fact]
+        public void AlarmListOfAChannelIsItsRecordsListEachTime()
+        {
+            _record.PQRecord.PQAlarms.Add(new PQAlarm());
+            DataNodeView channel = RecordNode.GetAllChildren().First(n => n.ActualData is PQChannel).DataNodeView;
+
+            Assert.Single(channel.GetAlarmList());
+            Assert.Single(channel.GetAlarmList());
+        }
+
         /// <summary>A fast waveform record of 800 samples, less than one 1024-sample section.</summary>
         private static DataNode ShortTriggeredRecordNode()
         {
