@@ -166,9 +166,10 @@ namespace Elsalix.PowerView.Presentation
                 if (isVoltageTrigger)
                 {
 					inrushGroup.Add(CreateItem("InrushTriggerLevel", Localization.GetTriggerLevel(settings.InrushTriggerLevel, QuantityType.Ur12345)));
-                    // Voltage trigger level is the percentage of ratio times range from
-                    // VoltageRatios[1], so this branch needs at least two ratio entries.
-                    inrushGroup.Add(CreateInrushLevelInfo("InrushTriggerLevelU", settings.VoltageRatios[1].Ratio * settings.VoltageRatios[1].Range, settings.InrushTriggerLevel, Unit.Volts));
+                    // Voltage trigger level is the percentage of ratio times range from the
+                    // same ratio entry as the voltage range above: the only one, else index 1.
+                    var triggerRatio = settings.VoltageRatios[settings.VoltageRatios.Count == 1 ? 0 : 1];
+                    inrushGroup.Add(CreateInrushLevelInfo("InrushTriggerLevelU", triggerRatio.Ratio * triggerRatio.Range, settings.InrushTriggerLevel, Unit.Volts));
                 }
                 else
                 {

@@ -210,6 +210,17 @@ namespace PowerView.Tests.Presentation
             Assert.Contains(Localization.GetLongDateTimeWithMs(_record.PQRecordProperties.ActualStartTime), rtf);
         }
 
+        [Theory]
+        [InlineData(QuantityType.Ur12345, PhaseType.Phase, 1)]
+        public void InrushInfoSheetIsBuiltWithOneVoltageRatioAndNoClampData(QuantityType source, PhaseType phaseType, int phase)
+        {
+            // The set-up gives one voltage ratio entry and no clamp data.
+            _record.PQRecordProperties.SubType = RecordSubType.Inrush0510;
+            _record.PQRecordProperties.ActualSettingsUsed.InrushTriggerSources.Add(new QuantityInfo(source, phaseType, phase));
+
+            Assert.Contains(RecordInfo.From(_record).InfoGroups, g => g.Name == Localization.GetString("InfoGroupInrush"));
+        }
+
         [Fact]
         public void EventListOfANodeOutsideAnyRecordIsNull()
         {
