@@ -175,10 +175,10 @@ namespace Elsalix.PowerView.Presentation
                 {
 					inrushGroup.Add(CreateItem("InrushTriggerLevel", Localization.GetTriggerLevel(settings.InrushTriggerLevel, QuantityType.I123)));
 
-                    if (isCurrentPhaseTrigger)
+                    if (isCurrentPhaseTrigger && phaseClampData != null)
                     {
-                        // Uses the clamp found by the phase search; a phase-current trigger with
-                        // no phase clamp data leaves phaseClampData null here.
+                        // Uses the clamp found by the phase search; without phase clamp data there
+                        // is no nominal current and no level row, as there is no clamp row above.
                         inrushGroup.Add(CreateInrushLevelInfo("InrushTriggerLevelI123", phaseClampData.NominalCurrent, settings.InrushTriggerLevel, Unit.Amps));
                     }
 
