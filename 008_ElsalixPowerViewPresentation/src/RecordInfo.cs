@@ -182,9 +182,9 @@ namespace Elsalix.PowerView.Presentation
                         inrushGroup.Add(CreateInrushLevelInfo("InrushTriggerLevelI123", phaseClampData.NominalCurrent, settings.InrushTriggerLevel, Unit.Amps));
                     }
 
-                    if (isCurrentNeutralTrigger)
+                    if (isCurrentNeutralTrigger && nClampData != null)
                     {
-                        // Likewise needs neutral clamp data when a neutral trigger source is set.
+                        // Likewise shown only with neutral clamp data.
                         inrushGroup.Add(CreateInrushLevelInfo("InrushTriggerLevelIN", nClampData.NominalCurrent, settings.InrushTriggerLevel, Unit.Amps));
                     }
                 }

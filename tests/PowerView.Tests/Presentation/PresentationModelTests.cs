@@ -213,6 +213,7 @@ namespace PowerView.Tests.Presentation
         [Theory]
         [InlineData(QuantityType.Ur12345, PhaseType.Phase, 1)]
         [InlineData(QuantityType.Current, PhaseType.Phase, 1)]
+        [InlineData(QuantityType.Current, PhaseType.Neutral, 0)]
         public void InrushInfoSheetIsBuiltWithOneVoltageRatioAndNoClampData(QuantityType source, PhaseType phaseType, int phase)
         {
             // The set-up gives one voltage ratio entry and no clamp data.
