@@ -302,7 +302,7 @@ namespace Elsalix.PowerView.Presentation
 
 
             tmp.Length = 0;
-            tmp.Append(Resources.TemplateRecordDefaultNameFormat);
+            tmp.Append(Resources.TemplateRecordDefaultIpNameFormat);
             tmp.Replace("SUBTYPE", "0");
             tmp.Replace("MAINTYPE", "1");
             tmp.Replace("COMPLEXITY", "2");
@@ -967,7 +967,7 @@ namespace Elsalix.PowerView.Presentation
 
             // Waveform records pass sub type and main type only. Event, alarm and
             // standard-compliance records show just the main type. IP and any other type also get
-            // the complexity as the third argument.
+            // the complexity as the third argument; one without text leaves no trailing space.
             switch (mainType)
             {
                 case RecordMainType.WaveformSnapshot:
@@ -984,7 +984,7 @@ namespace Elsalix.PowerView.Presentation
                 case RecordMainType.IP:
                 default:
                     return Format(templateRecordDefaultIpNameFormat, recordSubType, recordMainType,
-                        GetRecordComplexity(recComplexity));
+                        GetRecordComplexity(recComplexity)).TrimEnd();
             }
 
             #endregion

@@ -1,4 +1,5 @@
 using Elsalix.PowerView.Presentation;
+using Elsalix.PowerView.PQ;
 using Xunit;
 
 namespace PowerView.Tests.Presentation
@@ -20,6 +21,14 @@ namespace PowerView.Tests.Presentation
             AssertShows(Localization.GetAndFormat("UpdaterNewVersionFound", "2.1.0.0"), "2.1.0.0");
             AssertShows(Localization.GetAndFormat("UpdaterFirmwareUpToDateDetails", "11.5.600", "11.5.700"), "11.5.600", "11.5.700");
             AssertShows(string.Format(Localization.GetString("CommandCopyNRecords"), 3), "3");
+        }
+
+        [Fact]
+        public void IpRecordIsDescribedWithItsComplexity()
+        {
+            string standard = Localization.GetRecordComplexity(RecordComplexity.Standard);
+            Assert.EndsWith(" " + standard, Localization.GetRecordDescription(RecordMainType.IP, RecordSubType.General, RecordComplexity.Standard));
+            Assert.DoesNotContain(standard, Localization.GetRecordDescription(RecordMainType.WaveformSnapshot, RecordSubType.Triggered, RecordComplexity.Standard));
         }
 
         private static void AssertShows(string text, params string[] values)
