@@ -72,7 +72,7 @@ namespace Elsalix.PowerView.Analyzer.Views
                 // reported.
                 foreach (DataNode node in recordsFromSelectedChildren)
                 {
-                    pqModel.OnNodeRemovedFromCheckedList(new DataNodeEventArgs(node));
+                    pqModel.OnNodeAddedToCheckedList(new DataNodeEventArgs(node));
                 }
             }
         }

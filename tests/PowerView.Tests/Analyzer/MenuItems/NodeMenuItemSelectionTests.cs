@@ -102,6 +102,35 @@ namespace PowerView.Tests.Analyzer
             }
         }
 
+        private static void Click(NodeMenuItem item)
+        {
+            var menu = new ContextMenuStrip();
+            item.AttachEnabledItems(menu.Items);
+            menu.Items.OfType<ToolStripMenuItem>().Single().PerformClick();
+        }
+
+        [Fact]
+        public void SelectChildNodesChecksTheChannelsAndAnnouncesTheRecordAsChecked()
+        {
+            var model = new PresentationModel(PQRecordFactory.CreateData(PQRecordFactory.CreateRecord(new DateTime(2024, 3, 1), 3, QuantityType.Voltage, Unit.Volts, (p, i) => 230)));
+            DataNode record = model.GetAllRecordNodes().Single();
+            var announced = new List<string>();
+            model.NodeAddedToCheckedList += (s, e) => announced.Add("added " + e.DataNode.Text);
+            model.NodeRemovedFromCheckedList += (s, e) => announced.Add("removed " + e.DataNode.Text);
+
+            using (var form = new Form { ClientSize = new Size(300, 300) })
+            {
+                form.Controls.Add(_tree);
+                form.Show();
+                _tree.Model = model;
+                _tree.SelectedNode = _tree.FindTreeNodeByDataNode(record);
+                Click(new SelectChildNodesMenuItem(new Explorer(_tree, model)));
+
+                Assert.True(record.DataNodes.All(n => n.IsChecked));
+                Assert.Equal(new[] { "added " + record.Text }, announced);
+            }
+        }
+
         [Fact]
         public void TwoSelectedRecordsAreMergedButNotRepairedShiftedRenamedOrReported()
         {
