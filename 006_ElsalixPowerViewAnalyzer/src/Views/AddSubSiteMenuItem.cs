@@ -61,14 +61,14 @@ namespace Elsalix.PowerView.Analyzer.Views
                         // RecordFilter is the mask of every record type, so one GetDataNodes call
                         // selects them all.
                         const DataNodeType singleRecordOrCompundSiteRecord = DataNodeType.RecordFilter;
-                        // Every record of these types under the site moves into the new sub-site,
-                        // not only checked ones. Nodes whose data is not a PQDataSingleRecord are
-                        // skipped.
+                        // Only the checked records of these types under the site move into the new
+                        // sub-site; unchecked ones stay. Nodes whose data is not a PQDataSingleRecord
+                        // are skipped.
                         List<DataNode> records = siteNode.GetDataNodes(singleRecordOrCompundSiteRecord);
                         foreach (DataNode rec in records)
                         {
                             PQDataSingleRecord pqRec = rec.ActualData as PQDataSingleRecord;
-                            if (pqRec != null)
+                            if (pqRec != null && rec.IsChecked)
                             {
                                 pqModel.PQDataManager.SetRecordSubSite(pqRec, subSite);
                             }

@@ -132,6 +132,31 @@ namespace PowerView.Tests.Analyzer
         }
 
         [Fact]
+        public void ANewSubSiteTakesTheSitesCheckedRecordsOnly()
+        {
+            PQDataSingleRecord checkedRecord = PQRecordFactory.CreateRecord(new DateTime(2024, 3, 1), 3, QuantityType.Voltage, Unit.Volts, (p, i) => 230);
+            PQDataSingleRecord uncheckedRecord = PQRecordFactory.CreateRecord(new DateTime(2024, 3, 2), 3, QuantityType.Voltage, Unit.Volts, (p, i) => 230);
+            PQData data = PQRecordFactory.CreateData(checkedRecord);
+            data.PQDataRecords.Add(uncheckedRecord);
+            uncheckedRecord.PQRecordProperties.ActualSiteUsed = data.PQSites[0];
+            var model = new PresentationModel(data);
+            model.FindNodeByActualData(checkedRecord).IsChecked = true;
+
+            using (var form = new Form { ClientSize = new Size(300, 300) })
+            {
+                form.Controls.Add(_tree);
+                form.Show();
+                _tree.Model = model;
+                _tree.SelectedNode = _tree.FindTreeNodeByDataNode(model.FindNodeByActualData(data.PQSites[0]));
+                Click(new AddSubSiteMenuItem(new Explorer(_tree, model)));
+
+                PQSubSite subSite = data.PQSites[0].PQSubSites.Single();
+                Assert.Same(subSite, checkedRecord.PQRecordProperties.ActualSubSiteUsed);
+                Assert.NotSame(subSite, uncheckedRecord.PQRecordProperties.ActualSubSiteUsed);
+            }
+        }
+
+        [Fact]
         public void TwoSelectedRecordsAreMergedButNotRepairedShiftedRenamedOrReported()
         {
             var model = new PresentationModel();
