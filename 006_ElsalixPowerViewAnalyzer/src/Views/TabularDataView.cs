@@ -389,7 +389,7 @@ namespace Elsalix.PowerView.Analyzer.Views
 
                     foreach(var range in ranges)
                     {
-                        for (int r = range.From; r <= range.To; r++)
+                        for (int r = range.From; r <= range.To && r < _dataGridView.RowCount; r++)
                         {
                             _dataGridView.Rows[r].Selected = true;
                         }

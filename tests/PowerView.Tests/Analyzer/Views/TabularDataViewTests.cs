@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Elsalix.PowerView.Analyzer;
 using Elsalix.PowerView.Analyzer.Views;
@@ -81,6 +82,31 @@ namespace PowerView.Tests.Analyzer
                 Assert.Equal(2, lines.Length);
                 Assert.Equal(2, lines[1].Split('\t').Length);
                 Assert.EndsWith("\"" + 230.0.ToString("0.000") + "\"", lines[1]);
+            });
+        }
+
+        [Fact]
+        public void SelectedRowsPastTheEndOfShorterDataAreDroppedOnUpdate()
+        {
+            var view = new TabularDataView();
+            ShowRecord(view, recordNode =>
+            {
+                DataGridView grid = ((Table)view.Control).DataGridView;
+                // Shift+Down from the second row selects the second and third rows.
+                grid.CurrentCell = grid[0, 1];
+                typeof(DataGridView).GetMethod("ProcessDataGridViewKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { new KeyEventArgs(Keys.Down | Keys.Shift) });
+
+                // A record of two intervals shown in the same view.
+                var model = new PresentationModel(PQRecordFactory.CreateData(PQRecordFactory.CreateRecord(new DateTime(2024, 3, 1), 2, QuantityType.Voltage, Unit.Volts, (phase, i) => 230)));
+                DataNode shorter = model.GetAllRecordNodes().First();
+                foreach (DataNode node in shorter.GetAllChildren())
+                {
+                    node.IsChecked = true;
+                }
+                view.Update(shorter.DataNodeView);
+
+                Assert.Equal(2, grid.RowCount);
+                Assert.True(grid.Rows[1].Selected);
             });
         }
 
