@@ -63,12 +63,23 @@ namespace PowerView.Tests.Instrument
             Assert.True(done.Wait(10000), "no record list");
             var list = Assert.IsType<RecordListDownloadedEventArgs>(result);
             Assert.Single(list.RecordEntryList);
+            WaitUntilIdle(parser);
 
             done.Reset();
             parser.StartRecordDownload(new RecordEntryInfo(0));
             Assert.True(done.Wait(10000), "no record");
             parser.Dispose();
             return result;
+        }
+
+        /// <summary>
+        /// The VoltScanner parser goes Idle only after its subscribers have run; a request sent
+        /// before that would be overwritten, and no user's click comes that quickly.
+        /// </summary>
+        private static void WaitUntilIdle(IParser parser)
+        {
+            var state = parser.GetType().GetProperty("State", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.True(SpinWait.SpinUntil(() => state.GetValue(parser).ToString() == "Idle", 10000), "not idle");
         }
 
         private static InstrumentProperties Model(byte fw, ushort build = 0)
@@ -262,11 +273,13 @@ namespace PowerView.Tests.Instrument
                 parser.StartRecordListDownload();
                 Assert.True(done.Wait(10000), "no record list");
                 Assert.IsType<RecordListDownloadedEventArgs>(result);
+                WaitUntilIdle(parser);
                 done.Reset();
                 parser.StartRecordDownload(new RecordEntryInfo(0));
                 Assert.True(done.Wait(10000), "no record");
                 var downloaded = Assert.IsType<PQDataEventArgs>(result).PQData.PQDataRecords.Single();
                 Assert.Equal(new[] { 230f, 231f }, Assert.Single(downloaded.PQRecord.PQChannels).FindMeasurement(IntervalType.RmsAvg).AsArray);
+                WaitUntilIdle(parser);
             }
             parser.Dispose();
         }
