@@ -313,6 +313,10 @@ namespace PowerView.Tests.Analyzer
         {
             using (var main = new MDIParentForm())
             {
+                // Each new window is shown further down the screen than the one before it, so the
+                // tests' main window is put at the top where the whole pane can be read.
+                main.StartPosition = FormStartPosition.Manual;
+                main.Location = Point.Empty;
                 main.Show();
                 IGuiController controller = main;
                 controller.OpenFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Samples", "SampleData2.pwv"));
