@@ -682,12 +682,12 @@ namespace Elsalix.PowerView.Presentation
 
 				if (!_calculating)
 				{
-					// The calculator is stored for the worker thread; if a calculation is already
-					// running, a calculator passed now is ignored.
+					// The calculator is handed to the worker thread and stored as the latest request's;
+					// if a calculation is already running, a calculator passed now is ignored.
 					this._voltageQualityCalculator = calculator;
 					_calculating = true;
 					_calculated = false;
-					ThreadPool.QueueUserWorkItem(CalculateVoltageQualityResults);
+					ThreadPool.QueueUserWorkItem(CalculateVoltageQualityResults, calculator);
 				}
 			}
 
@@ -726,13 +726,14 @@ namespace Elsalix.PowerView.Presentation
 				return;
 			}
 
-			results = _voltageQualityCalculator.CalculateResults();
+			results = ((IVoltageQualityCalculator)state).CalculateResults();
 
-			// Results are stored only if nothing cleared _calculating while the calculation ran,
-			// so a clear during a running calculation discards its output.
+			// Results are stored only if nothing cleared _calculating and no later request replaced
+			// the calculator while the calculation ran, so a clear during a running calculation
+			// discards its output.
 			lock (_asyncLock)
 			{
-				if (_calculating)
+				if (_calculating && _voltageQualityCalculator == state)
 				{
 					_calculating = false;
 					_calculated = true;

@@ -239,6 +239,44 @@ namespace PowerView.Tests.Presentation
             Assert.Single(channel.GetAlarmList());
         }
 
+        /// <summary>A calculator whose calculation waits for the test to let it finish.</summary>
+        private class GatedCalculator : IVoltageQualityCalculator
+        {
+            public readonly System.Threading.ManualResetEvent Gate = new System.Threading.ManualResetEvent(false);
+            public readonly System.Threading.ManualResetEvent Done = new System.Threading.ManualResetEvent(false);
+            public readonly IPQAnalysisResults Results = new PQAnalysisResults(new PQCriteriaResult[0], true);
+            public IPQCriteriaProvider CriteriaProvider { get { return null; } }
+            public IIntervalsProvider IntervalsProvider { get { return null; } }
+
+            public IPQAnalysisResults CalculateResults()
+            {
+                Gate.WaitOne();
+                Done.Set();
+                return Results;
+            }
+        }
+
+        [Fact]
+        public void CalculationOvertakenByAClearAndANewRequestKeepsTheNewResults()
+        {
+            DataNodeView record = RecordNode.DataNodeView;
+            GatedCalculator old = new GatedCalculator(), renewed = new GatedCalculator();
+            Assert.Null(record.GetVoltageQualityResults(old));
+            record.ClearVoltageQualityResults();
+            Assert.Null(record.GetVoltageQualityResults(renewed));
+
+            old.Gate.Set();
+            old.Done.WaitOne();
+            System.Threading.Thread.Sleep(200);
+            renewed.Gate.Set();
+            renewed.Done.WaitOne();
+            IPQAnalysisResults results = null;
+            for (int i = 0; i < 100 && results == null; i++, System.Threading.Thread.Sleep(50))
+                results = record.GetVoltageQualityResults(renewed);
+
+            Assert.Same(renewed.Results, results);
+        }
+
         /// <summary>A fast waveform record of 800 samples, less than one 1024-sample section.</summary>
         private static DataNode ShortTriggeredRecordNode()
         {
