@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Elsalix.PowerView.Common;
 using Elsalix.PowerView.Presentation;
 using Elsalix.PowerView.Presentation.Commands;
@@ -242,8 +243,8 @@ namespace PowerView.Tests.Presentation
         /// <summary>A calculator whose calculation waits for the test to let it finish.</summary>
         private class GatedCalculator : IVoltageQualityCalculator
         {
-            public readonly System.Threading.ManualResetEvent Gate = new System.Threading.ManualResetEvent(false);
-            public readonly System.Threading.ManualResetEvent Done = new System.Threading.ManualResetEvent(false);
+            public readonly ManualResetEvent Gate = new ManualResetEvent(false);
+            public readonly ManualResetEvent Done = new ManualResetEvent(false);
             public readonly IPQAnalysisResults Results = new PQAnalysisResults(new PQCriteriaResult[0], true);
             public IPQCriteriaProvider CriteriaProvider { get { return null; } }
             public IIntervalsProvider IntervalsProvider { get { return null; } }
@@ -267,11 +268,11 @@ namespace PowerView.Tests.Presentation
 
             old.Gate.Set();
             old.Done.WaitOne();
-            System.Threading.Thread.Sleep(200);
+            Thread.Sleep(200);
             renewed.Gate.Set();
             renewed.Done.WaitOne();
             IPQAnalysisResults results = null;
-            for (int i = 0; i < 100 && results == null; i++, System.Threading.Thread.Sleep(50))
+            for (int i = 0; i < 100 && results == null; i++, Thread.Sleep(50))
                 results = record.GetVoltageQualityResults(renewed);
 
             Assert.Same(renewed.Results, results);
